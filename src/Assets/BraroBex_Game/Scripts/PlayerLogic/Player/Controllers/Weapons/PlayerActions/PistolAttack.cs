@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace Controllers.Characters.PlayerControllers.PlayerActions
+{
+    public class PistolAttack : BasePlayerAction
+    {
+        public PistolAttack()
+        {
+        }
+
+        public override void Init()
+        {
+            base.Init();
+            _actionTime = 0.2f;
+			aon = 0.02f;
+
+            _currentActionTime = 0;
+        }
+    }
+}

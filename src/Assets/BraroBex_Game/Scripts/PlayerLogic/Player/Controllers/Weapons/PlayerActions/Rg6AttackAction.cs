@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Controllers.Characters.PlayerControllers.PlayerActions
+{
+    public class Rg6AttackAction : BasePlayerAction
+    {
+        public Rg6AttackAction()
+        {
+        }
+
+        public override void Init()
+        {
+            base.Init();
+            _actionTime = 0.5f;
+            aon = 0.02f;
+            _currentActionTime = 0;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Controllers.Characters.PlayerControllers.PlayerActions 
+{
+	public class RocketLauncherAttackAction : BasePlayerAction
+	{						
+		public RocketLauncherAttackAction()
+		{            
+		}
+		
+		public override void Init()
+		{
+			base.Init();
+			_actionTime = 0.5f;
+            aon = 0.02f;
+			_currentActionTime = 0;
+		}
+	}
+}

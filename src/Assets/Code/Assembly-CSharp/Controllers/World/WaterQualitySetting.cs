@@ -1,0 +1,8 @@
+namespace Controllers.World
+{
+    public enum WaterQualitySetting
+    {
+        Basic,
+        WaterPlus
+    }
+}

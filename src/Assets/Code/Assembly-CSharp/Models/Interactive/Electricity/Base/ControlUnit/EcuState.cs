@@ -1,0 +1,10 @@
+namespace Models.Interactive.Electricity.Base.ControlUnit
+{
+    public enum EcuState
+    {
+        None,
+        NotEnoughFuel,
+        NotEnoughPower,
+        Working
+    }
+}

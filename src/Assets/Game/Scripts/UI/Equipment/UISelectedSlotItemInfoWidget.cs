@@ -1,0 +1,42 @@
+using Assets.Scripts.Controllers.World.Base;
+using Assets.Scripts.UI.HUD;
+
+namespace Assets.Scripts.UI.InventoryControllers
+{
+    public class UiSelectedSlotItemInfoWidget : UiBaseWidget
+    {
+        public UISprite ItemIcon;
+        public UILabel ItemNameLabel;
+        public UILabel ItemDescriptionLabel;
+
+        private ItemHolder _currentItem;
+
+        protected override void OnInitialize()
+        {
+            Disable();
+        }
+
+        public void SetItem(ItemHolder itemHolder)
+        {
+            _currentItem = itemHolder;
+
+            if (itemHolder != null && itemHolder.Item != null)
+            {
+                ItemIcon.spriteName = itemHolder.Item.Icon;
+                GameHelper.SetSpriteSizeByHeight(ItemIcon, 92, 92);
+                ItemNameLabel.text = Localization.Get(itemHolder.Item.LocalizedName);
+                ItemDescriptionLabel.text = Localization.Get(itemHolder.Item.LocalizedType);
+                Enable();
+            }
+            else
+            {
+                Disable();
+            }
+        }
+
+        public ItemHolder GetCurrentItem()
+        {
+            return _currentItem;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.UI.MainMenuControllers
+{
+    public class UiMenuSlider : MonoBehaviour
+    {
+        public UILabel Title;
+        public UILabel LeftButtonTitle;
+        public UILabel RightButtonTitle;
+        public UIScrollBar ScrollBar;
+        public UILabel AmountLabel;
+
+        public Action<float> OnSliderValueChange;
+
+        public int MaxLevel = 100;
+    
+        void Start ()
+        {
+            EventDelegate.Add(ScrollBar.onChange, OnSliderChange);
+            AmountLabel.text = ((int)(ScrollBar.value * MaxLevel)).ToString() + " / " + MaxLevel.ToString();
+        }
+
+        private void OnSliderChange()
+        {
+            AmountLabel.text = ((int)(ScrollBar.value * MaxLevel)).ToString() + " / " + MaxLevel.ToString();
+            if (OnSliderValueChange != null) OnSliderValueChange(ScrollBar.value);
+        }
+
+
+        void OnDestroy()
+        {
+            EventDelegate.Remove(ScrollBar.onChange, OnSliderChange);
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System.Collections;
+using UnityEngine;
+
+public class InfoLogTextController : MonoBehaviour
+{
+    public UIWidget WidgetToFade;
+    public UILabel TextLabel;
+    public float TextShowTime;
+
+    private float _showTime;
+    private bool _canInterrupt = true;
+
+    public void ShowText(string textToShow)
+    {
+        if(_canInterrupt)
+        {
+            StopAllCoroutines();
+
+            TextLabel.text = textToShow;
+
+            _showTime = TextShowTime;
+            StartCoroutine(ShowTextCoroutine());
+        }
+    }
+
+    private IEnumerator ShowTextCoroutine()
+    {
+        _canInterrupt = false;
+
+        WidgetToFade.alpha = 1.0f;
+        Vector3 currPosition = Vector3.zero;
+        TextLabel.transform.localPosition = currPosition;
+
+        float fadeTime = 0.0f;
+
+        while(fadeTime < 0.25f)
+        {
+            fadeTime += Time.deltaTime;
+            currPosition.y = fadeTime * 40.0f;
+            TextLabel.transform.localPosition = currPosition;
+
+            yield return new WaitForEndOfFrame();
+        }
+
+        while (fadeTime > 0.0f)
+        {
+            fadeTime -= Time.deltaTime;
+            currPosition.y = fadeTime * 40.0f;
+            TextLabel.transform.localPosition = currPosition;
+
+            yield return new WaitForEndOfFrame();
+        }
+
+        TextLabel.transform.localPosition = Vector3.zero;
+        _canInterrupt = true;
+
+        yield return new WaitForSeconds(TextShowTime - 1.5f);
+
+        fadeTime = 1.0f;
+
+        while (fadeTime > 0.0f)
+        {
+            fadeTime -= Time.deltaTime;
+            WidgetToFade.alpha = fadeTime;
+            yield return new WaitForEndOfFrame();
+        }
+
+        WidgetToFade.alpha = 0.0f;
+
+        yield break;
+    }
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

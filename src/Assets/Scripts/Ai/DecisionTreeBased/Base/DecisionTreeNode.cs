@@ -1,0 +1,10 @@
+namespace Ai.DecisionTreeBased.Base
+{
+	public class DecisionTreeNode
+	{
+		public virtual DecisionTreeNode MakeDecision()
+		{
+			return null;
+		}
+	}
+}

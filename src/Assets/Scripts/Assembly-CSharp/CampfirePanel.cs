@@ -1,0 +1,110 @@
+using Controllers.InventoryData;
+using Controllers.MainManagers.ModelViewEvent;
+using GameManager;
+using Models;
+using Models.Interactive;
+using Models.Interactive.Interfaces;
+using UI.GameUi.Recipes;
+using UnityEngine;
+
+namespace UI.GameUi.GameInventory
+{
+	public class CampfirePanel : ItemConvertPanel, IModelViewSubscriber
+	{
+		public InventorySlotsPanel FuelInventoryPanel;
+
+		public InventorySlotsPanel SourceInventoryPanel;
+
+		public InventorySlotsPanel OutputInventoryPanel;
+
+		public ItemConvertStatusWidget ConvertStatusWidget;
+
+		public ItemConvertFuelStatusWidget FuelStatusWidget;
+
+		public GameObject StartConvertButton;
+
+		public GameObject StopConvertButton;
+
+		public GameObject HelpButtonButton;
+
+		public ParticleSystem OnWorkParticles;
+
+		private IStartable _currentObject;
+
+		protected override void OnInitialize()
+		{
+			base.OnInitialize();
+			UIEventListener.Get(StartConvertButton).onClick += StartConvert;
+			UIEventListener.Get(StopConvertButton).onClick += StopConvert;
+			UIEventListener.Get(HelpButtonButton).onClick += HelpButtonClicked;
+			FuelInventoryPanel.Initialize();
+			SourceInventoryPanel.Initialize();
+			OutputInventoryPanel.Initialize();
+			ConvertStatusWidget.Initialize();
+			FuelStatusWidget.Initialize();
+		}
+
+		public override void StartConvert(GameObject go)
+		{
+			_currentObject.StartAction();
+		}
+
+		public override void StopConvert(GameObject go)
+		{
+			_currentObject.StopAction();
+		}
+
+		public override void SetConverterObject(IStartable mainObject)
+		{
+			_currentObject = mainObject;
+			_currentObject.GetModelViewEventLink().Subscribe(this);
+			ConvertStatusWidget.SetStatusData(_currentObject);
+			FuelStatusWidget.SetStatusData(_currentObject);
+			UpdateConversionStatus();
+		}
+
+		public override void SetInventories(Inventory fuelInventory, Inventory inputInventory, Inventory outputInventory)
+		{
+			FuelInventoryPanel.SetInventory(fuelInventory);
+			SourceInventoryPanel.SetInventory(inputInventory);
+			OutputInventoryPanel.SetInventory(outputInventory);
+		}
+
+		public override void Refresh()
+		{
+			UpdateConversionStatus();
+		}
+
+		public void OnNewMessage(string type, object body = null)
+		{
+			if (type == "on_progress_changed")
+			{
+				Refresh();
+			}
+		}
+
+		private void OnDestroy()
+		{
+			if (_currentObject != null)
+			{
+				_currentObject.GetModelViewEventLink().Unsubscribe(this);
+			}
+		}
+
+		private void UpdateConversionStatus()
+		{
+			bool flag = true;
+			ItemProcessStatus workStatus = _currentObject.GetWorkStatus();
+			ParticleSystem.EmissionModule emission = OnWorkParticles.emission;
+			emission.enabled = workStatus.OnProgress;
+			StartConvertButton.SetActive(!workStatus.OnProgress);
+			StopConvertButton.SetActive(workStatus.OnProgress == flag);
+		}
+
+		private void HelpButtonClicked(GameObject go)
+		{
+			UiRecipesListView uiRecipesListView = DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
+			uiRecipesListView.ShowRecipes(ConversionRecipe.RecipeType.Campfire);
+		}
+	}
+}

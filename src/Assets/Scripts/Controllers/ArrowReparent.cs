@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Controllers
+{
+    public class ArrowReparent : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace Controllers.Characters.PlayerControllers.PlayerActions
+{
+    public class BowAttack : BasePlayerAction
+    {
+        public override void Init()
+        {
+            base.Init();
+            _actionTime = 2.7f;
+            aon = 2.4f;
+            _currentActionTime = 0f;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Controllers.Characters.PlayerControllers.PlayerActions
+{
+    public class MeleeAttack : BasePlayerAction
+    {
+        public override void Init()
+        {
+            base.Init();
+            _actionTime = 0.92f;
+            aon = 0.458F;
+            _currentActionTime = 0f;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions
+{
+	public class P90Attack : BasePlayerAction
+	{
+		public override void Init()
+		{
+			base.Init();
+			_actionTime = 0.07f;
+			_hitTime = 0.05f;
+
+			_currentActionTime = 0;
+		}
+	}
+}

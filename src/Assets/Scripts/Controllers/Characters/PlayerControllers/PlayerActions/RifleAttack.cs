@@ -1,0 +1,14 @@
+namespace Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions
+{
+	public class RifleAttack : BasePlayerAction
+	{
+		public override void Init()
+		{
+			base.Init();
+			_actionTime = 0.1f;
+			_hitTime = 0.08f;
+
+			_currentActionTime = 0;
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Controllers.Characters.PlayerControllers
+{
+    public class PlayerPartMarker : MonoBehaviour
+    {
+        public PlayerPart PlayerPart;
+    }
+
+    public enum PlayerPart
+    {
+        Head,
+        Chest,
+        LeftHand,
+        RightHand,
+        LeftLeg,
+        RightLeg,
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World.ResourceMining.MiningTrees
+{
+	public class MiningTreeMarker : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Controllers.World.ResourceMining.MiningTrees
+{
+    public class MiningTreeMarker : MonoBehaviour
+    {
+    }
+}

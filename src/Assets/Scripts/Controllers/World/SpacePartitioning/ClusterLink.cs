@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World.SpacePartitioning
+{
+    public class ClusterLink : MonoBehaviour
+    {
+        #region Fields
+
+        public GameSpaceCluster LinkToCluster;
+        public int ClusterPosX;
+        public int ClusterPosZ;
+
+        #endregion
+    }
+}

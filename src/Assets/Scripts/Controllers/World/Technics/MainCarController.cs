@@ -1,0 +1,184 @@
+using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Assets.Scripts.Controllers.MainManagers;
+using Assets.Scripts.Controllers.World.Technics.TransportCustomization;
+using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.Interactive.Interfaces;
+using Assets.Scripts.Models.SaveModels;
+using Assets.Scripts.Models.SaveModels.NewSaveSystem;
+using Assets.Scripts.Models.Transport;
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World.Technics
+{
+    public class MainCarController : GameObjectMainComponent, IBaseInteractive
+
+    {
+        public ICarPhysicsAdapter CarPhysicsController;
+        public Material CarBodyMaterial;
+        public GameObject PlayerPlaceInCar;
+        public GameObject ExitPoint;
+
+        public CarDrivingControls DrivingControls;
+        public CarResetRotationController RotationReset;
+        public HeadlightsController Headlights;
+        public ItemsStorageController TrunkController;
+        public CarHoodController HoodController;
+        
+
+        public CarDashboardController DashboardController;
+        public TransportBodyController BodyController;
+        public GasTankController GasTank;
+        public GasEngineController EngineController;
+        public CarChassisController Chassis;
+
+        private PlayerViewController _player;
+        private bool _initialized;
+
+        public TransportTemplate TransportTemplateData { get; set; }
+
+        public TransportDefaultInitData TransportDefaultInitData { get; set; }
+
+        public float SpeedValue { get; private set; }
+
+        
+
+        protected override void OnInitialize(TemplateBase template)
+        {
+            TransportTemplateData = template as TransportTemplate;
+
+            MainInitialization();
+
+            TrunkController.Initialize(ModelsManager.ModelsData.ItemStorageTypes["car_trunk"]);
+
+            InitDefaults();
+
+            _initialized = true;
+        }
+
+        private void MainInitialization()
+        {
+            _player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+
+            TransportDefaultInitData = ModelsManager.ModelsData.TransportDefaultInits["player_pickup"];
+            CarPhysicsController = GetComponent<ICarPhysicsAdapter>();
+
+            RotationReset.Initialize(CachedTransform);
+            DrivingControls.Initialize(this);
+
+            DashboardController.Initialize(this);
+            HoodController.Initialize(this);
+
+            BodyController = new TransportBodyController(CarBodyMaterial);
+            GasTank = new GasTankController();
+            EngineController = new GasEngineController();
+        }
+
+        private void InitDefaults()
+        {
+            BodyController.InitDefaults(TransportDefaultInitData);
+            GasTank.InitDefaults(TransportDefaultInitData);
+            EngineController.InitDefaults(TransportDefaultInitData);
+            Chassis.Initialize(TransportTemplateData);
+        }
+
+        public bool Use(PlayerViewController pvc = null)
+        {
+            if (RotationReset.Respawn())
+                return true;
+
+            if (_player.PlayerStatsController.IsUnderWater)
+                return true;
+
+            _player.WorldInteractionController.EnterCar(this);
+            return true;
+        }
+
+        public bool IsUsing()
+        {
+            return _player.WorldInteractionController.CarController == this;
+        }
+
+        public void SwitchHeadlight()
+        {
+            Headlights.SwitchHeadlight();
+
+        }
+
+        private void Update()
+        {
+            if (!_initialized)
+                return;
+
+            var deltaTime = Time.deltaTime;
+
+            if (IsPlayerInside())
+            {
+                DrivingControls.ManualUpdate(deltaTime);
+
+                RecalculateSpeed(deltaTime);
+
+                RecalculateConditions(SpeedValue);
+
+                DashboardController.ManualUpdate(deltaTime);
+            }
+            else
+            {
+                DrivingControls.StopCar();
+            }
+        }
+
+        public bool CanDrive()
+        {
+            return (BodyController.Condition > 0 && EngineController.IsWorking() && GasTank.HasGas());
+        }
+
+        private bool IsPlayerInside()
+        {
+            return _player.WorldInteractionController.CarController == this;
+        }
+
+        private void RecalculateSpeed(float deltaTime)
+        {
+            SpeedValue = deltaTime * Mathf.Abs(CarPhysicsController.GetCurrentSpeedInKph());
+        }
+
+        private void RecalculateConditions(float speedValue)
+        {
+            BodyController.RecalculateCondition(speedValue);
+            Chassis.RecalculateCondition(speedValue);
+            GasTank.RecalculateCondition(speedValue);
+            EngineController.RecalculateCondition(speedValue);
+        }
+
+        protected override void SetBaseSaveModel(BaseComponentsSaveModel saveModel)
+        {
+            var carSaveModel = saveModel as CarSaveModel;
+            TransportTemplateData = ModelsManager.ModelsData.Transports[carSaveModel.TemplateName];
+
+            MainInitialization();
+
+            BodyController.RestoreFromModel(carSaveModel);
+            EngineController.RestoreFromModel(carSaveModel);
+            TrunkController.SetModel(carSaveModel);
+            GasTank.RestoreFromModel(carSaveModel);
+            
+            _initialized = true;
+        }
+
+        protected override BaseComponentsSaveModel GetBaseSaveModel()
+        {
+            var carSaveModel = new CarSaveModel();
+            carSaveModel.TemplateName = TransportTemplateData.Name;
+            carSaveModel.AddComponentOfSaveModel(EngineController.GetModel());
+            carSaveModel.AddComponentOfSaveModel(TrunkController.GetModel());
+            carSaveModel.AddComponentOfSaveModel(GasTank.GetModel());
+            carSaveModel.AddComponentOfSaveModel(BodyController.GetModel());
+            return carSaveModel;
+        }
+
+        private void OnDestroy()
+        {
+            EngineController.ClearOnDestroy();
+        }
+    }
+}

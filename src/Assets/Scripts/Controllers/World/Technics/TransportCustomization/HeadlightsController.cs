@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
+{
+    public class HeadlightsController : MonoBehaviour
+    {
+        public Light Headlight;
+        public GameObject HeadlightGo;
+
+        public void SwitchHeadlight()
+        {
+            Headlight.gameObject.SetActive(!Headlight.gameObject.activeSelf);
+            HeadlightGo.gameObject.SetActive(!HeadlightGo.gameObject.activeSelf);
+        }
+
+        public bool IsActiveState()
+        {
+            return HeadlightGo.activeSelf;
+        }
+
+
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
+{
+    public class TechDashboardArrowController: MonoBehaviour
+    {
+        private Transform _cachedTransform;
+
+        private float _zeroAngle;
+        private float _rotationZoneInDegrees;
+
+        public void Initialize(float zeroAngle, float rotationZoneInDegrees)
+        {
+            _cachedTransform = transform;
+            _zeroAngle = zeroAngle;
+            _rotationZoneInDegrees = rotationZoneInDegrees;
+        }
+
+        public void SetValue(float posValue)
+        {
+            posValue = Mathf.Clamp(posValue, 0, 1f);
+
+            var eulerAngle = _cachedTransform.localEulerAngles;
+            eulerAngle.y = _zeroAngle + _rotationZoneInDegrees * posValue;
+
+            _cachedTransform.localEulerAngles = eulerAngle;
+
+        }
+    }
+}

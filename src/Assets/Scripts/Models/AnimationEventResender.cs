@@ -1,0 +1,14 @@
+using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using UnityEngine;
+
+namespace Assets.Scripts.Models
+{
+    public class AnimationEventResender : MonoBehaviour
+    {
+        public PlayerViewController Pvc;
+
+        public void OnReloadFinished()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.Models.Base
+{
+    public class Range
+    {
+        public int Min { get; set; }
+        public int Max { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Models.Interactive
+{
+    public class EmptyTemplate : TemplateBase
+    {
+    }
+}

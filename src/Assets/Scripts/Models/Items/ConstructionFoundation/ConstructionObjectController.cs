@@ -1,0 +1,7 @@
+using Assets.Scripts.Models.Items;
+using UnityEngine;
+
+public class ConstructionObjectController : MonoBehaviour
+{
+    public ConstructionObjectType ConstrObjType;
+}

@@ -1,0 +1,7 @@
+using Assets.Scripts.Models.Items;
+using UnityEngine;
+
+public class ConstructionObjectPlaceController : MonoBehaviour
+{
+    public ConstructionObjectType ConstrObjType;
+}

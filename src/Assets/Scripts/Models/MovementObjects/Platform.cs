@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Models.MovementObjects
+{
+    [RequireComponent(typeof(MovingObject))]
+    public class Platform : BaseActivatedObject
+    {
+        private MovingObject _movingObject;
+
+        public Platform()
+        {
+        }
+
+        protected override void OnActivate(BaseActivator activator = null)
+        {
+            if (ActivatedState)
+            {
+                _movingObject.StartMoving();
+            }
+            else
+            {
+                _movingObject.StopMoving();
+            }
+        }
+
+        protected override void OnInit()
+        {
+            _movingObject = GetComponent<MovingObject>();
+        }
+    }
+}

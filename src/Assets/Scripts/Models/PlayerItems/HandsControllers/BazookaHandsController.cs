@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Models.PlayerItems.HandsControllers
+{
+    public class BazookaHandsController : BaseHandsController
+    {
+        protected override void InitAnimations()
+        {
+            base.InitAnimations();
+            Animations[HandsAnimationType.Idle] = "Idle";
+            Animations[HandsAnimationType.Attack] = "Attack";
+            Animations[HandsAnimationType.Run] = "Run";
+            Animations[HandsAnimationType.Reload] = "Reload";
+            Animations[HandsAnimationType.Show] = "Show";
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Models.PlayerItems.HandsControllers
+{
+    public class NoHandsController : BaseHandsController
+    {
+    }
+}

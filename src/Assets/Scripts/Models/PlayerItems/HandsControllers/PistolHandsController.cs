@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Models.PlayerItems.HandsControllers
+{
+    public class PistolHandsController : BaseHandsController
+    {
+        protected override void InitAnimations()
+        {
+            base.InitAnimations();
+            Animations[HandsAnimationType.Idle] = "Idle";
+            Animations[HandsAnimationType.Attack] = "ShotSingle";
+            Animations[HandsAnimationType.Reload] = "Reload";
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Assets.Scripts.Models.PlayerItems
+{
+    public enum SelectedItemState
+    {
+        None,
+        Tool,
+        Rifle,
+        Pistol,
+        Bow,
+        FishingRod,
+        Construction,
+        Farming,
+        GroundPlaced
+    }
+}

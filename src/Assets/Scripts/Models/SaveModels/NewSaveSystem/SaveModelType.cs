@@ -1,0 +1,17 @@
+namespace Assets.Scripts.Models.SaveModels.NewSaveSystem
+{
+    public enum SaveModelType
+    {
+        ElectricalControlUnit,
+        FuelTank,
+        Generator,
+        ElectricSwitch,
+        ElectricConsumer,
+        SwitchableConsumer,
+
+        DoorSaveModel,
+        LootPointSaveModel,
+        RgbLampSaveModel,
+        BunkerLootButtonSaveModel
+    }
+}

@@ -1,0 +1,31 @@
+using Assets.Scripts.Models.SaveModels.TechSaveModels;
+using Assets.Scripts.Tools.WorkWithFiles;
+
+namespace Assets.Scripts.Models.SaveModels.Transport
+{
+    public class GlobalCarSaveModel : GlobalTransportSaveModel
+    {
+        public static string Type = "car";
+        public CarSaveModel CustomSaveModel;
+
+        public GlobalCarSaveModel()
+        {
+
+        }
+
+        protected override JSONObject GetCustomSaveModel()
+        {
+            return CustomSaveModel == null ? null : CustomSaveModel.GetSerializedJson();
+        }
+
+        protected override void RestoreCustomSaveModel(JSONObject saveData)
+        {
+            CustomSaveModel = new CarSaveModel(saveData);
+        }
+
+        protected override string GetSaveModelType()
+        {
+            return Type;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.UI.GameUi.Craft
+{
+    public enum CraftDescriptionViewState
+    {
+        NoItemSelected,
+        ReadyToCraft,
+        CraftInProgress
+    }
+}

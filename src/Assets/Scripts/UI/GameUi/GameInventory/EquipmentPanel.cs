@@ -1,0 +1,75 @@
+using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Assets.Scripts.Controllers.InventoryData;
+using Assets.Scripts.Controllers.World.Base;
+using Assets.Scripts.Models.Items;
+using Assets.Scripts.UI.UiBaseControllers;
+using UnityEngine;
+
+namespace Assets.Scripts.UI.GameUi.GameInventory
+{
+    public class EquipmentPanel : UiBasePanelView
+    {
+        public EquipmentSlotViewController HatSlotView;
+        public EquipmentSlotViewController VestSlotView;
+        public EquipmentSlotViewController PantsSlotView;
+        public EquipmentSlotViewController BootsSlotView;
+
+        private Inventory _equipmentInventory;
+
+        protected override void OnInitialize()
+        {
+            InitializeAfterPlayerVC();
+        }
+
+        private void InitializeAfterPlayerVC()
+        {
+            PlayerViewController playerViewController = GameManager.DataManager.MainGameLogic.LevelManager.Player;
+            _equipmentInventory = playerViewController.InventoryController.PlayerInventory.EquipmentInventory;
+            HatSlotView.Initialize();
+            HatSlotView.SetInventorySlot(_equipmentInventory.GetInventorySlotAtIndex(0));
+            HatSlotView.WearPoint = WearPoint.Head;
+            HatSlotView.UpdateView();
+            VestSlotView.Initialize();
+            VestSlotView.SetInventorySlot(_equipmentInventory.GetInventorySlotAtIndex(1));
+            VestSlotView.WearPoint = WearPoint.Body;
+            VestSlotView.UpdateView();
+            PantsSlotView.Initialize();
+            PantsSlotView.SetInventorySlot(_equipmentInventory.GetInventorySlotAtIndex(2));
+            PantsSlotView.WearPoint = WearPoint.Legs;
+            PantsSlotView.UpdateView();
+            BootsSlotView.Initialize();
+            BootsSlotView.SetInventorySlot(_equipmentInventory.GetInventorySlotAtIndex(3));
+            BootsSlotView.WearPoint = WearPoint.Feet;
+            BootsSlotView.UpdateView();
+            _equipmentInventory.OnChange += OnInventoryChanged;
+        }
+
+        public void UpdateEquipmentView()
+        {
+            HatSlotView.UpdateView();
+            VestSlotView.UpdateView();
+            PantsSlotView.UpdateView();
+            BootsSlotView.UpdateView();
+        }
+
+        private void OnInventoryChanged()
+        {
+            UpdateEquipmentView();
+        }
+
+        private void CraftModeClicked(GameObject go)
+        {
+           
+        }
+
+        private void OnDestroy()
+        {
+            if (_equipmentInventory != null && _equipmentInventory.OnChange != null)
+            {
+                _equipmentInventory.OnChange -= OnInventoryChanged;
+            }
+        }
+
+        
+    }
+}

@@ -1,0 +1,48 @@
+using Controllers.InventoryData;
+using Models.Interactive;
+using Models.Interactive.Interfaces;
+using UI.UiBaseControllers;
+using UI.UiHelpScripts;
+using UnityEngine;
+
+namespace UI.GameUi.GameInventory
+{
+    public class OilRefineryPanel : UiBasePanelView
+    {
+        public InventorySlotViewController OilSlotView;
+        public UILabel TimeLabel;
+        public UISprite ProgressSprite;
+
+        private Inventory _resultInventory;
+
+        protected override void OnInitialize()
+        {
+            OilSlotView.Initialize();
+        }
+
+        public void SetData(Inventory resultInventory)
+        {
+            OilSlotView.SetInventorySlot(resultInventory.GetInventorySlotAtIndex(0));
+            _resultInventory = resultInventory;
+            _resultInventory.OnChange += UpdateView;
+            UpdateView();
+        }
+
+        public void UpdateView()
+        {
+            OilSlotView.UpdateView();
+        }
+
+        public void UpdateStatus(float currentTime, float progress)
+        {
+            TimeLabel.text = GameHelper.GetLocalizedTimeSpan(currentTime);
+            ProgressSprite.fillAmount = progress;
+        }
+
+        void OnDestroy()
+        {
+            if (_resultInventory != null && _resultInventory.OnChange != null)
+                _resultInventory.OnChange -= UpdateView;
+        }
+    }
+}

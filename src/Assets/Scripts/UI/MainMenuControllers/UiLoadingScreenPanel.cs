@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.UI.MainMenuControllers
+{
+    public class UiLoadingScreenPanel : UiMenuPanel
+    {
+    }
+}

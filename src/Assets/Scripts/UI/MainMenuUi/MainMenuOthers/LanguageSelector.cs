@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Assets.Scripts.Models.GameSettings;
+using Assets.Scripts.UI.GameUi.HUD;
+using UnityEngine;
+
+namespace Assets.Scripts.UI.MainMenuUi.MainMenuOthers
+{
+    public class LanguageSelector : UiBaseWidget {
+        [SerializeField]
+        private UISprite _flagSprite;
+
+        private Dictionary<string, string> _langToFlag;
+
+        private SettingsManager _settingsManager;
+
+        protected override void OnInitialize() {
+            UIEventListener.Get(Root).onClick += OnWidgetClicked;
+            _settingsManager = GameManager.DataManager.ResourcesManager.SettingsManager;
+            InitializeSprites();
+            GetLanguageFromSettings();
+        }
+
+        private void GetLanguageFromSettings() {
+            _flagSprite.spriteName = _langToFlag[_settingsManager.GetCurrentLanguage()];
+        }
+
+        private void OnWidgetClicked(GameObject go) {
+            string language = _settingsManager.SetAndReturnNextLanguage();
+            _flagSprite.spriteName = _langToFlag[language];
+        }
+
+        private void InitializeSprites() {
+            _langToFlag = new Dictionary<string, string>();
+            _langToFlag["English"] = "Flag_UsEng";
+            _langToFlag["Russian"] = "Flag_Russia";
+            _langToFlag["Italian"] = "Flag_Italy";
+            _langToFlag["German"] = "Flag_Germany";
+            _langToFlag["French"] = "Flag_France";
+            _langToFlag["Spanish"] = "Flag_Spain";
+            _langToFlag["Portuguese"] = "Flag_Portugal";
+            _langToFlag["Turkish"] = "Flag_Turkey";
+            _langToFlag["Polish"] = "Flag_Poland";
+        }
+    }
+}

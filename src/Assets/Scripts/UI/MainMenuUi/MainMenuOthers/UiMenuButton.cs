@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts.UI.MainMenuUi.MainMenuOthers
+{
+    public class UiMenuButton : MonoBehaviour {
+        public GameObject Root;
+        public UISprite Background;
+        public UISprite Icon;
+        public UILabel Label;
+    }
+}

@@ -1,0 +1,7 @@
+using Assets.Scripts.UI.UiBaseControllers;
+
+namespace Assets.Scripts.UI.MainMenuUi
+{
+    public class UiLoadingScreenPanel : UiBasePanelView {
+    }
+}

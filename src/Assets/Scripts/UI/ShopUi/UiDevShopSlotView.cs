@@ -1,0 +1,35 @@
+namespace Assets.Scripts.UI.ShopUi
+{
+    using System.Collections.Generic;
+    using Controllers;
+    using Models.Items;
+    using UnityEngine;
+
+    public class UiDevShopSlotView : MonoBehaviour
+    {
+        [SerializeField] private UISprite _icon;
+        [SerializeField] private UILabel _name;
+
+        private ItemBase _itemBase;
+        private PlayerInboxController _inbox;
+
+        public void SetItem(ItemBase itemBase)
+        {
+            _itemBase = itemBase;
+            _inbox = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player.InboxController;
+            RefreshView();
+            UIEventListener.Get(this.gameObject).onClick += OnSlotClicked;
+        }
+
+        private void OnSlotClicked(GameObject go)
+        {
+            _inbox.AddToInventory(new Dictionary<ItemBase, int> {{_itemBase, 1}});
+        }
+
+        private void RefreshView()
+        {
+            _icon.spriteName = _itemBase.BaseProperties.Icon;
+            _name.text = Localization.Get(_itemBase.BaseProperties.LocalizedName);
+        }
+    }
+}

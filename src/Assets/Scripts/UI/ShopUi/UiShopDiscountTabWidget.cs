@@ -1,0 +1,24 @@
+namespace Assets.Scripts.UI.ShopUi
+{
+    using Assets.Scripts.UI.GameUi.HUD;
+    using UnityEngine;
+
+    public class UiShopDiscountTabWidget : UiBaseWidget
+    {
+        [SerializeField] UILabel _plusPercentLabel;
+
+        public void SetDiscountPercent(float percentsAmount)
+        {
+            if (percentsAmount > 0)
+            {
+                float slowRate = percentsAmount;
+                float showPercent = slowRate - (slowRate % 5f) + 5;
+                _plusPercentLabel.text = "+" + showPercent + "%";
+            }
+            else
+            {
+                Disable(false);
+            }
+        }
+    }
+}

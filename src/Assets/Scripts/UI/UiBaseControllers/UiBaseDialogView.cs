@@ -1,0 +1,16 @@
+namespace Assets.Scripts.UI.UiBaseControllers
+{
+    public class UiBaseDialogView : UiBaseView
+    {
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+
+            if (ShowParams != null && ShowParams.ContainsKey("depth"))
+            {
+                var depth = (int) ShowParams["depth"];
+                NGUITools.AdjustDepth(gameObject, depth);
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace UI.GameUi.InteractiveItemDialogs.PasscodeDoor
+{
+	public class KeypadButton : MonoBehaviour
+	{
+		public DoorWithCodeDialogView View;
+		public char Symbol;
+
+		public void OnButtonPressed()
+		{
+			View.AddSymbol(Symbol);
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.World.Base
+{
+    public class BaseWorldObject : MonoBehaviour, IInitializable
+    {
+        protected GameManager GameManager;
+
+        public virtual void Init(GameManager gameManager)
+        {
+            GameManager = gameManager;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace UI.MainMenuUi
+{
+    using Controllers;
+    using Models.SoundModels;
+    using Models.StaticData;
+    using UI.UiBaseControllers;
+    using UnityEngine;
+
+    public class UiLoadingScreenPanel : UiBasePanelView
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Models.Base;
+using Models.Enums;
+using Tools.WorkWithFiles;
+
+namespace Models.Items
+{
+    public class ItemProperties
+    {
+        public ItemProperties()
+        {
+        }
+    }
+}

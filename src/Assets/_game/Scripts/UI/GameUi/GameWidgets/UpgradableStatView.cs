@@ -1,0 +1,24 @@
+using UnityEngine;
+// ReSharper disable InconsistentNaming
+
+namespace UI.GameUi.GameWidgets
+{
+    public class UpgradableStatView : MonoBehaviour
+    {
+        public UISprite StatIcon;
+        public UILabel StatTitle;
+        public UILabel StatLevelInfo;
+        public UILabel StatProgressInfo;
+        public UISprite StatProgressSprite;
+
+        public void Initialize()
+        {
+            UpdateView();
+        }
+
+        public void UpdateView()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using Controllers;
+using Controllers.MainManagers.EventBus;
+using Controllers.MainManagers.EventBus.Messages;
+using Controllers.World.Base;
+using Controllers.World.BaseBuildings;
+using Models.Items;
+using UnityEngine;
+
+namespace UI.GameUi.HUD
+{
+    public class PlayerUiController : MonoBehaviour, ISubscriber
+    {
+        public GamePlayScreenView GameScreenView { get; private set; }
+
+        public void Initialize()
+        {
+            GameScreenView = GameManager.Instance.DisplayManager.GetCurrentScreenView() as GamePlayScreenView;
+            GameScreenView.InitializeAfterPlayerVC();
+            EventBus.Instance.Subscribe(Topic.PlayerLevelUpdate, this);
+        }
+
+        public void SetCenterInfoText(string textStr)
+        {
+            GameScreenView.InteractiveObjectHint.SetText(textStr);
+        }
+
+        public void ShowLogText(string textStr)
+        {
+            GameScreenView.ResourceIncomeWidget.SetData(string.Empty, string.Empty, textStr);
+        }
+
+        public void ShowNotification(string text, float timeout = 3f)
+        {
+            GameScreenView.NotificationWidget.Show(text, timeout);
+        }
+        
+        public void ShowItemAddedText(ItemHolder itemHolderAdded)
+        {
+            GameScreenView.ResourceIncomeWidget.SetItem(itemHolderAdded);
+        }
+
+        public void ShowItemDroppedText(string spriteName, string amountLabelText, string nameLabelText)
+        {
+           GameScreenView.ResourceIncomeWidget.SetData(spriteName, amountLabelText, nameLabelText);
+        }
+
+        public void ShowDamageWidgetText(string spriteName, string amountLabelText, string nameLabelText)
+        {
+            GameScreenView.ResourceIncomeWidget.SetData(spriteName, amountLabelText, nameLabelText);
+        }
+
+        public void ShowBaseBuildingInfo(BaseBuilding building)
+        {
+            GameScreenView.BaseBuildingStateInfoView.RefreshBuildingState(building);
+        }
+
+        public void EnableConstructionHelpButtons(bool enableButtons)
+        {
+            if (enableButtons)
+            {
+                GameScreenView.ConstructionButtons.Enable();
+            }
+            else
+            {
+                GameScreenView.ConstructionButtons.Disable();
+            }
+        }
+
+        public void ShowDamageEffect()
+        {
+            GameScreenView.UiScreenEffects.ShowDamageEffect();
+        }
+
+        public void UpdateGetItemButton(ItemBase item)
+        {
+            GameScreenView.ActionButtons.UpdateGetItemButton(item);
+        }
+
+        public void EnableWorkbenchMarker(bool needEnable)
+        {
+            if (GameScreenView.CraftViewHud.WorkbenchMarker != null)
+            {
+                GameScreenView.CraftViewHud.WorkbenchMarker.SetActive(needEnable);
+            }
+        }
+
+        public void EnableNoConstructionMarker(bool needEnable)
+        {
+            GameScreenView.NoConstructionGo.SetActive(needEnable);
+        }
+
+        public void ReceiveMessage(BaseEventBusMessage baseMessage)
+        {
+            if (GameManager.Instance.DataManager.MainGameLogic.LevelManager.IsPlayerInSafePlace())
+            {
+                GameManager.Instance.DisplayManager.ShowDialogView("LevelUpDialog", new Dictionary<string, object>()
+                {
+                    {"new_level", ((PlayerLevelUpdateMessage) baseMessage).CurrentLevel}
+                });
+            }
+            
+        }
+
+        private void OnDestroy()
+        {
+            EventBus.Instance.Unsubscribe(Topic.PlayerLevelUpdate ,this);
+        }
+    }
+}

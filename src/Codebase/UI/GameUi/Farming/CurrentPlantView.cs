@@ -1,0 +1,52 @@
+using System;
+using Assets.Scripts.Controllers.World.Farming;
+using Assets.Scripts.Models;
+using Assets.Scripts.UI.UiHelpScripts;
+using UnityEngine;
+
+namespace Assets.Scripts.UI.GameUi.Farming {
+	public class CurrentPlantView : MonoBehaviour {
+		public UISprite PlantIcon;
+		public UILabel PlantTitle;
+		public UILabel PlantDescription;
+		public UILabel TimeProgressLabel;
+		public UISprite TimeProgressSprite;
+		public UILabel WaterLabel;
+		public UISprite WaterProgressSprite;
+
+		private GardenBedController _gardenBed;
+
+		public void Init(GardenBedController gardenBed) {
+			_gardenBed = gardenBed;
+			UpdateInfo();
+		}
+
+		public void UpdateInfo() {
+			if (_gardenBed.CurrentPlant != null) {
+				var item = FactoryManager.ItemBasePool.GetItem(_gardenBed.CurrentPlant.FinalItemName);
+				PlantIcon.spriteName = item.Icon;
+				PlantTitle.text = Localization.Get(item.LocalizedName);
+				PlantDescription.text = string.Format(Localization.Get("ui-you_will_get"), Localization.Get(item.LocalizedName), _gardenBed.CurrentPlant.FinalItemAmount);
+			}
+		}
+
+		public void Refresh() {
+			if (gameObject.activeInHierarchy && _gardenBed != null && _gardenBed.CurrentPlant != null && !_gardenBed.IsGrowUpFinished) {
+				TimeSpan difTime;
+				DateTime date=DateTime.Now;
+				difTime = date.Subtract(_gardenBed.PlantTime);
+				float timeProgress= (float)(difTime.TotalSeconds / (_gardenBed.CurrentPlant.HoursToGrow*3600f));
+				if (timeProgress > 1) {
+					timeProgress = 1;
+				} else {
+					TimeProgressSprite.fillAmount = timeProgress;
+					TimeProgressLabel.text = GameHelper.GetLocalizedTimeSpan(_gardenBed.FinishGrowTime.Subtract(DateTime.Now));
+				}
+			}
+		}
+
+		private void Update() {
+			Refresh();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SkipButtonController : MonoBehaviour {
+	public UISprite MoneyIcon;
+	public UILabel SkipPriceLabel;
+}

@@ -1,0 +1,7 @@
+namespace Models.Interactive
+{
+    public class EmptyTemplate : TemplateBase
+    {
+        
+    }
+}

@@ -1,0 +1,242 @@
+using Assets.Scripts.Controllers.World.Base;
+using Assets.Scripts.Multiplayer;
+using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.Items;
+using Assets.Scripts.Models.MultiplayerWorld;
+using System.Collections.Generic;
+using UnityEngine;
+using Assets.Scripts.Controllers.Characters;
+using Assets.Scripts.Models;
+using Assets.Scripts.Controllers.World;
+
+namespace Assets.Scripts.Controllers.Multiplayer
+{
+    public class MainMultiplayerController : MonoBehaviour, MPUpdateListener
+    {
+        public GameManager GameManager { get; private set; }
+        public MultiplayerControllerState MpState { get; private set; }
+        public MultiplayerType MpType { get; private set; }
+        public bool IsInitialized { get; private set; }
+
+        private int _playerCount;
+        private readonly List<string> _opponentsToRemove = new List<string>();
+
+
+        public GooglePlayGamesMultiplayerController GPlayMpController { get; private set; }
+
+
+        public void Init(GameManager gameManager)
+        {
+            GameManager = gameManager;
+            _playerCount = 0;
+            MpState = MultiplayerControllerState.Default;
+            MpType = MultiplayerType.Forge;
+
+            GPlayMpController = new GooglePlayGamesMultiplayerController(GameManager);
+            GPlayMpController.UpdateListener = this;
+
+            IsInitialized = true;
+        }
+
+        public void StartServer()
+        {
+            if (MpType == MultiplayerType.Forge)
+            {
+                MpState = MultiplayerControllerState.Host;
+            }
+        }
+
+        public void StartClient(string serverIp = null)
+        {
+        }
+
+        public void Disconnect()
+        {
+        }
+
+        public string GetMyIpAdress()
+        {
+            return "server wasnt created";
+        }
+
+        public bool IsOnline()
+        {
+            return MpState == MultiplayerControllerState.Host || MpState == MultiplayerControllerState.Connected;
+        }
+
+        public bool IsCanSaveGame()
+        {
+            return MpState == MultiplayerControllerState.Default || MpState == MultiplayerControllerState.Host;
+        }
+
+        public void SendReliableJsonMessage(string originalJson)
+        {
+            if (MpType == MultiplayerType.GooglePlayGames)
+            {
+                GPlayMpController.SendEncryptedJsonMessage(originalJson);
+            }
+            Debug.LogWarning("Json message send");
+        }
+
+        public void SendReliableJsonMessagePacked(List<string> originalJsonMessages)
+        {
+            Debug.LogWarning("Pcked Json message send");
+        }
+
+        public void RemoveOpponent(string playerId)
+        {
+
+        }
+
+
+        public void OnServerDisconnected()
+        {
+            GameManager.LoadMainMenu();
+        }
+
+
+        public void HostInfoReceived(string senderId)
+        {
+
+        }
+
+
+        public void SetupMultiplayerGame()
+        {
+        }
+
+        private void SendWorldInformation()
+        {
+
+            List<WorldItem> ls1 = new List<WorldItem>(WorldObjectsPool.WorldItemsPool.Values);
+            var json1 = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", ls1, null);
+
+            Dictionary<IBaseInteractive, ItemBase> sendingObjs = new Dictionary<IBaseInteractive, ItemBase>();
+
+            foreach (var itm in GameManager.LevelManager.GroundPlacedItemsController.PlacedItems)
+            {
+                ItemBase ib = FactoryManager.ItemBasePool.GetItem(itm.Value);
+                IBaseInteractive bi = itm.Key.GetComponent<IBaseInteractive>();
+
+                if (ib != null && bi != null)
+                {
+                    sendingObjs.Add(bi, ib);
+                }
+            }
+
+
+            var json2 = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateInteractiveItem", sendingObjs, null);
+
+            List<ResourceProducer> ls3 = new List<ResourceProducer>(WorldObjectsPool.ResourceSpawnersPool.Values);
+            var json3 = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", ls3, null);
+            var jsonAnimals = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateAnimals", null, null);
+        }
+
+        public void ReceiveWorldInformation()
+        {
+        }
+
+        public void SendMyUpdate(Vector3 position, Vector3 eulerRotation)
+        {
+
+        }
+
+        public void SendMyAnimationUpdate(int animType)
+        {
+            if (MpType == MultiplayerType.Forge)
+            {
+            }
+        }
+
+        public void SendAnimalUpdate(Vector3 position, Vector3 eulerRotation, int animalId)
+        {
+
+        }
+
+        public void SendAnimalAnimationUpdate(int animationId, int animalId)
+        {
+
+        }
+
+        public void SendAnimalDamaged(int damage, int animalId)
+        {
+
+        }
+
+        public void UpdateReceived(string senderId, float posX, float posY, float posZ, float rotX, float rotY, float rotZ)
+        {
+            if (IsOnline())
+            {
+
+            }
+        }
+
+
+        public void AnimationUpdateReceived(string senderId, int animationType)
+        {
+            if (IsOnline())
+            {
+
+            }
+        }
+
+        public void ActionUpdateReceived(string senderId, int actionType, int targetObjectId)
+        {
+            if (IsOnline())
+            {
+
+            }
+        }
+        public void AnimalUpdateReceived(Vector3 position, Vector3 rotation, int animalId)
+        {
+            if (IsOnline())
+            {
+                if (WorldObjectsPool.AnimalsPool.ContainsKey(animalId))
+                {
+                    BasicLifeForm animal = WorldObjectsPool.AnimalsPool[animalId];
+                }
+            }
+        }
+
+        public void AnimalAnimationUpdateReceived(int animation, int animalId)
+        {
+            if (IsOnline())
+            {
+                if (WorldObjectsPool.AnimalsPool.ContainsKey(animalId))
+                {
+                    BasicLifeForm animal = WorldObjectsPool.AnimalsPool[animalId];
+                }
+            }
+        }
+
+        public void AnimalDamageReceived(int damagePoints, int animalId)
+        {
+            if (IsOnline())
+            {
+                if (WorldObjectsPool.AnimalsPool.ContainsKey(animalId))
+                {
+                    BasicLifeForm animal = WorldObjectsPool.AnimalsPool[animalId];
+                }
+            }
+        }
+
+        public void ClearWorldInfo()
+        {
+            WorldObjectsPool.ClearWorld();
+            ClearConstructions();
+        }
+
+        public void ClearConstructions()
+        {
+
+        }
+
+        private void Update()
+        {
+            if (_opponentsToRemove.Count > 0)
+            {
+                _opponentsToRemove.Clear();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions
+{
+	public class MeleeAttack : BasePlayerAction
+	{
+		public override void Init()
+		{
+			base.Init();
+			_actionTime = 0.92f;
+			_hitTime = 0.458f;
+
+			_currentActionTime = 0;
+		}
+	}
+}

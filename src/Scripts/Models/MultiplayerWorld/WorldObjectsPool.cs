@@ -1,0 +1,49 @@
+using Models.Interactive;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Models.MultiplayerWorld
+{
+    public class WorldObjectsPool
+    {
+        public static int FreeInteractiveObjId = 0;
+
+        public static Dictionary<int, GroundPlacedBase> InteractiveObjectsPool;
+
+        public static void AddGroundPlacedItem(GroundPlacedBase item, int globalId = -1)
+        {
+            if (InteractiveObjectsPool == null) InteractiveObjectsPool = new Dictionary<int, GroundPlacedBase>();
+
+            if (globalId == -1)
+            {
+                InteractiveObjectsPool[FreeInteractiveObjId] = item;
+                item.GlobalId = FreeInteractiveObjId;
+                FreeInteractiveObjId++;
+            }
+            else
+            {
+                InteractiveObjectsPool[globalId] = item;
+                item.GlobalId = globalId;
+            }
+        }
+
+        public static void RemoveGroundPlacedItem(int item)
+        {
+            if (InteractiveObjectsPool == null) InteractiveObjectsPool = new Dictionary<int, GroundPlacedBase>();
+
+            if (InteractiveObjectsPool.ContainsKey(item))
+            {
+                InteractiveObjectsPool[item].ManualDestroy();
+                InteractiveObjectsPool.Remove(item);
+            }
+            else
+            {
+                Debug.LogError("Interactive item with ID " + item + " not found");
+            }
+        }
+
+        public static void ClearWorld()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Models.PlayerItems.HandsControllers
+{
+    public class NoHandsController : BaseHandsController
+    {
+        
+    }
+}

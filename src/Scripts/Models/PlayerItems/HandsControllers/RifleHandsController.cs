@@ -1,0 +1,18 @@
+namespace Models.PlayerItems.HandsControllers
+{
+    public class RifleHandsController : BaseHandsController
+    {
+        protected override void InitAnimations()
+        {
+            base.InitAnimations();
+            Animations[HandsAnimationType.Idle] = "Idle";
+            Animations[HandsAnimationType.Attack] = "Attack";
+            Animations[HandsAnimationType.Reload] = "Reload";
+            Animations[HandsAnimationType.Run] = "Run";
+            Animations[HandsAnimationType.Aim] = "Aim";
+            Animations[HandsAnimationType.AttackSniper] = "AttackSniper";
+            Animations[HandsAnimationType.AttackShotgun] = "AttackShotgun";
+            Animations[HandsAnimationType.AttackRg6] = "AttackRg6";
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Models.PlayerItems.HandsControllers
+{
+    public class RodHandsController : BaseHandsController
+    {
+        public GameObject RodObject;
+
+        protected override void InitAnimations()
+        {
+            base.InitAnimations();
+            Animations[HandsAnimationType.Idle] = "BaseIdle";
+            Animations[HandsAnimationType.Attack] = "Pull";
+            Animations[HandsAnimationType.Show] = "Show";
+            Animations[HandsAnimationType.Run] = "Run";
+            Animations[HandsAnimationType.Custom] = "FishBite";
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Controllers;
+using Controllers.World.Base;
+using Models.Items;
+using UI.Quests;
+using UI.UiHelpScripts;
+using UI.UiScreens.Main;
+using UnityEngine;
+
+namespace Models.PlayerItems.ItemControllers
+{
+    public class BoatItemController : BaseItemController
+    {
+        protected override void OnControllerInitialize()
+        {
+            base.OnControllerInitialize();
+            SelectedItem = null;
+        }
+
+        protected override void OnControllerEnable()
+        {
+            base.OnControllerEnable();
+            GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerUiController.GameScreenView.SetScreenMode("HUD_Boat");
+        }
+    }
+}

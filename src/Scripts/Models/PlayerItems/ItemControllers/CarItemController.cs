@@ -1,0 +1,26 @@
+using Controllers;
+using Controllers.World.Base;
+using Models.Items;
+using UI.Quests;
+using UI.UiHelpScripts;
+using UI.UiScreens.Main;
+using UnityEngine;
+using Tools;
+
+namespace Models.PlayerItems.ItemControllers
+{
+    public class CarItemController : BaseItemController
+    {
+        protected override void OnControllerInitialize()
+        {
+            base.OnControllerInitialize();
+            SelectedItem = null;
+        }
+
+        protected override void OnControllerEnable()
+        {
+            base.OnControllerEnable();
+            GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerUiController.GameScreenView.SetScreenMode("HUD_Car");
+        }
+    }
+}

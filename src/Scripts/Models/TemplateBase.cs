@@ -1,0 +1,10 @@
+namespace Models
+{
+    public abstract class TemplateBase
+    {
+        protected TemplateBase()
+        {
+
+        }
+    }
+}

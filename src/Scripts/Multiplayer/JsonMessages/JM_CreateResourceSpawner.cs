@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
+
+namespace Assets.Scripts.Multiplayer.JsonMessages
+{
+    public class JM_CreateResourceSpawner
+    {
+        public string MessageType = "JM_CreateResourceSpawner";
+
+        /// <summary>
+        /// Id of next free resource spawner may send this if this IS EMPTY
+        /// </summary>
+        public int CurrentFreeId = -1;
+
+        public List<ResourceSpawnerCreateCommand> Items;
+
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
+
+namespace Assets.Scripts.Multiplayer.JsonMessages
+{
+    /// <summary>
+    ///  Mesage containig info about destroyed contruction part - destore part visually
+    /// </summary>
+    public class JM_DestroyConstructionPart
+    {
+        public string MessageType = "JM_DestroyConstructionPart";
+
+        public List<ConstructionPartChangeCommand> ConstructionParts;
+
+    }
+}

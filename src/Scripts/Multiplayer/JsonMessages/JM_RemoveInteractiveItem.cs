@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Multiplayer.JsonMessages
+{
+    public class JM_RemoveInteractiveItem
+    {
+
+        public string MessageType = "JM_RemoveInteractiveItem";
+
+        public List<int> ItemIds;
+    }
+}

@@ -1,0 +1,24 @@
+using Assets.Scripts.Controllers;
+using UnityEngine;
+
+namespace Assets.Scripts.Multiplayer
+{
+    /// <summary>
+    /// Recievs JSON messages from server
+    /// </summary>
+    public class JsonMessagesManager : MonoBehaviour
+    {
+        private GameManager _gameManager;
+
+        public void Init(GameManager gameManager)
+        {
+            _gameManager = gameManager;
+
+        }
+
+        public void JsonMessageReceived(string receivedJson)
+        {
+           
+        }
+    }
+}

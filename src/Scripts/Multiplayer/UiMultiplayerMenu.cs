@@ -1,0 +1,15 @@
+using Assets.Scripts.UI.MainMenuControllers;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Scripts.Multiplayer
+{
+    public class UiMultiplayerMenu : UiMenuPanel
+    {
+        public GameObject InviteFriendButton;
+        public GameObject AcceptInviteButton;
+        public GameObject RandomMatchButton;
+
+        public GameObject BackButton;
+    }
+}

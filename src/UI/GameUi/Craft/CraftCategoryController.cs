@@ -1,0 +1,25 @@
+using System;
+using Assets.Scripts.Models.Items;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Assets.Scripts.UI.GameUi.Craft {
+	public class CraftCategoryController : MonoBehaviour {
+		public CraftCategory Category;
+		public UISprite Background;
+		public UISprite Icon;
+
+		private CraftPanel _panel;
+		private bool _isSelected;
+
+		public void Initialize(CraftPanel panel) {
+			_panel = panel;
+		}
+
+		public void Select(bool selected) {
+			_isSelected = selected;
+			Background.color = !_isSelected ? _panel.CategoryInactiveColor : _panel.CategoryActiveColor;
+			Icon.color = Background.color;
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.Items;
+using Assets.Scripts.UI.GameUi.HUD;
+using UnityEngine;
+
+namespace Assets.Scripts.UI.GameUi.Craft {
+	public class CraftRecipeView : UiBaseWidget {
+		public List<CraftRecipeItemView> RecipeItemViewList;
+
+		protected override void OnInitialize() {
+			foreach (var recipeItemView in RecipeItemViewList) {
+				recipeItemView.gameObject.SetActive(false);
+			}
+		}
+
+		public void SetItemRecipe(Dictionary<string, int> recipeDictionary, int itemCraftAmount) {
+			var index = 0;
+			foreach (var recipeItemView in RecipeItemViewList) {
+				recipeItemView.gameObject.SetActive(false);
+			}
+
+			foreach (var material in recipeDictionary) {
+				int amountInInventory = GameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName(material.Key);
+				ItemBase item = FactoryManager.ItemBasePool.GetItem(material.Key);
+				if (RecipeItemViewList.Count > index) {
+					RecipeItemViewList[index].SetItem(item, material.Value * itemCraftAmount, amountInInventory);
+					RecipeItemViewList[index].gameObject.SetActive(true);
+				}
+				index++;
+			}
+		}
+	}
+}

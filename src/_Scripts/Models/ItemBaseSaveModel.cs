@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Models
+{
+    public class ItemBaseSaveModel
+    {
+        public string ItemName;
+    }
+
+}

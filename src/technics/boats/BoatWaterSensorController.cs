@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using Controllers.World.Water;
+using UnityEngine;
+
+namespace Controllers.World.Boats
+{
+    public class BoatWaterSensorController : MonoBehaviour
+    {
+        public bool InWater { get; private set; }
+        private List<Collider> _waterVolumes;
+        private Transform _cachedTransform;
+        private bool _initialized;
+
+        public void Initialize()
+        {
+            _waterVolumes = new List<Collider>();
+            WaterVolumeController[] volumes = FindObjectsOfType<WaterVolumeController>();
+            foreach (WaterVolumeController volume in volumes)
+            {
+                Collider collider = volume.GetComponent<Collider>();
+                if (collider != null)
+                {
+                    _waterVolumes.Add(collider);
+                }
+            }
+            _cachedTransform = transform;
+            _initialized = true;
+        }
+
+        private void Update()
+        {
+            if (!_initialized)
+            {
+                return;
+            }
+
+            InWater = IsInWater();
+        }
+
+        private bool IsInWater()
+        {
+            foreach (Collider volume in _waterVolumes)
+            {
+                Bounds bounds = volume.bounds;
+                if (bounds.Contains(_cachedTransform.position))
+                {
+                    if (Terrain.activeTerrain.SampleHeight(_cachedTransform.position) < volume.bounds.max.y)
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+    }
+}
