@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.ScriptedScenes
+namespace Controllers.ScriptedScenes
 {
     public class FullScreenTextController : MonoBehaviour
     {

@@ -4,6 +4,7 @@ using UI.LoadingUi;
 using UI.UiBaseControllers;
 using UI.UiHelpScripts;
 using UI.UiHelpScripts.Tooltips;
+using Controllers.ScriptedScenes;
 using UnityEngine;
 
 namespace Controllers

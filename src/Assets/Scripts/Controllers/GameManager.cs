@@ -1,6 +1,5 @@
 using UnityEngine;
 using Controllers;
-using Controllers.Localization;
 using Models;
 using Controllers.MainManagers;
 

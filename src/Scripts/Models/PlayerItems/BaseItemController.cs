@@ -6,7 +6,6 @@ using Models.GameSettings;
 using UI.UiHelpScripts;
 using UI.UiScreens.Main;
 using UnityEngine;
-using UnityStandardAssets.Effects;
 using Tools;
 using UI.UiHelpScripts.Inventory;
 

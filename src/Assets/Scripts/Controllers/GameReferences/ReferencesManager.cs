@@ -1,11 +1,10 @@
-using Assets.Scripts.WorkWithFiles;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Ionic.Zip;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.GameReferences
+namespace Controllers.MainManagers.GameReferences
 {
     public class ReferencesManager
     {

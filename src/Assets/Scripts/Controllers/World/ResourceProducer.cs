@@ -6,7 +6,6 @@ using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
 using Controllers.World.Base;
 using Controllers.World.Spawn;
-using graphics.Effects;
 using Models;
 using Models.Base;
 using Models.GameSettings;

@@ -1,5 +1,3 @@
-using graphics.Shaders.ParticlesAdditive;
-using graphics.Shaders.UberShader;
 using UnityEngine;
 
 namespace Controllers.World

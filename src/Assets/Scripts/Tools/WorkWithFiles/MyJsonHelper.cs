@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Tools.WorkWithFiles
 {
-    public class MyJsonHelper
+    public static class MyJsonHelper
     {
         //Json to custom
         public static JSONObject GetJsonObjField(JSONObject jsonObj, string field)
@@ -17,7 +17,7 @@ namespace Tools.WorkWithFiles
             return new JSONObject();
         }
 
-        public static int GetIntField(JSONObject jsonObj, string field, int defaultValue = 0)
+        public static int GetIntField(this JSONObject jsonObj, string field, int defaultValue = 0)
         {
             if (jsonObj.HasField(field))
             {
@@ -27,7 +27,7 @@ namespace Tools.WorkWithFiles
             return defaultValue;
         }
 
-        public static float GetFloatField(JSONObject jsonObj, string field, float defaultValue = 0)
+        public static float GetFloatField(this JSONObject jsonObj, string field, float defaultValue = 0)
         {
             if (jsonObj.HasField(field))
             {
@@ -47,7 +47,7 @@ namespace Tools.WorkWithFiles
             return defaultValue;
         }
 
-        public static string GetStringField(JSONObject jsonObj, string field, string defaultValue = "")
+        public static string GetStringField(this JSONObject jsonObj, string field, string defaultValue = "")
         {
             if (jsonObj.HasField(field))
             {
@@ -74,7 +74,7 @@ namespace Tools.WorkWithFiles
             return result;
         }
 
-        public static Vector3 GetVector3Field(JSONObject jsonObj, string field)
+        public static Vector3 GetVector3Field(this JSONObject jsonObj, string field)
         {
             List<float> values = GetListFloatField(jsonObj, field);
 
@@ -140,7 +140,7 @@ namespace Tools.WorkWithFiles
             return result;
         }
 
-        public static List<string> GetListStringField(JSONObject jsonObj, string field)
+        public static List<string> GetListStringField(this JSONObject jsonObj, string field)
         {
             List<string> result = new List<string>();
 
@@ -308,7 +308,7 @@ namespace Tools.WorkWithFiles
             return result;
         }
 
-        public static Range GetRange(JSONObject jsonObj, int minDefault = 0, int maxDefault = 1)
+        public static Range GetRange(this JSONObject jsonObj, int minDefault = 0, int maxDefault = 1)
         {
             Range range = new Range();
             range.Min = !jsonObj.HasField("min") ? minDefault : (int)jsonObj["min"].n;
@@ -403,7 +403,7 @@ namespace Tools.WorkWithFiles
             jsonObj.AddField(fieldName, obj);
         }
 
-        public static void AddVector3(JSONObject jsonObj, Vector3 inputVector3, string fieldName)
+        public static void AddVector3(this JSONObject jsonObj, Vector3 inputVector3, string fieldName)
         {
             JSONObject obj = new JSONObject(JSONObject.Type.ARRAY);
             obj.Add(inputVector3.x);

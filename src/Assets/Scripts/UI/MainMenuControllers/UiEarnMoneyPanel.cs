@@ -5,7 +5,6 @@ using Assets.Scripts.UI.MainMenuControllers;
 using Assets.UnityAds.Scripts;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using ShowResult = Assets.UnityAds.Scripts.ShowResult;
 
 public class UiEarnMoneyPanel : UiMenuPanel
 {

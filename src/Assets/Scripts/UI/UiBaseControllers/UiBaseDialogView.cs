@@ -1,4 +1,4 @@
-namespace Assets.Scripts.UI.UiBaseControllers
+namespace UI.UiBaseControllers
 {
     public class UiBaseDialogView : UiBaseView
     {

@@ -1,6 +1,6 @@
-namespace Assets.Scripts.UI.UiBaseControllers
+namespace UI.UiBaseControllers
 {
-    using Assets.Scripts.Controllers.Characters.PlayerControllers;
+    using Controllers.Characters.PlayerControllers;
 
     public class UiBasePlayerPanelView : UiBasePanelView
     {

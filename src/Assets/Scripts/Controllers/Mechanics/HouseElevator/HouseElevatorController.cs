@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Controllers.MainManagers.EventBus;
-using graphics;
 using Models;
 using Models.Interactive.Electricity;
 using Models.MapConstructions;

@@ -3,7 +3,6 @@ using Controllers.InventoryData;
 using Controllers.Target;
 using Controllers.World.Base;
 using DG.Tweening;
-using graphics.Effects;
 using Models;
 using Models.FactoryManager;
 using Models.GameSettings;

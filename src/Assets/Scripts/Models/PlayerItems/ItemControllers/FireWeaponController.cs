@@ -4,7 +4,6 @@ using Controllers;
 using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.World.Base;
 using DG.Tweening;
-using graphics.Effects;
 using Models.Items;
 using UnityEngine;
 

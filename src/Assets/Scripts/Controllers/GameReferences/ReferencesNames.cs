@@ -1,0 +1,33 @@
+namespace Controllers.MainManagers.GameReferences
+{
+    public enum ReferencesNames
+    {
+        Animals,
+        BaseBuildings,
+        ConstructionLinksData,
+        DailyBonus,
+        GameColorSchemes,
+        GameSettingsPresets,
+        GameWorldTimeData,
+        ItemStorageTypes,
+        Items,
+        MoneyShop,
+        Paths,
+        PetsData,
+        PlantsData,
+        PlayerCustomPanelData,
+        PlayerInitialData,
+        PlayerStats,
+        PrePlacedBuildings,
+        ProducerTemplates,
+        Quests,
+        Recipes,
+        SaveGameTest,
+        ScenesData,
+        SlotRequirements,
+        SocialData,
+        StartGameConfiguration,
+        TestConfiguration,
+        TransportData
+    }
+}

@@ -1,0 +1,9 @@
+namespace Controllers.GameScenesManagement
+{
+    public enum GameSceneType
+    {
+        Core,
+        GameLevel,
+        GlobalWorld
+    }
+}

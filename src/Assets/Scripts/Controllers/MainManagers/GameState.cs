@@ -1,0 +1,12 @@
+namespace Controllers.MainManagers
+{
+    public enum GameState
+    {
+        GameLogicInitializationState,
+        GameLogicLoadingSceneState,
+        GameLogicOnLevelLoadState,
+        GameLogicRestoreLevelFromSaveState,
+        GameLogicLocalLevelState,
+        GameLogicGlobalMapState
+    }
+}

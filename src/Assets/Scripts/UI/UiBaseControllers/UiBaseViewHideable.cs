@@ -1,0 +1,38 @@
+namespace UI.UiBaseControllers
+{
+    /// <summary>
+    /// A view that can be hidden and shown again without closing it.
+    /// </summary>
+    public class UiBaseViewHideable : UiBaseView
+    {
+        protected override void OnOpen()
+        {
+            Show();
+        }
+
+        public void Show()
+        {
+            Root.SetActive(true);
+            OnShow();
+        }
+
+        public void Hide()
+        {
+            Root.SetActive(false);
+            OnHide();
+        }
+
+        public bool IsShown()
+        {
+            return Root.activeSelf;
+        }
+
+        protected virtual void OnShow()
+        {
+        }
+
+        protected virtual void OnHide()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace UI.UiHelpScripts.Tooltips
+{
+    public enum UiTooltipType
+    {
+        Inventory,
+        ItemHolderSimple,
+        ItemHolderSlot
+    }
+}
