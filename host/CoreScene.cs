@@ -1,5 +1,6 @@
 // The start: does the engine's part and no more. It creates the "Core" scene's root objects in code (the NGUI
-// UIRoot with its UICamera, and the GameManager game object) and runs frames of the engine stand-in.
+// UIRoot with its UICamera, the ads player that the shop finds in the scene, and the GameManager game object) and runs
+// frames of the engine stand-in.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -16,7 +17,7 @@ namespace Host
             return Assembly.Load("Game").GetType(fullName);
         }
 
-        // The Core scene's root objects; returns the GameManager game object, or null while the game manager is not in the build.
+        // The Core scene's root objects (UI Root, RewardedVideoPlayer, GameManager); returns the GameManager game object, or null while the game manager is not in the build.
         public static GameObject Create()
         {
             var uiRoot = new GameObject("UI Root");
@@ -27,6 +28,12 @@ namespace Host
             camera.transform.SetParent(uiRoot.transform, false);
             camera.AddComponent<Camera>();
             camera.AddComponent<UICamera>();
+
+            var adPlayerType = GameType("Controllers.MainManagers.RewardedVideoPlayer");
+            if (adPlayerType != null)
+            {
+                new GameObject("RewardedVideoPlayer").AddComponent(adPlayerType);
+            }
 
             var gameManagerType = GameType(GameManagerTypeName);
             if (gameManagerType == null)

@@ -15,7 +15,8 @@ namespace Models.SaveModels.BoatsSaveModels
         #region Constructors
         public BoatSaveModel(JSONObject jsonObject)
         {
-            EngineSaveModel = new BoatEngineSaveModel(jsonObject["EngineSaveModel"]);
+            EngineSaveModel = new BoatEngineSaveModel();
+            EngineSaveModel.RestoreFromJson(jsonObject["EngineSaveModel"]);
             GasTankSaveModel = new BoatGasTankSaveModel(jsonObject["GasTankSaveModel"]);
             RepairSlot = new InventorySlotSaveModel(MyJsonHelper.GetJsonObjField(jsonObject, "RepairSlot"));
             FuelSlot = new InventorySlotSaveModel(MyJsonHelper.GetJsonObjField(jsonObject, "FuelSlot"));

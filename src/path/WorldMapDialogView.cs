@@ -3,7 +3,6 @@ using Controllers.GameScenesManagement;
 using Controllers.MainManagers;
 using UI.UiBaseControllers;
 using System.Collections.Generic;
-using UI.Controls;
 using UnityEngine;
 
 namespace UI.GameUi.GameDialogs

@@ -44,7 +44,7 @@ namespace Models.Interactive
             OnProgress = saveModel.OnProgress;
         }
 
-        public void SetConversionRecipe(ConversionRecipe recipe)
+        public void SetConversionRecipe(ConversionRecipe recipe = null)
         {
             CurrentRecipe = recipe;
             MainItemProcessing = GetMainItemProcessing();

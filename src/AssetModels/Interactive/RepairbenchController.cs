@@ -12,7 +12,6 @@ using Models.Items;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using UI.GameUi.GameInventory;
-using UI.GameUi.SkipPriceProcess;
 using UnityEngine;
 
 namespace Models.Interactive

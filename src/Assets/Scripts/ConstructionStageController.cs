@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.Models.MapConstructions;
+using Models.MapConstructions;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

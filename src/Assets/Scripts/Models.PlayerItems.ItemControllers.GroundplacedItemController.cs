@@ -84,7 +84,7 @@ namespace Models.PlayerItems.ItemControllers
         {
             _groundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(item, referenceObj.transform.position,
                                                                           referenceObj.transform.rotation.eulerAngles);
-            ReduceItemAmount();
+            ReduceItemAmount(1);
         }
 
         private bool CanPlaceThisType()

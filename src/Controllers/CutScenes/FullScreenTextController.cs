@@ -1,9 +1,10 @@
 using System.Collections;
+using UI.UiBaseControllers;
 using UnityEngine;
 
 namespace Controllers.ScriptedScenes
 {
-    public class FullScreenTextController : MonoBehaviour
+    public class FullScreenTextController : UiBasePanelView
     {
         public UILabel Text;
 

@@ -1,6 +1,5 @@
 using Controllers.MainManagers;
 using Controllers.World.Technics.TransportCustomization;
-using Controllers.World.Vehicles;
 using Models.SaveModels.Transport;
 using UnityEngine;
 

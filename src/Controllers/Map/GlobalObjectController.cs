@@ -1,5 +1,3 @@
-using Controllers.BaseInteractiveObjectControllers;
-using Controllers.Extensions;
 using Controllers.MainManagers;
 using Controllers.MainManagers.ModelViewEvent;
 using Controllers.World.GlobalWorldScripts;

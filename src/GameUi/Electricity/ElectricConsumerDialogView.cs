@@ -1,10 +1,10 @@
 using System;
-using Assets.Scripts.Controllers.World.Technics;
-using Assets.Scripts.Models.Interactive.Electricity.Base;
-using Assets.Scripts.UI.UiBaseControllers;
-using Assets.Scripts.Utility.UI;
+using Controllers.World.Technics;
+using Models.Interactive.Electricity.Base;
+using UI.UiBaseControllers;
+using Utility.UI;
 
-namespace Assets.Scripts.UI.GameUi.Electricity {
+namespace UI.GameUi.Electricity {
 	public class ElectricConsumerDialogView : UiBaseDialogView {
 		public UnityEngine.GameObject CloseButton;
 		public SelectableList SelectableList;

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.World.Technics;
-using Assets.Scripts.Models.Interactive.Electricity.Base;
-using Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit;
-using Assets.Scripts.UI.UiBaseControllers;
-using Assets.Scripts.Utility.UI;
+using Controllers.World.Technics;
+using Models.Interactive.Electricity.Base;
+using Models.Interactive.Electricity.Base.ControlUnit;
+using UI.UiBaseControllers;
+using Utility.UI;
 
-namespace Assets.Scripts.UI.GameUi.Electricity {
+namespace UI.GameUi.Electricity {
 	public class ElectricSwitchDialogView : UiBaseDialogView {
 		public UnityEngine.GameObject CloseButton;
 		public SelectableList SelectableList;

@@ -1,9 +1,9 @@
 using System;
-using Assets.Scripts.Controllers.World.Technics;
-using Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit;
-using Assets.Scripts.UI.UiBaseControllers;
+using Controllers.World.Technics;
+using Models.Interactive.Electricity.Base.ControlUnit;
+using UI.UiBaseControllers;
 
-namespace Assets.Scripts.UI.GameUi.Electricity {
+namespace UI.GameUi.Electricity {
 	public class ElectricalControlUnitDialogView : UiBaseDialogView {
 		public UnityEngine.GameObject CloseButton;
 		public UILabel Title;

@@ -1,9 +1,9 @@
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.Interactive.Electricity;
-using Assets.Scripts.Models.Interactive.Electricity.Base;
+using Controllers;
+using Models.Interactive.Electricity;
+using Models.Interactive.Electricity.Base;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.GameUi.Electricity {
+namespace UI.GameUi.Electricity {
 	public class RgbLampDialogView : ElectricConsumerDialogView {
 		public UIGrid ColorsGrid;
 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.UI.UiBaseControllers;
+using UI.UiBaseControllers;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.GameUi.HUD {
+namespace UI.GameUi.HUD {
 	public class TutorialHUDPanel : UiBaseDialogView {
 		public GameObject NextButton;
 		public GameObject BackButton;

@@ -1,12 +1,17 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models.Interactive.Electricity.Base;
-using Assets.Scripts.Models.Interactive.Electricity.Base.ControlUnit;
+using Models.Interactive.Electricity.Base;
+using Models.Interactive.Electricity.Base.ControlUnit;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     public class ElectricityManager : MonoBehaviour
     {
+        /// <summary>
+        /// The manager of the current level (set in Initialize)
+        /// </summary>
+        public static ElectricityManager Instance { get; private set; }
+
         public static int EcuCounter;
         
         public static int SwitchCounter;
@@ -15,17 +20,21 @@ namespace Assets.Scripts.Controllers.World.Technics
         
         public List<FuelTankInteractive>   FuelTanks;
 
-        public Dictionary<string, ElectricalControlUnitInteractive> ControlUnits;
+        public Dictionary<string, PowerControlUnitInteractive> ControlUnits;
         
         public Dictionary<string, ElectricSwitchComponent> Switches;
 
         public List<ElectricConsumerComponent> Consumers;
 
+        public Dictionary<string, PowerControlUnitInteractive> PowerControlUnits;
+
         public void Initialize()
         {
+            Instance = this;
+            PowerControlUnits = new Dictionary<string, PowerControlUnitInteractive>();
             Generators = new List<ElectricGeneratorInteractive>();
             FuelTanks = new List<FuelTankInteractive>();
-            ControlUnits = new Dictionary<string, ElectricalControlUnitInteractive>();
+            ControlUnits = new Dictionary<string, PowerControlUnitInteractive>();
             Switches = new Dictionary<string, ElectricSwitchComponent>();
             Consumers = new List<ElectricConsumerComponent>();
         }
@@ -50,7 +59,7 @@ namespace Assets.Scripts.Controllers.World.Technics
             return "Switch" + SwitchCounter;
         }
         
-        public ElectricalControlUnitInteractive GetEcuById(string ecuId)
+        public PowerControlUnitInteractive GetEcuById(string ecuId)
         {
             return !ControlUnits.ContainsKey(ecuId) ? null : ControlUnits[ecuId];
         }
@@ -81,6 +90,115 @@ namespace Assets.Scripts.Controllers.World.Technics
             {
                 electricConsumerComponent.RestoreLink();
             }
+
+            // all control units are loaded and linked: they take back the state they were saved in
+            foreach (var powerControlUnit in new List<PowerControlUnitInteractive>(PowerControlUnits.Values))
+            {
+                powerControlUnit.ReloadSavedGameState();
+            }
         }
+
+        #region Power control units
+
+        public string GetUniqueIdForPcu()
+        {
+            while (PowerControlUnits.ContainsKey("PCU" + EcuCounter))
+            {
+                EcuCounter++;
+            }
+
+            return "PCU" + EcuCounter;
+        }
+
+        public PowerControlUnitInteractive GetPcuById(string pcuId)
+        {
+            return pcuId == null || !PowerControlUnits.ContainsKey(pcuId) ? null : PowerControlUnits[pcuId];
+        }
+
+        public List<string> GetAllPcuIds()
+        {
+            return new List<string>(PowerControlUnits.Keys);
+        }
+
+        public void AddPowerControlUnit(PowerControlUnitInteractive pcu)
+        {
+            PowerControlUnits[pcu.Id] = pcu;
+        }
+
+        public void RemovePowerControlUnit(PowerControlUnitInteractive pcu)
+        {
+            if (pcu.Id != null && PowerControlUnits.ContainsKey(pcu.Id) && PowerControlUnits[pcu.Id] == pcu)
+            {
+                PowerControlUnits.Remove(pcu.Id);
+            }
+        }
+
+        #endregion
+
+        #region Parts of the network
+
+        public string GetUniqueIdForSwitch()
+        {
+            return GetTempIdForSwitch();
+        }
+
+        public List<string> GetAllSwitchIds()
+        {
+            return new List<string>(Switches.Keys);
+        }
+
+        public void AddPowerSwitch(ElectricSwitchComponent electricSwitch)
+        {
+            Switches[electricSwitch.LineId] = electricSwitch;
+        }
+
+        public void RemovePowerSwitch(ElectricSwitchComponent electricSwitch)
+        {
+            if (electricSwitch.LineId != null && Switches.ContainsKey(electricSwitch.LineId) && Switches[electricSwitch.LineId] == electricSwitch)
+            {
+                Switches.Remove(electricSwitch.LineId);
+            }
+        }
+
+        public void AddGenerator(ElectricGeneratorInteractive generator)
+        {
+            if (!Generators.Contains(generator))
+            {
+                Generators.Add(generator);
+            }
+        }
+
+        public void RemoveGenerator(ElectricGeneratorInteractive generator)
+        {
+            Generators.Remove(generator);
+        }
+
+        public void AddFuelTank(FuelTankInteractive fuelTank)
+        {
+            if (!FuelTanks.Contains(fuelTank))
+            {
+                FuelTanks.Add(fuelTank);
+            }
+        }
+
+        public void RemoveFuelTank(FuelTankInteractive fuelTank)
+        {
+            FuelTanks.Remove(fuelTank);
+        }
+
+        public void AddPowerConsumer(ElectricConsumerComponent consumer)
+        {
+            if (!Consumers.Contains(consumer))
+            {
+                Consumers.Add(consumer);
+            }
+        }
+
+        public void RemovePowerConsumer(ElectricConsumerComponent consumer)
+        {
+            Consumers.Remove(consumer);
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     public class EvpCarPhysicsAdapter : MonoBehaviour, ICarPhysicsAdapter
     {

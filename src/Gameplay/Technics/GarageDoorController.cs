@@ -1,9 +1,9 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Models.Interactive.Interfaces;
+using Controllers.Characters.PlayerControllers;
+using Controllers.MainManagers;
+using Models.Interactive.Interfaces;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     public class GarageDoorController : MonoBehaviour, IBaseInteractive
     {

@@ -1,5 +1,4 @@
 using Controllers.World.Base;
-using FactoryManager;
 using Tools.WorkWithFiles;
 using UnityEngine;
 
@@ -10,6 +9,7 @@ namespace Models.SaveModels
         public string ItemName;
         public int Amount;
         public int AmmoAmount;
+        public float FluidAmount;
         public float Condition;
         public string LastShowingTime;
 
@@ -35,6 +35,7 @@ namespace Models.SaveModels
 
             Amount = (int) jsonObject["Amount"].n;
             AmmoAmount = jsonObject.HasField("AmmoAmount") ? (int) jsonObject["AmmoAmount"].n : 0;
+            FluidAmount = jsonObject.HasField("FluidAmount") ? jsonObject["FluidAmount"].n : 0;
             Condition = jsonObject.HasField("Condition") ? jsonObject["Condition"].n : 0;
             LastShowingTime = MyJsonHelper.GetStringField(jsonObject, "LastShowingTime", string.Empty);
         }
@@ -55,6 +56,7 @@ namespace Models.SaveModels
 
             json.AddField("Amount", Amount);
             json.AddField("AmmoAmount", AmmoAmount);
+            json.AddField("FluidAmount", FluidAmount);
             json.AddField("Condition", Condition);
             json.AddField("LastShowingTime", LastShowingTime);
             return json;
@@ -67,7 +69,7 @@ namespace Models.SaveModels
                 return ItemHolder.ItemHolderNull;
             }
 
-            return ItemHolderFactory.GetItem(this);
+            return FactoryManager.ItemHolderFactory.GetItem(this);
         }
     }
 }

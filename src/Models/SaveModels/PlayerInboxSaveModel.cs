@@ -1,5 +1,3 @@
-using Controllers.MainManagers.Data_Manager;
-using Models.Inventory;
 using UnityEngine;
 
 namespace Models.SaveModels

@@ -1,11 +1,5 @@
 using Controllers.MainManagers;
-using Controllers.MainManagers.Data_Manager;
-using Data.MoneyShop;
-using Definitions.SaveSystem;
-using Models.Quests;
 using Models.SaveModels.Player;
-using Models.SpawnZone;
-using Models.TwitchStreamerMode.Controllers.PanelController.SubPanels.VoteReward;
 using Tools.WorkWithFiles;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Controllers.MainManagers.Data_Manager;
 using Models.MapConstructions;
 using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using System;

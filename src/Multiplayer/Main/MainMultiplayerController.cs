@@ -1,15 +1,17 @@
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Multiplayer;
-using Assets.Scripts.Models.Interactive;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.MultiplayerWorld;
+using Controllers.World.Base;
+using Multiplayer;
+using Models.Interactive;
+using Models.Interactive.Interfaces;
+using Models.Items;
+using Models.MultiplayerWorld;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Controllers.Characters;
-using Assets.Scripts.Models;
-using Assets.Scripts.Controllers.World;
+using Controllers.Characters;
+using Controllers.Characters.LifeForm;
+using Models;
+using Controllers.World;
 
-namespace Assets.Scripts.Controllers.Multiplayer
+namespace Controllers.Multiplayer
 {
     public class MainMultiplayerController : MonoBehaviour, MPUpdateListener
     {
@@ -113,7 +115,7 @@ namespace Assets.Scripts.Controllers.Multiplayer
 
             Dictionary<IBaseInteractive, ItemBase> sendingObjs = new Dictionary<IBaseInteractive, ItemBase>();
 
-            foreach (var itm in GameManager.LevelManager.GroundPlacedItemsController.PlacedItems)
+            foreach (var itm in GameManager.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems)
             {
                 ItemBase ib = FactoryManager.ItemBasePool.GetItem(itm.Value);
                 IBaseInteractive bi = itm.Key.GetComponent<IBaseInteractive>();

@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers;
+using Controllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Multiplayer
+namespace Multiplayer
 {
     /// <summary>
     /// Recievs JSON messages from server

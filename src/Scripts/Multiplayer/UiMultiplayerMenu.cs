@@ -1,8 +1,8 @@
-using Assets.Scripts.UI.MainMenuControllers;
+using UI.MainMenuControllers;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Assets.Scripts.Multiplayer
+namespace Multiplayer
 {
     public class UiMultiplayerMenu : UiMenuPanel
     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Models;
-using Models.FactoryManager;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;
 using Models.Items;
@@ -192,7 +191,7 @@ namespace Controllers.World.BaseBuildings
                     }
                     else if (animalSlot.PlacedItem.Condition <= 0)
                     {
-                        animalSlot.SetItem(ItemHolderFactory.GetItem(_farmAnimal.ConditionProperties.WearoutResultItemName, UnityEngine.Random.Range(2, 3)));
+                        animalSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem(_farmAnimal.ConditionProperties.WearoutResultItemName, UnityEngine.Random.Range(2, 3)));
                         _animalSlotsState[i] = false;
                         _slotsSpawnTime[i] = DateTime.Now;
                         continue;
@@ -278,7 +277,7 @@ namespace Controllers.World.BaseBuildings
 
                     if (animalSlot.PlacedItem.Condition <= 0)
                     {
-                        animalSlot.SetItem(ItemHolderFactory.GetItem(_farmAnimal.ConditionProperties.WearoutResultItemName, UnityEngine.Random.Range(2, 3)));
+                        animalSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem(_farmAnimal.ConditionProperties.WearoutResultItemName, UnityEngine.Random.Range(2, 3)));
                         _animalSlotsState[i] = false;
                         _slotsSpawnTime[i] = DateTime.Now;
                         continue;
@@ -338,7 +337,7 @@ namespace Controllers.World.BaseBuildings
         {
             if (count > 0)
             {
-                InventoryController.AddItemsPack(_productInvetory, ItemBasePool.GetItem(itemName), count);
+                InventoryController.AddItemsPack(_productInvetory, FactoryManager.ItemBasePool.GetItem(itemName), count);
                 return true;
             }
             return false;

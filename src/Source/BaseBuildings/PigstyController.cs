@@ -1,5 +1,5 @@
 using Controllers.Characters.PlayerControllers;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Items;
 using UI.GameUi.GameInventory;
 using UnityEngine;

@@ -23,6 +23,22 @@ namespace DG.Tweening
                 });
         }
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            Vector3 start = Vector3.zero;
+            return DOTween.Run(new Tweener(), target, duration,
+                () => start = target.position,
+                t =>
+                {
+                    Vector3 value = start + (endValue - start) * t;
+                    if (snapping)
+                    {
+                        value = new Vector3(Mathf.Round(value.x), Mathf.Round(value.y), Mathf.Round(value.z));
+                    }
+                    target.position = value;
+                });
+        }
+
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Quaternion start = Quaternion.identity;

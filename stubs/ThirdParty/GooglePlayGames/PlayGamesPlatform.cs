@@ -31,6 +31,22 @@ namespace GooglePlayGames
         {
         }
 
+        public UnityEngine.SocialPlatforms.ILocalUser localUser
+        {
+            get { return UnityEngine.Social.localUser; }
+        }
+
+        public BasicApi.Multiplayer.IRealTimeMultiplayerClient RealTime { get; } = new BasicApi.Multiplayer.RealTimeMultiplayerClient();
+
+        public void Authenticate(Action<bool> callback, bool silent)
+        {
+            localUser.Authenticate(callback);
+        }
+
+        public void SignOut()
+        {
+        }
+
         public void ShowLeaderboardUI()
         {
         }

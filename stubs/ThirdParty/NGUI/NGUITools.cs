@@ -19,6 +19,22 @@ public static class NGUITools
         return go;
     }
 
+    // Adds the adjustment to the depth of every widget under the object (the stand-in has no panels):
+    // returns 2 when widgets were adjusted, 0 when there were none.
+    public static int AdjustDepth(GameObject go, int adjustment)
+    {
+        if (go == null)
+        {
+            return 0;
+        }
+        UIWidget[] widgets = go.GetComponentsInChildren<UIWidget>(true);
+        foreach (UIWidget widget in widgets)
+        {
+            widget.depth += adjustment;
+        }
+        return widgets.Length > 0 ? 2 : 0;
+    }
+
     // Marks an object changed for the editor; nothing to do at run time.
     public static void SetDirty(Object obj)
     {

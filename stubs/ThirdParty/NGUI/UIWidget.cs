@@ -7,6 +7,7 @@ public class UIWidget : MonoBehaviour
     private Color _color = Color.white;
     private int _width = 100;
     private int _height = 100;
+    private int _depth;
 
     public Color color
     {
@@ -30,6 +31,12 @@ public class UIWidget : MonoBehaviour
     {
         get { return _height; }
         set { _height = value; }
+    }
+
+    public int depth
+    {
+        get { return _depth; }
+        set { _depth = value; }
     }
 
     public Vector2 localSize

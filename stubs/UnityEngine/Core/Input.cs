@@ -51,4 +51,12 @@ namespace UnityEngine
         public static bool touchSupported { get { return false; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }
     }
+
+    // A handheld device's vibrator: the stand-in has none, so a vibration does nothing.
+    public static class Handheld
+    {
+        public static void Vibrate()
+        {
+        }
+    }
 }

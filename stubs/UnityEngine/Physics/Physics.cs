@@ -42,8 +42,8 @@ namespace UnityEngine
 
     public struct Ray
     {
-        private Vector3 _origin;
-        private Vector3 _direction;
+        private readonly Vector3 _origin;
+        private readonly Vector3 _direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
@@ -54,13 +54,11 @@ namespace UnityEngine
         public Vector3 origin
         {
             get { return _origin; }
-            set { _origin = value; }
         }
 
         public Vector3 direction
         {
             get { return _direction; }
-            set { _direction = value.normalized; }
         }
     }
 

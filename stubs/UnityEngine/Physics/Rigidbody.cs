@@ -12,8 +12,13 @@ namespace UnityEngine
         public float mass = 1f;
         public Vector3 velocity;
         public bool isKinematic;
+        public bool useGravity = true;
 
         public void AddForce(Vector3 force)
+        {
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode)
         {
         }
 

@@ -45,6 +45,13 @@ namespace UnityEngine
             return new Ray(transform.position + direction * nearClipPlane, direction);
         }
 
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float width = Screen.width > 0 ? Screen.width : 1f;
+            float height = Screen.height > 0 ? Screen.height : 1f;
+            return ViewportPointToRay(new Vector3(position.x / width, position.y / height, position.z));
+        }
+
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);

@@ -4,32 +4,21 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        // The renderer's materials, one per sub-mesh; a prefab may list them under this name.
         private Material[] _sharedMaterials = new Material[] { new Material { name = "Default-Material" } };
         private bool _instanced;
 
         public bool enabled = true;
 
+        // No mesh is loaded, so the world bounds are an empty box at the object's position.
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
         public Material sharedMaterial
         {
             get { return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null; }
-            set
-            {
-                if (_sharedMaterials.Length == 0)
-                {
-                    _sharedMaterials = new Material[1];
-                }
-                _sharedMaterials[0] = value;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])_sharedMaterials.Clone(); }
-            set
-            {
-                _sharedMaterials = value != null ? (Material[])value.Clone() : new Material[0];
-                _instanced = false;
-            }
         }
 
         // As in the engine, reading material(s) gives this renderer its own copies of the shared materials.
@@ -40,7 +29,14 @@ namespace UnityEngine
                 MakeInstances();
                 return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null;
             }
-            set { sharedMaterial = value; }
+            set
+            {
+                if (_sharedMaterials.Length == 0)
+                {
+                    _sharedMaterials = new Material[1];
+                }
+                _sharedMaterials[0] = value;
+            }
         }
 
         public Material[] materials
@@ -50,7 +46,6 @@ namespace UnityEngine
                 MakeInstances();
                 return (Material[])_sharedMaterials.Clone();
             }
-            set { sharedMaterials = value; }
         }
 
         private void MakeInstances()

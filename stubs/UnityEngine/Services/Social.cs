@@ -27,6 +27,11 @@ namespace UnityEngine
                 get { return false; }
             }
 
+            public string userName
+            {
+                get { return string.Empty; }
+            }
+
             public void Authenticate(Action<bool> callback)
             {
                 if (callback != null)
@@ -47,6 +52,8 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
+
+        string userName { get; }
 
         void Authenticate(Action<bool> callback);
     }

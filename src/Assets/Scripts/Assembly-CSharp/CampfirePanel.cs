@@ -1,6 +1,5 @@
 using Controllers.InventoryData;
 using Controllers.MainManagers.ModelViewEvent;
-using GameManager;
 using Models;
 using Models.Interactive;
 using Models.Interactive.Interfaces;
@@ -103,7 +102,7 @@ namespace UI.GameUi.GameInventory
 
 		private void HelpButtonClicked(GameObject go)
 		{
-			UiRecipesListView uiRecipesListView = DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
+			UiRecipesListView uiRecipesListView = GameManager.DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
 			uiRecipesListView.ShowRecipes(ConversionRecipe.RecipeType.Campfire);
 		}
 	}

@@ -2,7 +2,6 @@ using Assets.resources.Prefabs.UI.Widgets.ChooseWidget;
 using Controllers.InventoryData;
 using Controllers.MainManagers.ModelViewEvent;
 using Controllers.World.Technics;
-using GameManager;
 using Models;
 using Models.Interactive;
 using Models.Interactive.Electricity.Base;
@@ -99,7 +98,7 @@ namespace UI.GameUi.GameInventory
 
 		private void HelpButtonClicked(GameObject go)
 		{
-			UiRecipesListView uiRecipesListView = DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
+			UiRecipesListView uiRecipesListView = GameManager.DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
 			uiRecipesListView.ShowRecipes(ConversionRecipe.RecipeType.Oven);
 		}
 

@@ -1,5 +1,4 @@
 using Controllers.InventoryData;
-using GameManager;
 using UI.UiBaseControllers;
 using UnityEngine;
 
@@ -24,7 +23,7 @@ namespace UI.GameUi.GameInventory
 
 		private void InitializeAfterPlayerVC()
 		{
-			Controllers.Map.GlobalPlayerController playerController = DataManager.MainGameLogic.GlobalWorldController.PlayerController;
+			Controllers.Map.GlobalPlayerController playerController = GameManager.DataManager.MainGameLogic.GlobalWorldController.PlayerController;
 			_equipmentInventory = playerController.InventoryController.PlayerInventory.EquipmentInventory;
 			HatSlotView.Initialize();
 			HatSlotView.SetInventorySlot(_equipmentInventory.GetInventorySlotAtIndex(0));

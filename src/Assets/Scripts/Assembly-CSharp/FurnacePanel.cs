@@ -1,7 +1,6 @@
 using System.Linq;
 using Controllers.InventoryData;
 using Controllers.MainManagers.ModelViewEvent;
-using GameManager;
 using Models;
 using Models.Interactive;
 using Models.Interactive.Interfaces;
@@ -60,7 +59,7 @@ namespace UI.GameUi.GameInventory
 
 		private void HelpClicked(GameObject go)
 		{
-			UiRecipesListView uiRecipesListView = DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
+			UiRecipesListView uiRecipesListView = GameManager.DisplayManager.ShowDialogView("RecipesListDialogView") as UiRecipesListView;
 			uiRecipesListView.ShowRecipes((!IsBrickFurnace()) ? ConversionRecipe.RecipeType.Furnace : ConversionRecipe.RecipeType.BrickFurnace);
 		}
 

@@ -1,5 +1,3 @@
-using Models.CharacterData.Stats;
-using UI.GameUi.PopUps;
 using UI.UiBaseControllers;
 using UnityEngine;
 

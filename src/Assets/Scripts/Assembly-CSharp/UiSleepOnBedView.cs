@@ -1,7 +1,3 @@
-using DarkTonic.MasterAudio;
-using GameManager;
-using Models.SurvivalConditions;
-using UI.GameUi.PopUps;
 using UI.UiBaseControllers;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using GameManager;
-using Models.CharacterData.Stats;
 using UI.UiBaseControllers;
 using UnityEngine;
 
@@ -22,19 +20,19 @@ namespace UI.GameUi.GameDialogs
 
 		private void SaveAndExitButtonClicked(GameObject go)
 		{
-			DataManager.MainGameLogic.SaveLoadManager.SaveGame();
+			GameManager.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
 			Close();
 			Application.Quit();
 		}
 
 		private void OpenShopButtonClicked(GameObject go)
 		{
-			DisplayManager.ShowPanelView("IngameShopPanel");
+			GameManager.DisplayManager.ShowPanelView("IngameShopPanel");
 		}
 
 		private void Update()
 		{
-			if (DataManager.MainGameLogic.GlobalWorldController.PlayerController.PlayerStatsController.LiveStats.Energy.CurrentValue > 5f)
+			if (GameManager.DataManager.MainGameLogic.GlobalWorldController.PlayerController.PlayerStatsController.LiveStats.Energy.CurrentValue > 5f)
 			{
 				Close();
 			}

@@ -23,11 +23,21 @@ namespace Controllers
         private const float LIFE_FREE = 15f;
         private const float LIFE_DEFAULT = 5f;
 
+        public bool IsFree
+        {
+            get { return _isFree; }
+        }
+
         public void Initialize()
         {
             _cachedTransform = transform;
             _cachedRigidbody = GetComponent<Rigidbody>();
             _cachedCollider = GetComponent<Collider>();
+        }
+
+        public void SetRoot(Transform root)
+        {
+            transform.SetParent(root);
         }
 
         public void LaunchArrow(float speed, Vector3 direction)

@@ -1,16 +1,16 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.GameScenesManagement;
-using Assets.Scripts.Controllers.Map;
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.SaveModels;
-using Assets.Scripts.Models.SaveModels.Player;
-using Assets.Scripts.Models.SaveModels.Transport;
-using Assets.Scripts.Models.Transport;
-using Assets.Scripts.Utility;
+using Controllers.GameScenesManagement;
+using Controllers.Map;
+using Controllers.MainManagers;
+using Controllers.World.Base;
+using Models.SaveModels;
+using Models.SaveModels.Player;
+using Models.SaveModels.Transport;
+using Models.Transport;
+using Utility;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers
+namespace Controllers
 {
 	public class GlobalMapController : MonoBehaviour
 	{
@@ -282,7 +282,8 @@ namespace Assets.Scripts.Controllers
 				var mapPlaceObject = raycastHit.transform.GetComponent<MapPlaceObject>();
 				if (mapPlaceObject != null)
 				{
-					GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController.OnMapPlaceClicked(mapPlaceObject);
+					var globalWorldController = GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController;
+					globalWorldController.OnMapPlaceClicked(globalWorldController.GlobalMapPlaceManager.GetMapPlaceBySceneName(mapPlaceObject.PlaceData.SceneName));
 				}
 			}
 		}

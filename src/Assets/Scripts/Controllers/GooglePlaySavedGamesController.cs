@@ -1,11 +1,11 @@
 using System;
-using Assets.Scripts.Controllers.Save;
+using Controllers.Save;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-namespace Assets.Scripts.Controllers
+namespace Controllers
 {
     public class GooglePlaySavedGamesController
     {

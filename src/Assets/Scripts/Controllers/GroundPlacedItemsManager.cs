@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Controllers.World;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Interactive;
 using Models.Items;
 using Models.MultiplayerWorld;

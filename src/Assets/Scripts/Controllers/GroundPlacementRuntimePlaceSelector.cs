@@ -1,5 +1,4 @@
 using Controllers.Characters.PlayerControllers;
-using Controllers.ControlKeysController;
 using Models;
 using Models.MapConstructions;
 using UnityEngine;

@@ -1,11 +1,13 @@
-using Assets.Scripts.Models;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Assets.Scripts.Controllers
+namespace Controllers
 {
     public class KeyboardInputController : MonoBehaviour
     {
+        private Vector2 _leftFingerInput;
+
         public KeyboardInputController()
         {
 
@@ -17,58 +19,60 @@ namespace Assets.Scripts.Controllers
             {
                 if (Input.GetKey(KeyCode.LeftShift))
                 {
-                    player.MoveController.RunMode = true;
-                    player.MoveController.Speed = 8;
-                    player.MoveController.LeftFingerInput.y = 1;
+                    player.PlayerMovementController.RunMode = true;
+                    player.PlayerMovementController.Speed = 8;
+                    _leftFingerInput.y = 1;
                 }
                 else
                 {
-                    player.MoveController.RunMode = false;
-                    player.MoveController.Speed = 4;
-                    player.MoveController.LeftFingerInput.y = 1;
+                    player.PlayerMovementController.RunMode = false;
+                    player.PlayerMovementController.Speed = 4;
+                    _leftFingerInput.y = 1;
                 }
             }
             else if (Input.GetKey(KeyCode.S))
             {
-                player.MoveController.LeftFingerInput.y = -1;
-                player.MoveController.RunMode = false;
-                player.MoveController.Speed = 4;
+                _leftFingerInput.y = -1;
+                player.PlayerMovementController.RunMode = false;
+                player.PlayerMovementController.Speed = 4;
             }
-            else if (player.MoveController.PcControlsMode)
+            else
             {
-                player.MoveController.LeftFingerInput.y = 0;
-                player.MoveController.RunMode = false;
-                player.MoveController.Speed = 4;
+                _leftFingerInput.y = 0;
+                player.PlayerMovementController.RunMode = false;
+                player.PlayerMovementController.Speed = 4;
             }
 
             if (Input.GetKey(KeyCode.A))
             {
-                player.MoveController.LeftFingerInput.x = -1;
+                _leftFingerInput.x = -1;
             }
             else if (Input.GetKey(KeyCode.D))
             {
-                player.MoveController.LeftFingerInput.x = 1;
+                _leftFingerInput.x = 1;
             }
             else
             {
-                player.MoveController.LeftFingerInput.x = 0;
+                _leftFingerInput.x = 0;
             }
+
+            player.PlayerMovementController.OnPlayerMove(_leftFingerInput);
 
             if (Input.GetKeyDown(KeyCode.I))
             {
-                player.InventoryButtonClicked(null);
+                player.InputController.InputPlayerBinder.InventoryButtonClicked(null);
             }
             if (Input.GetKeyDown(KeyCode.E))
             {
-                player.UseButtonPressed(null, true);
+                player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
             }
             if (Input.GetKeyUp(KeyCode.E))
             {
-                player.UseButtonPressed(null, false);
+                player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
             }
             if (Input.GetKeyDown(KeyCode.Q))
             {
-                player.AttackButtonClicked(null);
+                player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace Controllers {
             transform.LookAt(position);
             TweenManager.DoMove(transform, position, 4, () => {
                 StartCoroutine(StopParcticleEnumerator());
-            }, 0f, Ease.Linear);
+            }, Ease.Linear);
         }
 
         private IEnumerator StopParcticleEnumerator() {

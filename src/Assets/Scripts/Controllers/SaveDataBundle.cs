@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers
+namespace Controllers
 {
     [Serializable]
     public class SaveDataBundle

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     public class AirdropBoxController : MonoBehaviour
     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Controllers.World.AI.States;
 using Controllers.World.Spawn;
 using Tools.WorkWithFiles;
 

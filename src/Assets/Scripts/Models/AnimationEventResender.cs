@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     public class AnimationEventResender : MonoBehaviour
     {

@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers;
+using Controllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     public class BaseActivator : MonoBehaviour
     {

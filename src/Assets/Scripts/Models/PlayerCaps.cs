@@ -1,9 +1,9 @@
 using System;
 
 using UnityEngine;
-using Assets.Scripts.WorkWithFiles;
+using Tools.WorkWithFiles;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     public class PlayerCaps : MonoBehaviour
     {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.UI;
-using Assets.Scripts.WorkWithFiles;
+using Controllers;
+using UI;
+using Tools.WorkWithFiles;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using System;
 
-namespace Assets.Scripts.Multiplayer
+namespace Multiplayer
 {
 	public class GooglePlayGamesMultiplayerController : RealTimeMultiplayerListener
 	{

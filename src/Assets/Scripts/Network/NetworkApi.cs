@@ -9,8 +9,23 @@ namespace Network
     public class NetworkApi : MonoBehaviour
     {
         private const string LocalUserKey = "local_user_data";
+        private const string LocalUserLegacyKey = "local_user_data_legacy";
 
         public ParseUser User { get; private set; }
+
+        // Set when the user's data has changed since it was last sent.
+        public bool HasUpdate { get; set; }
+
+        // The local user data written by the game's older versions.
+        public string LocalUserDataLegacy
+        {
+            get { return PlayerPrefs.GetString(LocalUserLegacyKey, string.Empty); }
+            set
+            {
+                PlayerPrefs.SetString(LocalUserLegacyKey, value);
+                PlayerPrefs.Save();
+            }
+        }
 
         public string LocalUserData
         {
@@ -20,6 +35,16 @@ namespace Network
                 PlayerPrefs.SetString(LocalUserKey, value);
                 PlayerPrefs.Save();
             }
+        }
+
+        /// <summary>
+        /// Keeps the id of a paid store transaction in the user's in-app history.
+        /// </summary>
+        public void WriteMoneyPurchase(string transactionId)
+        {
+            User.RealInAppHistory.Add(transactionId);
+            LocalUserData = User.GetSerializedJson().ToString();
+            HasUpdate = true;
         }
 
         public void Initialize()

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace Assets.Scripts.UI
+namespace UI
 {
     public static class GameHelper
     {
@@ -26,9 +26,71 @@ namespace Assets.Scripts.UI
             }
         }
 
+        /// <summary>
+        /// Name of the sprite that an icon reference names: the icon may carry a path, the sprite is its last part.
+        /// </summary>
+        public static string GetSpriteName(string icon)
+        {
+            if (string.IsNullOrEmpty(icon))
+            {
+                return string.Empty;
+            }
+
+            return icon.Substring(icon.LastIndexOf('/') + 1);
+        }
+
+        /// <summary>
+        /// Shows the icon's sprite on the widget.
+        /// </summary>
+        public static void SetSprite(this UISprite sprite, string icon)
+        {
+            sprite.spriteName = GetSpriteName(icon);
+        }
+
+        /// <summary>
+        /// Value between min and max (rounded) for a slider position from 0 to 1.
+        /// </summary>
+        public static int InterpolateIntValue(int minValue, int maxValue, float position)
+        {
+            return Mathf.RoundToInt(Mathf.Lerp(minValue, maxValue, position));
+        }
+
         public static string GetLocalizedTimeSpan(TimeSpan timeSpan)
         {
             return "h: " + timeSpan.Hours + " m: " + timeSpan.Minutes + " s: " + timeSpan.Seconds;
+        }
+
+        /// <summary>
+        /// Same text for a time given in seconds.
+        /// </summary>
+        public static string GetLocalizedTimeSpan(float seconds)
+        {
+            return GetLocalizedTimeSpan(TimeSpan.FromSeconds(seconds));
+        }
+
+        /// <summary>
+        /// Brings an angle in degrees to the range -180..180.
+        /// </summary>
+        public static float ClampToPlusMinus180Degrees(float angle)
+        {
+            angle %= 360f;
+            if (angle > 180f)
+                angle -= 360f;
+            else if (angle < -180f)
+                angle += 360f;
+            return angle;
+        }
+
+        /// <summary>
+        /// A random point of the terrain's area, on the terrain's surface.
+        /// </summary>
+        public static Vector3 GetRandomPosition(Terrain terrain)
+        {
+            Vector3 origin = terrain.transform.position;
+            Vector3 size = terrain.terrainData.size;
+            var position = new Vector3(origin.x + UnityEngine.Random.Range(0f, size.x), 0f, origin.z + UnityEngine.Random.Range(0f, size.z));
+            position.y = origin.y + terrain.SampleHeight(position);
+            return position;
         }
 
         public static float ConstrainToPlusMinusOne(float inputValue)

@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers;
+using Controllers;
 using UnityEngine;
 
-namespace Assets.Scripts.UI {
+namespace UI {
     public class UIView : MonoBehaviour {
         public GameObject Root;
 

@@ -1,8 +1,8 @@
-using Assets.Scripts.Controllers.Characters;
-using Assets.Scripts.Controllers.Characters.Behaviours;
+using Controllers.Characters.LifeForm;
+using Controllers.Characters.Behaviours;
 using UnityEngine;
 
-namespace Assets.Scripts.Tools.FiniteStateMachine {
+namespace Tools.FiniteStateMachine {
 	public class BaseStateOfLifeForm : FsmBaseState {
 		protected BasicLifeForm Lifeform;
 		protected BasicLifeFormBehavior Behavior;

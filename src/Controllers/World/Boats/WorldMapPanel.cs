@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Assets.Scripts.UI;
-using Assets.Scripts.UI.MainMenuControllers;
+using UI;
+using UI.MainMenuControllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Boats
+namespace Controllers.World.Boats
 {
     public class WorldMapPanel :UIView
     {

@@ -1,11 +1,11 @@
 using System.Collections;
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.World.PlayerSaveModel;
+using Controllers.World.Base;
+using Models.Items;
+using Models.World.PlayerSaveModel;
 using UnityEngine;
 
 
-namespace Assets.Scripts.Controllers.World.Spawn
+namespace Controllers.World.Spawn
 {
     public class SpawnZoneConditionBased : SpawnZone
     {

@@ -12,6 +12,7 @@ namespace Models.SaveModels
         public Vector3 PlayerPosition;
         public Vector3 PlayerRotation;
         public string PlayerScene;
+        public bool PlayerIsDead;
         public string PlayerTransport;
         public string LastVehiclesSpawnScheme;
         public List<GlobalVehicleSaveModel> TransportModels;
@@ -33,6 +34,7 @@ namespace Models.SaveModels
                     string.Empty);
                 PlayerPosition = MyJsonHelper.GetVector3Field(saveData, "PlayerPosition");
                 PlayerRotation = MyJsonHelper.GetVector3Field(saveData, "PlayerRotation");
+                PlayerIsDead = MyJsonHelper.GetBoolField(saveData, "PlayerIsDead");
                 DestroyedVehicles = MyJsonHelper.GetListStringField(saveData, "DestroyedVehicles");
                 LastVehiclesSpawnScheme = MyJsonHelper.GetStringField(saveData, "LastVehiclesSpawnScheme", string.Empty);
                 TransportModels = new List<GlobalVehicleSaveModel>();
@@ -75,6 +77,7 @@ namespace Models.SaveModels
             json.AddField("PlayerTransport", PlayerTransport);
             MyJsonHelper.AddVector3(json, PlayerPosition, "PlayerPosition");
             MyJsonHelper.AddVector3(json, PlayerRotation, "PlayerRotation");
+            json.AddField("PlayerIsDead", PlayerIsDead);
             json.AddField("LastVehiclesSpawnScheme", LastVehiclesSpawnScheme);
             if (DestroyedVehicles != null)
             {

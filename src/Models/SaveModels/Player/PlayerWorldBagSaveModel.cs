@@ -7,6 +7,7 @@ namespace Models.SaveModels.Player
 {
     public class PlayerWorldBagSaveModel
     {
+        public string BagId;
         public string SceneName;
         public Vector3 Position;
         public DateTime PlaceTime;
@@ -19,6 +20,7 @@ namespace Models.SaveModels.Player
 
         public PlayerWorldBagSaveModel(JSONObject data)
         {
+            BagId = MyJsonHelper.GetStringField(data, "BagId", "");
             SceneName = MyJsonHelper.GetStringField(data, "SceneName", "");
             Position = MyJsonHelper.GetVector3Field(data, "Position");
             PlaceTime = Convert.ToDateTime(MyJsonHelper.GetStringField(data, "PlaceTime", ""));
@@ -36,6 +38,7 @@ namespace Models.SaveModels.Player
         {
             var json = new JSONObject();
 
+            json.AddField("BagId", BagId);
             json.AddField("SceneName", SceneName);
             MyJsonHelper.AddVector3(json, Position, "Position");
             json.AddField("PlaceTime", PlaceTime.ToString());

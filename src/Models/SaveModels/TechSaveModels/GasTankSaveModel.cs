@@ -1,4 +1,3 @@
-using Models.Inventory;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 

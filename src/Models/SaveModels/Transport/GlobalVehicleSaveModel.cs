@@ -1,7 +1,6 @@
 using Models.SaveModels.NewSaveSystem;
 using Models.Transport;
 using Controllers.MainManagers;
-using Controllers.MainManagers.Data_Manager;
 using Tools.WorkWithFiles;
 using UnityEngine;
 

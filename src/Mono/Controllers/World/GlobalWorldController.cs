@@ -7,6 +7,7 @@ using Controllers.MainManagers.GameReferences;
 using Models.SaveModels;
 using Models.SaveModels.Player;
 using Models.SaveModels.Transport;
+using Models.Transport;
 using Tools;
 using Tools.WorkWithFiles;
 using UnityEngine;
@@ -74,15 +75,16 @@ namespace Controllers.World
 
         public void OnTravelFinished(MapTravelSession travelSession)
         {
+            MapPlaceObject endPlace = GlobalMapController.GetMapPlaceByName(travelSession.EndPlace.PlaceData.SceneName);
             travelSession.Transport.CurrentScene = travelSession.EndPlace.PlaceData.SceneName;
             travelSession.Transport.UpdateLocalPosition(
-                ToLocalLevelPosition(travelSession.EndPlace, travelSession.Transport.CachedTransform.position),
+                ToLocalLevelPosition(endPlace, travelSession.Transport.CachedTransform.position),
                 new Vector3(0, travelSession.Transport.CachedTransform.localEulerAngles.y, 0));
             
             if (travelSession.PlayerInside)
             {
                 _playerTravelTransport = travelSession.Transport;
-                EnterToMapObject(travelSession.EndPlace);
+                EnterToMapObject(endPlace);
             }
         }
         
@@ -149,9 +151,20 @@ namespace Controllers.World
             
             GlobalMapController.UpdateMarkersState(_levelManager, true);
 
-            globalWorldSaveModel.TransportModels = new List<GlobalTransportSaveModel>();
+            // the world save keeps each transport as a vehicle save model: template, id (as spawn tag), scene and position
+            globalWorldSaveModel.TransportModels = new List<GlobalVehicleSaveModel>();
             foreach (var transportMarker in GlobalMapController.TransportMarkers)
-                globalWorldSaveModel.TransportModels.Add(transportMarker.Value.GetSaveModel());
+            {
+                GlobalTransportSaveModel markerSaveModel = transportMarker.Value.GetSaveModel();
+                globalWorldSaveModel.TransportModels.Add(new GlobalVehicleSaveModel
+                {
+                    VehicleTemplate = transportMarker.Value.TransportTemplate,
+                    SpawnTag = markerSaveModel.TransportId,
+                    CurrentScene = markerSaveModel.CurrentScene,
+                    Position = markerSaveModel.Position,
+                    Rotation = markerSaveModel.Rotation
+                });
+            }
 
             if (_currentTravelSessions.Count > 0)
             {
@@ -262,9 +275,15 @@ namespace Controllers.World
         
         private void RestoreGlobalMarkersFromSaveModel(SaveModel worldSaveModel)
         {
-            foreach (var transportSaveModel in worldSaveModel.GlobalWorldSaveModel.TransportModels)
+            foreach (var vehicleSaveModel in worldSaveModel.GlobalWorldSaveModel.TransportModels)
             {
-                TransportTemplate transportTemplate = ModelsManager.ModelsData.Transports[transportSaveModel.TransportName];
+                VehicleTemplate transportTemplate = vehicleSaveModel.VehicleTemplate;
+                GlobalTransportSaveModel transportSaveModel = GlobalTransportSaveModel.CreateModelFromSaveType(transportTemplate.Type);
+                transportSaveModel.TransportId = vehicleSaveModel.SpawnTag;
+                transportSaveModel.TransportName = transportTemplate.Name;
+                transportSaveModel.CurrentScene = vehicleSaveModel.CurrentScene;
+                transportSaveModel.Position = vehicleSaveModel.Position;
+                transportSaveModel.Rotation = vehicleSaveModel.Rotation;
                 GameObject transportObj =
                     AssetResourcesManager.AddChildFromReference(GlobalMapController.MapRoot, transportTemplate.MapPrefabName);
                 MapTransportController mapTransportMarker = transportObj.GetComponent<MapTransportController>();
@@ -302,7 +321,7 @@ namespace Controllers.World
             {
                 foreach (var travelSaveModel in worldSaveModel.GlobalWorldSaveModel.CurrentTravels)
                 {
-                    MapTravelSession travelSession = new MapTravelSession(this, travelSaveModel);
+                    MapTravelSession travelSession = new MapTravelSession(_gameManager.DataManager.MainGameLogic.GlobalWorldController, travelSaveModel);
                     _currentTravelSessions.Add(travelSession);
                 }
             }
@@ -331,7 +350,7 @@ namespace Controllers.World
 
         private void StartPlayerTravel(MapPlaceObject place)
         {
-            MapTravelSession travelSession = new MapTravelSession(this, null);
+            MapTravelSession travelSession = new MapTravelSession(_gameManager.DataManager.MainGameLogic.GlobalWorldController, null);
             travelSession.StartTravel(place, _playerTravelTransport, true);
             _currentTravelSessions.Add(travelSession);
         }

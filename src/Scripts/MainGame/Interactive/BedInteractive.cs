@@ -1,10 +1,13 @@
-using Assets.Scripts.Controllers;
-using Assets.Scripts.UI;
+using Controllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.World.Base;
+using Models.Interactive.Interfaces;
+using UI;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.Interactive
+namespace Models.Interactive
 {
-    public class BedInteractive : MonoBehaviour, IDestructibleThing, IBaseInteractive, IMoveable
+    public class BedInteractive : MonoBehaviour, IBaseInteractive, IMoveable
     {
         public float StrengthPoints;
 
@@ -24,15 +27,14 @@ namespace Assets.Scripts.Models.Interactive
         {
         }
 
-        public bool Use()
+        public bool Use(PlayerViewController pvc = null)
         {
             if(_panelPrefab == null)
             {
                 _panelPrefab = Resources.Load<GameObject>("Prefabs/UI/SleepInBedPanel");
             }
 
-            UIView uiView = _gameManager.DisplayManager.ShowView(_panelPrefab, null);
-            uiView.Init(_gameManager);
+            _gameManager.DisplayManager.ShowDialogView("SleepInBedPanel");
 
             return true;
         }

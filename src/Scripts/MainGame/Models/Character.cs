@@ -1,9 +1,11 @@
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.Items;
+using Controllers;
+using Controllers.InventoryData;
+using Controllers.World.Base;
+using Models.Items;
 using System;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     /* All character logics here */
     public class Character : MonoBehaviour

@@ -1,5 +1,6 @@
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
+using Models;
+using Models.Items;
+using Controllers.Characters.PlayerControllers;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -69,7 +70,7 @@ public class Animal : MonoBehaviour
     {
         if (IsDead) return;
 
-        Health -= weapon.DamagePoints;
+        Health -= weapon.BaseProperties.DamagePoints;
 
         if (Health <= 0)
         {

@@ -1,8 +1,8 @@
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
+using Models;
+using Models.Items;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     /// <summary>
     /// For better readability we can use Factory manager everywhere we need instance of objects
@@ -10,7 +10,10 @@ namespace Assets.Scripts.Models
     public class FactoryManager : MonoBehaviour
     {
         static ItemHolderFactory _itemHolderFactory;
-        static ItemBaseFactory _itemBaseFactory;
+        static ItemBasePool _itemBasePool;
+        static ResourceProducerTemplatesPool _resourceProducerTemplatesPool;
+        static BasicLifeFormTemplatesPool _basicLifeFormTemplatesPool;
+        static AnimalTemplatesPool _animalTemplatesPool;
 
         public static ItemHolderFactory ItemHolderFactory
         {
@@ -24,15 +27,53 @@ namespace Assets.Scripts.Models
             }
         }
 
-        public static ItemBaseFactory ItemBaseFactory
+        public static ItemBasePool ItemBasePool
         {
             get
             {
-                if (_itemBaseFactory == null)
+                if (_itemBasePool == null)
                 {
-                    _itemBaseFactory = new ItemBaseFactory();
+                    _itemBasePool = new ItemBasePool();
                 }
-                return _itemBaseFactory;
+                return _itemBasePool;
+            }
+        }
+
+        public static ResourceProducerTemplatesPool ResourceProducerTemplatesPool
+        {
+            get
+            {
+                if (_resourceProducerTemplatesPool == null)
+                {
+                    _resourceProducerTemplatesPool = new ResourceProducerTemplatesPool();
+                    _resourceProducerTemplatesPool.Init();
+                }
+                return _resourceProducerTemplatesPool;
+            }
+        }
+
+        public static BasicLifeFormTemplatesPool BasicLifeFormTemplatesPool
+        {
+            get
+            {
+                if (_basicLifeFormTemplatesPool == null)
+                {
+                    _basicLifeFormTemplatesPool = new BasicLifeFormTemplatesPool();
+                }
+                return _basicLifeFormTemplatesPool;
+            }
+        }
+
+        public static AnimalTemplatesPool AnimalTemplatesPool
+        {
+            get
+            {
+                if (_animalTemplatesPool == null)
+                {
+                    _animalTemplatesPool = new AnimalTemplatesPool();
+                    _animalTemplatesPool.Init();
+                }
+                return _animalTemplatesPool;
             }
         }
     }

@@ -1,7 +1,7 @@
-using Assets.Scripts.Models;
+using Controllers.World.Base;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     public class FenceDestructible : MonoBehaviour, IDestructibleThing
     {
@@ -17,7 +17,7 @@ namespace Assets.Scripts.Models
 
         public void Hit(ItemHolder item)
         {
-            _currentHp -= item.Item.DamagePoints;
+            _currentHp -= item.Item.BaseProperties.DamagePoints;
 
             if (_currentHp <= 0)
             {

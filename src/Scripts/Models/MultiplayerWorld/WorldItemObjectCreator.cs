@@ -66,7 +66,7 @@ namespace Models.MultiplayerWorld
             {
                 for (int i = 0; i < amount; i++)
                 {
-                    CreateWorldItem(FactoryManager.ItemHolderFactory.CreateItemHolder(itemBase), spawnPosition, Vector3.zero);
+                    CreateWorldItem(FactoryManager.ItemHolderFactory.CreateItemHolder(itemBase, 1), spawnPosition, Vector3.zero);
                 }
             }
         }

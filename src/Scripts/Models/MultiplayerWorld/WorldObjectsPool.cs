@@ -1,3 +1,6 @@
+using Controllers.Characters.LifeForm;
+using Controllers.World;
+using Controllers.World.Base;
 using Models.Interactive;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +12,13 @@ namespace Models.MultiplayerWorld
         public static int FreeInteractiveObjId = 0;
 
         public static Dictionary<int, GroundPlacedBase> InteractiveObjectsPool;
+
+        // the world's items, resource spawners and animals by their global ids
+        public static Dictionary<int, WorldItem> WorldItemsPool = new Dictionary<int, WorldItem>();
+
+        public static Dictionary<int, ResourceProducer> ResourceSpawnersPool = new Dictionary<int, ResourceProducer>();
+
+        public static Dictionary<int, BasicLifeForm> AnimalsPool = new Dictionary<int, BasicLifeForm>();
 
         public static void AddGroundPlacedItem(GroundPlacedBase item, int globalId = -1)
         {

@@ -4,7 +4,6 @@ using Controllers.World.Base;
 using Controllers.Characters.PlayerControllers.PlayerActions;
 using Models.Items;
 using UI.UiHelpScripts;
-using UI.UiScreens.Main;
 using UnityEngine;
 
 namespace Models.PlayerItems

@@ -4,10 +4,8 @@ using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.World.Base;
 using Models.GameSettings;
 using UI.UiHelpScripts;
-using UI.UiScreens.Main;
 using UnityEngine;
 using Tools;
-using UI.UiHelpScripts.Inventory;
 
 namespace Models.PlayerItems
 {

@@ -7,6 +7,7 @@ namespace Models.Transport
         public string Name;
         public string LocalizedName;
         public VehicleType VehicleType;
+        public string Type;
         public string PrefabName;
         public string MapPrefabName;
         public string DefaultInitDataName;
@@ -17,6 +18,7 @@ namespace Models.Transport
             LocalizedName = MyJsonHelper.GetStringField(jsonData, "localized_name", string.Empty);
             string vehicleType = MyJsonHelper.GetStringField(jsonData, "vehicle_type", string.Empty);
             VehicleType = GetVehicleType(vehicleType);
+            Type = vehicleType;
             PrefabName = MyJsonHelper.GetStringField(jsonData, "prefab", string.Empty);
             MapPrefabName = MyJsonHelper.GetStringField(jsonData, "map_prefab", string.Empty);
             DefaultInitDataName = MyJsonHelper.GetStringField(jsonData, "default_init_data", string.Empty);

@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Multiplayer.JsonMessages
+namespace Multiplayer.JsonMessages
 {
     public class JM_CreateFoundation
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
+using Multiplayer.JsonMessages.InternalData;
 
-namespace Assets.Scripts.Multiplayer.JsonMessages
+namespace Multiplayer.JsonMessages
 {
     public class JM_CreateInteractiveItem
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Assets.Scripts.Multiplayer.JsonMessages
+namespace Multiplayer.JsonMessages
 {
     public class JM_RemoveWorldItem
     {

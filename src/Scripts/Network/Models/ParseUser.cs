@@ -97,7 +97,7 @@ namespace Network.Models
             json.AddField("password", Password);
             json.AddField("SaveData", SaveData);
             json.AddField("ACL", UserAcl != null ? UserAcl.Serialize() : new JSONObject());
-            json.AddField("Money", AES.Decrypt(Money, ""));
+            json.AddField("Money", AES.Decrypt(Money, "YOUR_AES_KEY_16C"));
             MyJsonHelper.AddListString(json, RealInAppHistory, "RealInAppHistory");
             MyJsonHelper.AddListString(json, LocalInAppHistory, "LocalInAppHistory");
             MyJsonHelper.AddListString(json, RealInAppAnalytics, "RealInAppAnalytics");
@@ -114,7 +114,7 @@ namespace Network.Models
 
             json.AddField("SaveData", SaveData);
             json.AddField("ACL", UserAcl != null ? UserAcl.Serialize() : new JSONObject());
-            json.AddField("Money", AES.Decrypt(Money, ""));
+            json.AddField("Money", AES.Decrypt(Money, "YOUR_AES_KEY_16C"));
             MyJsonHelper.AddListString(json, RealInAppHistory, "RealInAppHistory");
             MyJsonHelper.AddListString(json, LocalInAppHistory, "LocalInAppHistory");
             MyJsonHelper.AddListString(json, RealInAppAnalytics, "RealInAppAnalytics");

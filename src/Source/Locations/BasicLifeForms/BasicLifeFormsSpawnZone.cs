@@ -140,7 +140,7 @@ namespace Controllers.World
         {
             foreach (SerializedBasicLifeFormSpawnObject spawn in SpawnList)
             {
-                if (spawn.SpawnableBasicLifeForm != SpawnableBasicLifeFormsList.None)
+                if (spawn.SpawnableBasicLifeForm != BasicLifeFormType.None)
                 {
                     for (int i = 0; i < spawn.Amount; i++)
                     {

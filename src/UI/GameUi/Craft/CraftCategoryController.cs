@@ -1,9 +1,9 @@
 using System;
-using Assets.Scripts.Models.Items;
+using Models.Items;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-namespace Assets.Scripts.UI.GameUi.Craft {
+namespace UI.GameUi.Craft {
 	public class CraftCategoryController : MonoBehaviour {
 		public CraftCategory Category;
 		public UISprite Background;

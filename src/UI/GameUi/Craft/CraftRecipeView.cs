@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.UI.GameUi.HUD;
+using Models;
+using Models.Items;
+using UI.GameUi.HUD;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.GameUi.Craft {
+namespace UI.GameUi.Craft {
 	public class CraftRecipeView : UiBaseWidget {
 		public List<CraftRecipeItemView> RecipeItemViewList;
 
@@ -21,7 +21,7 @@ namespace Assets.Scripts.UI.GameUi.Craft {
 			}
 
 			foreach (var material in recipeDictionary) {
-				int amountInInventory = GameManager.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName(material.Key);
+				int amountInInventory = GameManager.DataManager.MainGameLogic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName(material.Key);
 				ItemBase item = FactoryManager.ItemBasePool.GetItem(material.Key);
 				if (RecipeItemViewList.Count > index) {
 					RecipeItemViewList[index].SetItem(item, material.Value * itemCraftAmount, amountInInventory);

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.UI.Quests;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.SaveModels
+namespace Models.SaveModels
 {
     public class AllQuestsSaveModel
     {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.Items;
+using Controllers;
+using Models.Items;
 
-namespace Assets.Scripts.Models.SaveModels
+namespace Models.SaveModels
 {
     public class InventoryBaseSaveModel
     {

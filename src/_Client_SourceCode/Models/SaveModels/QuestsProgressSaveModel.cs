@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Assets.Scripts.WorkWithFiles;
+using Tools.WorkWithFiles;
 
-namespace Assets.Scripts.Models.SaveModels
+namespace Models.SaveModels
 {
     public class QuestsProgressSaveModel
     {

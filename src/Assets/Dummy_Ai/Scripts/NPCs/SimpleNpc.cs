@@ -4,7 +4,6 @@ using Ai.DecisionTreeBased;
 using Controllers;
 using UnityEngine;
 using Models.Items;
-using Models.NPC;
 using Controllers.InventoryData;
 using Controllers.World.Base;
 using Ai.Base;

@@ -4,11 +4,7 @@ using Ai.DecisionTreeBased.Jobs.DoNothingJob;
 using Ai.DecisionTreeBased.Jobs.HarvestJob;
 using Ai.DecisionTreeBased.Jobs.PatrolJob;
 using Ai.DecisionTreeBased.Jobs.RunAwayJob;
-using Ai.DecisionTreeBased.Reaction;
 using Controllers;
-using Controllers.Forterss;
-using Misc;
-using Misc.Weapon;
 using UnityEngine;
 
 namespace Ai

@@ -17,6 +17,7 @@ namespace Controllers.MainManagers.GameReferences
         public readonly Dictionary<ReferencesNames, string> ReferenceName = new Dictionary<ReferencesNames, string>();
 
         public bool _savedGameDebug;
+        public bool HaveSavedGameForDebug { get { return _savedGameDebug; } }
         public string LocalRefsPath { get; set; }
         public int RemoteRefVersion;
 
@@ -35,6 +36,21 @@ namespace Controllers.MainManagers.GameReferences
             ReferenceName.Add(ReferencesNames.GameWorldTimeData, "WorldTimeData");
             ReferenceName.Add(ReferencesNames.DailyBonus, "DailyBonus");
             ReferenceName.Add(ReferencesNames.Animals, "Animals");
+            ReferenceName.Add(ReferencesNames.Recipes, "Recipes");
+            ReferenceName.Add(ReferencesNames.BaseBuildings, "BaseBuildings");
+            ReferenceName.Add(ReferencesNames.SocialData, "SocialData");
+            ReferenceName.Add(ReferencesNames.ScenesData, "ScenesData");
+            ReferenceName.Add(ReferencesNames.TransportData, "TransportData");
+            ReferenceName.Add(ReferencesNames.ItemStorageTypes, "ItemStorageTypes");
+            ReferenceName.Add(ReferencesNames.ConstructionLinksData, "ConstructionLinksData");
+            ReferenceName.Add(ReferencesNames.SlotRequirements, "SlotRequirements");
+            ReferenceName.Add(ReferencesNames.PlayerCustomPanelData, "PlayerCustomPanelData");
+            ReferenceName.Add(ReferencesNames.PetsData, "PetsData");
+            ReferenceName.Add(ReferencesNames.GameColorSchemes, "GameColorSchemes");
+            ReferenceName.Add(ReferencesNames.PlayerStats, "PlayerStats");
+            ReferenceName.Add(ReferencesNames.PrePlacedBuildings, "PrePlacedBuildings");
+            ReferenceName.Add(ReferencesNames.StartGameConfiguration, "StartGameConfiguration");
+            ReferenceName.Add(ReferencesNames.SpritesData, "SpritesData");
             
             if (_savedGameDebug)
                 ReferenceName.Add(ReferencesNames.SaveGameTest, "SaveGameTest");

@@ -1,3 +1,5 @@
+global using GameReferences = Controllers.MainManagers.GameReferences;
+
 namespace Controllers.MainManagers.GameReferences
 {
     public enum ReferencesNames
@@ -26,6 +28,7 @@ namespace Controllers.MainManagers.GameReferences
         ScenesData,
         SlotRequirements,
         SocialData,
+        SpritesData,
         StartGameConfiguration,
         TestConfiguration,
         TransportData

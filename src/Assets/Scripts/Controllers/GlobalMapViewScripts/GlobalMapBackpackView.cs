@@ -2,7 +2,6 @@ using UnityEngine;
 using Controllers.Map;
 using Controllers.World;
 using Controllers.MainManagers.ModelViewEvent;
-using Controllers.MainManagers.SimpleEvents;
 
 namespace Controllers.GlobalMapViewScripts
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Controllers.World.Base;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Items;
 using Models.SaveModels;
 using UnityEngine;

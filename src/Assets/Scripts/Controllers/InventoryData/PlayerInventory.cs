@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Controllers.MainManagers;
-using Controllers.Units.EnvironmentObjects;
 using Controllers.World.Base;
-using Controllers.World.ItemHolders;
 using Models;
 using Models.Items;
 using Models.SaveModels.Player;

@@ -1,6 +1,6 @@
-using Assets.Scripts.Controllers.MainManagers;
+using Controllers.MainManagers;
 
-namespace Assets.Scripts.Controllers.LockedData
+namespace Tools.LockedData
 {
     public class LockedInt
     {
@@ -12,14 +12,14 @@ namespace Assets.Scripts.Controllers.LockedData
             {
                 if (string.IsNullOrEmpty(_value))
                 {
-                    _value = DataManager.RandomInt.ToString();
+                    _value = GameUtilitiesManager.RandomInt.ToString();
                     return 0;
                 }
-                return int.Parse(_value) - DataManager.RandomInt;
+                return int.Parse(_value) - GameUtilitiesManager.RandomInt;
             }
             set
             {
-                _value = (value + DataManager.RandomInt).ToString();
+                _value = (value + GameUtilitiesManager.RandomInt).ToString();
             }
         }
     }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Loot
+namespace Controllers.Loot
 {
     public class LootManager : MonoBehaviour
     {

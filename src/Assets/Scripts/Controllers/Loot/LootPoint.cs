@@ -1,7 +1,7 @@
-using Assets.Scripts.Models;
+using Models;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Loot
+namespace Controllers.Loot
 {
     public class LootPoint : MonoBehaviour
     {

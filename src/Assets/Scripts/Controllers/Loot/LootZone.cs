@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Loot
+namespace Controllers.Loot
 {
     public class LootZone : MonoBehaviour
     {
@@ -17,7 +17,7 @@ namespace Assets.Scripts.Controllers.Loot
 
         public void CheckPlayer()
         {
-            if ((transform.position - _gameManager.LevelManager.Player.transform.position).sqrMagnitude > 10000)
+            if ((transform.position - _gameManager.DataManager.MainGameLogic.LevelManager.Player.transform.position).sqrMagnitude > 10000)
                 SpawnItems(true);
             else SpawnItems(false);
         }

@@ -1,3 +1,4 @@
+using Controllers.MainManagers.ModelsManager;
 using Tools.FiniteStateMachine;
 using UnityEngine;
 
@@ -19,30 +20,41 @@ namespace Controllers.MainManagers
     }
 
     /// <summary>
-    /// The game's start: the references are loaded; once the loader has been shown, it hides and the main menu opens.
-    /// The game stays in this state while the main menu is open.
+    /// The game's start, one step a frame unless the player paused it: the game data is read from the references,
+    /// then the loader hides and the main menu opens. The game stays in this state while the main menu is open.
     /// </summary>
     public class GameLogicInitializationState : GameLogicBaseState
     {
-        private bool _mainMenuShown;
+        private int _step;
+
+        public bool LoadingFinished { get; private set; }
 
         public override void Enter()
         {
             Debug.Log("Game logic: initialization");
-            GameManager.DisplayManager.SetLoaderContents(1f, "ui-loading");
         }
 
         public override void Update(float delta)
         {
-            if (_mainMenuShown)
+            if (LoadingFinished || Logic.LoadingPaused)
             {
                 return;
             }
 
-            _mainMenuShown = true;
-            GameManager.DisplayManager.HideLoader();
-            GameManager.DisplayManager.ShowScreenView("MainMenuScreen");
-            Debug.Log("Game logic: main menu");
+            switch (_step++)
+            {
+                case 0:
+                    GameManager.DisplayManager.SetLoaderContents(0.3f, "ui-loading");
+                    new ModelsData(GameManager.DataManager.ResourcesManager.ReferencesManager);
+                    break;
+                default:
+                    GameManager.DisplayManager.SetLoaderContents(1f, "ui-loading");
+                    GameManager.DisplayManager.HideLoader();
+                    GameManager.DisplayManager.ShowScreenView("MainMenuScreen");
+                    LoadingFinished = true;
+                    Debug.Log("Game logic: main menu");
+                    break;
+            }
         }
     }
 }

@@ -11,6 +11,16 @@ namespace Controllers.MainManagers
         public GameManager GameManager { get; private set; }
         public GameScenesManager GameScenesManager { get; private set; }
         public MainGameLogicStateMachine StateMachine { get; private set; }
+        public LevelManager LevelManager { get; private set; }
+
+        public Save.SaveLoadManager SaveLoadManager
+        {
+            get { return GameManager.DataManager.SaveLoadManager; }
+        }
+        public World.GlobalWorldScripts.GlobalWorldController GlobalWorldController { get; private set; }
+
+        // Set while the player has paused the loading from the loading-pause screen.
+        public bool LoadingPaused { get; private set; }
 
         public void Initialize(GameManager gameManager)
         {
@@ -19,12 +29,56 @@ namespace Controllers.MainManagers
             GameScenesManager = gameObject.AddComponent<GameScenesManager>();
             GameScenesManager.Initialize();
 
+            LevelManager = gameObject.AddComponent<LevelManager>();
+            LevelManager.Initialize(gameManager);
+            GlobalWorldController = gameObject.AddComponent<World.GlobalWorldScripts.GlobalWorldController>();
+
             StateMachine = new MainGameLogicStateMachine(this);
         }
 
         public void StartLoading()
         {
             StateMachine.Activate();
+        }
+
+        /// <summary>
+        /// Pauses the loading if it is still running; returns whether it was paused.
+        /// </summary>
+        public bool StopLoading()
+        {
+            var initialization = StateMachine.CurrentState as GameLogicInitializationState;
+            if (initialization == null || initialization.LoadingFinished)
+            {
+                return false;
+            }
+
+            LoadingPaused = true;
+            return true;
+        }
+
+        public void ContinueLoadingGame()
+        {
+            LoadingPaused = false;
+        }
+
+        public void StartNewGame()
+        {
+            Debug.Log("Game logic: new game requested");
+            LoadingPaused = false;
+        }
+
+        /// <summary>
+        /// Loads the scene of the place where the player is on the global map, or the travel scene between places.
+        /// </summary>
+        public void LoadCurrentPlayerScene()
+        {
+            var place = GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap;
+            LoadNewScene(place != null ? place.PlaceData.SceneName : "GlobalMapEmptyScene");
+        }
+
+        public void LoadNewScene(string sceneName)
+        {
+            GameScenesManager.LoadLevelOnAsync(sceneName);
         }
 
         public GameState GetCurrentGameState()

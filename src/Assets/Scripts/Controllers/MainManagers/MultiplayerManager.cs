@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Multiplayer;
+using Controllers.Multiplayer;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.MainManagers
+namespace Controllers.MainManagers
 {
     public class MultiplayerManager : MonoBehaviour
     {

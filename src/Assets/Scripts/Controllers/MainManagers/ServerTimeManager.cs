@@ -18,7 +18,7 @@ namespace Controllers.MainManagers
 
         static ServerTimeManager()
         {
-            Client = new RestClient("http://www.google.com/")
+            Client = new RestClient(Environment.GetEnvironmentVariable("GAME_SERVER_TIME_URL") ?? "http://127.0.0.1:8080/")
             {
                 Timeout = 5000
             };

@@ -1,9 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
-using Assets.Scripts.Controllers.GameScenesManagement;
-using Assets.Scripts.UI.UiHelpScripts;
+using Controllers.GameScenesManagement;
+using UI.UiHelpScripts;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Map
+namespace Controllers.Map
 {
     public class MapPlaceObject : MonoBehaviour
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Map
+namespace Controllers.Map
 {
     public class MapPlayerController : MonoBehaviour
     {

@@ -1,15 +1,15 @@
 using System;
-using Assets.Scripts.Models.SaveModels.Transport;
-using Assets.Scripts.Models.Transport;
-using Assets.Scripts.UI.UiHelpScripts;
+using Models.SaveModels.Transport;
+using Models.Transport;
+using UI.UiHelpScripts;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Map
+namespace Controllers.Map
 {
     public class MapTransportController : MonoBehaviour
     {
         public string CurrentScene;
-        public TransportTemplate TransportTemplate { get; private set; }
+        public VehicleTemplate TransportTemplate { get; private set; }
         public string TransportId { get; private set; }
         public Vector3 LocalPosition { get; private set; }
         public Vector3 LocalRotation { get; private set; }
@@ -17,7 +17,7 @@ namespace Assets.Scripts.Controllers.Map
         public Transform CachedTransform { get; private set; }
         private GlobalTransportSaveModel _saveModel;
 
-        public void Init(TransportTemplate transportValue, GlobalTransportSaveModel saveModel = null)
+        public void Init(VehicleTemplate transportValue, GlobalTransportSaveModel saveModel = null)
         {
             CachedTransform = transform;
             TransportTemplate = transportValue;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Map
+namespace Controllers.Map
 {
 	public class PlayerArrowController : MonoBehaviour
 	{
@@ -22,8 +22,8 @@ namespace Assets.Scripts.Controllers.Map
 			_textureSizeXhalf = Mathf.RoundToInt(bounds.size.x*0.5f);
 			_textureSizeYhalf = Mathf.RoundToInt(bounds.size.z*0.5f);
 
-			_playerTransform = gameManager.LevelManager.Player.CachedTransform;
-			transform.localEulerAngles = new Vector3(0, gameManager.LevelManager.Player.CachedTransform.rotation.eulerAngles.y, 0);
+			_playerTransform = gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform;
+			transform.localEulerAngles = new Vector3(0, gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.rotation.eulerAngles.y, 0);
 			_initialized = true;
 		}
 

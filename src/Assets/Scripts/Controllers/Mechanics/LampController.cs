@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.World.Base;
+using Controllers.World.Base;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.Mechanics
+namespace Controllers.Mechanics
 {
     public class LampController : MonoBehaviour
     {

@@ -1,9 +1,9 @@
 using UnityEngine;
-using Assets.Scripts.Controllers.World.Wheather;
-using Assets.Scripts.Controllers.ZoneSystem.ZoneApi;
-using Assets.Scripts.Controllers.GameScenesManagement;
+using Controllers.World.Wheather;
+using Controllers.ZoneSystem.ZoneApi;
+using Controllers.GameScenesManagement;
 
-namespace Assets.Scripts.Controllers.World
+namespace Controllers.World
 {
     public class WorldEnvironmentController : MonoBehaviour
     {

@@ -1,15 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.Characters;
-using Assets.Scripts.Controllers.Characters.Behaviours;
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Controllers.Characters;
+using Controllers.Characters.Behaviours;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
-using Assets.Scripts.Controllers.ZoneSystem.ZoneApi;
-using Assets.Scripts.GlobalHelpers;
-using Assets.Scripts.Models.Settings;
-using Assets.Scripts.Pathfinding;
+using Controllers.ZoneSystem.ZoneApi;
+using GlobalHelpers;
+using Models.Settings;
+using Pathfinding;
 
-namespace Assets.Scripts.Controllers.ZoneSystem
+namespace Controllers.ZoneSystem
 {
     public class NavigationAgent : MonoBehaviour
     {

@@ -1,7 +1,5 @@
 using Models.Achievements;
 using Models.Ratins;
-using Stores;
-using Tools.UI;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;

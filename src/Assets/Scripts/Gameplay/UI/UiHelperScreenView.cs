@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.UI.MainMenuControllers;
-using Assets.Scripts.Controllers;
+using Controllers;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.Menu
+namespace UI.Menu
 {
 	public class UiHelperScreenView : UIView
 	{
@@ -53,9 +52,9 @@ namespace Assets.Scripts.UI.Menu
 	        RefreshHelperInfo();
 
             // lock player
-            if (!gameManager.Player.MoveController.Locked)
+            if (!gameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerMovementController.Locked)
             {
-                GameManager.Player.MoveController.Locked = true;
+                GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerMovementController.Locked = true;
                 _playerLock = true;
             }
 	    }
@@ -99,7 +98,7 @@ namespace Assets.Scripts.UI.Menu
         {
             if (_playerLock)
             {
-                GameManager.Player.MoveController.Locked = false;
+                GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerMovementController.Locked = false;
             }
 
             Destroy(gameObject);

@@ -1,7 +1,7 @@
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.Achievements
+namespace Models.Achievements
 {
     public class AchievementTemplate
     {

@@ -1,12 +1,12 @@
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Tools.WorkWithFiles;
+using Controllers;
+using Controllers.MainManagers;
+using Tools.WorkWithFiles;
 using GooglePlayGames;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-namespace Assets.Scripts.Models.Achievements
+namespace Models.Achievements
 {
     public class AchievementsController : MonoBehaviour
     {
@@ -51,6 +51,20 @@ namespace Assets.Scripts.Models.Achievements
                 return;
 
             ((PlayGamesPlatform)Social.Active).ShowAchievementsUI();
+        }
+
+        /// <summary>
+        /// Unlocks the achievements whose template type is the given one.
+        /// </summary>
+        public void Unlock(AchievementType achievementType)
+        {
+            foreach (var achievement in _allAchievements.Values)
+            {
+                if (string.Equals(achievement.AchievementTemplate.Type, achievementType.ToString(), System.StringComparison.OrdinalIgnoreCase))
+                {
+                    PlayGamesPlatform.Instance.SetStepsAtLeast(achievement.AchievementTemplate.GoogleID, int.MaxValue, (success) => { });
+                }
+            }
         }
 
         public void SendAchievementProgress(BaseAchievement achievement)

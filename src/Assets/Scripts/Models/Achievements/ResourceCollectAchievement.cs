@@ -1,11 +1,11 @@
-using Assets.Scripts.Controllers.MainManagers.EventBus;
-using Assets.Scripts.Controllers.MainManagers.EventBus.Messages;
-using Assets.Scripts.Tools.WorkWithFiles;
+using Controllers.MainManagers.EventBus;
+using Controllers.MainManagers.EventBus.Messages;
+using Tools.WorkWithFiles;
 using System;
 using System.Linq;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.Achievements
+namespace Models.Achievements
 {
     public class ResourceCollectAchievement : BaseAchievement, ISubscriber
     {

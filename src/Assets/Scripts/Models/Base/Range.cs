@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.Base
+namespace Models.Base
 {
     public class Range
     {

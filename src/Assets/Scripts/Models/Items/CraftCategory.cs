@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Models.Items
+namespace Models.Items
 {
     public enum CraftCategory
     {

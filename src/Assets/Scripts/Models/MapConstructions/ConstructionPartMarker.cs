@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Models.Items;
+using Controllers.World.Base;
+using Models.Items;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.MapConstructions
+namespace Models.MapConstructions
 {
     public class ConstructionPartMarker : MonoBehaviour, IDestructibleThing
     {
@@ -24,14 +25,14 @@ namespace Assets.Scripts.Models.MapConstructions
 
         public void Hit(ItemHolder item)
         {
-            if (item.Item.Name == "Crowbar")
+            if (item.Item.Names.Contains("crowbar"))
             {
                 StrengthPoints = 0;
                 SelfDestroy();
                 return;
             }
 
-            StrengthPoints -= item.Item.DamagePoints;
+            StrengthPoints -= item.Item.BaseProperties.DamagePoints;
             if (StrengthPoints <= 0)
             {
                 SelfDestroy();
@@ -51,27 +52,14 @@ namespace Assets.Scripts.Models.MapConstructions
         public void SelfDestroy()
         {
             _stagecontroller.PartWasDestroyed(this);
-            ItemBase baseItem = FactoryManager.ItemBaseFactory.GetItem(ConstructionItemId);
+            ItemBase baseItem = FactoryManager.ItemBasePool.GetItem(ConstructionItemId);
             
-            foreach (KeyValuePair<ItemBase, int> pair in baseItem.Recipe)
+            foreach (KeyValuePair<string, int> pair in baseItem.CraftProperties.Recipe)
             {
-                ItemHolder holder = new ItemHolder(pair.Key, Mathf.FloorToInt(pair.Value * 0.8f));
-                GameObject go = null;
+                ItemHolder holder = new ItemHolder(FactoryManager.ItemBasePool.GetItem(pair.Key), Mathf.FloorToInt(pair.Value * 0.8f));
+                _stagecontroller.ParentFoundation.GameManager.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator.DropOnGround(holder, transform.position);
 
-                if (!String.IsNullOrEmpty(holder.Item.Prefab))
-                {
-                    go = _stagecontroller.ParentFoundation.GameManager.ResourcesManager.Instantiate(holder.Item.Prefab);
-                }
-                if (go == null)
-                {
-                    go = _stagecontroller.ParentFoundation.GameManager.ResourcesManager.Instantiate(holder.Item.DefaultPrefab);
-                    go.GetComponent<WorldItem>().ItemType = holder.Item.Name;
-                }
-                go.GetComponent<WorldItem>().Amount = holder.Amount;
-                go.GetComponent<WorldItem>().LocalizationName = holder.Item.LocalizedName;
-                go.transform.position = transform.position;
-
-                _stagecontroller.ParentFoundation.GameManager.Player.MainHud.InfoLog.ShowText(holder.Item.Name + " was destroyed");
+                _stagecontroller.ParentFoundation.GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerUiController.ShowLogText(holder.Item.Names[0] + " was destroyed");
             }
 
             Destroy(gameObject);

@@ -40,27 +40,27 @@ public class ConstructionSquare
 
             if (stageContr.UWall != null)
             {
-                stageDictionary[Uwall] = stageContr.UWall.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
+                stageDictionary[Uwall] = stageContr.UWall.GetComponent<Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
             }
             if (stageContr.DWall != null)
             {
-                stageDictionary[Dwall] = stageContr.DWall.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
+                stageDictionary[Dwall] = stageContr.DWall.GetComponent<Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
             }
             if (stageContr.RWall != null)
             {
-                stageDictionary[Rwall] = stageContr.RWall.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
+                stageDictionary[Rwall] = stageContr.RWall.GetComponent<Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
             }
             if (stageContr.LWall != null)
             {
-                stageDictionary[Lwall] = stageContr.LWall.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
+                stageDictionary[Lwall] = stageContr.LWall.GetComponent<Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
             }
             if (stageContr.Ceiling != null)
             {
-                stageDictionary[Ceil] = stageContr.Ceiling.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
+                stageDictionary[Ceil] = stageContr.Ceiling.GetComponent<Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
             }
             if (stageContr.Stairs != null)
             {
-                stageDictionary[Stairs] = stageContr.Stairs.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
+                stageDictionary[Stairs] = stageContr.Stairs.GetComponent<Models.MapConstructions.ConstructionPartMarker>().ConstructionItemId;
             }
             StagesList.Add(stageDictionary);
         }

@@ -4,11 +4,6 @@ using Controllers.World.Base;
 using DG.Tweening;
 using Tools.WorkWithFiles;
 using UI.UiHelpScripts;
-using UI.UiHelpScripts.Inventory;
-using UI.UiHelpScripts.LevelEditor;
-using UI.UiScreens.Inventory;
-using UI.UiScreens.Main;
-using UI.UiScreens.NPC;
 using UnityEngine;
 
 namespace Models.MovementObjects

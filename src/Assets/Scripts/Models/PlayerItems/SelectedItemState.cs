@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Models.PlayerItems
+namespace Models.PlayerItems
 {
     public enum SelectedItemState
     {

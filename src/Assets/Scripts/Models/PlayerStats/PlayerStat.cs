@@ -1,8 +1,8 @@
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 using System;
 using System.Collections.Generic;
 
-namespace Assets.Scripts.Models.PlayerStats
+namespace Models.PlayerStats
 {
   public class StatLevel
   {

@@ -1,7 +1,6 @@
-using Assets.Scripts.UI.Localization;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.PlayerStats
+namespace Models.PlayerStats
 {
 	public class PlayerStatBase
 	{

@@ -208,7 +208,7 @@ namespace Tools.WorkWithFiles
             return result;
         }
 
-        public static Dictionary<string, JSONObject> GetDictStringObject(JSONObject jsonObj, string field)
+        public static Dictionary<string, JSONObject> GetDictStringObject(this JSONObject jsonObj, string field)
         {
             Dictionary<string, JSONObject> result = new Dictionary<string, JSONObject>();
             if (jsonObj.HasField(field) && !jsonObj[field].IsNull)
@@ -275,7 +275,7 @@ namespace Tools.WorkWithFiles
             return result;
         }
 
-        public static Dictionary<string, JSONObject> ConvertToDictStringObject(JSONObject jsonObj)
+        public static Dictionary<string, JSONObject> ConvertToDictStringObject(this JSONObject jsonObj)
         {
             Dictionary<string, JSONObject> result = new Dictionary<string, JSONObject>();
             for (int i = 0; i < jsonObj.list.Count; i++)

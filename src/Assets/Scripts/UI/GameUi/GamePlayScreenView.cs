@@ -1,6 +1,3 @@
-using Assets.Scripts.AssetsManagers;
-using Assets.Scripts.UI.GameUi.HUD;
-using AssetsManagers;
 using UI.GameUi.Craft;
 using UI.GameUi.GameInventory;
 using Controllers;
@@ -8,8 +5,6 @@ using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.World.Technics;
 using Models.Items;
-using Models.Items.Storage;
-using Models.Technics;
 using UI.GameUi.HUD;
 using UI.UiBaseControllers;
 using UI.UiHelpScripts;

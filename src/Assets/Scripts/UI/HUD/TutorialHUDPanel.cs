@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
+using Controllers;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.HUD
+namespace UI.HUD
 {
     public class TutorialHUDPanel : UIView
     {

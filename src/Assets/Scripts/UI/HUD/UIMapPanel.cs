@@ -1,7 +1,7 @@
 using UnityEngine;
-using Assets.Scripts.Controllers;
+using Controllers;
 
-namespace Assets.Scripts.UI.HUD
+namespace UI.HUD
 {
     public class UIMapPanel : UIView
     {
@@ -27,9 +27,9 @@ namespace Assets.Scripts.UI.HUD
             _textureSizeXhalf = Mathf.RoundToInt(width*0.76f);
             _textureSizeYhalf = Mathf.RoundToInt(width*0.76f);
 
-            playerWorldPoint = gameManager.LevelManager.Player.CachedTransform.position;
+            playerWorldPoint = gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position;
 
-            PlayersPoint.transform.localEulerAngles = new Vector3(0f, 0f, -gameManager.LevelManager.Player.CachedTransform.rotation.eulerAngles.y);
+            PlayersPoint.transform.localEulerAngles = new Vector3(0f, 0f, -gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.rotation.eulerAngles.y);
         }
 
         private void CloseButtonPressed(GameObject go, bool state)
@@ -41,9 +41,9 @@ namespace Assets.Scripts.UI.HUD
         {
             if (IsShowing)
             {
-                PlayersPoint.transform.localEulerAngles = new Vector3(0f, 0f, -_gameManager.LevelManager.Player.CachedTransform.rotation.eulerAngles.y);
-                playerOnMapPoint = new Vector2(_gameManager.LevelManager.Player.CachedTransform.position.x / 3826f * _textureSizeXhalf,
-                                _gameManager.LevelManager.Player.CachedTransform.position.z / 3826f * _textureSizeYhalf);
+                PlayersPoint.transform.localEulerAngles = new Vector3(0f, 0f, -_gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.rotation.eulerAngles.y);
+                playerOnMapPoint = new Vector2(_gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position.x / 3826f * _textureSizeXhalf,
+                                _gameManager.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position.z / 3826f * _textureSizeYhalf);
                 PlayersPoint.transform.localPosition = playerOnMapPoint;
             }
         }

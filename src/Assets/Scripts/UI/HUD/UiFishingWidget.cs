@@ -1,6 +1,7 @@
+using UI.GameUi.HUD;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.HUD
+namespace UI.HUD
 {
     public class UiFishingWidget : UiBaseWidget
     {
@@ -10,12 +11,12 @@ namespace Assets.Scripts.UI.HUD
         public Color WrongColor;
 
         private Transform _spriteTransform;
-        private Models.PlayerViewController _playerViewController;
+        private Controllers.Characters.PlayerControllers.PlayerViewController _playerViewController;
 
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            _playerViewController = GameManager.LevelManager.Player;
+            _playerViewController = GameManager.DataManager.MainGameLogic.LevelManager.Player;
             Disable();
 
             _spriteTransform = PosSprite.gameObject.transform;
@@ -34,7 +35,7 @@ namespace Assets.Scripts.UI.HUD
 
         private void Update()
         {
-            if (_playerViewController.IsUnderWater && Root.activeSelf)
+            if (_playerViewController.PlayerMovementController.UnderWaterMode && Root.activeSelf)
             {
                 Disable();
             }

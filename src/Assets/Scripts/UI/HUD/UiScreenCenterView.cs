@@ -1,6 +1,7 @@
+using UI.GameUi.HUD;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.HUD
+namespace UI.HUD
 {
     public class UiScreenCenterView : UiBaseWidget
     {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.Multiplayer;
+using Controllers.Multiplayer;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.Menu
+namespace UI.Menu
 {
     public class UiEnterServerIpPanel : UIView
     {

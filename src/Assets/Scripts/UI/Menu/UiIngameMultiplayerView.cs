@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Multiplayer;
+using Controllers.Multiplayer;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.Menu
+namespace UI.Menu
 {
     public class UiIngameMultiplayerView : UIView
     {

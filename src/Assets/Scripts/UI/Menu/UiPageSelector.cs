@@ -1,7 +1,8 @@
 using System.Collections.Generic;
+using UI.UiHelpScripts;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.Menu
+namespace UI.Menu
 {
     public class UiPageSelector : MonoBehaviour
     {

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.UI.UiBaseControllers;
-using Assets.Scripts.UI.UiHelpScripts;
+using Controllers;
+using UI.UiBaseControllers;
+using UI.UiHelpScripts;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.ShopUi
+namespace UI.ShopUi
 {
-    using Assets.Scripts.Controllers.MainManagers;
-    using Assets.Scripts.Models.Items;
-    using Assets.Scripts.Models.ShopModels;
+    using Controllers.MainManagers;
+    using Models.Items;
+    using Models.ShopModels;
 
     public class UiShopView : UiBasePanelView
     {

@@ -2,6 +2,11 @@ namespace UI.UiBaseControllers
 {
     public class UiBaseDialogView : UiBaseView
     {
+        private void Update()
+        {
+            OnUpdate(UnityEngine.Time.deltaTime);
+        }
+
         protected override void OnInitialize()
         {
             base.OnInitialize();

@@ -11,12 +11,17 @@ namespace UI.UiBaseControllers
     {
         public GameObject PanelsRoot;
         public GameObject DialogsRoot;
+        public GameObject TooltipsRoot;
 
         public List<UiBasePanelView> OpenedPanelViews = new List<UiBasePanelView>();
         public List<UiBaseView> OpenedDialogViews = new List<UiBaseView>();
 
         protected string ScreenMode;
-        protected string PreviousScreenMode;
+
+        public string PreviousScreenMode { get; protected set; }
+
+        // Set by the screen modes that keep the player from moving.
+        public bool LockMovement { get; protected set; }
 
         public virtual void SetScreenMode(string screenModeName)
         {
@@ -32,13 +37,14 @@ namespace UI.UiBaseControllers
             }
         }
 
+        public void SwitchToPreviousScreenMode()
+        {
+            SetScreenMode(PreviousScreenMode);
+        }
+
         public virtual UIbaseTooltip ShowTooltip(UiTooltipType tooltipType, object dataModel, Dictionary<string, object> showParams)
         {
             return null;
-        }
-
-        public virtual void OnUpdate(float deltaTime)
-        {
         }
 
         public override void Close()

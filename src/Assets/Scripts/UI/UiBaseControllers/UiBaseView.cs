@@ -17,6 +17,16 @@ namespace UI.UiBaseControllers
         protected GameManager GameManager;
         protected Dictionary<string, object> ShowParams;
 
+        protected UiBaseScreenView CurrentScreen
+        {
+            get { return GameManager.DisplayManager.GetCurrentScreenView(); }
+        }
+
+        public void Initialize()
+        {
+            Initialize(null);
+        }
+
         public void Initialize(Dictionary<string, object> showParams)
         {
             GameManager = GameManager.Instance;
@@ -38,6 +48,13 @@ namespace UI.UiBaseControllers
         {
         }
 
+        /// <summary>
+        /// Called every frame while the view is open: for the screen by DisplayManager, for panels and dialogs by themselves.
+        /// </summary>
+        public virtual void OnUpdate(float deltaTime)
+        {
+        }
+
         public virtual void Close()
         {
             OnClose();
@@ -48,6 +65,14 @@ namespace UI.UiBaseControllers
             }
 
             Destroy(gameObject);
+        }
+
+        /// <summary>
+        /// Closes the view at the end of its closing animation (the views have none here: it closes at once).
+        /// </summary>
+        protected void AnimatedClose()
+        {
+            Close();
         }
 
         public virtual void OnClose()

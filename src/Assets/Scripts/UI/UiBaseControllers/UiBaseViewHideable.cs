@@ -22,9 +22,9 @@ namespace UI.UiBaseControllers
             OnHide();
         }
 
-        public bool IsShown()
+        public bool IsShowing
         {
-            return Root.activeSelf;
+            get { return Root.activeSelf; }
         }
 
         protected virtual void OnShow()

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.SpecialItems;
+using Models;
+using Models.Items;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.WeaponControllers
+namespace Controllers.WeaponControllers
 {
     public class ArrowPoolController: MonoBehaviour
     {
@@ -21,7 +20,7 @@ namespace Assets.Scripts.Controllers.WeaponControllers
         }
 
         
-        public ArrowController CreateArrow(ItemArrow itemArrow)
+        public ArrowController CreateArrow(ItemBase itemArrow)
         {
             ArrowController retArrow = GetFreeArrowFromPool();
             if (retArrow != null)
@@ -32,7 +31,7 @@ namespace Assets.Scripts.Controllers.WeaponControllers
             }
 
             
-            GameObject arrowGo = GameResourcesManager.InstantiateFromReference(itemArrow.Prefab);
+            GameObject arrowGo = AssetResourcesManager.InstantiateFromReference(itemArrow.PrefabsProperties.Prefab);
 			_initScaleVec=arrowGo.transform.localScale;
 			ArrowController arrowController= arrowGo.GetComponent<ArrowController>();
 			arrowController.BaseArrowItem= itemArrow;

@@ -1,10 +1,10 @@
 using System.Collections;
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Models;
+using Controllers.Characters.PlayerControllers;
+using Models;
 using UnityEngine;
 
 
-namespace Assets.Scripts.Controllers.WeaponControllers
+namespace Controllers.WeaponControllers
 {
     public class GunController: MonoBehaviour
     {
@@ -55,7 +55,7 @@ namespace Assets.Scripts.Controllers.WeaponControllers
 
 		public void OnReloadFinished()
         {
-            _pvc.PlayerEquipmentController.ReloadFinished();
+            _pvc.PlayerEquipmentController.GetCurrentItemController().ReloadFinished();
         }
         private void OnDestroy()
         {

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items.SpecialItems;
+using Models;
+using Models.Items;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.WeaponControllers
+namespace Controllers.WeaponControllers
 {
     public class RocketPoolController: MonoBehaviour
     {
@@ -19,7 +19,7 @@ namespace Assets.Scripts.Controllers.WeaponControllers
             _rocketRoot.transform.rotation = Quaternion.identity;
 		}
 
-        public RocketController CreateRocket(ItemRocket itemRocket)
+        public RocketController CreateRocket(ItemBase itemRocket)
         {
             RocketController retRocket = GetFreeArrowFromPool();
             if (retRocket != null)
@@ -30,7 +30,7 @@ namespace Assets.Scripts.Controllers.WeaponControllers
             }
 
 
-            GameObject arrowGo = GameResourcesManager.InstantiateFromReference(itemRocket.Prefab);
+            GameObject arrowGo = AssetResourcesManager.InstantiateFromReference(itemRocket.PrefabsProperties.Prefab);
             _initScaleVec = arrowGo.transform.localScale;
             RocketController rocketController = arrowGo.GetComponent<RocketController>();
             rocketController.BaseItemRocket = itemRocket;

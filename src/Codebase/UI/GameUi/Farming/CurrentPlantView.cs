@@ -1,10 +1,10 @@
 using System;
-using Assets.Scripts.Controllers.World.Farming;
-using Assets.Scripts.Models;
-using Assets.Scripts.UI.UiHelpScripts;
+using Controllers.World.Farming;
+using Models;
+using UI.UiHelpScripts;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.GameUi.Farming {
+namespace UI.GameUi.Farming {
 	public class CurrentPlantView : MonoBehaviour {
 		public UISprite PlantIcon;
 		public UILabel PlantTitle;
@@ -24,23 +24,23 @@ namespace Assets.Scripts.UI.GameUi.Farming {
 		public void UpdateInfo() {
 			if (_gardenBed.CurrentPlant != null) {
 				var item = FactoryManager.ItemBasePool.GetItem(_gardenBed.CurrentPlant.FinalItemName);
-				PlantIcon.spriteName = item.Icon;
-				PlantTitle.text = Localization.Get(item.LocalizedName);
-				PlantDescription.text = string.Format(Localization.Get("ui-you_will_get"), Localization.Get(item.LocalizedName), _gardenBed.CurrentPlant.FinalItemAmount);
+				PlantIcon.spriteName = item.BaseProperties.Icon;
+				PlantTitle.text = Localization.Get(item.BaseProperties.LocalizedName);
+				PlantDescription.text = string.Format(Localization.Get("ui-you_will_get"), Localization.Get(item.BaseProperties.LocalizedName), _gardenBed.CurrentPlant.FinalItemAmount);
 			}
 		}
 
 		public void Refresh() {
-			if (gameObject.activeInHierarchy && _gardenBed != null && _gardenBed.CurrentPlant != null && !_gardenBed.IsGrowUpFinished) {
+			if (gameObject.activeInHierarchy && _gardenBed != null && _gardenBed.CurrentPlant != null && _gardenBed.GetWorkStatus().OnProgress) {
 				TimeSpan difTime;
 				DateTime date=DateTime.Now;
-				difTime = date.Subtract(_gardenBed.PlantTime);
+				difTime = TimeSpan.FromSeconds(_gardenBed.GetWorkStatus().CurrentResourceConversionTime);
 				float timeProgress= (float)(difTime.TotalSeconds / (_gardenBed.CurrentPlant.HoursToGrow*3600f));
 				if (timeProgress > 1) {
 					timeProgress = 1;
 				} else {
 					TimeProgressSprite.fillAmount = timeProgress;
-					TimeProgressLabel.text = GameHelper.GetLocalizedTimeSpan(_gardenBed.FinishGrowTime.Subtract(DateTime.Now));
+					TimeProgressLabel.text = GameHelper.GetLocalizedTimeSpan(TimeSpan.FromSeconds(_gardenBed.GetWorkStatus().FullResourceConversionTime).Subtract(difTime));
 				}
 			}
 		}

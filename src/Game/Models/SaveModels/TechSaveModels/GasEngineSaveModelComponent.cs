@@ -1,5 +1,3 @@
-using Controllers.MainManagers.Data_Manager;
-using Models.Inventory;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using UnityEngine;

@@ -191,7 +191,7 @@ namespace Controllers
             return gameObject;
         }
 
-        public static GameObject CreateEmptyGameObject(string nameOfGameObject, Transform parent)
+        public static GameObject CreateEmptyGameObject(string nameOfGameObject, Transform parent = null)
         {
             var gameObject = new GameObject();
 

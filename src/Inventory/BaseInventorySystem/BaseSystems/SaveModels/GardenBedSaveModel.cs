@@ -1,8 +1,8 @@
 using System;
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.SaveModels {
+namespace Models.SaveModels {
     public class GardenBedSaveModel {
         public String BaseItemName = String.Empty;
         public String CurrentPlant = String.Empty;
@@ -15,7 +15,7 @@ namespace Assets.Scripts.Models.SaveModels {
         public GardenBedSaveModel(JSONObject jsonObject) {
             CurrentPlant = jsonObject["CurrentPlant"].str;
             BaseItemName = jsonObject["BaseItemName"].str;
-            GrowUp = jsonObject.GetBoolField("GrowUp");
+            GrowUp = MyJsonHelper.GetBoolField(jsonObject, "GrowUp");
             StartTime = Convert.ToDateTime(jsonObject["StartTime"].str);
             Position = jsonObject.GetVector3Field("Position");
             Rotation = jsonObject.GetVector3Field("Rotation");

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Models.SaveModels {
+namespace Models.SaveModels {
     public class ItemProcessingSaveModel {
         public string ItemFuel;
         public string ItemProcessing;

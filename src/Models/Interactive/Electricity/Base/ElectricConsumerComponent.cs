@@ -5,7 +5,6 @@ using Models.Items;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using Models.Interactive.Electricity.Base.ControlUnit;
-using UI.RemakedPanels.InventoryPanels.NewItemInfoPanels;
 using UnityEngine;
 
 namespace Models.Interactive.Electricity.Base

@@ -2,7 +2,6 @@ using Controllers;
 using Controllers.Characters.LifeForm;
 using Controllers.World.SpacePartitioning;
 using Models;
-using Models.FactoryManager;
 using Models.SaveModels.SpawnZone;
 using Tools;
 using UnityEngine;
@@ -34,7 +33,7 @@ namespace Controllers.World.Spawn
             {
                 IsKilled = _saveModel.PlacerEmpty;
                 Position = _saveModel.Position;
-                AnimalToSpawn = AnimalTemplatesPool.GetAnimalTypeByString(_saveModel.ObjectName);
+                AnimalToSpawn = FactoryManager.AnimalTemplatesPool.GetAnimalTypeByString(_saveModel.ObjectName);
             }
         }
 
@@ -43,8 +42,8 @@ namespace Controllers.World.Spawn
             _saveModel = new LifeFormPlacerSaveModel();
             _saveModel.PlacerEmpty = false;
             _saveModel.Position = Position;
-            _saveModel.Health = AnimalTemplatesPool.GetTemplate(AnimalToSpawn).HealthPoints;
-            _saveModel.ObjectName = AnimalTemplatesPool.GetAnimalTypeName(AnimalToSpawn);
+            _saveModel.Health = FactoryManager.AnimalTemplatesPool.GetTemplate(AnimalToSpawn).HealthPoints;
+            _saveModel.ObjectName = FactoryManager.AnimalTemplatesPool.GetAnimalTypeName(AnimalToSpawn);
         }
 
         public LifeFormPlacerSaveModel GetSaveModel()
@@ -122,7 +121,7 @@ namespace Controllers.World.Spawn
 
         private BasicLifeForm GetAnimalInstance(AnimalType animalType)
         {
-            var animalTemplate = AnimalTemplatesPool.GetTemplate(animalType);
+            var animalTemplate = FactoryManager.AnimalTemplatesPool.GetTemplate(animalType);
             var basicLifeForm = GameManager.Instance.DataManager.MainGameLogic.LevelManager.ObjectPoolController.Pop(animalTemplate.AnimalName) as BasicLifeForm;
                 
             if (basicLifeForm == null)

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Controllers.Characters.PlayerControllers;
 using Controllers.MainManagers.ModelsManager;
 using Models;
-using Models.FactoryManager;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;
 using Models.MarketItems;
@@ -63,7 +62,7 @@ namespace Controllers.World
         private void OnObjectCreated()
         {
             _player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
-            _ticketItem = ItemBasePool.GetItem("ticket");
+            _ticketItem = FactoryManager.ItemBasePool.GetItem("ticket");
             _marketItems = new Dictionary<string, MarketItem>();
         }
 

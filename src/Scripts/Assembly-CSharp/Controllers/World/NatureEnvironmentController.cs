@@ -30,9 +30,9 @@ namespace Controllers.World
 
         private void InitializeWater()
         {
-            WaterVolumeController[] waterVolumes = FindObjectsOfType<WaterVolumeController>();
+            Water.WaterVolumeController[] waterVolumes = FindObjectsOfType<Water.WaterVolumeController>();
             int waterQuality = _gameManager.DataManager.ResourcesManager.SettingsManager.CurrentPreset.GraphicsSettings.WaterQuality;
-            foreach (WaterVolumeController waterVolume in waterVolumes)
+            foreach (Water.WaterVolumeController waterVolume in waterVolumes)
             {
                 waterVolume.Initialize();
                 waterVolume.SetWaterQuality(waterQuality);

@@ -3,7 +3,6 @@ using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.MainManagers.ModelsManager;
 using Models;
-using Models.FactoryManager;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;
 using Models.SaveModels.NewSaveSystem;
@@ -107,7 +106,7 @@ namespace Controllers.World
             {
                 int fullTransferCount = (int)(_progressTimer / _secondsToSpawnGas);
                 _progressTimer -= fullTransferCount * _secondsToSpawnGas;
-                InventoryController.Add(_resultInventory, ItemHolderFactory.GetItem("gasoline_cell", fullTransferCount));
+                InventoryController.Add(_resultInventory, FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", fullTransferCount));
             }
         }
     }

@@ -15,7 +15,7 @@ namespace Controllers.World
         private float _currentWaterLevel;
         private float _updateTimer = 0;
 
-        public void OnInWaterState(WaterVolumeController waterVolumeController)
+        public void OnInWaterState(Water.WaterVolumeController waterVolumeController)
         {
             if (Player.Initialized)
             {
@@ -33,6 +33,28 @@ namespace Controllers.World
                 ApplyUnderWaterMode(false);
                 Player.SetWaterVolume(null);
                 _swimmingState = PlayerSwimmingState.OnGround;                
+            }
+        }
+
+        /// <summary>
+        /// Water volumes without level tracking report the body entering or leaving the water.
+        /// </summary>
+        public void InWaterMode(bool inWater)
+        {
+            if (Player.Initialized)
+            {
+                Player.PlayerMovementController.InWaterMode = inWater;
+            }
+        }
+
+        /// <summary>
+        /// Water volumes without level tracking report the head going under or above the surface.
+        /// </summary>
+        public void UnderWater(bool isUnderWater)
+        {
+            if (Player.Initialized)
+            {
+                ApplyUnderWaterMode(isUnderWater);
             }
         }
 

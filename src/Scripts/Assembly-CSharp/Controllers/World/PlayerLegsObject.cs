@@ -7,7 +7,7 @@ namespace Controllers.World
     {
         public PlayerHeadObject PlayerHead;
 
-        public void OnInWaterState(WaterVolumeController currentVolumeController)
+        public void OnInWaterState(Water.WaterVolumeController currentVolumeController)
         {
             PlayerHead.OnInWaterState(currentVolumeController);
         }

@@ -7,10 +7,8 @@ using Controllers.World.Base;
 using Controllers.World.Boats;
 using Controllers.World.Technics;
 using Controllers.World.Water;
-using GameAssets;
 using Models.PlayerItems;
 using UI.GameUi.HUD;
-using UI.GameUi.Screens;
 using UnityEngine;
 
 namespace Controllers.Characters.PlayerControllers
@@ -18,6 +16,9 @@ namespace Controllers.Characters.PlayerControllers
     public class PlayerViewController : MonoBehaviour, IModelViewSubscriber
     {
         public GlobalPlayerController GlobalPlayer { get; private set; }
+
+        // the player's inventory lives with the global player
+        public PlayerInventoryController InventoryController { get { return GlobalPlayer.InventoryController; } }
 
         public Transform CachedTransform { get; private set; }
 

@@ -2,11 +2,9 @@ using Controllers.World.Base;
 using Controllers.World.Boats;
 using Controllers.World.Technics;
 using Controllers.World.Water;
-using Game.Items;
 using Models.Interactive;
 using Models.Interactive.Interfaces;
 using System.Collections.Generic;
-using UI.GameUi.HUD.ActionsPanel;
 using UnityEngine;
 
 namespace Controllers.Characters.PlayerControllers

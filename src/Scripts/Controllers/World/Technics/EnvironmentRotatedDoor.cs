@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Models.Interactive.Interfaces;
+using Controllers.Characters.PlayerControllers;
+using Models.Interactive.Interfaces;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     using UnityEngine;
     

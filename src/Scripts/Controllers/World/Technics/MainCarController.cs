@@ -1,11 +1,11 @@
 using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
+using Controllers.Map;
 using Controllers.MainManagers;
 using Controllers.World.Technics.TransportCustomization;
 using Models;
 using Models.Interactive;
 using Models.Interactive.Interfaces;
-using Models.ResourcesData;
 using Models.SaveModels;
 using Models.SaveModels.NewSaveSystem;
 using Models.Transport;
@@ -14,7 +14,7 @@ using UnityEngine;
 
 namespace Controllers.World.Technics
 {
-    public class MainCarController : GameObjectMainComponent, IBaseInteractive
+    public class SceneCarViewController : GameObjectMainComponent, IBaseInteractive
     {
         public ICarPhysicsAdapter CarPhysicsController;
 
@@ -42,7 +42,7 @@ namespace Controllers.World.Technics
 
         private PlayerViewController _player;
 
-        public TransportTemplate TransportTemplateData { get; set; }
+        public VehicleTemplate TransportTemplateData { get; set; }
         public TransportDefaultInitData TransportDefaultInitData { get; set; }
 
         public float SpeedValue { get; private set; }
@@ -51,7 +51,7 @@ namespace Controllers.World.Technics
 
         protected override void OnInitialize(TemplateBase template)
         {
-            TransportTemplateData = template as TransportTemplate;
+            TransportTemplateData = template as VehicleTemplate;
             MainInitialization();
             
             TrunkController.Initialize(ModelsManager.ModelsData.ItemStorageTypes["car_trunk"]);
@@ -72,7 +72,7 @@ namespace Controllers.World.Technics
             HoodController.Initialize(this);
             BodyController = new TransportBodyController(CarBodyMaterial);
             GasTank = new GasTankController();
-            EngineController = new GasEngineController();
+            EngineController = new GasEngineController(GasTank);
         }
 
         private void InitDefaults()
@@ -89,7 +89,7 @@ namespace Controllers.World.Technics
             if (RotationReset.Respawn())
                 return true;
             
-            if(_player.PlayerStatsController.IsUnderWater)
+            if(_player.GlobalPlayer.PlayerStatsController.IsUnderWater)
                 return true;
             
             _player.WorldInteractionController.EnterCar(this);
@@ -98,7 +98,7 @@ namespace Controllers.World.Technics
 
         public bool IsUsing()
         {
-            return _player.WorldInteractionController.CarController == this;
+            return _player.WorldInteractionController.CarViewController == this;
         }
         
         public void SwitchHeadlight()
@@ -125,12 +125,12 @@ namespace Controllers.World.Technics
 
         public bool CanDrive()
         {
-            return BodyController.Condition > 0 && EngineController.IsWorking() && GasTank.HasGas();
+            return BodyController.Condition > 0 && EngineController.IsWorking && GasTank.HasFuel();
         }
 
         private bool IsPlayerInside()
         {
-            return _player.WorldInteractionController.CarController == this;
+            return _player.WorldInteractionController.CarViewController == this;
         }
 
         private void RecalculateSpeed(float deltaTime)
@@ -141,9 +141,9 @@ namespace Controllers.World.Technics
         private void RecalculateConditions(float speedValue)
         {
             BodyController.RecalculateCondition(speedValue);
-            Chassis.RecalculateCondition(speedValue);
-            GasTank.RecalculateCondition(speedValue);
-            EngineController.RecalculateCondition(speedValue);
+            // speedValue already holds the frame time; the engine takes the fuel from the gas tank
+            Chassis.RecalculateCondition(speedValue, 1f);
+            EngineController.RecalculateCondition(speedValue, 1f);
         }
 
         protected override void SetBaseSaveModel(BaseComponentsSaveModel saveModel)
@@ -155,7 +155,7 @@ namespace Controllers.World.Technics
             BodyController.RestoreFromModel(carSaveModel);
             EngineController.RestoreFromModel(carSaveModel);
             TrunkController.SetModel(carSaveModel);
-            GasTank.RestoreFromModel(carSaveModel);
+            GasTank.SetModel(carSaveModel);
             
             _initialized = true;
         }
@@ -175,5 +175,58 @@ namespace Controllers.World.Technics
         {
             EngineController.ClearOnDestroy();
         }
+
+        #region Global model
+
+        private GlobalCarController _globalModel;
+
+        // Fuel still inside the engine plus the fuel in the tank slot
+        public float GasLevel
+        {
+            get { return EngineController.CurrentFuelAmount + GasTank.GetFuelAmount(); }
+        }
+
+        public float GetApproxGasLevel()
+        {
+            return GasTank.GetFuelAmount();
+        }
+
+        public float GetApproxGasLevelCondition()
+        {
+            return Mathf.Min(GasTank.GetFillPercent(), 1f);
+        }
+
+        // The view on the scene takes the fuel and engine of the car's model on the global map
+        public void SetDataModel(GlobalCarController globalModel)
+        {
+            _globalModel = globalModel;
+            TransportTemplateData = globalModel.VehicleTemplate;
+            MainInitialization();
+
+            GasTank = globalModel.GasTank;
+            EngineController = globalModel.EngineController;
+            BodyController.InitDefaults(TransportDefaultInitData);
+            Chassis.Initialize(TransportTemplateData);
+
+            _initialized = true;
+        }
+
+        public GlobalCarController GetGlobalModel()
+        {
+            return _globalModel;
+        }
+
+        // Writes the car's place back to its model and removes the view from the scene
+        public void ManualDestroy()
+        {
+            if (_globalModel != null)
+            {
+                _globalModel.UpdateLocalPosition(CachedTransform.position, CachedTransform.localEulerAngles);
+            }
+
+            Destroy(gameObject);
+        }
+
+        #endregion
     }
 }

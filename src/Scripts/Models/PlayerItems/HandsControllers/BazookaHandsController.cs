@@ -3,7 +3,6 @@ using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.World.Base;
 using Models.Items;
 using UI.UiHelpScripts;
-using UI.UiScreens.Main;
 using UnityEngine;
 
 namespace Models.PlayerItems.HandsControllers

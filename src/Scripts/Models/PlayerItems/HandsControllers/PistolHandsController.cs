@@ -2,7 +2,6 @@ using Controllers;
 using Controllers.World.Base;
 using Models.Items;
 using UI.UiHelpScripts;
-using UI.UiScreens.Main;
 using UnityEngine;
 
 namespace Models.PlayerItems.HandsControllers

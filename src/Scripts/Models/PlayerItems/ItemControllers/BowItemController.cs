@@ -2,12 +2,10 @@ using System.Collections;
 using Controllers;
 using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.World.Base;
-using Controllers.World.Weapon;
 using Models.Items;
 using Models.PlayerItems.HandsControllers;
 using Tools;
 using UI.UiHelpScripts;
-using UI.UiScreens.Main;
 using UnityEngine;
 
 namespace Models.PlayerItems.ItemControllers

@@ -1,9 +1,7 @@
 using Controllers;
 using Controllers.World.Base;
 using Models.Items;
-using UI.Quests;
 using UI.UiHelpScripts;
-using UI.UiScreens.Main;
 using UnityEngine;
 using Tools;
 

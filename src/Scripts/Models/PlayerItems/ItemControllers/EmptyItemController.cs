@@ -1,4 +1,3 @@
-using Controllers.World.Entities.Animals;
 
 namespace Models.PlayerItems.ItemControllers
 {

@@ -1,5 +1,4 @@
 using Controllers.World.Base;
-using Controllers.World.Vegetables;
 using Models.Items;
 using UnityEngine;
 

@@ -1,8 +1,8 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.UI.UiBaseControllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.MainManagers;
+using UI.UiBaseControllers;
 
-namespace Assets.Scripts.UI.GameUi.GameDialogs
+namespace UI.GameUi.GameDialogs
 {
     public class UiDeadView : UiBaseDialogView
     {
@@ -25,7 +25,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
 				//Recover stats
 				playerGameObject.PlayerUiController.GameScreenView.SetScreenMode(playerGameObject.PlayerUiController
 					.GameScreenView.PreviousScreenMode);
-				playerGameObject.PlayerStatsController.LiveStats.IsDead = false;
+				playerGameObject.GlobalPlayer.PlayerStatsController.LiveStats.IsDead = false;
 				RecoverStats(playerGameObject);
 
 				playerGameObject.PlayerMovementController.Locked = false;
@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
 
 		private void RecoverStats(PlayerViewController player)
 		{
-			var playerStats = player.PlayerStatsController.LiveStats;
+			var playerStats = player.GlobalPlayer.PlayerStatsController.LiveStats;
 			
 			playerStats.Health.UpdateStat(50);
 			

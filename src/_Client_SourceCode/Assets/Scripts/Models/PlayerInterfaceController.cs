@@ -1,12 +1,12 @@
-using Assets.Scripts.Controllers;
-using Assets.Scripts.UI;
-using Assets.Scripts.UI.CarUi;
-using Assets.Scripts.UI.HUD;
-using Assets.Scripts.UI.InventoryControllers;
-using Assets.Scripts.UI.Menu;
+using Controllers;
+using UI;
+using UI.GameUi.InteractiveItemDialogs;
+using UI.HUD;
+using UI.InventoryControllers;
+using UI.Menu;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
 	public class PlayerInterfaceController : MonoBehaviour
 	{
@@ -30,9 +30,9 @@ namespace Assets.Scripts.Models
 		private void SetupInterface()
 		{
 			MainHud =
-				GameResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, "MainHud")
+				AssetResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, "MainHud")
 					.GetComponent<PlayerMainHUD>();
-			MainHud.Init(_gameManager);
+			MainHud.Init(_gameManager, _player);
 
 			QuickslotsPanel = MainHud.QuickSlotsPanel;
 			QuickslotsPanel.Init(_gameManager);

@@ -1,7 +1,6 @@
 using System;
 using Controllers;
 using Controllers.Characters.PlayerControllers;
-using Controllers.ModificationManager;
 using Controllers.World.Base;
 using Models.Items;
 using Models.PlayerItems.ItemControllers;

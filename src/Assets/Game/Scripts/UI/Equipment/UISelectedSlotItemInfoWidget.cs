@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.UI.HUD;
+using Controllers.World.Base;
+using UI.GameUi.HUD;
 
-namespace Assets.Scripts.UI.InventoryControllers
+namespace UI.InventoryControllers
 {
     public class UiSelectedSlotItemInfoWidget : UiBaseWidget
     {
@@ -22,10 +22,10 @@ namespace Assets.Scripts.UI.InventoryControllers
 
             if (itemHolder != null && itemHolder.Item != null)
             {
-                ItemIcon.spriteName = itemHolder.Item.Icon;
+                ItemIcon.spriteName = itemHolder.Item.BaseProperties.Icon;
                 GameHelper.SetSpriteSizeByHeight(ItemIcon, 92, 92);
-                ItemNameLabel.text = Localization.Get(itemHolder.Item.LocalizedName);
-                ItemDescriptionLabel.text = Localization.Get(itemHolder.Item.LocalizedType);
+                ItemNameLabel.text = Localization.Get(itemHolder.Item.BaseProperties.LocalizedName);
+                ItemDescriptionLabel.text = Localization.Get(itemHolder.Item.BaseProperties.LocalizedType);
                 Enable();
             }
             else

@@ -1,8 +1,6 @@
 using System;
-using Controllers.InventoryData.EquipmentRelated;
 using Controllers.MainManagers;
 using Models;
-using Models.InventoryData;
 using Models.Items;
 using Models.PlayerStats;
 using Models.SaveModels.Player;

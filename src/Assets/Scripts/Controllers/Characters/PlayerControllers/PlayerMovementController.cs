@@ -140,8 +140,8 @@ namespace Controllers.Characters.PlayerControllers
                 v *= BackMoveCoefficient;
             }
 
-            h = GameHelper.ConstrainToPlusMinusOne(h);
-            v = GameHelper.ConstrainToPlusMinusOne(v);
+            h = UI.GameHelper.ConstrainToPlusMinusOne(h);
+            v = UI.GameHelper.ConstrainToPlusMinusOne(v);
 
             _moveDirectionPlayer =
                 _playerViewController.CachedTransform.TransformDirection(new Vector3(h, 0.0f, v));

@@ -15,5 +15,10 @@ namespace Controllers.Characters.PlayerControllers
         RightHand,
         LeftLeg,
         RightLeg,
+        MainPlayerCamera,
+        LongDistancePlayerCamera,
+        HandsCamera,
+        ObjectCarryPoint,
+        InHandWorldItemPoint,
     }
 }

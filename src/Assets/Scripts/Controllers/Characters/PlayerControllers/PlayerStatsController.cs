@@ -1,9 +1,6 @@
 using System;
-using Controllers.InventoryData.EquipmentRelated;
 using Models;
 using Models.CharacterModelData;
-using Models.DeviceStats;
-using Models.InventoryData;
 using Models.Items;
 using Models.PlayerStats;
 using Models.SaveModels.Player;

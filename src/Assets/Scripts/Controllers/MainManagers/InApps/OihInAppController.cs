@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Controllers.MainManagers.GameReferences;
-using Assets.Scripts.Controllers.MainManagers.MonetizationManagers;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.ShopModels;
-using Assets.Scripts.Tools.WorkWithFiles;
-using Assets.Scripts.UI.BaseShopRelated;
+using Controllers.MainManagers;
+using Controllers.MainManagers.GameReferences;
+using Models;
+using Models.ShopModels;
+using Tools.WorkWithFiles;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
-namespace Assets.Scripts.Controllers.MainManagers.InApps
+namespace Controllers.MainManagers.InApps
 {
 	public class OihInAppController : MonoBehaviour,IStoreListener
 	{
@@ -81,7 +79,7 @@ namespace Assets.Scripts.Controllers.MainManagers.InApps
 
         private void InitializeProductsFromReferences()
         {
-		    var refString = _gameManager.ReferencesManager.GetReference(ReferencesNames.MoneyShop);
+		    var refString = _gameManager.DataManager.ResourcesManager.ReferencesManager.GetReference(ReferencesNames.MoneyShop);
 			
 			var moneySlots = MyJsonHelper.ConvertToDictStringObject(new JSONObject(refString));
 		    
@@ -97,7 +95,7 @@ namespace Assets.Scripts.Controllers.MainManagers.InApps
 
 		private void InitializeItemsProductsFromReferences()
 		{
-			string refString = _gameManager.ReferencesManager.References["MoneyShop"];
+			string refString = _gameManager.DataManager.ResourcesManager.ReferencesManager.References["MoneyShop"];
 
 			var moneySlots = MyJsonHelper.ConvertToDictStringObject(new JSONObject(refString));
 
@@ -224,13 +222,13 @@ namespace Assets.Scripts.Controllers.MainManagers.InApps
 
 						found = true;
 						if (MoneyItem.MoneyToAdd.Value == 100000)
-							_gameManager.DataManager.SocialManager.AchievementsController.Unlock(AchievementType.Richman);
+							_gameManager.DataManager.NetworkPart.SocialManager.AchievementsController.Unlock(AchievementType.Richman);
 					}
 				}
 			}
 
 			if (found)
-				_gameManager.GameServerApi.WriteMoneyPurchase(args.purchasedProduct.transactionID);
+				_gameManager.DataManager.NetworkPart.NetworkApi.WriteMoneyPurchase(args.purchasedProduct.transactionID);
 			else
 				Debug.Log(string.Format("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
 			return PurchaseProcessingResult.Complete;
@@ -239,7 +237,7 @@ namespace Assets.Scripts.Controllers.MainManagers.InApps
 		private void SendAnalyticsEvent(string itemId)
 		{ 
 			Product product = m_StoreController.products.WithID(itemId); 
-			_gameManager.DataManager.Analytics.LogEvent("Purchase", product.metadata.localizedTitle, "Android_" + itemId, 1); 
+			_gameManager.DataManager.NetworkPart.Analytics.LogEvent("Purchase", product.metadata.localizedTitle, "Android_" + itemId, 1); 
 		}
 
 		public void OnPurchaseFailed (Product product, PurchaseFailureReason failureReason)
@@ -250,9 +248,9 @@ namespace Assets.Scripts.Controllers.MainManagers.InApps
 
 		public void AddCaps(int amount) 
 		{
-			int newAmount = _gameManager.GameMoney.GetMoneyAmount();
+			int newAmount = _gameManager.DataManager.ShopManager.GameMoney.GetMoneyAmount();
 			newAmount += amount;
-			_gameManager.GameMoney.WriteMoney(newAmount, amount);
+			_gameManager.DataManager.ShopManager.GameMoney.WriteMoney(newAmount, amount);
 		}
 		#endregion
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
-using Assets.Scripts.Models;
+using Models;
 
-namespace Assets.Scripts.Controllers.Mechanics.HouseElevator
+namespace Controllers.Mechanics.HouseElevator
 {
     public class HouseElevatorActivator : BaseActivatedObject
     {
@@ -11,7 +11,7 @@ namespace Assets.Scripts.Controllers.Mechanics.HouseElevator
         {
             if (Elevator != null && activator != null)
             {
-                HouseElevatorFloor activatorFloor = (HouseElevatorFloor) activator;
+                HouseElevatorFloor activatorFloor = activator.GetComponent<HouseElevatorFloor>();
 
                 Elevator.CallUpToFloor(activatorFloor);
             }

@@ -12,7 +12,6 @@ using Models.Items;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using UI.GameUi.Mechanics;
-using UI.GameUi.Screens;
 using UnityEngine;
 
 namespace Controllers.Mechanics.Turret
@@ -83,7 +82,7 @@ namespace Controllers.Mechanics.Turret
             {
                 var model = (TurretSaveModelComponent) component;
 
-                _item = ItemBasePool.GetItem(saveModel.TemplateName);
+                _item = FactoryManager.ItemBasePool.GetItem(saveModel.TemplateName);
 
                 KillAnimal = model.KillAnimalProperty;
                 KillPredatorAnimal = model.KillPredatorAnimalProperty;
@@ -118,7 +117,7 @@ namespace Controllers.Mechanics.Turret
             _poolController = GameManager.Instance.DataManager.MainGameLogic.LevelManager.ObjectPoolController;
             _settingsManager = GameManager.Instance.DataManager.ResourcesManager.SettingsManager;
             
-            _ammoItem = ItemBasePool.GetItem(_item.Weapon.FireWeaponsProperties.Ammo);
+            _ammoItem = FactoryManager.ItemBasePool.GetItem(_item.Weapon.FireWeaponsProperties.Ammo);
 
             _animator = GetComponent<Animator>();
             _targetFinder = GetComponentInChildren<TargetFinder>();

@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.PlayerControls.InputCommands
+namespace Controllers.PlayerControls.InputCommands
 {
 	public class AttackCommand : BaseCommand
 	{
@@ -9,7 +9,7 @@ namespace Assets.Scripts.Controllers.PlayerControls.InputCommands
 
 		public AttackCommand(GameManager gameManager) : base(gameManager)
 		{
-			_playerViewController = gameManager.LevelManager.Player;
+			_playerViewController = gameManager.DataManager.MainGameLogic.LevelManager.Player;
 		}
 
 		public override void Run(Vector2? value)
@@ -20,7 +20,7 @@ namespace Assets.Scripts.Controllers.PlayerControls.InputCommands
 			if(_playerViewController.CurrentPlayerAction != null)
 				return;
 
-			_playerViewController.PlayerEquipmentController.AttackClicked();
+			_playerViewController.PlayerEquipmentController.AttackStarted();
 		}
 	}
 }

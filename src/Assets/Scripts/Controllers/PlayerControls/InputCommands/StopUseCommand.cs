@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.PlayerControls.InputCommands
+namespace Controllers.PlayerControls.InputCommands
 {
 	public class StopUseCommand : BaseCommand
 	{
@@ -9,7 +9,7 @@ namespace Assets.Scripts.Controllers.PlayerControls.InputCommands
 
 		public StopUseCommand(GameManager gameManager) : base(gameManager)
 		{
-			_playerViewController = gameManager.LevelManager.Player;
+			_playerViewController = gameManager.DataManager.MainGameLogic.LevelManager.Player;
 		}
 
 		public override void Run(Vector2? value)
@@ -17,7 +17,7 @@ namespace Assets.Scripts.Controllers.PlayerControls.InputCommands
 			if(_playerViewController.PlayerMovementController.Locked)
 			    return;
 
-			if (_playerViewController.WorldInteractionController.CarController == null)
+			if (_playerViewController.WorldInteractionController.CarViewController == null)
 			{
 				_playerViewController.WorldInteractionController.ChangeUseButtonState(false);
 			}

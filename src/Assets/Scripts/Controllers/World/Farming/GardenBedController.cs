@@ -6,7 +6,6 @@ using Controllers.MainManagers.ModelViewEvent;
 using Controllers.MainManagers;
 using Controllers.World.Base;
 using Models;
-using Models.FactoryManager;
 using Models.Interactive;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;
@@ -18,32 +17,6 @@ using UnityEngine;
 
 namespace Controllers.World.Farming
 {
-    public class PlantModel
-    {
-        public string PlantName;
-        public string LocalizedPlantName;
-        public bool IsSingle = false;
-        public Vector3 StartSize;
-        public Vector3 EndSize;
-        public float HoursToGrow;
-        public string SeedItemName;
-        public string FinalItemName;
-        public int FinalItemAmount;
-        
-        public PlantModel(JSONObject json, string plantName)
-        {
-            PlantName = plantName;
-            LocalizedPlantName = json.GetField("localized_name").str;
-            IsSingle = json.GetField("is_single").b;
-            StartSize = Tools.WorkWithFiles.MyJsonHelper.GetVector3Field(json, "start_size");
-            EndSize = Tools.WorkWithFiles.MyJsonHelper.GetVector3Field(json, "end_size");
-            HoursToGrow = json.GetField("hours_to_grow").n;
-            SeedItemName = json.GetField("seed_item_name").str;
-            FinalItemName = json.GetField("final_item_name").str;
-            FinalItemAmount = (int) json.GetField("final_item_amount").n;
-        }
-    }
-
     public class GardenBedController : GameObjectIndependentComponent, IBaseInteractive, IStartable
     {
         public PlantModel CurrentPlant;
@@ -278,7 +251,7 @@ namespace Controllers.World.Farming
             
             if (justPlanted) //Just it was planted, not after activation
             {
-                _processStatus.MainItemProcessing = ItemBasePool.GetItem(CurrentPlant.FinalItemName);
+                _processStatus.MainItemProcessing = FactoryManager.ItemBasePool.GetItem(CurrentPlant.FinalItemName);
                 _processStatus.ItemFuel = seedItem;
                 _processStatus.CurrentResourceConversionTime = 0;
                 _processStatus.OnProgress = true;
@@ -326,10 +299,10 @@ namespace Controllers.World.Farming
             
             ModelViewEventLink.Publish("on_progress_changed", _processStatus.OnProgress);
 
-            InventoryController.SetAt(DestinationInventory, ItemHolderFactory.GetItem(CurrentPlant.FinalItemName,
+            InventoryController.SetAt(DestinationInventory, FactoryManager.ItemHolderFactory.GetItem(CurrentPlant.FinalItemName,
                     CurrentPlant.FinalItemAmount, 1),  0);
             
-            InventoryController.SetAt(DestinationInventory, ItemHolderFactory.GetItem(CurrentPlant.SeedItemName,
+            InventoryController.SetAt(DestinationInventory, FactoryManager.ItemHolderFactory.GetItem(CurrentPlant.SeedItemName,
                     1, 1), 1);
             
             _processStatus.MainItemProcessing = ItemBase.ItemBaseNull;

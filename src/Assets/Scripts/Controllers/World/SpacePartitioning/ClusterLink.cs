@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.SpacePartitioning
+namespace Controllers.World.SpacePartitioning
 {
     public class ClusterLink : MonoBehaviour
     {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using Controllers.Characters.Player;
 using Controllers.GameScenesManagement;
 using Controllers.World.Loot;
 using Controllers.World.Water;
 using Models;
-using UI.Canvases.InGame.Main_Canvas;
 using UnityEngine;
 
 namespace Controllers.World.Spawn

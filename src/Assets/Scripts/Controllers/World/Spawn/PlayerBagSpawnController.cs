@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Controllers.MainManagers;
 using Controllers.Map;
 using Controllers.World.GlobalWorldScripts;
-using UI.Canvases.InGame.Main_Canvas;
+using Models.SaveModels.Player;
 using UnityEngine;
 
 namespace Controllers.World.Spawn
@@ -10,10 +10,12 @@ namespace Controllers.World.Spawn
     public class PlayerBagSpawnController : MonoBehaviour
     {
         private LevelManager _levelManager;
-        private GlobalWorldController _globalWorldController;
+        private GlobalWorldScripts.GlobalWorldController _globalWorldController;
 
         private GameObject _playerBagsRoot;
         private readonly List<BackpackSceneView> _spawnedBags = new List<BackpackSceneView>();
+
+        public Dictionary<string, PlayerWorldBagController> PlayerBags = new Dictionary<string, PlayerWorldBagController>();
 
         public void Initialize()
         {
@@ -61,6 +63,27 @@ namespace Controllers.World.Spawn
                 Destroy(_playerBagsRoot);
             
             Destroy(gameObject);
+        }
+
+        public void CreateBagFromSaveModel(PlayerWorldBagSaveModel saveModel)
+        {
+            var newBag = SpawnBagInWorld(saveModel.Position);
+            newBag.SetModel(saveModel);
+        }
+
+        public void RemoveBag(string bagId)
+        {
+            if (PlayerBags.ContainsKey(bagId))
+            {
+                Destroy(PlayerBags[bagId].gameObject);
+            }
+        }
+
+        private PlayerWorldBagController SpawnBagInWorld(Vector3 position)
+        {
+            GameObject playerWorldBag = AssetResourcesManager.InstantiateFromReference("PlayerWorldBagPrefab", null);
+            playerWorldBag.transform.position = position;
+            return playerWorldBag.GetComponent<PlayerWorldBagController>();
         }
 
         private Vector3 UpdateBackpackPosition(Vector3 position)

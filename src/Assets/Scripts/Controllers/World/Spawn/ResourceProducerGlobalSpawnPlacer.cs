@@ -19,7 +19,7 @@ namespace Controllers.World.Spawn
                     if (Random.Range(0f, 100f) <= producerType.Chance)
                     {
                         var resourceProducerWorldPlacer = new ResourceProducerWorldPlacer();
-                        _spawnPos = UI.UiHelpScripts.GameHelper.GetRandomPosition(Terrain.activeTerrain);
+                        _spawnPos = UI.GameHelper.GetRandomPosition(Terrain.activeTerrain);
                         
                         RaycastHit hit = new RaycastHit();
                         
@@ -39,7 +39,7 @@ namespace Controllers.World.Spawn
                                 }
                                 else
                                 {
-                                    _spawnPos = UI.UiHelpScripts.GameHelper.GetRandomPosition(Terrain.activeTerrain);
+                                    _spawnPos = UI.GameHelper.GetRandomPosition(Terrain.activeTerrain);
                                 }
                             }
                         }

@@ -137,7 +137,7 @@ namespace Controllers.World.Spawn
             if (Physics.Raycast(new Ray(spawnPosition + Vector3.up * 50f + Vector3.forward * 2f, Vector3.down), 
                 out hitInfo, 50f))
             {
-                var waterVolume = hitInfo.collider.gameObject.GetComponent<WaterVolumeController>();
+                var waterVolume = hitInfo.collider.gameObject.GetComponent<Water.WaterVolumeController>();
                 if (waterVolume != null)
                 {
                     spawnPosition = hitInfo.point;

@@ -1,5 +1,4 @@
 using System;
-using Controllers.World.BasicLifeForms;
 using UnityEngine;
 
 namespace Controllers.World.Spawn

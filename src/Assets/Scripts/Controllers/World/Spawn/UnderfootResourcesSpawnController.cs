@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Controllers.Characters.PlayerControllers;
 using Controllers.World.Base;
 using Models;
-using Models.FactoryManager;
 using Models.SaveModels;
 using Models.SaveModels.SpawnZone;
 using UI.GameUi.GameInventory;
@@ -255,7 +254,7 @@ namespace Controllers.World.Spawn
 		{
 			_itemsCountAvailable[type]--;
 
-			var item = ItemHolderFactory.GetItem(type, 1, 1f);
+			var item = FactoryManager.ItemHolderFactory.GetItem(type, 1, 1f);
 			
 			var obj = GameManager.Instance.DataManager.MainGameLogic.LevelManager.ObjectPoolController.Pop(type) as WorldItem;
 

@@ -1,7 +1,6 @@
 using Controllers.World.Base;
 using Controllers.World.SpacePartitioning;
 using Models;
-using Models.FactoryManager;
 using Models.SaveModels.SpawnZone;
 using UnityEngine;
 
@@ -55,7 +54,7 @@ namespace Controllers.World.Spawn
 			if(IsCollected)
 				return;
 			
-			var item = ItemHolderFactory.GetItem(ItemName, 1, 1f);
+			var item = FactoryManager.ItemHolderFactory.GetItem(ItemName, 1, 1f);
 
 			_spawnedItem = GameManager.Instance.DataManager.MainGameLogic.LevelManager
 				.ObjectPoolController.Pop(ItemName) as WorldItem;

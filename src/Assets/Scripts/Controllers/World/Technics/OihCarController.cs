@@ -1,16 +1,15 @@
 using System.Collections.Generic;
 using EVP;
 using UnityEngine;
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.InventoryData;
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.GlobalHelpers;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Interactive.Interfaces;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.SaveModels;
+using Controllers.Characters.PlayerControllers;
+using Controllers.InventoryData;
+using Controllers.World.Base;
+using Models;
+using Models.Interactive.Interfaces;
+using Models.Items;
+using Models.SaveModels;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
 	public class OihCarController : MonoBehaviour, IBaseInteractive
 	{

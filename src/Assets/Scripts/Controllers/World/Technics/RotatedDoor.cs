@@ -1,8 +1,8 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Models.Interactive.Interfaces;
+using Controllers.Characters.PlayerControllers;
+using Models.Interactive.Interfaces;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     public class RotatedDoor: MonoBehaviour, IBaseInteractive
     {

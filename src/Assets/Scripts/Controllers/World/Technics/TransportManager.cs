@@ -8,18 +8,18 @@ namespace Controllers.World.Technics
 {
     public class TransportManager : MonoBehaviour
     {
-        public Dictionary<string, BoatController> Boats;
-        public Dictionary<string, MainCarController> Cars;
+        public Dictionary<string, SceneBoatViewController> Boats;
+        public Dictionary<string, SceneCarViewController> Cars;
 
         public void Initialize()
         {
-            Boats = new Dictionary<string, BoatController>();
-            Cars = new Dictionary<string, MainCarController>();
+            Boats = new Dictionary<string, SceneBoatViewController>();
+            Cars = new Dictionary<string, SceneCarViewController>();
         }
 
-        public BoatController SpawnBoatInPosition(MapTransportController transport, Vector3 position, Vector3 rotation)
+        public SceneBoatViewController SpawnBoatInPosition(MapTransportController transport, Vector3 position, Vector3 rotation)
         {
-            BoatController boatController = PlaceBoat(transport.TransportTemplate.PrefabName);
+            SceneBoatViewController boatController = PlaceBoat(transport.TransportTemplate.PrefabName);
             boatController.Initialize(transport.TransportId);
 
             Vector3 pos = Vector3.zero;
@@ -46,7 +46,7 @@ namespace Controllers.World.Technics
             return boatController;
         }
 
-        public MainCarController SpawnCarInPosition(MapTransportController transport, Vector3 position, Vector3 rotation)
+        public SceneCarViewController SpawnCarInPosition(MapTransportController transport, Vector3 position, Vector3 rotation)
         {
             var carController = PlaceCar(transport.TransportTemplate.PrefabName);
 
@@ -69,26 +69,26 @@ namespace Controllers.World.Technics
             return carController;
         }
 
-        private MainCarController PlaceCar(string carPrefabName)
+        private SceneCarViewController PlaceCar(string carPrefabName)
         {
             GameObject carGo = AssetResourcesManager.InstantiateFromReference(carPrefabName, null, false);
-            return carGo.GetComponent<MainCarController>();
+            return carGo.GetComponent<SceneCarViewController>();
         }
 
-        private BoatController PlaceBoat(string boatPrefabName)
+        private SceneBoatViewController PlaceBoat(string boatPrefabName)
         {
             GameObject boatGo = AssetResourcesManager.InstantiateFromReference(boatPrefabName, null, false);
-            return boatGo.GetComponent<BoatController>();
+            return boatGo.GetComponent<SceneBoatViewController>();
         }
 
         public void RespawnCar(Vector3 position, Vector3 rotation)
         {
-            if (GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player.WorldInteractionController.CarController != null)
+            if (GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player.WorldInteractionController.CarViewController != null)
             {
                 return;
             }
 
-            foreach (KeyValuePair<string, MainCarController> pair in Cars)
+            foreach (KeyValuePair<string, SceneCarViewController> pair in Cars)
             {
                 pair.Value.CachedTransform.position = position;
                 pair.Value.CachedTransform.localEulerAngles = rotation;

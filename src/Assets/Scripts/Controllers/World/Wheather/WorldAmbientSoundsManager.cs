@@ -1,7 +1,7 @@
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Wheather
+namespace Controllers.World.Wheather
 {
     public class WorldAmbientSoundsManager : MonoBehaviour
     {
@@ -40,7 +40,7 @@ namespace Assets.Scripts.Controllers.World.Wheather
                 CheckPlayerPlace();
             }
 
-            if (_player.PlayerStatsController.IsUnderWater)
+            if (_player.GlobalPlayer.PlayerStatsController.IsUnderWater)
                 ChangeAmbientSoundState(PlayerSoundZone.UnderWater);
             else
             {
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Controllers.World.Wheather
         private void CheckPlayerPlace()
         {
             var playerPosition = _player.CachedTransform.position;
-            if (_player.PlayerStatsController.IsUnderWater)
+            if (_player.GlobalPlayer.PlayerStatsController.IsUnderWater)
             {
                 ChangeAmbientSoundState(PlayerSoundZone.UnderWater);
                 return;

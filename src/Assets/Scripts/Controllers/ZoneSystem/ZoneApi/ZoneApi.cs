@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.ZoneSystem.ZoneApi
+namespace Controllers.ZoneSystem.ZoneApi
 {
     public abstract class ZoneApi : MonoBehaviour
     {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Controllers.World.Spawn;
 using Controllers.ZoneSystem.ZoneApi;
-using Enums;
 using Models.SaveModels.SpawnZone;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Controllers;
+using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.World;
 using Controllers.World.Base;

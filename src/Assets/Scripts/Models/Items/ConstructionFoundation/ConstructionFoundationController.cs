@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
+using Controllers;
+using Controllers.World.Base;
+using Models;
+using Models.Items;
 using UnityEngine;
 
 public class ConstructionFoundationController : MonoBehaviour, IDestructibleThing
@@ -16,12 +17,12 @@ public class ConstructionFoundationController : MonoBehaviour, IDestructibleThin
     public float StrengthPoints;
 
     private float _maxHp;
-    private ConstructionItem _baseItem;
+    private ItemBase _baseItem;
 
     public GameManager GameManager { get; private set; }
     public Action OnDestroyAction;
 
-    public void Init(ConstructionSquare constSquare, GameManager gameManager, ConstructionItem baseItem)
+    public void Init(ConstructionSquare constSquare, GameManager gameManager, ItemBase baseItem)
     {
         GameManager = gameManager;
         _baseItem = baseItem;
@@ -74,14 +75,14 @@ public class ConstructionFoundationController : MonoBehaviour, IDestructibleThin
 
     public void Hit(ItemHolder item)
     {
-        if (item.Item.Name == "Crowbar")
+        if (item.Item.Names.Contains("crowbar"))
         {
             StrengthPoints = 0;
             SelfDestroy();
             return;
         }
 
-        StrengthPoints -= item.Item.DamagePoints;
+        StrengthPoints -= item.Item.BaseProperties.DamagePoints;
         if (StrengthPoints <= 0)
         {
             SelfDestroy();
@@ -106,28 +107,15 @@ public class ConstructionFoundationController : MonoBehaviour, IDestructibleThin
             stageCont.FoundationDestroyed();
         }
 
-        foreach (KeyValuePair<ItemBase, int> pair in _baseItem.Recipe)
+        foreach (KeyValuePair<string, int> pair in _baseItem.CraftProperties.Recipe)
         {
-            ItemHolder holder = new ItemHolder(pair.Key, Mathf.FloorToInt(pair.Value * 0.8f));
-            GameObject go = null;
-
-            if (!String.IsNullOrEmpty(holder.Item.Prefab))
-            {
-                go = GameManager.ResourcesManager.Instantiate(holder.Item.Prefab);
-            }
-            if (go == null)
-            {
-                go = GameManager.ResourcesManager.Instantiate(holder.Item.DefaultPrefab);
-                go.GetComponent<WorldItem>().ItemType = holder.Item.Name;
-            }
-            go.GetComponent<WorldItem>().Amount = holder.Amount;
-            go.GetComponent<WorldItem>().LocalizationName = holder.Item.LocalizedName;
+            ItemHolder holder = new ItemHolder(FactoryManager.ItemBasePool.GetItem(pair.Key), Mathf.FloorToInt(pair.Value * 0.8f));
 
             // располагаем в нужной позиции
-            go.transform.position = transform.position;
+            GameManager.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator.DropOnGround(holder, transform.position);
 
             // и выводим сообщение об этом
-            GameManager.Player.MainHud.InfoLog.ShowText(holder.Item.Name + " was destroyed");
+            GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerUiController.ShowLogText(holder.Item.Names[0] + " was destroyed");
         }
 
         ConstructionSquare.Destroy();

@@ -1,4 +1,4 @@
-using Assets.Scripts.Models.Items;
+using Models.Items;
 using UnityEngine;
 
 public class ConstructionObjectController : MonoBehaviour

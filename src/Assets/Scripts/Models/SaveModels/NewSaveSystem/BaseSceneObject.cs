@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem {
+namespace Models.SaveModels.NewSaveSystem {
     public abstract class BaseSceneObject : MonoBehaviour {
         protected BaseSceneObject() {
         }

@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem {
+namespace Models.SaveModels.NewSaveSystem {
     public abstract class BaseSceneSaveModel {
         public abstract SaveModelType SaveModelType { get; protected set; }
 

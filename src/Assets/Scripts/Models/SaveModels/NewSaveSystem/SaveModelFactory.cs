@@ -1,8 +1,8 @@
-using Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment;
+using Models.SaveModels.NewSaveSystem.Electricity;
+using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem {
+namespace Models.SaveModels.NewSaveSystem {
     public class SaveModelFactory {
         public BaseSceneSaveModel GetSaveModel(string type) {
             BaseSceneSaveModel resultModel = null;

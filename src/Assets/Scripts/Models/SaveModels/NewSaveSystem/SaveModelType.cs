@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem
+namespace Models.SaveModels.NewSaveSystem
 {
     public enum SaveModelType
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Assets.Scripts.Multiplayer.JsonMessages.InternalData
+namespace Multiplayer.JsonMessages.InternalData
 {
     public class ConstructionSquareCreateCommand
     {

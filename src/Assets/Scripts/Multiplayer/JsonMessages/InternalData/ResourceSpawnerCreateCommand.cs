@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Multiplayer.JsonMessages.InternalData
+namespace Multiplayer.JsonMessages.InternalData
 {
     public class ResourceSpawnerCreateCommand
     {

@@ -1,4 +1,4 @@
-namespace Assets.Scripts.UI.GameUi.Craft
+namespace UI.GameUi.Craft
 {
     public enum CraftDescriptionViewState
     {

@@ -77,7 +77,7 @@ namespace UI.GameUi.Craft
         {
             switch ( _craftController.ControllerState )
             {
-                case CraftControllerState.CraftSettings: SetViewState( CraftPanelState.CraftSettings ); break;
+                case CraftControllerState.CraftSettings: SetViewState( CraftPanelState.CraftingSetup ); break;
                 case CraftControllerState.CraftInProgress: SetViewState( CraftPanelState.CraftInProgress ); break;
             }
         }

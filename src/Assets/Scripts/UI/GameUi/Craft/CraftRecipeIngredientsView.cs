@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Controllers;
 using Controllers.Characters.PlayerControllers;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Items;
 using UI.GameUi.HUD;
 using UnityEngine;

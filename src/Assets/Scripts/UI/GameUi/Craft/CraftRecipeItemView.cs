@@ -1,6 +1,6 @@
 using Controllers;
 using Controllers.World.Base;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Items;
 using Models.StaticData;
 using UI.UiHelpScripts;

@@ -1,5 +1,3 @@
-using Controllers.GameSocialInfo;
-using Controllers.UiTooltipsInit;
 using Models.Interactive.Interfaces;
 using UI.GameUi.HUD;
 using UI.UiHelpScripts;

@@ -4,7 +4,6 @@ using Controllers;
 using Controllers.InventoryData;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
-using Controllers.UiTooltipsInit;
 using Controllers.World.Base;
 using DG.Tweening;
 using DG.Tweening.Core;

@@ -1,7 +1,6 @@
 using Controllers;
-using Controllers.MainManagers.EventDispatch;
 using Controllers.World.Base;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using UI.UiBaseControllers;
 using UI.UiHelpScripts;
 using UnityEngine;

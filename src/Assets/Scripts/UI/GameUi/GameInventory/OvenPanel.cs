@@ -1,6 +1,5 @@
 using Controllers.InventoryData;
 using Controllers.MainManagers.ModelViewEvent;
-using Controllers.MainManagers.ModelViewEvent.Messages;
 using Models.Interactive.Interfaces;
 using UI.GameUi.Recipes;
 using UI.UiHelpScripts;

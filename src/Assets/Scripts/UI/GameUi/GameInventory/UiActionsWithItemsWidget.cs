@@ -2,7 +2,6 @@ using Controllers;
 using Controllers.InventoryData;
 using Controllers.Characters.PlayerControllers;
 using Controllers.MainManagers;
-using Controllers.MainManagers.Interfaces;
 using Controllers.World.Base;
 using Models.Items;
 using UI.GameUi.GameWidgets;

@@ -1,5 +1,4 @@
 using Controllers.Characters.PlayerControllers;
-using Controllers.Crafting;
 using Controllers.MainManagers;
 using UI.GameUi.HUD;
 using UnityEngine;

@@ -1,11 +1,7 @@
-using Assets.Scripts.UI.GameUi.HUD;
-using AssetsManagers;
 using UI.GameUi.GameInventory;
 using Controllers;
 using Controllers.Characters.PlayerControllers;
 using Controllers.World.Technics.TransportCustomization;
-using Models.Items.Storage;
-using Models.Technics;
 using UI.GameUi.HUD;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Base
+namespace Controllers.World.Base
 {
     public class BaseWorldObject : MonoBehaviour, IInitializable
     {

@@ -1,7 +1,7 @@
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.SaveModels;
+using Models.Items;
+using Models.SaveModels;
 
-namespace Assets.Scripts.Controllers.World.Base
+namespace Controllers.World.Base
 {
     public class LiquidCanItemHolder: ItemHolder
     {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.World.Underwater;
+using Controllers.World.Underwater;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Spawn
+namespace Controllers.World.Spawn
 {
     public class FishSpawnController : MonoBehaviour
     {
@@ -65,7 +65,7 @@ namespace Assets.Scripts.Controllers.World.Spawn
             }
 
             //проверяем дистанцию до удочки
-            var player = _gameManager.LevelManager.Player;
+            var player = _gameManager.DataManager.MainGameLogic.LevelManager.Player;
             if (player != null && player.PlayerEquipmentController!=null && player.PlayerEquipmentController.GetCurrentItemController() is Models.PlayerItems.ItemControllers.RodItemController)
             {
                 UpdateDistToFishingRod();
@@ -129,7 +129,7 @@ namespace Assets.Scripts.Controllers.World.Spawn
             }
             if (freeFishKeys.Count > 0)
             {
-                var player = _gameManager.LevelManager.Player;
+                var player = _gameManager.DataManager.MainGameLogic.LevelManager.Player;
                 var plTransform = player.CachedTransform;
                 Vector3 fwd = plTransform.position + plTransform.forward * 2;
                 fwd.y = fwd.y + 5;
@@ -183,7 +183,7 @@ namespace Assets.Scripts.Controllers.World.Spawn
 
         public bool CheckPlayerMagnitude()
         {
-            var dist = (transform.position - _gameManager.LevelManager.Player.transform.position).sqrMagnitude;
+            var dist = (transform.position - _gameManager.DataManager.MainGameLogic.LevelManager.Player.transform.position).sqrMagnitude;
             return dist > 175003;
         }
 

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Controllers.World.Underwater;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Interactive.Interfaces;
+using Controllers.World.Base;
+using Controllers.World.Underwater;
+using Models;
+using Models.Interactive.Interfaces;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Spawn
+namespace Controllers.World.Spawn
 {
     public class SpawnPoolController: MonoBehaviour
     {

@@ -1,7 +1,7 @@
-using Assets.Scripts.Models;
+using Models;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     public class CarPlacer: MonoBehaviour
     {

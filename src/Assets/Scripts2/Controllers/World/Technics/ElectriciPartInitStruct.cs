@@ -1,14 +1,14 @@
 using System;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Interactive.Electricity;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem;
+using Models.Items;
+using Models.Interactive.Electricity;
+using Models.SaveModels.NewSaveSystem;
 
-namespace Assets.Scripts.Controllers.World.Technics
+namespace Controllers.World.Technics
 {
     public struct ElectriciPartInitStruct :IComparable<ElectriciPartInitStruct>
     {
         public ItemBase Item;
-        public ElectricitySystemPart ElectricitySystemPartGo;
+        public GameObjectIndependentComponent ElectricitySystemPartGo;
         public BaseSceneSaveModel ComponentSaveModel;
         public BaseSceneSaveModel ViewSaveModel;
 

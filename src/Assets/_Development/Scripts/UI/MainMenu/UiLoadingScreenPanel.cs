@@ -1,7 +1,6 @@
 namespace UI.MainMenuUi
 {
     using Controllers;
-    using Models.SoundModels;
     using Models.StaticData;
     using UI.UiBaseControllers;
     using UnityEngine;

@@ -8,7 +8,7 @@ namespace UI.ShopUi
     using UnityEngine;
     using Models.StaticData;
     using Models.Items;
-    using Models.FactoryManager;
+    using static Models.FactoryManager;
 
     public class UiShopSelectedItemView : UiBaseWidget
     {

@@ -8,7 +8,7 @@ namespace Models
 {
     public class ItemHolderFactory
     {
-        public ItemHolder GetItem(string itemId, int amount, float condition = 1.0f)
+        public ItemHolder GetItem(string itemId, int amount = 1, float condition = 1.0f)
         {
             ItemHolder itemHolder;
             ItemBase item = FactoryManager.ItemBasePool.GetItem(itemId);

@@ -7,7 +7,6 @@ using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using Controllers.InventoryData;
 using UI.GameUi.GameInventory;
 using Controllers.MainManagers.ModelsManager;
-using Models.FactoryManager;
 
 namespace Controllers.World.Loot
 {
@@ -30,7 +29,7 @@ namespace Controllers.World.Loot
 
         public override void SetModel(BaseComponentsSaveModel saveModel)
         {
-            _lootItem = ItemBasePool.GetItem(saveModel.TemplateName);
+            _lootItem = FactoryManager.ItemBasePool.GetItem(saveModel.TemplateName);
             StaticLootPointSaveModel model = saveModel.GetComponentByType(StaticLootPointSaveModel.StringName) as StaticLootPointSaveModel;
             if (model != null)
             {

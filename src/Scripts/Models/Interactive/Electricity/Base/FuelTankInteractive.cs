@@ -1,7 +1,5 @@
 using Controllers.InventoryData;
 using Controllers.MainManagers;
-using Controllers.Scene;
-using Controllers.Support;
 using Controllers.World.Base;
 using Controllers.World.Technics;
 using Models.Interactive.Electricity.Base.ControlUnit;

@@ -2,17 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using Controllers;
 using Controllers.InventoryData;
-using Controllers.Items.Consumables.Armors;
 using Controllers.MainManagers.ModelViewEvent;
 using Controllers.World.Base;
-using Interactives.Buildings.PerStructureObjects.Benchs;
 using Models;
-using Models.Craft;
 using Models.Interactive;
-using Models.Interactive.BuildingsObjects;
 using Models.Interactive.Interfaces;
-using Models.Interactive.Items;
-using Models.Items.Consumables.Ammo;
 using UI.GameUi.Craft;
 
 namespace UI.GameUi.GameInventory

@@ -3,12 +3,9 @@ using Controllers.InventoryData;
 using UnityEngine;
 using Controllers.MainManagers.ModelViewEvent;
 using Controllers.World.Base;
-using Interactives.Buildings.PerStructureObjects.Benchs;
 using Models;
 using Models.Interactive;
-using Models.Interactive.BuildingsObjects;
 using Models.Interactive.Interfaces;
-using Models.Interactive.Items;
 using UI.UiHelpScripts;
 
 namespace UI.GameUi.GameInventory

@@ -26,7 +26,7 @@ namespace Controllers.World.GlobalWorldScripts
             foreach (var modelData in ModelsManager.ModelsData.ScenesData)
             {
                 GameSceneData gameSceneData = modelData.Value;
-                if (gameSceneData.SceneMapType == SenceMapType.Default)
+                if (gameSceneData.SceneMapType == SceneMapType.Static)
                 {
                     if (GlobalMapPlaces.ContainsKey(modelData.Key))
                     {

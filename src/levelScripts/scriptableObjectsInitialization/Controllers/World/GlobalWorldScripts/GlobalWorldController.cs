@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Controllers.GameScenesManagement;
 using Controllers.GlobalMapViewScripts;
@@ -23,7 +24,15 @@ namespace Controllers.World.GlobalWorldScripts
         public GlobalTravelManager GlobalTravelManager { get; private set; }
 
         public GlobalMapView GlobalMapView { get; private set; }
-        private MainGameLogicManager _gameLogicManager;
+
+        // The global map of the level that is loaded (found by the level manager with the level's scene).
+        public GlobalMapController GlobalMapController
+        {
+            get { return _gameManager.DataManager.MainGameLogic.LevelManager.GlobalMapController; }
+        }
+
+        private List<string> _bagsToDestory = new List<string>();
+        private MainGameLogic _gameLogicManager;
         private GameManager _gameManager;
         private bool _initialized;
 
@@ -125,6 +134,23 @@ namespace Controllers.World.GlobalWorldScripts
             GameTemperatureController.ManualUpdate(delta);
             EntityManager.ManualUpdate(delta);
             PlayerController.ManualUpdate(delta);
+
+            foreach (var bagId in _bagsToDestory)
+                RemoveBagMarker(bagId);
+
+            _bagsToDestory.Clear();
+        }
+
+        public void AddBagIdToRemoveQueue(string bagId)
+        {
+            _bagsToDestory.Add(bagId);
+        }
+
+        public void RemoveBagMarker(string bagId)
+        {
+            if (GlobalMapController.IsThisBagOnCurrentScene(bagId))
+                _gameLogicManager.LevelManager.PlayerBagSpawnController.RemoveBag(bagId);
+            GlobalMapController.RemoveBagMarker(bagId);
         }
 
         #endregion

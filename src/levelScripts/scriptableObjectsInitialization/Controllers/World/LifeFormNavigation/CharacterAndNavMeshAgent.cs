@@ -65,7 +65,7 @@ namespace Controllers.World.LifeFormNavigation
         private Vector3 _currentTargetOnNavMesh;
         private float _sqrStoppingDisnace;
         private int _navMeshAreaMask = -1;
-        private WaterVolumeController _currentWaterVolumeController;
+        private Water.WaterVolumeController _currentWaterVolumeController;
 
         #endregion
 
@@ -176,7 +176,7 @@ namespace Controllers.World.LifeFormNavigation
             return result;
         }
 
-        public void OnInWaterState(WaterVolumeController currentVolumeController) {
+        public void OnInWaterState(Water.WaterVolumeController currentVolumeController) {
             _currentWaterVolumeController = currentVolumeController;
             UpdateMovingState();
         }

@@ -1,6 +1,7 @@
 using Controllers.MainManagers;
 using Controllers.MainManagers.GameReferences;
 using Models.SaveModels;
+using Models.StaticData;
 using Network;
 using Tools;
 using Tools.WorkWithFiles;
@@ -13,7 +14,7 @@ namespace Controllers.Save
 	{
         private SaveModel _gameWorldSaveModel;
         private GameManager _gameManager;
-	    private MainGameLogicManager _mainGameLogic;
+	    private MainGameLogic _mainGameLogic;
         private NetworkApi _networkApi;
 	    private SocialManager _socialManager;
         private SaveDataJob _saveDataJob;
@@ -64,6 +65,33 @@ namespace Controllers.Save
         {
             _gameWorldSaveModel = new SaveModel(json);
             return _gameWorldSaveModel;
+        }
+
+        public SaveModel GameWorldSaveModel
+        {
+            get { return _gameWorldSaveModel; }
+        }
+
+        // New game from the main menu: the old progress is cleared and the intro scene is played
+        public void StartIntro()
+        {
+            ClearSaveModel();
+            _mainGameLogic.GameScenesManager.LoadLevelOnAsync(GameSceneNames.INTRO_SCENE_NAME);
+        }
+
+        // Called at the end of the intro: a new world starts from the player's initial data
+        public void StartNewGame()
+        {
+            ClearSaveModel();
+            CreateWorldSaveModel();
+            _mainGameLogic.StartNewGame();
+        }
+
+        // Continue from the main menu: the saved game is read and the game goes on with it
+        public void LoadGame()
+        {
+            GetInitialSavedGameData();
+            _mainGameLogic.ContinueLoadingGame();
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Controllers.MainManagers;
 using Models;
 using Models.Items;
 using UI.GameUi.GameInventory;
-using UI.Windows;
 using UnityEngine;
 
 namespace Controllers.World.BaseBuildings

@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.GiveawaySystem;
+using Controllers;
+using Controllers.GiveawaySystem;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.MainMenuControllers
+namespace UI.MainMenuControllers
 {
     public class UiDailyBonusPanel : UiMenuPanel
     {
@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.MainMenuControllers
             {
                 PlayerPrefs.SetString("TakedDailyBonus", bonus.Day.ToString());
             }
-            _gameManager.ShopManager.InAppController.AddCaps(bonus.Gift);
+            _gameManager.DataManager.ShopManager.InAppPurchasesController.AddCaps(bonus.Gift);
             _gameManager.GiveawayManager.DailyBonusAvailable = false;
             StartCoroutine("HideWithDelay", 1.2f);
         }

@@ -1,7 +1,6 @@
-using Assets.Scripts.Controllers.AcheivementsSystem;
 using UnityEngine;
 
-namespace Assets.Scripts.UI.MainMenuControllers
+namespace UI.MainMenuControllers
 {
     public class UiAchievementsPanel 
     {

@@ -240,7 +240,7 @@ namespace Controllers.Characters.LifeForm.Pet
     {
         public BasicPet Pet;
 
-        public void OnInWaterState(WaterVolumeController currentVolumeController)
+        public void OnInWaterState(World.Water.WaterVolumeController currentVolumeController)
         {
             Pet.CharacterNavMeshAgent.OnInWaterState(currentVolumeController);
         }

@@ -1,13 +1,15 @@
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Interactive.Electricity;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem;
-using Assets.Scripts.Models.SaveModels.TechSaveModels;
+using Controllers.MainManagers;
+using Models;
+using Models.Interactive.Electricity;
+using Models.SaveModels.NewSaveSystem;
+using Models.SaveModels.TechSaveModels;
 
-namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
+namespace Controllers.World.Technics.TransportCustomization
 {
     public class CarChassisController : GameObjectIndependentComponent
     {
+        public bool IsInitialized { get; private set; }
+
         public TransportWheelController WheelFrontRightController;
         public TransportWheelController WheelFrontLeftController;
         public TransportWheelController WheelRearRightController;
@@ -24,6 +26,7 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
             MainInitialization();
             InitDefaults();
             InitializeWheelControllers();
+            IsInitialized = true;
         }
 
         private void MainInitialization()
@@ -52,12 +55,12 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
             WheelRearLeft.InitDefault(defaultData.WheelItemHolderSaveModel);
         }
 
-        public void RecalculateCondition(float speedValue)
+        public void RecalculateCondition(float speedValue, float deltaTime)
         {
-            WheelFrontLeft.RecalculateCondition(speedValue);
-            WheelFrontRight.RecalculateCondition(speedValue);
-            WheelRearLeft.RecalculateCondition(speedValue);
-            WheelRearRight.RecalculateCondition(speedValue);
+            WheelFrontLeft.RecalculateCondition(speedValue, deltaTime);
+            WheelFrontRight.RecalculateCondition(speedValue, deltaTime);
+            WheelRearLeft.RecalculateCondition(speedValue, deltaTime);
+            WheelRearRight.RecalculateCondition(speedValue, deltaTime);
         }
 
         public override ComponentOfSaveModel GetModel()
@@ -91,6 +94,7 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
             }
 
             InitializeWheelControllers();
+            IsInitialized = true;
         }
     }
 }

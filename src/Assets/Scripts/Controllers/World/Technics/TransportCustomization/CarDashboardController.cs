@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
+namespace Controllers.World.Technics.TransportCustomization
 {
     public class CarDashboardController: MonoBehaviour
     {
@@ -8,9 +8,9 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
         public TechDashboardArrowController GasLevelArrow;
         public TechDashboardArrowController RpmArrow;
 
-        private MainCarController _carController;
+        private SceneCarViewController _carController;
 
-        public void Initialize(MainCarController carController)
+        public void Initialize(SceneCarViewController carController)
         {
             _carController = carController;
             
@@ -22,7 +22,7 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
         public void ManualUpdate(float deltaTime)
         {
             SpeedArrow.SetValue(30 * _carController.SpeedValue);
-            GasLevelArrow.SetValue(_carController.GasTank.GetApproxGasLevelCondition());
+            GasLevelArrow.SetValue(_carController.GetApproxGasLevelCondition());
             RpmArrow.SetValue(_carController.CarPhysicsController.GetCurrentEngineRpm()/6000f);
         }
     }

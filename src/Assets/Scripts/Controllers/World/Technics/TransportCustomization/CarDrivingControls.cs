@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
+namespace Controllers.World.Technics.TransportCustomization
 {
     public class CarDrivingControls : MonoBehaviour
     {
@@ -9,7 +9,7 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
         public float AccelModifier { get; set; }
         public float SteeringModifier { get; set; }
 
-        private MainCarController _mainCarController;
+        private SceneCarViewController _mainCarController;
         private ICarPhysicsAdapter _carPhysicsController;
 
         private float _currentAccel;
@@ -17,7 +17,7 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
 
         private Vector3 _steeringWheelRot;
 
-        public void Initialize(MainCarController carController)
+        public void Initialize(SceneCarViewController carController)
         {
             _mainCarController = carController;
             _carPhysicsController = _mainCarController.CarPhysicsController;

@@ -1,7 +1,7 @@
-using Assets.Scripts.UI.UiHelpScripts;
+using UI.UiHelpScripts;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
+namespace Controllers.World.Technics.TransportCustomization
 {
     public class CarResetRotationController: MonoBehaviour
     {

@@ -1,15 +1,16 @@
 using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
-using Models.Characters;
+using Controllers.Map;
 using Models.Interactive.Interfaces;
 using Models.SaveModels.BoatsSaveModels;
+using Models.SaveModels.NewSaveSystem;
 using UI.UiHelpScripts;
 using UnityEngine;
 
 
 namespace Controllers.World.Boats
 {
-    public class BoatController : 
+    public class SceneBoatViewController : 
         MonoBehaviour,
         IBaseInteractive
     {
@@ -65,8 +66,6 @@ namespace Controllers.World.Boats
             WaterSensor.Initialize();
 
             GasTank = new BoatGasTank();
-            
-            BoatEngine.Initialize(this);
 
             FuelSlot = new ItemHolderSlot();
             RepairSlot = new ItemHolderSlot();
@@ -104,7 +103,7 @@ namespace Controllers.World.Boats
 
         public bool IsUsing()
         {
-            return _player.WorldInteractionController.BoatController == this;
+            return _player.WorldInteractionController.SceneBoatViewController == this;
         }
 
         public void RotateToNormalPosition()
@@ -127,7 +126,7 @@ namespace Controllers.World.Boats
 
         private void ProcessInWaterMotion()
         {
-            if (_player.WorldInteractionController.BoatController != null)
+            if (_player.WorldInteractionController.SceneBoatViewController != null)
             {
                 float deltaTime = Time.deltaTime;
                 if (_inWater)
@@ -211,7 +210,9 @@ namespace Controllers.World.Boats
         public void SetModel(BoatSaveModel boatSaveModel)
         {
             GasTank.SetModel(boatSaveModel.GasTankSaveModel);
-            BoatEngine.SetModel(boatSaveModel.EngineSaveModel);
+            var engineSaveModel = new BaseComponentsSaveModel();
+            engineSaveModel.AddComponentOfSaveModel(boatSaveModel.EngineSaveModel);
+            BoatEngine.SetModel(engineSaveModel);
             RepairSlot = new ItemHolderSlot(boatSaveModel.RepairSlot);
             FuelSlot = new ItemHolderSlot(boatSaveModel.FuelSlot);
         }
@@ -226,6 +227,40 @@ namespace Controllers.World.Boats
                 FuelSlot = FuelSlot.GetModel()
             };
             return boatSaveModel;
+        }
+
+        #endregion
+
+        #region Global model
+
+        private GlobalBoatController _globalModel;
+
+        // The view on the scene drives the engine of the boat's model on the global map
+        public void SetDataModel(GlobalBoatController globalModel)
+        {
+            _globalModel = globalModel;
+            BoatEngine = globalModel.BoatEngine;
+        }
+
+        public GlobalBoatController GetGlobalModel()
+        {
+            return _globalModel;
+        }
+
+        public void TurnOffEngine()
+        {
+            BoatEngine.TurnOff();
+        }
+
+        // Writes the boat's place back to its model and removes the view from the scene
+        public void ManualDestroy()
+        {
+            if (_globalModel != null)
+            {
+                _globalModel.UpdateLocalPosition(_cachedTransform.position, _cachedTransform.localEulerAngles);
+            }
+
+            Destroy(gameObject);
         }
 
         #endregion

@@ -1,7 +1,7 @@
-using Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity;
-using Assets.Scripts.Tools.WorkWithFiles;
+using Models.SaveModels.NewSaveSystem.Electricity;
+using Tools.WorkWithFiles;
 
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity {
+namespace Models.SaveModels.NewSaveSystem.Electricity {
     public class ElectricConsumerSaveModel : BaseSceneSaveModel
     {
         public ElectricConsumerSaveModel()

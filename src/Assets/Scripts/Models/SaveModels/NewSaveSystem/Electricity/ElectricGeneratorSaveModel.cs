@@ -1,6 +1,6 @@
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity {
+namespace Models.SaveModels.NewSaveSystem.Electricity {
     public class ElectricGeneratorSaveModel : BaseSceneSaveModel {
         public ElectricGeneratorSaveModel() {
             SaveModelType = SaveModelType.Generator;

@@ -1,6 +1,6 @@
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 using UnityEngine;
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity
+namespace Models.SaveModels.NewSaveSystem.Electricity
 {
     public class ElectricSwitchSaveModel : BaseSceneSaveModel
     {
@@ -31,7 +31,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity
         public override void Deserialize(JSONObject json)
         {
             LinedId = json.GetStringField("line_id");
-            State = json.GetBoolField("state");
+            State = MyJsonHelper.GetBoolField(json, "state");
             EcuId = json.GetStringField("ecu_id");
         }
     }

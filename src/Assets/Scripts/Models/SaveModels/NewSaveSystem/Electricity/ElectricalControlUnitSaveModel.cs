@@ -1,6 +1,6 @@
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity {
+namespace Models.SaveModels.NewSaveSystem.Electricity {
     public class ElectricalControlUnitSaveModel : BaseSceneSaveModel {
         public ElectricalControlUnitSaveModel() {
             SaveModelType = SaveModelType.ElectricalControlUnit;

@@ -1,7 +1,7 @@
-using Assets.Scripts.Tools.WorkWithFiles;
+using Tools.WorkWithFiles;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity {
+namespace Models.SaveModels.NewSaveSystem.Electricity {
     public class RgbLampSaveModel : BaseSceneSaveModel {
         public RgbLampSaveModel() {
             SaveModelType = SaveModelType.RgbLampSaveModel;
@@ -16,14 +16,14 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity {
             json.AddField("type", this.SaveModelType.ToString());
             var dataJson = new JSONObject();
 
-            dataJson.AddColor(LampColor, "color");
+            MyJsonHelper.AddColor(dataJson, LampColor, "color");
             json.AddField("data", dataJson);
 
             return json;
         }
 
         public override void Deserialize(JSONObject json) {
-            LampColor = json.GetColorField("color");
+            LampColor = MyJsonHelper.GetColorField(json, "color");
         }
     }
 }

@@ -60,7 +60,7 @@ namespace UI.GameUi.Craft
 
         private void OnButtonClicked(GameObject go)
         {
-            if (_craftController.ControllerState == PlayerCraftControllerState.WorkingWithCraftSettings)
+            if (_craftController.ControllerState == CraftControllerState.CraftSettings)
             {
                 if (_currentState == CraftButtonState.Craft)
                 {

@@ -3,6 +3,8 @@ using Controllers;
 using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.MainManagers;
+using Controllers.World.Base;
+using ModelViewEvent = Controllers.MainManagers.ModelViewEvent;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;
 using Models.Items;

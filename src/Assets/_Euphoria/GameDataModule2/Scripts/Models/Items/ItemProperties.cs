@@ -1,5 +1,4 @@
 using Models.Base;
-using Models.Enums;
 using Tools.WorkWithFiles;
 
 namespace Models.Items

@@ -1,4 +1,3 @@
-using Controllers.UI.PartControllers.Inventory;
 using Controllers.World.Base;
 using Controllers.World.Spawn;
 using Models;

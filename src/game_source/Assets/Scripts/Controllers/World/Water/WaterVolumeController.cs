@@ -1,4 +1,3 @@
-using Controllers.Characters.Life;
 using UnityEngine;
 
 namespace Controllers.World.Water

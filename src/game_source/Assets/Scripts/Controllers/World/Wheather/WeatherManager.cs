@@ -1,5 +1,4 @@
 using Controllers.MainManagers;
-using Controllers.Sound;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -16,7 +15,7 @@ namespace Controllers.World.Wheather
         public float DayLightIntens;
         public float NightLightIntens;
         
-        private MainGameLogicManager _mainGameLogic;
+        private MainGameLogic _mainGameLogic;
 
         private Transform _rainPlace;
 

@@ -74,7 +74,7 @@ namespace Models.MapConstructions
             }
         }
 
-        public ConstructionCustomObject PlaceCustomObject(ItemBase customItem, ConstructionCustomPartPlacer placer, Vector3? hitPoint)
+        public ConstructionCustomObject PlaceCustomObject(ItemBase customItem, ConstructionCustomPartPlacer placer, Vector3? hitPoint = null)
         {
             var objectOnScene = AssetResourcesManager.InstantiateFromReferenceLocal(customItem.PrefabsProperties.Prefab, placer.gameObject, Vector3.zero, Vector3.one, Quaternion.identity);
             Vector3 localPos;

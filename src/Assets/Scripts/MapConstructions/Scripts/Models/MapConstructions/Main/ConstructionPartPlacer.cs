@@ -1,7 +1,5 @@
 using System;
-using Models.Interactive.InventoryObjects;
 using UnityEngine;
-using Controllers.Player;
 using Controllers.World.Base;
 using Controllers.MainManagers;
 

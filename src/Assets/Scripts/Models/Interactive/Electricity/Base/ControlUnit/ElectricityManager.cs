@@ -8,7 +8,6 @@ using Models.Interactive.Interfaces;
 using Models.Items;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
-using Tools.StorageClasses;
 using UnityEngine;
 
 namespace Models.Interactive.Electricity.Base.ControlUnit

@@ -1,5 +1,5 @@
 using Controllers.InventoryData;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Items;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.TechSaveModels;

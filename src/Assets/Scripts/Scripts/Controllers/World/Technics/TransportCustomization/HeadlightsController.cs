@@ -1,7 +1,6 @@
 using Controllers.Characters.PlayerControllers;
 using Models;
 using Models.Interactive.Interfaces;
-using Models.ModelsDataContainer;
 using Models.SaveModels.NewSaveSystem;
 using UI.GameUi.GameInventory;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Controllers.MainManagers;
 using Models;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;
-using Models.ModelsDataContainer;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using UI.GameUi.GameInventory;

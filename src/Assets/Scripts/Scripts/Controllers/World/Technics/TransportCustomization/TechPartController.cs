@@ -1,7 +1,7 @@
 using System;
 using Controllers.InventoryData;
 using Controllers.World.Base;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.SaveModels;
 
 namespace Controllers.World.Technics.TransportCustomization

@@ -1,10 +1,8 @@
 using Controllers.InventoryData;
 using Controllers.Map;
 using Controllers.World.Base;
-using Managers.AlertSystem;
-using Models.FactoryManager;
+using static Models.FactoryManager;
 using Models.Items;
-using Models.NotificationModels;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.TechSaveModels;
 using Models.Transport;

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.InventoryData;
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Controllers.World.Loot;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Tools.WorkWithFiles;
+using Controllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.InventoryData;
+using Controllers.World.Base;
+using Controllers.World.Loot;
+using Models.Items;
+using Tools.WorkWithFiles;
 using UnityEngine;
 
-namespace Assets.Scripts.Models
+namespace Models
 {
     public class LootInventoryBox : InventoryBox
     {
@@ -50,7 +50,7 @@ namespace Assets.Scripts.Models
                 InitialItems["water_bottle"] = Random.Range(1, 2);
                 InitialItems["canned_food_fish"] = Random.Range(1, 2);
 
-                int playerDays = _gameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerStatsController.TotalInGameDays;
+                int playerDays = _gameManager.DataManager.MainGameLogic.LevelManager.Player.GlobalPlayer.PlayerStatsController.TotalInGameDays;
                 if (playerDays > 6)
                     playerDays = 6;
 
@@ -140,7 +140,7 @@ namespace Assets.Scripts.Models
 
         private bool CheckItemInPlayerInventory(string itemName, int neededCount)
         {
-            return _gameManager.DataManager.MainGameLogic.LevelManager.Player.InventoryController.PlayerInventory.GetAmountResourceByName(itemName) < neededCount;
+            return _gameManager.DataManager.MainGameLogic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName(itemName) < neededCount;
         }
     }
 }

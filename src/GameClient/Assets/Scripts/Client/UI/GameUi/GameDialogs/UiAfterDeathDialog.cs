@@ -1,4 +1,3 @@
-using Assets.resources.Prefabs.UI.Widgets.DropListWidget;
 using Controllers.MainManagers;
 using Controllers.MainManagers.ModelViewEvent;
 using Controllers.World;

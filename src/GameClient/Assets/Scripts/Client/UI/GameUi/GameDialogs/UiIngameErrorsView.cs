@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Controllers.MainManagers;
-using GameManager.DataManager.Utilities;
 using Models;
 using UI.UiBaseControllers;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameManager.DataManager;
 using UI.UiBaseControllers;
 using UI.UiHelpScripts;
 using UnityEngine;

@@ -1,20 +1,20 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.InventoryData;
-using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.Interactive.Electricity;
-using Assets.Scripts.Models.Interactive.Electricity.Base;
-using Assets.Scripts.Models.Interactive.Interfaces;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
-using Assets.Scripts.UI.GameUi.GameInventory;
-using Assets.Scripts.Models.Items;
+using Controllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.InventoryData;
+using Controllers.MainManagers;
+using Controllers.World.Base;
+using Models.Interactive.Electricity;
+using Models.Interactive.Electricity.Base;
+using Models.Interactive.Interfaces;
+using Models.SaveModels.NewSaveSystem;
+using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
+using UI.GameUi.GameInventory;
+using Models.Items;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.Interactive
+namespace Models.Interactive
 {
     [RequireComponent(typeof (ElectricConsumerComponent))]
     [RequireComponent(typeof (ElectricSwitchComponent))]

@@ -6,7 +6,6 @@ using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
 using Controllers.Map;
 using Controllers.World.Base;
-using Models.CraftModels;
 using Models.Interactive;
 using Models.Items;
 using Models.SaveModels;

@@ -4,7 +4,6 @@ using Controllers.InventoryData;
 using Controllers.Map;
 using Controllers.World.GlobalWorldScripts;
 using Models.SaveModels.Player;
-using Models.SaveModels.World;
 
 namespace Controllers.Characters.PlayerControllers
 {

@@ -1,7 +1,6 @@
 using Controllers.InventoryData;
 using Controllers.Map;
 using Models.Items;
-using Models.Items.Equipment;
 
 namespace Controllers.Characters.PlayerControllers
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameManager.DataManager.Utilities;
 using Models;
 using Models.Items;
 using UI.UiBaseControllers;
@@ -23,7 +22,7 @@ namespace UI.GameUi.GameDialogs.ConvertLegacySaveDialog
             
             _listItemPrefab = Controllers.AssetResourcesManager.LoadPrefabFromReference("ConvertLegacySaveListItem");
 
-            var legacySaveItems = LegacySaveConversion.ScanAndReturnLegacySaveItems();
+            var legacySaveItems = new Controllers.LegacySavedGameConverter().ScanAndReturnLegacySaveItems();
 
             var savedItems = new Dictionary<ItemBase, int>();
             
@@ -46,7 +45,7 @@ namespace UI.GameUi.GameDialogs.ConvertLegacySaveDialog
                 }
             }
 
-            Controllers.MainManagers.GameManager.DataManager.MainGameLogic.GlobalWorldController.PlayerController.InboxController.AddToInventory(savedItems);
+            GameManager.DataManager.MainGameLogic.GlobalWorldController.PlayerController.InboxController.AddToInventory(savedItems);
         }
         
         private void OnCloseButtonClicked(GameObject go)

@@ -1,4 +1,3 @@
-using GameManager.DataManager.Utilities;
 using UI.UiHelpScripts;
 using UnityEngine;
 

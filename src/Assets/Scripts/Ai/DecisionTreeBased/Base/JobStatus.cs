@@ -1,0 +1,9 @@
+namespace Ai.DecisionTreeBased.Base
+{
+    public enum JobStatus
+    {
+        Free,
+        Process,
+        Pause
+    }
+}

@@ -1,0 +1,8 @@
+namespace Controllers.Characters.PlayerControllers
+{
+    public enum CraftControllerState
+    {
+        CraftSettings,
+        CraftInProgress
+    }
+}

@@ -1,0 +1,15 @@
+namespace Controllers.GameScenesManagement
+{
+    public enum LevelContentType
+    {
+        SkyboxAndWeather,
+        Terrain,
+        AmbientSoundType,
+        GroundPlacedItems,
+        Constructions,
+        Transport,
+        PrePlacedBuilding,
+        MapBounds,
+        Enviroment
+    }
+}

@@ -1,0 +1,9 @@
+namespace Controllers.GameScenesManagement
+{
+    public enum SceneMapType
+    {
+        Static,
+        Temporary,
+        Local
+    }
+}

@@ -1,0 +1,7 @@
+namespace Controllers.MainManagers.EventBus
+{
+    public interface ISubscriber
+    {
+        void ReceiveMessage(BaseEventBusMessage baseMessage);
+    }
+}

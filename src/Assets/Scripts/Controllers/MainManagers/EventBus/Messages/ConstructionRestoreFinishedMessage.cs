@@ -1,0 +1,6 @@
+namespace Controllers.MainManagers.EventBus.Messages
+{
+    public class ConstructionRestoreFinishedMessage : BaseEventBusMessage
+    {
+    }
+}

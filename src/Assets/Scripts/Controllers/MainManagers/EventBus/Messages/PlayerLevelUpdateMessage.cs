@@ -1,0 +1,12 @@
+namespace Controllers.MainManagers.EventBus.Messages
+{
+    public class PlayerLevelUpdateMessage : BaseEventBusMessage
+    {
+        public PlayerLevelUpdateMessage(int currentLevel)
+        {
+            CurrentLevel = currentLevel;
+        }
+
+        public int CurrentLevel { get; private set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Controllers.Mechanics.HouseElevator
+{
+    public enum HouseElevatorState
+    {
+        Stop,
+        MovingUp,
+        MovingDown,
+        MovingToFloor,
+        Stopping
+    }
+}

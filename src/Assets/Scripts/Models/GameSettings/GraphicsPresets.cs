@@ -1,0 +1,10 @@
+namespace Models.GameSettings
+{
+    public enum GraphicsPresets
+    {
+        Low,
+        Medium,
+        High,
+        Ultra
+    }
+}

@@ -1,0 +1,9 @@
+namespace Models.Items
+{
+    public enum FireType
+    {
+        Single,
+        Burst,
+        Auto
+    }
+}

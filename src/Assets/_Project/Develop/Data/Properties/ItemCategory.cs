@@ -1,0 +1,11 @@
+namespace Models.Items
+{
+    public enum ItemCategory
+    {
+        None,
+        Equipable,
+        Usable,
+        Construction,
+        GroundPlaced
+    }
+}

@@ -1,0 +1,8 @@
+namespace Models.Items
+{
+    public enum SparePartItemType
+    {
+        None,
+        CarWheel
+    }
+}

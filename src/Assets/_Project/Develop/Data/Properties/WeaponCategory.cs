@@ -1,0 +1,13 @@
+namespace Models.Items
+{
+    public enum WeaponCategory
+    {
+        None,
+        Pistol,
+        Rifle,
+        RocketLauncher,
+        SniperRifle,
+        Shotgun,
+        GrenadeLauncher
+    }
+}

@@ -1,0 +1,9 @@
+namespace Models.Transport
+{
+    public enum VehicleType
+    {
+        Unknown,
+        Car,
+        Boat
+    }
+}

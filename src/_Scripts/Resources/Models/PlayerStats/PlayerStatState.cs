@@ -1,0 +1,9 @@
+namespace Models.PlayerStats
+{
+    public enum PlayerStatState
+    {
+        Normal,
+        Low,
+        Zero
+    }
+}
