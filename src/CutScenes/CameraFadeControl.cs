@@ -1,9 +1,9 @@
 using System.Collections;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Models;
+using Controllers;
+using Models;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.ScriptedScenes
+namespace Controllers.ScriptedScenes
 {
     public class CameraFadeControl : MonoBehaviour {
 
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Controllers.ScriptedScenes
     public void StartFadeOut()
     {
         StartCoroutine(ChangeAlpha(4.0f, 0.0f, 1.0f));
-        _gameManager.DisplayManager.FullScreenText.ShowText(
+        _gameManager.DisplayManager.ShowFullScreenText(
             "OCEAN IS HOME", 
             3f, 
             4f,
@@ -53,7 +53,7 @@ namespace Assets.Scripts.Controllers.ScriptedScenes
 
         public void StartEngineFailureSounds()
         {
-            _gameManager.SoundManager.StopAtmoshere("airplane_engine_work",0f);
+            _gameManager.SoundManager.StopAtmosphere("airplane_engine_work",0f);
             _gameManager.SoundManager.PlayAtmoshere("airplane_crash", 0f, 1f, false);
 
         }
@@ -65,7 +65,7 @@ namespace Assets.Scripts.Controllers.ScriptedScenes
 
         public void StartNewGame()
         {
-            _gameManager.DisplayManager.LoaderScreen.Show();
+            _gameManager.DisplayManager.ShowLoader();
             _gameManager.DisplayManager.LoaderScreen.ShowPlayerId(_gameManager.NetworkService.User.UserName);
             _gameManager.DataManager.SaveLoadManager.StartNewGame();
         }

@@ -13,13 +13,17 @@ using Xunit;
 namespace Game.Tests
 {
     // Starts the game as the host does: the Core scene's root objects, then frames until the main menu is open.
+    // keepData starts it again in the data folder of the previous start (its PlayerPrefs and saves).
     public static class GameStart
     {
-        public static UiMainMenuScreenView ToMainMenu()
+        public static UiMainMenuScreenView ToMainMenu(bool keepData = false)
         {
             Engine.Reset();
-            var dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+            if (!keepData)
+            {
+                var dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+                Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+            }
             PlayerPrefs.Reload();
 
             Assert.NotNull(CoreScene.Create());

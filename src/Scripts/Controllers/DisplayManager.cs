@@ -1,5 +1,6 @@
 using Models;
 using System.Collections.Generic;
+using UI;
 using UI.LoadingUi;
 using UI.UiBaseControllers;
 using UI.UiHelpScripts;
@@ -336,6 +337,30 @@ namespace Controllers
                 Debug.LogError("[DisplayManager.ShowTooltip] No opened screenView");
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Whether an old-style UIView may show now: a view that takes a side of the screen alone (left, centre or right)
+        /// shows only while no other showing view takes that side.
+        /// </summary>
+        public bool CanShow(UIView view)
+        {
+            foreach (var shownView in UIRoot.GetComponentsInChildren<UIView>())
+            {
+                if (shownView == view || !shownView.IsShowing)
+                {
+                    continue;
+                }
+
+                if ((view.LeftSideSingle && shownView.LeftSideSingle) ||
+                    (view.CenterSideSingle && shownView.CenterSideSingle) ||
+                    (view.RightSideSingle && shownView.RightSideSingle))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         private void SetPlayerMoveLock(bool locked)

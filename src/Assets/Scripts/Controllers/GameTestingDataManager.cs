@@ -3,8 +3,6 @@ using UnityEngine;
 using Controllers.MainManagers;
 using Controllers.MainManagers.GameReferences;
 using Models;
-using Models.FactoryManager;
-using Models.GlobalMap;
 using Tools.WorkWithFiles;
 
 namespace Controllers
@@ -53,7 +51,7 @@ namespace Controllers
 
                 foreach(KeyValuePair<string, int> item in ItemsToAdd)
                 {
-                    _gameManager.DataManager.MainGameLogic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.AddItem(ItemHolderFactory.GetItem(item.Key, item.Value, 1f));
+                    _gameManager.DataManager.MainGameLogic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem(item.Key, item.Value, 1f));
                 }
             }
         }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ namespace Controllers
         public static SoundManager Instance { get; private set; }
 
         private AudioSource _musicSource;
+        private string _currentMusicName;
         private readonly Dictionary<string, AudioSource> _gameFxSources = new Dictionary<string, AudioSource>();
         private readonly Dictionary<string, AudioSource> _atmosphereSources = new Dictionary<string, AudioSource>();
         private float _commonMusicVolume = 1f;
@@ -22,6 +24,8 @@ namespace Controllers
             Instance = this;
             _musicSource = gameObject.AddComponent<AudioSource>();
             _musicSource.loop = true;
+            // the player's saved sound settings (mute music, mute sounds) apply from the start
+            GameManager.Instance.DataManager.ResourcesManager.SettingsManager.ApplySettingsInGameLevel();
         }
 
         public void ManualUpdate(float deltaTime)
@@ -65,12 +69,44 @@ namespace Controllers
             if (clip != null)
             {
                 Play(_musicSource, clip, _commonMusicVolume, true);
+                _currentMusicName = musicName;
             }
         }
 
         public void StopMusic()
         {
             _musicSource.Stop();
+        }
+
+        /// <summary>
+        /// Fades out and stops the music if the named music is the one playing.
+        /// </summary>
+        public void StopMusic(string musicName, float fadeTime)
+        {
+            if (_currentMusicName == musicName && _musicSource.isPlaying)
+            {
+                StartCoroutine(FadeOutAndStop(_musicSource, fadeTime));
+            }
+        }
+
+        private IEnumerator FadeOutAndStop(AudioSource source, float fadeTime)
+        {
+            var clip = source.clip;
+            var startVolume = source.volume;
+            var time = 0f;
+            while (time < fadeTime)
+            {
+                time += Time.deltaTime;
+                source.volume = Mathf.Lerp(startVolume, 0f, time / fadeTime);
+                yield return null;
+                if (source.clip != clip)
+                {
+                    yield break;
+                }
+            }
+
+            source.Stop();
+            source.volume = startVolume;
         }
 
         public void SetCommonMusicVolume(float volume)

@@ -1,8 +1,8 @@
 using System;
-using Assets.Scripts.Controllers.Characters.Behaviours;
+using Controllers.Characters.Behaviours;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.MainManagers.EventManager.Events
+namespace Controllers.MainManagers.EventManager.Events
 {
     public class DroneFlyingInGameEvent : InGameEventBase
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Assets.Scripts.Controllers.GameTasks
+namespace Controllers.GameTasks
 {
     public class GameQuestManager : MonoBehaviour
     {

@@ -81,6 +81,14 @@ namespace Controllers.MainManagers
             GameScenesManager.LoadLevelOnAsync(sceneName);
         }
 
+        /// <summary>
+        /// Brings the dead player back: the player's respawn message restores the stats and puts the player on the level's default position.
+        /// </summary>
+        public void RespawnPlayerAfterDeath()
+        {
+            LevelManager.Player.GlobalPlayer.ModelViewEventLink.Publish("on_player_respawn");
+        }
+
         public GameState GetCurrentGameState()
         {
             return StateMachine.CurrentGameState;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.UI.MainMenuControllers;
+using UI.MainMenuUi.MainMenuOthers;
 using UnityEngine;
 
 public class UiAboutPanel : UiMenuPanel

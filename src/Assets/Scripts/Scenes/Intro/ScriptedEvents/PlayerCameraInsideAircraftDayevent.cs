@@ -1,15 +1,17 @@
 using System.Collections;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Network;
-using Assets.Scripts.UI.UiHelpScripts;
+using Controllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.ScriptedScenes;
+using Controllers.ScriptedScenesControllers.CameraControllers;
+using Network;
+using UI.UiHelpScripts;
 using UnityEngine;
 
 /// <summary>
 /// Скриптер, описывающий 2 ивент.
 /// Играется когда поинт достигнут на уровне и начинает событие, которые отвечает логике его происходись. 
 /// </summary>
-public class PlayerCameraInsideAircraftDayEvent : ScriptedSceneEvent
+public class PlayerCameraInsideAircraftDayEvent : Controllers.ScriptedScenesControllers.ScriptedSceneEvent
 {
 	
 

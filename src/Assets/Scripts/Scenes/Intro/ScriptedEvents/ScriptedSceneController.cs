@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Controllers;
-using Assets.Scripts.Network;
-using Assets.Scripts.UI.UiHelpScripts;
+using Controllers;
+using Network;
+using UI.UiHelpScripts;
 using UnityEngine;
 
 public class ScriptedSceneController : MonoBehaviour

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using UI.UiHelpScripts;
-using UI.UIScripts;
-using UI.UIScripts.Panels;
 using UnityEngine;
 using System.Collections;
 

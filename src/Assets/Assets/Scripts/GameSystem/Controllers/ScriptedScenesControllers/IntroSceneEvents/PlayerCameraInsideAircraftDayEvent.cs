@@ -1,4 +1,5 @@
 using System.Collections;
+using Controllers.ScriptedScenes;
 using Controllers.ScriptedScenesControllers;
 using Controllers.ScriptedScenesControllers.CameraControllers;
 using UI.UiHelpScripts;
