@@ -41,7 +41,7 @@ namespace Models.Interactive
 
         public void Hit(ItemHolder item)
         {
-            StrengthPoints -= item.Item.DamagePoints;
+            StrengthPoints -= item.Item.BaseProperties.DamagePoints;
 
             if(StrengthPoints <= 0)
             {
@@ -63,7 +63,7 @@ namespace Models.Interactive
         public bool Grab(PlayerViewController player)
         {
             _oldParentTransform = transform.parent;
-            transform.parent = player.DropObjectSpawnPlace.transform;
+            transform.parent = player.WorldInteractionController.CarryObjectPoint.transform;
             transform.localPosition = Vector3.zero;
             transform.localRotation = Quaternion.identity;
             GetComponent<Rigidbody>().isKinematic = true;

@@ -22,6 +22,8 @@ namespace Controllers.Characters.PlayerControllers
 
         public Transform CachedTransform { get; private set; }
 
+        public GameManager GameManager { get; private set; }
+
         public PlayerCameraFxController PlayerCameraFxController { get; private set; }
 
         public PlayerUiController PlayerUiController { get; private set; }
@@ -46,6 +48,7 @@ namespace Controllers.Characters.PlayerControllers
 
         public void Initialize()
         {
+            GameManager = GameManager.Instance;
             CachedTransform = transform;
             SetGlobalPlayerController();
 
