@@ -66,7 +66,7 @@ namespace Controllers.ScriptedScenes
         public void StartNewGame()
         {
             _gameManager.DisplayManager.ShowLoader();
-            _gameManager.DisplayManager.LoaderScreen.ShowPlayerId(_gameManager.NetworkService.User.UserName);
+            _gameManager.DisplayManager.LoaderScreen.ShowPlayerId(_gameManager.DataManager.NetworkPart.NetworkApi.User.UserName);
             _gameManager.DataManager.SaveLoadManager.StartNewGame();
         }
 

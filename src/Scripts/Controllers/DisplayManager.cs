@@ -22,6 +22,11 @@ namespace Controllers
         public Camera CurrentMainCamera { get; set; }
         
         private LoaderScreen _currentLoaderScreen;
+
+        public LoaderScreen LoaderScreen
+        {
+            get { return _currentLoaderScreen; }
+        }
         private UiBaseScreenView _openedScreenView;
         private GameObject _specialPanelsRoot;
 

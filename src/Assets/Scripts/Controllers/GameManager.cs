@@ -36,6 +36,8 @@ namespace Controllers
 
         private void Initialize()
         {
+            GameErrorsManager.Initialize();
+
             GameObject dataManager = AssetResourcesManager.CreateEmptyGameObject("DataManagerScripts", transform);
             DataManager = dataManager.AddComponent<DataManager>();
 

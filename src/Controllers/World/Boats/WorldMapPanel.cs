@@ -108,7 +108,7 @@ namespace Controllers.World.Boats
         {
             SaveLoadManager mew = GameManager.DataManager.SaveLoadManager;
             GameManager.DisplayManager.LoaderScreen.Show();
-            GameManager.DisplayManager.LoaderScreen.ShowPlayerId(GameManager.NetworkService.User.UserName);
+            GameManager.DisplayManager.LoaderScreen.ShowPlayerId(GameManager.DataManager.NetworkPart.NetworkApi.User.UserName);
             UiMenuPanel.ClearAllPanels();
             GameManager.LevelManager.CurrentScene = islandName;
             mew.TravelToScene(islandName);

@@ -9,6 +9,7 @@ namespace UI.LoadingUi
     {
         public UITexture LoaderBackgroundImage;
         public GameObject LoaderContent;
+        public UILabel PlayerIdText;
         public UiProgressBarController LoadingBar;
 
 
@@ -28,6 +29,18 @@ namespace UI.LoadingUi
         public void SetProgressBarFillAmount(float fillAmount, string textToShow)
         {
             LoadingBar.SetFillAmount(fillAmount, textToShow);
+        }
+
+        public void ShowPlayerId(string playerId)
+        {
+            if (!string.IsNullOrEmpty(playerId))
+            {
+                PlayerIdText.text = "Player Id: " + playerId;
+            }
+            else
+            {
+                PlayerIdText.text = string.Empty;
+            }
         }
 
         public void HideScreen()

@@ -2,6 +2,7 @@ namespace UI.ShopUi
 {
     using System.Collections.Generic;
     using Controllers;
+    using Controllers.Characters.PlayerControllers;
     using Models.Items;
     using UI.UiHelpScripts;
     using UnityEngine;

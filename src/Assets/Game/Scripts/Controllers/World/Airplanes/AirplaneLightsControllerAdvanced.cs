@@ -7,5 +7,15 @@ namespace Controllers.World.Airplanes
     /// </summary>
     public class AirplaneLightsControllerAdvanced : MonoBehaviour
     {
+        public Light[] Lights;
+
+        // Switches all the airplane's lights on (true) or off (false)
+        public void TurnOnAllLights(bool turnOn)
+        {
+            foreach (var airplaneLight in Lights)
+            {
+                airplaneLight.enabled = turnOn;
+            }
+        }
     }
 }
