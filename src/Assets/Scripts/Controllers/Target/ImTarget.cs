@@ -1,4 +1,5 @@
 using Controllers.Characters.LifeForm;
+using Controllers.World.Base;
 using UnityEngine;
 
 namespace Controllers.Target
@@ -8,6 +9,12 @@ namespace Controllers.Target
     /// </summary>
     public class ImTarget : MonoBehaviour
     {
+        // What kind of target this is, as set on the object (a turret chooses by these)
+        public bool Animal;
+        public bool PredatorAnimal;
+        public bool Humanoid;
+        public bool EnemyHumanoid;
+
         private Transform _cachedTransform;
 
         public Transform CachedTransform
@@ -21,6 +28,12 @@ namespace Controllers.Target
 
                 return _cachedTransform;
             }
+        }
+
+        // The part of the target that takes the hits
+        public IHitable Hitable
+        {
+            get { return GetComponentInParent<IHitable>(); }
         }
 
         public bool IsAlive()

@@ -4,7 +4,6 @@ using Controllers.Target;
 using Controllers.World.Base;
 using DG.Tweening;
 using Models;
-using Models.FactoryManager;
 using Models.GameSettings;
 using Models.Interactive.Electricity;
 using Models.Interactive.Interfaces;

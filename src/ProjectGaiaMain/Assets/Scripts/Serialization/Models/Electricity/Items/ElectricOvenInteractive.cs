@@ -4,9 +4,11 @@ using Controllers;
 using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.MainManagers;
+using Controllers.MainManagers.ModelViewEvent;
 using Controllers.World.Base;
 using Models.Interactive.Electricity;
 using Models.Interactive.Electricity.Base;
+using Models.Interactive.Electricity.Base.ControlUnit;
 using Models.Interactive.Interfaces;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
@@ -21,7 +23,8 @@ namespace Models.Interactive
     public class ElectricOvenInteractive : GameObjectIndependentComponent,
         IBaseInteractive,
         IInventoryThing,
-        IStartable
+        IStartable,
+        IModelViewSubscriber
     {
         public Inventory SourceInventory;
         public Inventory DestinationInventory;
@@ -36,6 +39,8 @@ namespace Models.Interactive
         public int MaterialIndex;
 
         private GameManager _gameManager;
+
+        private ModelViewEventLink _modelViewEventLink;
 
         private ElectricOvenPanel _panel;
 
@@ -57,7 +62,7 @@ namespace Models.Interactive
 
         public override void SetModel(BaseComponentsSaveModel saveModel)
         {
-            var model = saveModel.GetComponentByType(ComponentsSaveModelsTypes.ConversionSaveModelComponent.StringName);
+            var model = saveModel.GetComponentByType(ConversionSaveModelComponent.StringName);
 
             if (model != null)
             {
@@ -83,6 +88,7 @@ namespace Models.Interactive
         private void InitMainData()
         {
             _gameManager = GameManager.Instance;
+            _modelViewEventLink = new ModelViewEventLink();
 
             ElectricSwitchComponent.AddConsumer(ElectricConsumerComponent);
 
@@ -97,7 +103,7 @@ namespace Models.Interactive
                 StopAction();
             GetOvenRecipes();
 
-            ElectricConsumerComponent.OnStateChanged += ConsumerStateChanged;
+            ElectricConsumerComponent.ModelViewEventLink.Subscribe(this);
 
             _initialized = true;
         }
@@ -140,7 +146,7 @@ namespace Models.Interactive
         {
             if (ElectricConsumerComponent != null)
             {
-                ElectricConsumerComponent.OnStateChanged -= ConsumerStateChanged;
+                ElectricConsumerComponent.ModelViewEventLink.Unsubscribe(this);
             }
         }
 
@@ -173,6 +179,21 @@ namespace Models.Interactive
             return _processStatus;
         }
 
+        public ModelViewEventLink GetModelViewEventLink()
+        {
+            return _modelViewEventLink;
+        }
+
+        //-------------from IModelViewSubscriber-------------
+
+        public void OnNewMessage(string type, object body = null)
+        {
+            if (type == "consumer_state_changed")
+            {
+                ConsumerStateChanged((DeviceWorkState) body == DeviceWorkState.Working);
+            }
+        }
+
         public void StartAction()
         {
             if (_processStatus.OnProgress)
@@ -190,7 +211,7 @@ namespace Models.Interactive
 
         public void SkipIteration()
         {
-            if (_processStatus.ItemProcessing != ItemBase.ItemBaseNull && _processStatus.SkipPrice > 0)
+            if (_processStatus.MainItemProcessing != ItemBase.ItemBaseNull && _processStatus.SkipPrice > 0)
             {
                 var moneyAmount = _gameManager.DataManager.ShopManager.GameMoney.GetMoneyAmount();
                 if (moneyAmount > _processStatus.SkipPrice)
@@ -209,7 +230,7 @@ namespace Models.Interactive
             //обновляем общее время горения
             _processStatus.CurrentFuelBurnTime += deltaTime;
 
-            if (_processStatus.ItemProcessing != ItemBase.ItemBaseNull)
+            if (_processStatus.MainItemProcessing != ItemBase.ItemBaseNull)
             {
                 //обновляем время конвертации
                 _processStatus.CurrentResourceConversionTime += deltaTime;
@@ -232,7 +253,7 @@ namespace Models.Interactive
 
         private void ProcessSourceItem()
         {
-            if (_processStatus.ItemProcessing != ItemBase.ItemBaseNull)
+            if (_processStatus.MainItemProcessing != ItemBase.ItemBaseNull)
                 return;
             var inputResources = new Dictionary<string, int>();
             for (int i = 0; i < SourceInventory.MaxSlotsAmount; i++)
@@ -267,7 +288,7 @@ namespace Models.Interactive
                 }
                 if(isRecipeCandidate)
                 {
-                    _processStatus.ItemProcessing = FactoryManager.ItemBasePool.GetItem(recipe.ResultName);
+                    _processStatus.SetConversionRecipe(recipe);
                     _processStatus.CurrentResourceConversionTime = 0;
                     foreach (var ingredient in recipe.Ingredients)
                     {
@@ -280,8 +301,8 @@ namespace Models.Interactive
 
         private void FinalizeItem()
         {
-            PlaceResult(FactoryManager.ItemHolderFactory.GetItem(_processStatus.ItemProcessing.Names[0], 1, 1f));
-            _processStatus.ItemProcessing = ItemBase.ItemBaseNull;
+            PlaceResult(FactoryManager.ItemHolderFactory.GetItem(_processStatus.MainItemProcessing.Names[0], 1, 1f));
+            _processStatus.SetConversionRecipe();
             _processStatus.CurrentResourceConversionTime = 0;
             ProcessSourceItem();
             if (_panel != null)
@@ -295,6 +316,7 @@ namespace Models.Interactive
                 ProcessSourceItem();
             }
             _processStatus.OnProgress = state;
+            _modelViewEventLink.Publish("on_progress_changed", _processStatus.OnProgress);
 
             ChangeButtonColor(state);
         }
@@ -310,8 +332,8 @@ namespace Models.Interactive
 
             foreach (var recipe in ModelsManager.ModelsData.ConversionRecipe)
             {
-                if (recipe.Value.Type == ConversionRecipe.RecipeType.Oven
-                    || recipe.Value.Type == ConversionRecipe.RecipeType.Campfire)
+                if (recipe.Value.Types.Contains(ConversionRecipe.RecipeType.Oven)
+                    || recipe.Value.Types.Contains(ConversionRecipe.RecipeType.Campfire))
                 {
                     _ovenRecipes.Add(recipe.Value);
                 }
@@ -328,7 +350,7 @@ namespace Models.Interactive
 
         private void ChangeSwitchState(bool state)
         {
-            ElectricSwitchComponent.Switch(state, true);
+            ElectricSwitchComponent.SetActivityState(state ? DeviceActivityState.OnState : DeviceActivityState.OffState);
         }
 
         private void AddWorkTimeDelta(DateTime saveTime)

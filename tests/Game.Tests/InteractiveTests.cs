@@ -1,0 +1,210 @@
+using System.Linq;
+using Controllers;
+using Controllers.Mechanics;
+using Controllers.World;
+using Models;
+using Models.Interactive;
+using Models.Interactive.Electricity;
+using Models.Interactive.Electricity.Base;
+using Models.Interactive.Electricity.Base.ControlUnit;
+using Models.MovementObjects;
+using Models.MovementObjects.Door;
+using UI.GameUi.InteractiveItemDialogs.PasscodeDoor;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Doors, moving platforms and the electric network of switches and lamps, on the objects the game builds.
+    public class InteractiveTests
+    {
+        private static void Frames(float seconds)
+        {
+            for (float t = 0; t < seconds; t += Time.deltaTime)
+            {
+                Engine.RunFrame();
+            }
+        }
+
+        private static WayPoint Point(string name, Vector3 position, WayPoint next = null)
+        {
+            var point = new GameObject(name).AddComponent<WayPoint>();
+            point.transform.position = position;
+            point.MoveValue = 1f;
+            point.NextPoint = next;
+            point.CompleteAction = next != null ? WayPointController.WayPointCompleteAction.MoveToNextPoint : WayPointController.WayPointCompleteAction.Stop;
+            return point;
+        }
+
+        // The scene's way point controller and activated objects, set up as the level does; the moving object is
+        // given the controller (nothing in the program initializes door leaves and platforms).
+        private static InteractiveActivator Scene(BaseActivatedObject linked, MovingObject moving)
+        {
+            var wayPoints = new GameObject("WayPointController").AddComponent<WayPointController>();
+            var button = new GameObject("Button").AddComponent<InteractiveActivator>();
+            button.LinkedObject = linked;
+            new GameObject("ActivatedObjects").AddComponent<ActivatedObjectsManager>().Init(GameManager.Instance);
+            moving.Init(wayPoints);
+            return button;
+        }
+
+        [Fact]
+        public void ADoorOpensAndClosesOnItsButton()
+        {
+            GameStart.ToMainMenu();
+            var door = new GameObject("Door").AddComponent<Door>();
+            var leaf = new GameObject("Leaf").AddComponent<DoorLeaf>();
+            leaf.LinkedWayPoints = new[] { Point("Opened", new Vector3(1, 0, 0)), Point("Closed", Vector3.zero) };
+            door.DoorLeaves = new[] { leaf };
+            var button = Scene(door, leaf);
+
+            button.Use();
+            Frames(1.5f);
+            Assert.True(door.ActivatedState);
+            Assert.Equal(new Vector3(1, 0, 0), leaf.transform.position);
+
+            button.Use();
+            Frames(1.5f);
+            Assert.False(door.ActivatedState);
+            Assert.Equal(Vector3.zero, leaf.transform.position);
+        }
+
+        [Fact]
+        public void APasscodeDoorOpensWithTheRightCodeOnlyAndShowsItsCodeOnceOpen()
+        {
+            var menu = GameStart.ToMainMenu();
+            var door = new GameObject("PasscodeDoor").AddComponent<DoorWithCode>();
+            door.Password = "1234";
+            door.Init(GameManager.Instance);
+
+            DoorWithCodeDialogView Enter(string code)
+            {
+                door.Use();
+                var view = (DoorWithCodeDialogView)menu.OpenedDialogViews.Last();
+                foreach (char symbol in code)
+                {
+                    view.transform.Find("Keypad/" + symbol).GetComponent<KeypadButton>().OnButtonPressed();
+                    view.KeypadPressed();
+                }
+                return view;
+            }
+
+            var wrong = Enter("12435");
+            Assert.Equal("1243", wrong.PasscodeUiLabel.text);
+            Assert.False(door.IsOpen);
+            Assert.Equal(Color.red, wrong.PasscodeUiSprite.color);
+            wrong.DeleteLastSymbol();
+            Assert.Equal("124", wrong.PasscodeUiLabel.text);
+            UIEventListener.Get(wrong.CloseButton2).onClick(wrong.CloseButton2);
+            Assert.DoesNotContain(wrong, menu.OpenedDialogViews);
+
+            var right = Enter("1234");
+            Assert.True(door.IsOpen);
+            Assert.Equal(Color.green, right.PasscodeUiSprite.color);
+
+            var again = Enter("");
+            Assert.Equal("1234", again.PasscodeUiLabel.text);
+        }
+
+        [Fact]
+        public void AMovingPlatformFollowsItsWayPointsAndItsButtonStopsAndResumesIt()
+        {
+            GameStart.ToMainMenu();
+            var go = new GameObject("Platform");
+            var moving = go.AddComponent<MovingObject>();
+            var platform = go.AddComponent<Platform>();
+            var end = Point("End", new Vector3(0, 0, 2));
+            var middle = Point("Middle", new Vector3(2, 0, 0), end);
+            var button = Scene(platform, moving);
+
+            var arrived = new System.Collections.Generic.List<string>();
+            moving.OnArriveWayPoint += point => arrived.Add(point.name);
+
+            moving.MoveTo(middle);
+            Frames(0.5f);
+            button.Use();
+            button.Use();
+            var stoppedAt = go.transform.position;
+            Frames(1f);
+            Assert.Equal(stoppedAt, go.transform.position);
+            Assert.Empty(arrived);
+
+            button.Use();
+            Frames(5f);
+            Assert.Equal(new[] { "Middle", "End" }, arrived);
+            Assert.Equal(new Vector3(0, 0, 2), go.transform.position);
+        }
+
+        // The level's constructions manager with its electricity manager and ground placed items.
+        private static GroundPlacedItemsManager Ground()
+        {
+            GameStart.ToMainMenu();
+            var constructions = new GameObject("PlayerConstructionsManager").AddComponent<PlayerConstructionsManager>();
+            constructions.Initialize(GameManager.Instance.DataManager.MainGameLogic.LevelManager);
+            return constructions.GroundPlacedItemsManager;
+        }
+
+        private static T Place<T>(GroundPlacedItemsManager ground, string item) where T : Component
+        {
+            return ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(item), Vector3.zero, Vector3.zero).GetComponent<T>();
+        }
+
+        [Fact]
+        public void ASwitchLightsItsLampsOnlyWhenItIsOnAndPowered()
+        {
+            var ground = Ground();
+            var line = Place<ElectricSwitchComponent>(ground, "electric_switch");
+            var lamps = new[] { Place<ElectricHomeLampInteractive>(ground, "home_lamp"), Place<ElectricHomeLampInteractive>(ground, "home_lamp") };
+            foreach (var lamp in lamps)
+            {
+                lamp.GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
+            }
+            bool Lit() => lamps.All(l => l.LightObject.gameObject.activeSelf);
+            bool Dark() => lamps.All(l => !l.LightObject.gameObject.activeSelf);
+
+            line.GetComponent<ElectricSwitchInteractive>().Use();
+            Assert.Equal(DeviceActivityState.OnState, line.ActivityState);
+            Assert.True(Dark());
+
+            line.PowerOn();
+            Assert.True(Lit());
+            Assert.Equal(lamps[0].LightObject.color, lamps[0].GetComponentInChildren<MeshRenderer>().materials[1].color);
+
+            line.GetComponent<ElectricSwitchInteractive>().Use();
+            Assert.True(Dark());
+            Assert.Equal(0f, line.CurrentPowerConsumption);
+
+            line.Switch();
+            Assert.True(Lit());
+            Assert.Equal(100f, line.CurrentPowerConsumption);
+            line.PowerOff();
+            Assert.True(Dark());
+            Assert.Equal(Color.red, line.GetComponentInChildren<MeshRenderer>().materials[1].color);
+        }
+
+        [Fact]
+        public void AnRgbLampTakesItsColourWhenLitAndKeepsItWhileDark()
+        {
+            var ground = Ground();
+            var line = Place<ElectricSwitchComponent>(ground, "electric_switch");
+            var lamp = Place<ElectricHomeRgbLampInteractive>(ground, "rgb_lamp");
+            lamp.GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
+            line.Switch();
+            line.PowerOn();
+            Assert.Equal(lamp.Colors[0], lamp.LightObject.color);
+
+            lamp.SetColor(Color.blue);
+            Frames(4.5f);
+            Assert.Equal(Color.blue, lamp.LightObject.color);
+
+            line.PowerOff();
+            Assert.Equal(Color.gray, lamp.LightObject.color);
+            lamp.SetColor(Color.green);
+            Frames(4.5f);
+            Assert.Equal(Color.gray, lamp.LightObject.color);
+            line.PowerOn();
+            Assert.Equal(Color.green, lamp.LightObject.color);
+        }
+    }
+}
