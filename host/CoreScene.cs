@@ -20,9 +20,13 @@ namespace Host
         // The Core scene's root objects (UI Root, RewardedVideoPlayer, GameManager); returns the GameManager game object, or null while the game manager is not in the build.
         public static GameObject Create()
         {
+            // The Core scene's objects stay when the game loads its other scenes (the game's DontDestroyObject on them).
+            var dontDestroyType = GameType("Controllers.DontDestroyObject");
+
             var uiRoot = new GameObject("UI Root");
             uiRoot.layer = LayerMask.NameToLayer("UI");
             uiRoot.AddComponent<UIRoot>();
+            uiRoot.AddComponent(dontDestroyType);
             var camera = new GameObject("Camera");
             camera.layer = uiRoot.layer;
             camera.transform.SetParent(uiRoot.transform, false);
@@ -32,7 +36,9 @@ namespace Host
             var adPlayerType = GameType("Controllers.MainManagers.RewardedVideoPlayer");
             if (adPlayerType != null)
             {
-                new GameObject("RewardedVideoPlayer").AddComponent(adPlayerType);
+                var adPlayer = new GameObject("RewardedVideoPlayer");
+                adPlayer.AddComponent(adPlayerType);
+                adPlayer.AddComponent(dontDestroyType);
             }
 
             var gameManagerType = GameType(GameManagerTypeName);
@@ -42,6 +48,7 @@ namespace Host
             }
 
             var gameManager = new GameObject("GameManager");
+            gameManager.AddComponent(dontDestroyType);
             gameManager.AddComponent(gameManagerType);
             return gameManager;
         }

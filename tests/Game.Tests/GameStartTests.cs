@@ -39,7 +39,7 @@ namespace Game.Tests
     public class GameStartTests
     {
         [Fact]
-        public void TheGameStartsToItsMainMenuWhoseNewGameButtonAsksForConfirmation()
+        public void TheGameStartsToItsMainMenuWhoseNewGameStartsTheIntroOnceConfirmed()
         {
             var mainMenu = GameStart.ToMainMenu();
 
@@ -49,7 +49,12 @@ namespace Game.Tests
 
             newGameListener.onClick(mainMenu.MenuButtonsPanel.NewGameButton);
 
-            Assert.IsType<UiConfirmDialogView>(Assert.Single(mainMenu.OpenedDialogViews));
+            var confirm = Assert.IsType<UiConfirmDialogView>(Assert.Single(mainMenu.OpenedDialogViews));
+            UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
+            Engine.RunFrames(3);
+
+            Assert.Equal("GameIntroScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(GameManager.Instance != null && DisplayManager.Instance != null);
         }
     }
 }

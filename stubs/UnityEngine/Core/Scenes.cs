@@ -123,6 +123,7 @@ namespace UnityEngine.SceneManagement
             }
             Debug.Log("[Scene] loaded " + scene.name);
             if (sceneLoaded != null) sceneLoaded(scene, mode);
+            foreach (var b in Engine.FindObjects(typeof(MonoBehaviour), false).Cast<MonoBehaviour>().ToList()) Messages.Send(b, "OnLevelWasLoaded", scene.buildIndex);
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Unload(GetSceneByName(sceneName)); }

@@ -52,11 +52,13 @@ namespace UI.MainMenuUi
 
         void ContinueGame()
         {
+            GameManager.DataManager.SaveLoadManager.LoadGame();
             Close();
         }
 
         void StartNewGame()
         {
+            GameManager.DataManager.SaveLoadManager.StartIntro();
             Close();
         }
 

@@ -1,0 +1,177 @@
+using System.Linq;
+using Controllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.InventoryData;
+using Controllers.Map;
+using Controllers.World;
+using Models;
+using Models.Interactive;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Cooking in the oven (Recipes.json) and crafting from the items' recipes (Items.json).
+    public class CraftingTests
+    {
+        private static void Frames(float seconds)
+        {
+            for (float t = 0; t < seconds; t += Time.deltaTime)
+            {
+                Engine.RunFrame();
+            }
+        }
+
+        private static GameMoney Money
+        {
+            get { return GameManager.Instance.DataManager.ShopManager.GameMoney; }
+        }
+
+        // An oven placed by the level's constructions manager, with wood and food put into its inventories.
+        private static OvenInteractive Oven(int wood, string food, int amount)
+        {
+            GameStart.ToMainMenu();
+            var constructions = new GameObject("PlayerConstructionsManager").AddComponent<PlayerConstructionsManager>();
+            constructions.Initialize(GameManager.Instance.DataManager.MainGameLogic.LevelManager);
+            var oven = constructions.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
+                FactoryManager.ItemBasePool.GetItem("oven"), Vector3.zero, Vector3.zero).GetComponent<OvenInteractive>();
+            InventoryController.Add(oven.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", wood));
+            InventoryController.Add(oven.SourceInventory, FactoryManager.ItemHolderFactory.GetItem(food, amount));
+            return oven;
+        }
+
+        [Fact]
+        public void AnOvenWithWoodCooksRawMeatAfterItsConversionTime()
+        {
+            var oven = Oven(7, "raw_meat", 2);
+
+            oven.StartAction();
+            Assert.True(oven.GetWorkStatus().OnProgress);
+            Assert.True(oven.SmokeParticles.isPlaying);
+            Assert.Equal(1, oven.SourceInventory.GetAmountResourceByName("raw_meat"));
+
+            Frames(119f);
+            Assert.Equal(0, oven.DestinationInventory.GetAmountResourceByName("cooked_meat"));
+            Frames(1.5f);
+            Assert.Equal(1, oven.DestinationInventory.GetAmountResourceByName("cooked_meat"));
+            Assert.Equal(0, oven.SourceInventory.GetAmountResourceByName("raw_meat"));
+        }
+
+        [Fact]
+        public void AnOvenStartsOnlyWithWoodCooksOnlyAFullRecipeAndGoesOutWhenItsWoodIsBurnt()
+        {
+            var cold = Oven(0, "raw_meat", 1);
+            cold.StartAction();
+            Assert.False(cold.GetWorkStatus().OnProgress);
+            Assert.Equal(1, cold.SourceInventory.GetAmountResourceByName("raw_meat"));
+
+            var oven = Oven(1, "wheat", 1);
+            oven.StartAction();
+            Assert.True(oven.GetWorkStatus().OnProgress);
+            Assert.Equal(1, oven.SourceInventory.GetAmountResourceByName("wheat"));
+
+            Frames(20.5f);
+            Assert.False(oven.GetWorkStatus().OnProgress);
+            Assert.False(oven.SmokeParticles.isPlaying);
+            Assert.False(oven.LightGameObject.activeSelf);
+            Assert.Equal(1, oven.SourceInventory.GetAmountResourceByName("wheat"));
+            Assert.Equal(0, oven.DestinationInventory.GetAmountResourceByName("bread"));
+        }
+
+        [Fact]
+        public void SkippingTheOvenCostsTheRemainingShareOfTenAndNeedsMoreMoneyThanThat()
+        {
+            var oven = Oven(7, "raw_sea_bream", 1);
+            oven.StartAction();
+            Frames(60f);
+            Assert.Equal(5, oven.GetWorkStatus().SkipPrice);
+
+            Money.WriteMoney(5, 5);
+            oven.SkipIteration();
+            Assert.Equal(0, oven.DestinationInventory.GetAmountResourceByName("cooked_sea_bream"));
+            Assert.Equal(5, Money.GetMoneyAmount());
+
+            Money.WriteMoney(6, 1);
+            oven.SkipIteration();
+            Assert.Equal(1, oven.DestinationInventory.GetAmountResourceByName("cooked_sea_bream"));
+            Assert.Equal(1, Money.GetMoneyAmount());
+        }
+
+        // The player of the global world as GlobalWorldController.Initialize creates it (nothing calls that yet: it needs
+        // the global map's scene), with the new game's inventory and craft state as SetNewGameData gives them.
+        private static GlobalPlayerController Player(int wood, int metal)
+        {
+            GameStart.ToMainMenu();
+            var player = new GlobalPlayerController(GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController);
+            player.InventoryController.InitializeDefault();
+            player.CraftController.InitializeAfterPlayerInventory();
+            player.InventoryController.PlayerInventory.AddItem("wood", wood);
+            player.InventoryController.PlayerInventory.AddItem("metal_fragment", metal);
+            player.CraftController.SetCraftableItem(player.CraftController.GetCraftableItems().Last(c => c.Item.Names[0] == "metal_hatchet"));
+            return player;
+        }
+
+        // The global world updates its player each frame.
+        private static void Update(GlobalPlayerController player, float seconds)
+        {
+            for (float t = 0; t < seconds; t += Time.deltaTime)
+            {
+                player.ManualUpdate(Time.deltaTime);
+            }
+        }
+
+        private static int Amount(GlobalPlayerController player, string item)
+        {
+            return player.InventoryController.PlayerInventory.GetAmountResourceByName(item);
+        }
+
+        [Fact]
+        public void ACraftTakesTheRecipesResourcesAndGivesTheItemAfterItsCraftTime()
+        {
+            var player = Player(6, 3);
+            var craft = player.CraftController;
+
+            Assert.True(craft.StartNewCraft());
+            Assert.Equal(1, Amount(player, "wood"));
+            Assert.Equal(0, Amount(player, "metal_fragment"));
+            Assert.Equal(CraftControllerState.CraftInProgress, craft.ControllerState);
+
+            Update(player, 9.9f);
+            Assert.Equal(0, Amount(player, "metal_hatchet"));
+            Update(player, 0.2f);
+            Assert.Equal(1, Amount(player, "metal_hatchet"));
+            Assert.Equal(CraftControllerState.CraftSettings, craft.ControllerState);
+        }
+
+        [Fact]
+        public void MissingResourcesRefuseACraftCancelGivesThemBackAndSkippingCostsMoney()
+        {
+            var player = Player(5, 3);
+            var craft = player.CraftController;
+
+            craft.SetCraftableItemAmount(2);
+            Assert.Equal(CraftSettingsState.NotEnoughResources, craft.SettingsState);
+            Assert.False(craft.StartNewCraft());
+            Assert.Equal(5, Amount(player, "wood"));
+
+            craft.SetCraftableItemAmount(1);
+            Assert.Equal(CraftSettingsState.Ok, craft.SettingsState);
+            Assert.True(craft.StartNewCraft());
+            Assert.False(craft.StartNewCraft());
+            craft.CancelCraft();
+            Assert.Equal(5, Amount(player, "wood"));
+            Assert.Equal(3, Amount(player, "metal_fragment"));
+
+            craft.StartNewCraft();
+            craft.SkipCraft();
+            Update(player, 0.1f);
+            Assert.Equal(0, Amount(player, "metal_hatchet"));
+            Money.WriteMoney(1, 1);
+            craft.SkipCraft();
+            Update(player, 0.1f);
+            Assert.Equal(1, Amount(player, "metal_hatchet"));
+            Assert.Equal(0, Money.GetMoneyAmount());
+        }
+    }
+}
