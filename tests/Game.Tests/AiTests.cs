@@ -1,0 +1,358 @@
+using System.Collections.Generic;
+using Ai.Base;
+using Ai.DecisionTreeBased;
+using Ai.DecisionTreeBased.Base;
+using Ai.DecisionTreeBased.Jobs.AttackPlayerJob;
+using Ai.DecisionTreeBased.Jobs.CarefullyWatchOutJob;
+using Ai.DecisionTreeBased.Jobs.DoNothingJob;
+using Ai.DecisionTreeBased.Jobs.HarvestJob;
+using Ai.DecisionTreeBased.Jobs.PatrolJob;
+using Ai.DecisionTreeBased.Jobs.RegroupJob;
+using Ai.DecisionTreeBased.Jobs.RunAwayJob;
+using Ai.SimpleNPC;
+using Controllers;
+using Controllers.Characters.Behaviours;
+using Controllers.Characters.LifeForm;
+using Controllers.MainManagers.EventBus;
+using Controllers.Target;
+using Controllers.World;
+using Controllers.World.Spawn;
+using Controllers.ZoneSystem.ZoneApi;
+using Models;
+using Models.Items;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Animals and AI on the started game. Before a level there is no player (PlayerViewController): the decision-tree
+    // agent's Update and BasicLifeForm.ManualUpdate wait for it, so the tests disable the agent and run, each frame,
+    // what those updates run (the current job; the behaviour's state and the navigation agent). A level would also bring
+    // the terrain and the world's GameTimeController: the tests add them. The CharacterController stand-in is never
+    // grounded, so walkers sink while they move: distances are measured on the ground plane.
+    public class AiTests : ISubscriber
+    {
+        private readonly List<BaseEventBusMessage> _messages = new List<BaseEventBusMessage>();
+
+        public void ReceiveMessage(BaseEventBusMessage baseMessage)
+        {
+            _messages.Add(baseMessage);
+        }
+
+        private static SimpleNpc SpawnNpc()
+        {
+            GameStart.ToMainMenu();
+            Random.InitState(1); // the point an NPC runs away to is random: a fixed seed gives a path of several turns
+            new GameObject("Terrain").AddComponent<Terrain>();
+            new GameObject("GameTime").AddComponent<GameTimeController>();
+            var npc = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Npc/SimpleNpc")).GetComponent<SimpleNpc>();
+            npc.Initialize(GameManager.Instance, Vector3.zero);
+            npc.AiBrain.Agent.enabled = false;
+            return npc;
+        }
+
+        private static void Frames(SimpleNpc npc, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.RunFrame();
+                npc.AiBrain.Agent.CurrentJob.Update(npc.AiBrain.Agent);
+            }
+        }
+
+        // An animal as its spawn placer makes it: the prefab named by its template from Animals.json, in a habitat.
+        private static T SpawnAnimal<T>(BasicLifeFormType type, Vector3 position) where T : BasicLifeForm
+        {
+            GameStart.ToMainMenu();
+            new GameObject("Terrain").AddComponent<Terrain>();
+            var habitatObject = new GameObject("Habitat");
+            habitatObject.AddComponent<NavigationZoneApi>();
+            var habitat = habitatObject.AddComponent<BasicLifeFormsSpawnZone>();
+            habitat.Init(new GameObject("LifeFormRoot"));
+            var template = FactoryManager.BasicLifeFormTemplatesPool.GetTemplate(type);
+            var animal = AssetResourcesManager.InstantiateFromReference(template.LifeFormPrefab).GetComponent<T>();
+            animal.Init(template);
+            animal.Habitat = habitat;
+            animal.PlaceIn(position);
+            return animal;
+        }
+
+        private static void Frames(BasicLifeForm animal, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.RunFrame();
+                animal.Behaviour.CurrentState.Update(Time.deltaTime);
+                animal.NavigationAgent.ManualUpdate(Time.deltaTime);
+            }
+        }
+
+        private static ItemBase Item(string name)
+        {
+            return FactoryManager.ItemBasePool.GetItem(name);
+        }
+
+        private static float Flat(Vector3 a, Vector3 b)
+        {
+            a.y = b.y = 0f;
+            return (a - b).magnitude;
+        }
+
+        [Fact]
+        public void ACalmNpcPatrolsItsWaypointsWalkingTowardsTheFirstOverFrames()
+        {
+            var npc = SpawnNpc();
+
+            var patrol = Assert.IsType<PatrolJob>(npc.AiBrain.Agent.CurrentJob);
+            Assert.Equal(new Vector3(0, 0, 10), (Vector3)patrol.CurrentAction.ActionTarget);
+            Assert.Equal(SimpleNpcAnimation.Walk, npc.CurrentAnimationState);
+            Frames(npc, 30);
+            Assert.InRange(Flat(npc.transform.position, new Vector3(0, 0, 10)), 6.5f, 7.5f);
+        }
+
+        [Fact]
+        public void AnNpcHitWhileCalmRunsAwayAlongAPathItFinds()
+        {
+            var npc = SpawnNpc();
+            var agent = npc.AiBrain.Agent;
+
+            npc.Hit(Item("metal_hatchet"), 1f);
+
+            Assert.Equal(85f, npc.GetCurrentHp());
+            var runAway = Assert.IsType<RunAwayJob>(agent.CurrentJob);
+            Assert.True(runAway.ByReaction);
+            Assert.IsType<PatrolJob>(agent.PreviousJob);
+            Assert.Equal(SimpleNpcAnimation.Run, npc.CurrentAnimationState);
+            Frames(npc, 3);
+            Assert.IsType<RunWithPathJobAction>(runAway.CurrentAction);
+            Assert.NotEmpty(runAway.CurrentPath);
+            Frames(npc, 30);
+            Assert.True(Flat(npc.transform.position, Vector3.zero) > 3f);
+        }
+
+        [Fact]
+        public void AnNpcKilledByAHitDoesNothingButPlayItsDeath()
+        {
+            var npc = SpawnNpc();
+            var agent = npc.AiBrain.Agent;
+
+            npc.Hit(Item("ak47"), 3f);
+
+            Assert.True(npc.IsDead);
+            Assert.IsType<DoNothingJob>(agent.CurrentJob);
+            Assert.Equal(SimpleNpcAnimation.Death, npc.CurrentAnimationState);
+            Assert.False(npc.CharacterController.enabled);
+            Assert.True(npc.DeadCollider.enabled);
+            Assert.True(npc.RagdollHelper.ragdolled);
+            npc.Hit(Item("ak47"), 1f);
+            Assert.Equal(0f, npc.GetCurrentHp());
+        }
+
+        [Fact]
+        public void AFinishedJobHandsOverToTheNextJobTheTreeChooses()
+        {
+            var npc = SpawnNpc();
+            var agent = npc.AiBrain.Agent;
+            var regroup = new RegroupJob(agent);
+
+            agent.CurrentJob.OnFinish(agent, true);
+            agent.SetNewJob(regroup);
+            Assert.Equal(SimpleNpcAnimation.Run, npc.CurrentAnimationState);
+            Frames(npc, 40);
+            Assert.Same(regroup, agent.CurrentJob);
+            Frames(npc, 10);
+
+            Assert.IsType<PatrolJob>(agent.CurrentJob);
+            Assert.Same(regroup, agent.PreviousJob);
+            Assert.Equal(JobStatus.Free, regroup.Status);
+            Assert.Equal(2, agent.JobDecisionsCount);
+        }
+
+        [Fact]
+        public void TheJobTreeChoosesFromDeathWorrySightHealthAndTheHourOfHarvest()
+        {
+            var npc = SpawnNpc();
+            var agent = npc.AiBrain.Agent;
+            var tree = agent.JobDecisionTree;
+            var time = GameTimeController.Instance;
+
+            time.SetCurrentCycleTime(1200f * 7 / 24);
+            time.ManualUpdate(0f);
+            Assert.Equal(7, time.Hours);
+            Assert.IsType<HarvestJob>(tree.MakeDecision());
+            agent.PreviousJob = new HarvestJob(agent);
+            Assert.IsType<PatrolJob>(tree.MakeDecision());
+            agent.PreviousJob = null;
+            time.SetCurrentCycleTime(1200f * 9 / 24);
+            time.ManualUpdate(0f);
+            Assert.IsType<PatrolJob>(tree.MakeDecision());
+
+            npc.Worry = true;
+            Assert.IsType<PatrolJob>(tree.MakeDecision());
+            npc.AiBrain.FieldOfView.DetectedTargetsList.Add(new GameObject("Seen").AddComponent<ImTarget>());
+            Assert.IsType<AttackPlayerJob>(tree.MakeDecision());
+            npc.SetCurrentHp(40f);
+            Assert.IsType<RunAwayJob>(tree.MakeDecision());
+            npc.SetCurrentHp(0f);
+            Assert.IsType<DoNothingJob>(tree.MakeDecision());
+        }
+
+        [Fact]
+        public void TheReactionsTreeAnswersHitsAndSightByWorryHealthAndTheCurrentJob()
+        {
+            var npc = SpawnNpc();
+            var agent = npc.AiBrain.Agent;
+            var tree = agent.ReactionsDecisionTree;
+
+            tree.CurrentStimulus = AiStimulus.GotHitWithRifle;
+            Assert.IsType<RunAwayJob>(tree.MakeDecision());
+            npc.Worry = true;
+            var answer = tree.MakeDecision();
+            Assert.True(answer is RegroupJob || answer is AttackPlayerJob);
+            npc.SetCurrentHp(40f);
+            Assert.IsType<RunAwayJob>(tree.MakeDecision());
+
+            tree.CurrentStimulus = AiStimulus.SeeTarget;
+            answer = tree.MakeDecision();
+            Assert.True(answer is AttackPlayerJob || answer is CarefullyWatchOutJob);
+            agent.CurrentJob = new RunAwayJob(agent);
+            Assert.IsType<RunAwayJob>(tree.MakeDecision());
+            npc.SetCurrentHp(0f);
+            Assert.IsType<DoNothingJob>(tree.MakeDecision());
+        }
+
+        [Fact]
+        public void AnNpcGetsWorriedByATargetInSightAndCalmsDownWhenItIsGone()
+        {
+            var npc = SpawnNpc();
+            var agent = npc.AiBrain.Agent;
+            npc.Hit(Item("metal_hatchet"), 1f);
+            var target = new GameObject("Target").AddComponent<ImTarget>();
+            target.transform.SetParent(npc.transform, false);
+            target.transform.localPosition = new Vector3(0, 1.6f, 3f);
+            npc.AiBrain.FieldOfView.Targets.Add(target);
+
+            Frames(npc, 30);
+            Assert.True(npc.Worry);
+            Assert.Equal(2, agent.ReactionsDecisionsCount);
+            Assert.IsType<RunAwayJob>(agent.CurrentJob);
+
+            Object.Destroy(target.gameObject);
+            Frames(npc, 70);
+            Assert.False(npc.Worry);
+            Assert.True(npc.CurrentWorry < 1f);
+        }
+
+        [Fact]
+        public void ACarKnocksAnNpcDownForFiveSecondsAndASecondHitKillsIt()
+        {
+            var npc = SpawnNpc();
+
+            npc.CarHit();
+            Assert.Equal(50f, npc.GetCurrentHp());
+            Assert.True(npc.RagdollHelper.ragdolled);
+            Frames(npc, 140);
+            Assert.True(npc.RagdollHelper.ragdolled);
+            Frames(npc, 20);
+            Assert.False(npc.RagdollHelper.ragdolled);
+
+            npc.CarHit();
+            Assert.True(npc.IsDead);
+            Assert.True(npc.DeadCollider.enabled);
+        }
+
+        [Fact]
+        public void TheFieldOfViewSeesTargetsInsideItsRadiusAndAngleOnly()
+        {
+            var eyes = new GameObject("Npc").AddComponent<FieldOfView>();
+            foreach (var position in new[] { new Vector3(0, 1.6f, 10), new Vector3(5, 1.6f, 5), new Vector3(9, 1.6f, 3), new Vector3(0, 1.6f, -10), new Vector3(0, 1.6f, 40) })
+            {
+                var target = new GameObject("Target").AddComponent<ImTarget>();
+                target.transform.position = position;
+                eyes.Targets.Add(target);
+            }
+            eyes.Targets.Add(null);
+
+            eyes.FindVisibleTargets();
+
+            Assert.Equal(new[] { eyes.Targets[0], eyes.Targets[1] }, eyes.DetectedTargetsList);
+        }
+
+        [Fact]
+        public void ADeerFromAnimalsJsonWalksInItsHabitatAndDiesLeavingItsLoot()
+        {
+            var deer = SpawnAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, new Vector3(10, 0, 0));
+            EventBus.Instance.Subscribe(Topic.KilledByPlayer, this);
+
+            Assert.Equal(80f, deer.CurrentHp);
+            Assert.IsType<HerbivoreFormBehaviour.HerbivoreIdle>(deer.Behaviour.CurrentState);
+            for (int i = 0; i < 150 && deer.Behaviour.CurrentState is HerbivoreFormBehaviour.HerbivoreIdle; i++)
+            {
+                Frames(deer, 1);
+            }
+            Assert.IsType<HerbivoreFormBehaviour.HerbivoreWalkState>(deer.Behaviour.CurrentState);
+            Assert.Equal(Vector3.zero, deer.NavigationAgent.CurrentTarget);
+            Assert.Equal(1.5f, deer.NavigationAgent.Speed);
+            float distance = Flat(deer.transform.position, Vector3.zero);
+            Frames(deer, 15);
+            Assert.True(Flat(deer.transform.position, Vector3.zero) < distance - 0.1f);
+
+            deer.Hit(Item("metal_hatchet"), 1f);
+            Assert.Equal(65f, deer.CurrentHp);
+            Assert.Equal(4f, deer.CurrentWorry);
+            var loot = deer.GetComponent<BasicLifeFormInventory>();
+            Assert.Equal(string.Empty, loot.GetHint());
+            deer.Hit(Item("ak47"), 2f);
+
+            Assert.False(deer.IsAlive());
+            Assert.IsType<HerbivoreFormBehaviour.HerbivoreDeathState>(deer.Behaviour.CurrentState);
+            Assert.True(deer.NavigationAgent.IsStopped);
+            Assert.IsType<Controllers.MainManagers.EventBus.Messages.KilledByPlayerMessage>(Assert.Single(_messages));
+            Assert.NotEqual(string.Empty, loot.GetHint());
+            EventBus.Instance.Unsubscribe(Topic.KilledByPlayer, this);
+        }
+
+        [Fact]
+        public void AWolfWalksToAPointOfItsHabitatAndIdlesWhenItsNavigationReachesIt()
+        {
+            var wolf = SpawnAnimal<PredatorAnimal>(BasicLifeFormType.Wolf, new Vector3(10, 0, 0));
+
+            Assert.IsType<PredatorBehaviour.PredatorIdleState>(wolf.Behaviour.CurrentState);
+            for (int i = 0; i < 150 && wolf.Behaviour.CurrentState is PredatorBehaviour.PredatorIdleState; i++)
+            {
+                Frames(wolf, 1);
+            }
+            Assert.IsType<PredatorBehaviour.PredatorWalkState>(wolf.Behaviour.CurrentState);
+            Assert.Equal(2f, wolf.NavigationAgent.Speed);
+            Assert.False(wolf.NavigationAgent.IsStopped);
+            wolf.NavigationAgent.OnTargetReached(false);
+
+            Assert.IsType<PredatorBehaviour.PredatorIdleState>(wolf.Behaviour.CurrentState);
+            Assert.True(wolf.NavigationAgent.IsStopped);
+        }
+
+        [Fact]
+        public void AnimalTemplatesLootAndThePoolFollowTheirRules()
+        {
+            var pool = FactoryManager.BasicLifeFormTemplatesPool;
+            Assert.Equal(BasicLifeFormType.Wolf, pool.GetAnimalTypeByString("wolf"));
+            Assert.Equal(BasicLifeFormType.None, pool.GetAnimalTypeByString("dragon"));
+            Assert.Equal("None", pool.GetAnimalTypeName(BasicLifeFormType.None));
+            Assert.Throws<KeyNotFoundException>(() => pool.GetTemplate(BasicLifeFormType.Bear));
+
+            var deer = SpawnAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, Vector3.zero);
+            var loot = deer.GetComponent<BasicLifeFormInventory>();
+            deer.Hit(Item("ak47"), 2f);
+            deer.Hit(Item("ak47"), 2f);
+            Assert.Equal(0f, deer.CurrentHp);
+            Assert.NotEqual(string.Empty, loot.GetHint());
+
+            deer.OnObjectPulled();
+            Assert.Equal(string.Empty, loot.GetHint());
+            deer.OnObjectGetFromPull();
+            Assert.True(deer.IsAlive());
+            Assert.Equal(80f, deer.CurrentHp);
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Controllers;
+using Controllers.InventoryData;
+using Controllers.World;
+using Controllers.World.BaseBuildings;
+using Controllers.World.Farming;
+using Models;
+using Models.Interactive;
+using Models.SaveModels;
+using Models.SaveModels.NewSaveSystem.BaseBuilding;
+using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BuildingFarmingTests
+    {
+        private static void Frames(float seconds)
+        {
+            for (float t = 0; t < seconds; t += Time.deltaTime)
+            {
+                Engine.RunFrame();
+            }
+        }
+
+        private static PlayerConstructionsManager Constructions()
+        {
+            GameStart.ToMainMenu();
+            var constructions = new GameObject("PlayerConstructionsManager").AddComponent<PlayerConstructionsManager>();
+            constructions.Initialize(GameManager.Instance.DataManager.MainGameLogic.LevelManager);
+            return constructions;
+        }
+
+        private static GardenBedController GardenBed(GroundPlacedItemsManager ground)
+        {
+            return ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem("garden_bed"), Vector3.zero, Vector3.zero).GetComponent<GardenBedController>();
+        }
+
+        // Growth runs on frame time; the two hours of wheat pass here partly in frames, the rest while the game is closed.
+        [Fact]
+        public void AGardenBedGrowsItsSeedWithTimeAndItsHarvestGoesIntoAnInventory()
+        {
+            var ground = Constructions().GroundPlacedItemsManager;
+            var bed = GardenBed(ground);
+            bed.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wheat_grain"), 2);
+            bed.StartAction();
+            Assert.Equal(1, bed.SourceInventory.GetAmountResourceByName("wheat_grain"));
+            var plant = bed.PlantPlaces[0].transform.GetChild(0);
+            Frames(360f);
+            Assert.Equal(0.24f, plant.localScale.x, 2);
+            Assert.Equal(190, bed.GetWorkStatus().SkipPrice);
+
+            var save = (GroundItemSaveModel)bed.GetComponent<GroundPlacedBase>().GetModel();
+            ((ConversionSaveModelComponent)save.GetComponentByType(ConversionSaveModelComponent.StringName)).SaveTime = DateTime.Now.AddHours(-2).ToString();
+            ground.PlaceSavedItems(new List<GroundItemSaveModel> { save });
+            var restored = ground.PlacedItems.Keys.Last().GetComponent<GardenBedController>();
+            Assert.False(restored.GetWorkStatus().OnProgress);
+            Assert.Equal(3, restored.DestinationInventory.GetAmountResourceByName("wheat"));
+            Assert.Equal(1, restored.DestinationInventory.GetAmountResourceByName("wheat_grain"));
+            Assert.Equal(1, restored.SourceInventory.GetAmountResourceByName("wheat_grain"));
+
+            var bag = new Inventory(4);
+            InventoryController.SwapOrStackSlots(restored.DestinationInventory.GetInventorySlotAtIndex(0), bag.GetInventorySlotAtIndex(0));
+            Engine.RunFrame();
+            Assert.Equal(3, bag.GetAmountResourceByName("wheat"));
+            Assert.Null(restored.CurrentPlant);
+            Assert.Equal(0, restored.PlantPlaces[0].transform.childCount);
+        }
+
+        private static Inventory Items(int slots, string item, int amount)
+        {
+            var inventory = new Inventory(slots);
+            if (amount > 0)
+            {
+                inventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem(item), amount);
+            }
+            return inventory;
+        }
+
+        // A built chicken coop as the level restores it from its save: its chickens, their feed and when they last laid.
+        private static ChickenCoopController ChickenCoop(int chickens, int feed, double hoursSinceLaid)
+        {
+            var constructions = Constructions();
+            var scene = new SceneSaveModel(new JSONObject(), "Level");
+            var building = new BaseBuildingSaveModel { TemplateName = "chicken_coop", State = BaseBuilding.BaseBuildingState.Building, ResourcesRemains = new Dictionary<string, int>() };
+            building.AddComponentOfSaveModel(new FarmAnimalBuildingCustomSaveModel
+            {
+                AmimalInventory = Items(3, "chicken", chickens).GetInventoryBaseSaveModel(),
+                ProductInventory = new Inventory(1).GetInventoryBaseSaveModel(),
+                FeedInventory = Items(1, "wheat_grain", feed).GetInventoryBaseSaveModel(),
+                ProductsSpawnTime = Enumerable.Repeat(DateTime.Now.AddHours(-hoursSinceLaid).ToString(), 3).ToArray(),
+                SaveTime = DateTime.Now
+            });
+            scene.BaseBuildingItems.Add(building);
+            constructions.BaseBuildingsManager.RestoreFromModel(scene);
+            return UnityEngine.Object.FindObjectOfType<ChickenCoopController>();
+        }
+
+        private static Inventory Saved(ChickenCoopController coop, Func<FarmAnimalBuildingCustomSaveModel, InventorySaveModel> inventory)
+        {
+            return inventory((FarmAnimalBuildingCustomSaveModel)coop.GetModel()).BuildInventoryBase();
+        }
+
+        // Eggs follow the hours since the chickens last laid (one per 6 hours each); hunger and feeding run on frames, every 10 s.
+        [Fact]
+        public void AChickenCoopFeedsItsChickensAndLaysEggs()
+        {
+            var coop = ChickenCoop(3, 5, 7);
+            Assert.True(coop.ChickenModel1.activeInHierarchy && coop.ChickenModel2.activeInHierarchy && coop.ChickenModel3.activeInHierarchy);
+            Assert.Equal(3, Saved(coop, m => m.ProductInventory).GetAmountResourceByName("egg"));
+
+            Frames(21f);
+            Assert.Equal(2, Saved(coop, m => m.FeedInventory).GetAmountResourceByName("wheat_grain"));
+            Assert.Equal(3, Saved(coop, m => m.AmimalInventory).GetAmountResourceByName("chicken"));
+            Assert.Equal(3, Saved(coop, m => m.ProductInventory).GetAmountResourceByName("egg"));
+        }
+
+        [Fact]
+        public void UnfedChickensTurnIntoMeatAndOnlyChickensInTheCoopLay()
+        {
+            var coop = ChickenCoop(2, 0, 13);
+            Assert.Equal(4, Saved(coop, m => m.ProductInventory).GetAmountResourceByName("egg"));
+            Assert.False(coop.ChickenModel3.activeSelf);
+
+            Frames(101f);
+            Assert.Equal(0, Saved(coop, m => m.AmimalInventory).GetAmountResourceByName("chicken"));
+            Assert.Equal(4, Saved(coop, m => m.AmimalInventory).GetAmountResourceByName("raw_meat"));
+            Assert.False(coop.ChickenModel1.activeSelf || coop.ChickenModel2.activeSelf);
+        }
+
+        // A coop set down from its plan waits for the remaining 70% of its resources; the level's save keeps what remains.
+        [Fact]
+        public void APlacedChickenCoopWaitsForItsResourcesAndItsSaveKeepsWhatRemains()
+        {
+            var constructions = Constructions();
+            var template = Controllers.MainManagers.ModelsManager.ModelsData.BaseBuildingModels["chicken_coop"];
+            var coop = AssetResourcesManager.InstantiateFromReference(template.BuildingPrefab, constructions.ConstructionManager.GetConstructionsRoot()).GetComponent<BaseBuilding>();
+            coop.Initialize(template);
+            constructions.BaseBuildingsManager.AddBuilding("chicken_coop", coop);
+            coop.SetBuildingState(BaseBuilding.BaseBuildingState.Construction);
+            Assert.True(coop.ConstructionRoot.activeSelf && !coop.BuildingRoot.activeSelf && !coop.TemplateRoot.activeSelf);
+            Assert.Equal(new Dictionary<string, string> { { "wood", "12/40" }, { "metal_fragment", "3/10" } }, coop.GetConstructionResourcesState());
+            Assert.Equal(0.3f, coop.GetConstructionProgress(), 3);
+
+            var saved = constructions.BaseBuildingsManager.GetItemsToSerialize().Single();
+            Assert.Equal(BaseBuilding.BaseBuildingState.Construction, saved.State);
+            Assert.Equal(new Dictionary<string, int> { { "wood", 28 }, { "metal_fragment", 7 } }, saved.ResourcesRemains);
+        }
+
+        // Only a seed is planted, a growing bed takes no second seed, and skipping the growth costs money the player must have.
+        [Fact]
+        public void AGardenBedPlantsOnlySeedsOneAtATimeAndSkipsItsGrowthOnlyForMoney()
+        {
+            var bed = GardenBed(Constructions().GroundPlacedItemsManager);
+            var money = GameManager.Instance.DataManager.ShopManager.GameMoney;
+            bed.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 5);
+            bed.StartAction();
+            Assert.False(bed.GetWorkStatus().OnProgress);
+            Assert.Equal(5, bed.SourceInventory.GetAmountResourceByName("wood"));
+
+            bed.SourceInventory.Clear();
+            bed.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wheat_grain"), 2);
+            bed.StartAction();
+            bed.StartAction();
+            Assert.Equal(1, bed.SourceInventory.GetAmountResourceByName("wheat_grain"));
+
+            Engine.RunFrame();
+            money.WriteMoney(100, 100);
+            bed.SkipIteration();
+            Assert.True(bed.GetWorkStatus().OnProgress);
+            Assert.Equal(100, money.GetMoneyAmount());
+
+            money.WriteMoney(300, 200);
+            bed.SkipIteration();
+            Assert.False(bed.GetWorkStatus().OnProgress);
+            Assert.Equal(100, money.GetMoneyAmount());
+            Assert.Equal(3, bed.DestinationInventory.GetAmountResourceByName("wheat"));
+            Assert.Equal(Vector3.one, bed.PlantPlaces[2].transform.GetChild(0).localScale);
+        }
+    }
+}
