@@ -123,7 +123,7 @@ namespace Game.Tests
 
             hatSlot.ItemHolder = Item("cloth_helmet");
             Holds(equipment, 0, "cloth_helmet", 1);
-            Assert.Equal(5f, player.PlayerStatsController.EquipmentStats.DamageResistance);
+            Assert.Equal(0.05f, player.PlayerStatsController.EquipmentStats.DamageResistance);
 
             hatSlot.ItemHolder = null;
             Assert.True(equipment.GetInventorySlotAtIndex(0).IsFree());
