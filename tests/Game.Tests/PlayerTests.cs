@@ -1,0 +1,231 @@
+using System.Linq;
+using Controllers;
+using Controllers.InventoryData;
+using Controllers.Characters.PlayerControllers.PlayerActions;
+using Controllers.MainManagers.EventBus;
+using Controllers.MainManagers.EventBus.Messages;
+using Controllers.MainManagers.ModelViewEvent;
+using Controllers.Map;
+using Models;
+using Models.PlayerStats;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The player's global part (live stats, skills and level, inbox, craft) with the shipped PlayerStats.json.
+    // The game adds its GlobalWorldController at start but never runs its Initialize (that needs the global map view
+    // of a scene), so the player is built here as that Initialize builds it, on the world controller the game created.
+    public class PlayerTests
+    {
+        private class Messages : IModelViewSubscriber
+        {
+            public int Deaths;
+
+            public void OnNewMessage(string type, object body = null)
+            {
+                if (type == "on_player_death")
+                {
+                    Deaths++;
+                }
+            }
+        }
+
+        private static GlobalPlayerController NewPlayer()
+        {
+            GameStart.ToMainMenu();
+            return new GlobalPlayerController(GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController);
+        }
+
+        // Frames of game time, the player ticked each frame as GlobalWorldController.Update does.
+        private static void Frames(GlobalPlayerController player, float seconds)
+        {
+            for (float t = 0; t < seconds - 0.001f; t += Time.deltaTime)
+            {
+                Engine.RunFrame();
+                player.ManualUpdate(Time.deltaTime);
+            }
+        }
+
+        private static void Mine(int amount)
+        {
+            EventBus.Instance.Publish(Topic.OnResourceMining, new ResourceMiningMessage(FactoryManager.ItemBasePool.GetItem("wood"), amount));
+        }
+
+        [Fact]
+        public void LiveStatsRunWithGameTimeAndDamageLowersHealth()
+        {
+            var player = NewPlayer();
+            var stats = player.PlayerStatsController.LiveStats;
+
+            Frames(player, 10f);
+            Assert.Equal(3000 - 0.84f * 10, stats.Hunger.CurrentValue, 1);
+            Assert.Equal(3000 - 0.56f * 10, stats.Thirst.CurrentValue, 1);
+            Assert.Equal(100 - 0.06f * 10, stats.Energy.CurrentValue, 1);
+            Assert.Equal(100f, stats.Health.CurrentValue);
+
+            player.PlayerStatsController.IsUnderWater = true;
+            Frames(player, 5f);
+            Assert.Equal(80f, stats.O2Level.CurrentValue, 1);
+
+            player.PlayerStatsController.MakeDamage(30f);
+            Assert.Equal(70f, stats.Health.CurrentValue);
+        }
+
+        [Fact]
+        public void EmptyStatsDrainHealthUntilDeathAfterWhichTheStatsStop()
+        {
+            var player = NewPlayer();
+            var stats = player.PlayerStatsController.LiveStats;
+            var messages = new Messages();
+            player.ModelViewEventLink.Subscribe(messages);
+            PlayerStatState hungerState = PlayerStatState.Normal;
+            stats.Hunger.OnStateChange = state => hungerState = state;
+
+            // at or below its low value a stat turns Low, above it Normal again, at its minimum Zero
+            stats.Hunger.CurrentValue = 600;
+            Assert.Equal(PlayerStatState.Low, hungerState);
+            stats.Hunger.UpdateStat(1);
+            Assert.Equal(PlayerStatState.Normal, hungerState);
+
+            // starving takes 15% of health a minute, thirst 10%; out of the water the oxygen refills
+            stats.Hunger.CurrentValue = 0;
+            stats.Thirst.CurrentValue = 0;
+            stats.O2Level.CurrentValue = 50;
+            player.ManualUpdate(60f);
+            Assert.Equal(PlayerStatState.Zero, hungerState);
+            Assert.Equal(75f, stats.Health.CurrentValue, 1);
+            Assert.Equal(100f, stats.O2Level.CurrentValue);
+
+            // without oxygen the player dies: the death is announced once and the dead player's stats stop
+            player.PlayerStatsController.IsUnderWater = true;
+            stats.O2Level.CurrentValue = 0;
+            player.ManualUpdate(15f);
+            Assert.True(stats.IsDead);
+            Assert.Equal(0f, stats.Health.CurrentValue);
+            Assert.Equal(1, messages.Deaths);
+            Assert.False(player.PlayerStatsController.IsPlayerActive());
+            stats.Energy.CurrentValue = 50;
+            player.ManualUpdate(100f);
+            Assert.Equal(50f, stats.Energy.CurrentValue);
+            Assert.False(stats.MakeDamage(10f));
+            Assert.Equal(1, messages.Deaths);
+
+            // worn armour resists half its resistance of the damage; damage that reaches zero kills at zero health
+            var other = new GlobalPlayerController(GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController);
+            other.ModelViewEventLink.Subscribe(messages);
+            other.InventoryController.InitializeDefault();
+            other.PlayerStatsController.EquipmentStats.Initialize(other);
+            other.InventoryController.PlayerInventory.EquipmentInventory.Add(FactoryManager.ItemHolderFactory.GetItem("cloth_vest"));
+            other.PlayerStatsController.MakeDamage(40f);
+            Assert.Equal(100f - 40f * 0.95f, other.PlayerStatsController.LiveStats.Health.CurrentValue, 3);
+            other.PlayerStatsController.MakeDamage(250f);
+            Assert.True(other.PlayerStatsController.LiveStats.IsDead);
+            Assert.Equal(0f, other.PlayerStatsController.LiveStats.Health.CurrentValue);
+            Assert.Equal(2, messages.Deaths);
+        }
+
+        [Fact]
+        public void MiningExperienceRaisesTheLevelWithSkillPointsAndRewards()
+        {
+            var player = NewPlayer();
+            var skills = player.PlayerSkillsController;
+
+            Mine(67);
+            Assert.Equal(2, skills.PlayerLevel);
+            Assert.Equal(1, skills.FreeSkillPoints);
+            Assert.Equal(0.5f, skills.PlayerExperience, 3);
+            Assert.Equal(0.5f / 250, skills.GetNextLevelProgress(), 5);
+
+            Mine(167);
+            Assert.Equal(3, skills.PlayerLevel);
+            Assert.Equal(2, skills.FreeSkillPoints);
+            Assert.Equal(1, player.InboxController.GetInventory().GetAmountResourceByName("medkit_small"));
+        }
+
+        [Fact]
+        public void OneLevelAtATimeUpToTheLastLevelAndSkillPointsAreSpentOnlyWhenThereAreEnough()
+        {
+            var player = NewPlayer();
+            var skills = player.PlayerSkillsController;
+            // a single gain passes one level only; the rest of the experience waits for the next gain
+            Mine(400);
+            Assert.Equal(2, skills.PlayerLevel);
+            Assert.Equal(500f, skills.PlayerExperience, 3);
+            Mine(0);
+            Assert.Equal(3, skills.PlayerLevel);
+            Mine(0);
+            Assert.Equal(3, skills.PlayerLevel);
+
+            // past the last level of the data there are no more levels and the progress is full; a kill gives 3
+            Mine(334);
+            Assert.Equal(4, skills.PlayerLevel);
+            Assert.Equal(251f, skills.PlayerExperience, 3);
+            Assert.Equal(20, player.InboxController.GetInventory().GetAmountResourceByName("ammo_colt"));
+            EventBus.Instance.Publish(Topic.KilledByPlayer, new KilledByPlayerMessage());
+            Assert.Equal(254f, skills.PlayerExperience, 3);
+            Mine(1000);
+            Assert.Equal(4, skills.PlayerLevel);
+            Assert.Equal(1f, skills.GetNextLevelProgress());
+
+            Assert.Equal(4, skills.FreeSkillPoints);
+            Assert.False(skills.RemoveSkillPoints(5));
+            Assert.True(skills.RemoveSkillPoints(4));
+            Assert.Equal(0, skills.FreeSkillPoints);
+
+            skills.AddPointToSkill("strength");
+            skills.AddPointToSkill("no_such_skill");
+            Assert.Equal(1f, skills.PointSkills["strength"].Value);
+        }
+
+        [Fact]
+        public void AFinishedCraftGivesExperienceAndCraftSkill()
+        {
+            var player = NewPlayer();
+            player.InventoryController.InitializeDefault();
+            player.CraftController.InitializeAfterPlayerInventory();
+            var coop = player.CraftController.GetCraftableItems().First(item => item.Item.Names[0] == "chicken_coop_plan");
+            player.InventoryController.PlayerInventory.AddItem("wood", 10);
+            player.CraftController.SetCraftableItem(coop);
+            Assert.True(player.CraftController.StartNewCraft());
+            Frames(player, 6f);
+
+            Assert.Null(player.CraftController.CurrentCraft);
+            Assert.Equal(3f, player.PlayerSkillsController.PlayerExperience, 3);
+            Assert.Equal(0.05f, player.PlayerSkillsController.ProgressSkills["craft"].Value, 3);
+        }
+
+        [Fact]
+        public void AnAttackHitsOncePerCycleAtItsAttackTimeAndAReloadEndsOnceAfterItsTime()
+        {
+            int shots = 0;
+            var attack = new PistolAttack();
+            attack.Init();
+            attack.OnAttackTime += () => shots++;
+            attack.Reset();
+            attack.ManualUpdate(0.1f);
+            Assert.Equal(1, shots);
+            attack.ManualUpdate(0.1f);
+            attack.ManualUpdate(0.05f);
+            Assert.Equal(2, shots);
+            attack.Cyclic = false;
+            attack.ManualUpdate(0.2f);
+            attack.ManualUpdate(0.2f);
+            Assert.True(attack.IsDone);
+            Assert.Equal(2, shots);
+
+            int reloads = 0;
+            var reload = new PistolReload();
+            reload.Init();
+            reload.OnActionEnded += () => reloads++;
+            reload.Cyclic = false;
+            reload.Reset();
+            reload.ManualUpdate(1.9f);
+            Assert.Equal(0, reloads);
+            reload.ManualUpdate(0.2f);
+            reload.ManualUpdate(5f);
+            Assert.Equal(1, reloads);
+        }
+    }
+}
