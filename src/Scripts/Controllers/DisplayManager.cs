@@ -345,6 +345,15 @@ namespace Controllers
         }
 
         /// <summary>
+        /// Puts an old-style UIView from its prefab under the UI root; the caller initializes it (Init) and shows or hides it.
+        /// </summary>
+        public UIView ShowView(GameObject viewPrefab)
+        {
+            var view = NGUITools.AddChild(UIRoot.list[0].gameObject, viewPrefab);
+            return view.GetComponent<UIView>();
+        }
+
+        /// <summary>
         /// Whether an old-style UIView may show now: a view that takes a side of the screen alone (left, centre or right)
         /// shows only while no other showing view takes that side.
         /// </summary>

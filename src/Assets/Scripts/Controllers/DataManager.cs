@@ -1,5 +1,6 @@
 using Controllers.MainManagers;
 using Controllers.Save;
+using Multiplayer;
 using UnityEngine;
 
 namespace Controllers
@@ -14,11 +15,14 @@ namespace Controllers
         public ShopManager ShopManager { get; private set; }
         public MainGameLogic MainGameLogic { get; private set; }
         public SaveLoadManager SaveLoadManager { get; private set; }
+        public JsonMessagesManager JsonMessagesManager { get; private set; }
 
         public void Initialize(GameManager gameManager)
         {
             ResourcesManager = new ResourcesManager();
             ResourcesManager.Initialize(gameManager);
+            // the game data is read from the references before the managers that use it (the social manager's achievements and ratings)
+            new ModelsManager.ModelsData(ResourcesManager.ReferencesManager);
 
             NetworkPart = gameObject.AddComponent<NetworkPartManager>();
             NetworkPart.Initialize();
@@ -29,6 +33,9 @@ namespace Controllers
             MainGameLogic = gameObject.AddComponent<MainGameLogic>();
             MainGameLogic.Initialize(gameManager);
 
+
+            JsonMessagesManager = gameObject.AddComponent<JsonMessagesManager>();
+            JsonMessagesManager.Init(gameManager);
             SaveLoadManager = gameObject.AddComponent<SaveLoadManager>();
             SaveLoadManager.Initialize();
         }

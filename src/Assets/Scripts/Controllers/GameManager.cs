@@ -2,6 +2,7 @@ using UnityEngine;
 using Controllers;
 using Models;
 using Controllers.MainManagers;
+using Controllers.GiveawaySystem;
 
 namespace Controllers
 {
@@ -10,6 +11,8 @@ namespace Controllers
         public DisplayManager DisplayManager { get; private set; }
         public SoundManager SoundManager { get; private set; }
         public DataManager DataManager { get; private set; }
+        public MultiplayerManager MultiplayerManager { get; private set; }
+        public GiveawayManager GiveawayManager { get; private set; }
         
         public static GameManager Instance { get; private set; }
 
@@ -49,8 +52,22 @@ namespace Controllers
 
             SoundManager = gameTools.AddComponent<SoundManager>();
             SoundManager.Initialize();
+
+            GiveawayManager = new GiveawayManager(this);
+            GiveawayManager.CheckDailyBonus();
             
+            MultiplayerManager = gameObject.AddComponent<MultiplayerManager>();
+            MultiplayerManager.Initialize(this);
+
             DataManager.PostInitialization();
+        }
+
+        /// <summary>
+        /// Leaves the game for the main menu (e.g. when the multiplayer server disconnects): the main menu screen replaces the open screen.
+        /// </summary>
+        public void LoadMainMenu()
+        {
+            DisplayManager.ShowScreenView("MainMenuScreen");
         }
     }
 }

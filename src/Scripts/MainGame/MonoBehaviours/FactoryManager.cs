@@ -1,5 +1,6 @@
 using Models;
 using Models.Items;
+using Multiplayer.JsonMessages;
 using UnityEngine;
 
 namespace Models
@@ -14,6 +15,7 @@ namespace Models
         static ResourceProducerTemplatesPool _resourceProducerTemplatesPool;
         static BasicLifeFormTemplatesPool _basicLifeFormTemplatesPool;
         static AnimalTemplatesPool _animalTemplatesPool;
+        static JsonMessageFactory _jsonMessageFactory;
 
         public static ItemHolderFactory ItemHolderFactory
         {
@@ -74,6 +76,18 @@ namespace Models
                     _animalTemplatesPool.Init();
                 }
                 return _animalTemplatesPool;
+            }
+        }
+
+        public static JsonMessageFactory JsonMessageFactory
+        {
+            get
+            {
+                if (_jsonMessageFactory == null)
+                {
+                    _jsonMessageFactory = new JsonMessageFactory();
+                }
+                return _jsonMessageFactory;
             }
         }
     }

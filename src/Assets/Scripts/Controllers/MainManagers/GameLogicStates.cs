@@ -1,4 +1,3 @@
-using Controllers.MainManagers.ModelsManager;
 using Tools.FiniteStateMachine;
 using UnityEngine;
 
@@ -20,8 +19,8 @@ namespace Controllers.MainManagers
     }
 
     /// <summary>
-    /// The game's start, one step a frame unless the player paused it: the game data is read from the references,
-    /// then the loader hides and the main menu opens. The game stays in this state while the main menu is open.
+    /// The game's start, one step a frame unless the player paused it (the game data is read from the references by
+    /// DataManager.Initialize): the loader fills, then hides and the main menu opens. The game stays in this state while the main menu is open.
     /// </summary>
     public class GameLogicInitializationState : GameLogicBaseState
     {
@@ -45,7 +44,6 @@ namespace Controllers.MainManagers
             {
                 case 0:
                     GameManager.DisplayManager.SetLoaderContents(0.3f, "ui-loading");
-                    new ModelsData(GameManager.DataManager.ResourcesManager.ReferencesManager);
                     break;
                 default:
                     GameManager.DisplayManager.SetLoaderContents(1f, "ui-loading");

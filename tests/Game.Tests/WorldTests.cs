@@ -1,0 +1,323 @@
+using System.Collections.Generic;
+using System.Linq;
+using Controllers;
+using Controllers.GameScenesManagement;
+using Controllers.MainManagers;
+using Controllers.World;
+using Controllers.World.Airplanes;
+using Controllers.World.RadioTower;
+using Controllers.World.Spawn;
+using Controllers.World.Temperature;
+using Controllers.World.Wheather;
+using Models;
+using Models.SaveModels.NewSaveSystem;
+using Models.SaveModels.NewSaveSystem.StaticEnviroment;
+using Models.SaveModels.SpawnZone;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The world's jobs that run without a level's terrain or player: the level manager the game created loads an empty
+    // level (no terrain, no player), which builds its object pool, environment and game clock as for a real one;
+    // the level's scene objects (sky, passing airplane, radio tower) are placed from their prefabs, since a scene loads empty.
+    public class WorldTests
+    {
+        private static LevelManager LoadLevel(string levelContents = "{}", string scenePrefab = null)
+        {
+            GameStart.ToMainMenu();
+            if (scenePrefab != null)
+            {
+                Object.Instantiate(Resources.Load<GameObject>(scenePrefab));
+            }
+            var level = GameManager.Instance.DataManager.MainGameLogic.LevelManager;
+            level.LoadLevel(new GameSceneData(new JSONObject("{\"SceneName\":\"TestLevel\",\"LevelContents\":" + levelContents + "}")), null);
+            return level;
+        }
+
+        private static void FramesAtTimeScale(float scale, int frames)
+        {
+            Time.timeScale = scale;
+            try
+            {
+                Engine.RunFrames(frames);
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
+        }
+
+        private static ResourceProducerWorldPlacer SpawnTree(GameObject zone, ResourcePlacerSaveModel saveModel = null)
+        {
+            var placer = new ResourceProducerWorldPlacer(saveModel) { RootObject = zone };
+            if (saveModel == null)
+            {
+                placer.ProducerType = "tree";
+                placer.Position = new Vector3(10, 0, 5);
+                placer.InitSaveModel();
+            }
+            placer.SpawnObject();
+            return placer;
+        }
+
+        [Fact]
+        public void DayAndNightRunOnTheLevelsClockThroughTheShippedCalendar()
+        {
+            var clock = LoadLevel().WorldEnvironmentController.GameTimeController;
+            Assert.Same(GameTimeController.Instance, clock);
+            int newDays = 0;
+            clock.OnNewDayStartAction += () => newDays++;
+
+            // the shipped start: day 1 at 300 of a 1200 s cycle, 06:00; each frame moves the clock by the frame's time
+            Engine.RunFrame();
+            Assert.Equal(1, clock.GetCurrentGameDay());
+            Assert.Equal(6, clock.Hours);
+            Engine.RunFrames(29);
+            Assert.Equal(301f, clock.GetCurrentCycleTime(), 2);
+
+            // at the end of the cycle a new day starts with its month's data
+            FramesAtTimeScale(600f, 45);
+            Assert.Equal(2, clock.GetCurrentGameDay());
+            Assert.Equal(1, newDays);
+            Assert.Equal("month-spring", clock.MonthName);
+            Assert.Equal(3, clock.MonthDay);
+            Assert.Equal(15f, clock.DayTemp);
+            Assert.Equal(5f, clock.NightTemp);
+            Assert.InRange(clock.Hours, 0, 1);
+        }
+
+        [Fact]
+        public void TheCalendarWrapsTheYearAddsTimeSinceLogoutAndFactoryHoursAndKeepsOneClock()
+        {
+            var clock = LoadLevel().WorldEnvironmentController.GameTimeController;
+            clock.SetNewGameSettings();
+
+            // a new game starts on the shipped day; the time since logout is added in whole cycles, the year wraps
+            Assert.Equal("month-spring", clock.MonthName);
+            clock.AddRealTimeSeconds(1200 * 119);
+            Assert.Equal(0, clock.GetCurrentGameDay());
+            Assert.Equal(300f, clock.GetCurrentCycleTime(), 2);
+            Assert.Equal(1, clock.MonthDay);
+
+            // factory hours move the clock by a 24th of the cycle each, into the next month
+            clock.SetCurrentGameDay(99);
+            clock.AddGameHour(30);
+            Assert.Equal(100, clock.GetCurrentGameDay());
+            Assert.Equal(600f, clock.GetCurrentCycleTime(), 2);
+            Assert.Equal("month-winter", clock.MonthName);
+            Assert.Equal(11, clock.MonthDay);
+            Assert.Equal(-15f, clock.NightTemp);
+
+            // the running clock passes the year's last day to day 0
+            clock.SetCurrentGameDay(120);
+            clock.SetCurrentCycleTime(1199.99f);
+            Engine.RunFrame();
+            Assert.Equal(0, clock.GetCurrentGameDay());
+
+            // a second game clock is refused: it takes its game object with it
+            var second = new GameObject("SecondClock");
+            second.AddComponent<GameTimeController>();
+            Engine.RunFrame();
+            Assert.True(second == null);
+            Assert.Same(clock, GameTimeController.Instance);
+        }
+
+        [Fact]
+        public void TheTemperatureFollowsTheCalendarBetweenDayAndNightEveryThreeSeconds()
+        {
+            var clock = LoadLevel().WorldEnvironmentController.GameTimeController;
+            clock.SetNewGameSettings();
+            // built on the game clock as GlobalWorldController.Initialize builds it, ticked as its Update ticks it
+            var temperature = new GameTemperatureController(clock);
+
+            // 06:00 of a spring day: half way between the night's 5 and the day's 15 degrees
+            temperature.ManualUpdate(0.1f);
+            Assert.Equal(10, temperature.GetCurrentTemperature());
+
+            // at noon it is the day's temperature, but only once its three seconds have passed
+            clock.SetCurrentCycleTime(600f);
+            temperature.ManualUpdate(1f);
+            Assert.Equal(10, temperature.GetCurrentTemperature());
+            temperature.ManualUpdate(2f);
+            Assert.Equal(15, temperature.GetCurrentTemperature());
+
+            // a winter midnight is the winter's night temperature; outside a local level no island temperature is added
+            clock.SetCurrentGameDay(100);
+            clock.SetCurrentCycleTime(0f);
+            clock.AddGameHour(0f);
+            temperature.ManualUpdate(3f);
+            Assert.Equal(-15, temperature.GetCurrentTemperature());
+        }
+
+        [Fact]
+        public void ARainEventGathersTheCloudsOfTheLevelsSkyAndStopsAfterItsTime()
+        {
+            var nature = LoadLevel("{\"SkyboxAndWeather\":true}", "Prefabs/Scenes/Sky").WorldEnvironmentController.NatureEnvironmentController;
+            var sky = Object.FindObjectOfType<TOD_Sky>();
+            var weather = nature.WeatherManager;
+
+            // the level's weather takes the scene's sky, clears its clouds and keeps its rain hidden
+            Assert.Same(sky, nature.SkyTimeChangeController.SkyController);
+            Assert.Same(sky, weather.SkyController);
+            Assert.Equal(0.1f, sky.Clouds.Coverage);
+            Assert.False(weather.RainObject.activeSelf);
+            Assert.NotNull(nature.LevelTemperatureController);
+
+            // rain from 06:00: half an hour to gather, two hours of full rain, half an hour to clear (as a new day adds it)
+            var rain = new NormalRainWeatherEvent();
+            rain.Initialize(0.25f, 30, 120, 30);
+            rain.ManualUpdate(0.2f);
+            Assert.Equal(WeatherStatus.None, rain.Status);
+
+            rain.ManualUpdate(0.25f + 15 / 1440f);
+            Assert.Equal(WeatherStatus.Starting, rain.Status);
+            Assert.True(weather.RainObject.activeSelf);
+            Assert.True(weather.RainParticleSystem.emission.enabled);
+            Assert.Equal(12.5f, weather.RainParticleSystem.emission.rateOverTimeMultiplier, 2);
+            Assert.Equal(0.5f, sky.Clouds.Coverage, 2);
+            Assert.Equal(1f - 0.6f * 0.5f, sky.Clouds.Brightness, 2);
+
+            rain.ManualUpdate(0.25f + 200 / 1440f);
+            Assert.Equal(WeatherStatus.Stopped, rain.Status);
+            Assert.False(weather.RainObject.activeSelf);
+            Assert.False(weather.RainParticleSystem.emission.enabled);
+        }
+
+        [Fact]
+        public void AMinedTreeLosesItsWoodThenGoesToTheLevelsPoolFromWhichTheNextTreeComes()
+        {
+            LoadLevel();
+            var zone = new GameObject("SpawnZone");
+            var placer = SpawnTree(zone);
+            var tree = zone.GetComponentInChildren<ResourceProducer>();
+
+            // the shipped tree template: 2..4 wood, 8..12 a blow, placed at the placer's point
+            Assert.Equal(new Vector3(10, 0, 5), tree.transform.position);
+            var wood = Assert.Single(tree.Products);
+            Assert.Equal("wood", wood.Key.Names[0]);
+            Assert.InRange(wood.Value, 2, 4);
+            Assert.InRange(tree.ProductSize, 8, 12);
+
+            // each blow yields its size or what is left; the tree loses as much
+            var first = tree.Produce(wood, 0, 1);
+            Assert.Equal(1, first.Amount);
+            Assert.Equal(wood.Value - 1, tree.Products[0].Value);
+            var last = tree.Produce(tree.Products[0], 0, tree.ProductSize);
+            Assert.Equal(wood.Value - 1, last.Amount);
+
+            // an empty tree goes: its placer turns empty and the tree waits hidden in the level's pool
+            Assert.Empty(tree.Products);
+            Assert.True(placer.IsEmpty);
+            Assert.True(placer.GetSaveModel().PlacerEmpty);
+            Assert.False(tree.gameObject.activeSelf);
+            placer.SpawnObject();
+            Assert.False(tree.gameObject.activeSelf);
+
+            // the next tree placed comes out of the pool, full again
+            SpawnTree(zone);
+            Assert.True(tree.gameObject.activeSelf);
+            Assert.Same(zone.transform, tree.transform.parent);
+            Assert.InRange(Assert.Single(tree.Products).Value, 2, 4);
+        }
+
+        [Fact]
+        public void ASavedTreeKeepsItsWoodAndOnlyAMiningToolHitsIt()
+        {
+            LoadLevel();
+            var zone = new GameObject("SpawnZone");
+
+            // a placer restored from the level's save places its tree with the saved wood; the save keeps only what is left
+            var saved = new ResourcePlacerSaveModel { ObjectName = "tree", Position = new Vector3(1, 0, 1), Products = new Dictionary<string, int> { { "wood", 3 } } };
+            var placer = SpawnTree(zone, saved);
+            var tree = zone.GetComponentInChildren<ResourceProducer>();
+            Assert.Equal(3, Assert.Single(tree.Products).Value);
+            tree.Produce(tree.Products[0], 0, 1);
+            placer.RemoveObject();
+            Assert.Equal(2, placer.GetSaveModel().Products["wood"]);
+            Assert.False(tree.gameObject.activeSelf);
+
+            // a blow with what is no tool takes nothing
+            SpawnTree(zone, new ResourcePlacerSaveModel { ObjectName = "tree", Products = new Dictionary<string, int> { { "wood", 3 } } });
+            tree.Hit(FactoryManager.ItemBasePool.GetItem("wood"), 1f);
+            Assert.Equal(3, Assert.Single(tree.Products).Value);
+            Assert.Equal(Controllers.World.Base.MaterialType.Wood, tree.GetMaterialType());
+
+            // a producer type without a template places nothing
+            var unknown = new ResourceProducerWorldPlacer { RootObject = zone, ProducerType = "no_such_producer" };
+            unknown.InitSaveModel();
+            unknown.SpawnObject();
+            Assert.Single(zone.GetComponentsInChildren<ResourceProducer>());
+        }
+
+        [Fact]
+        public void APassingAirplaneFliesEveryTwoGameDaysAcrossTheLevelWithItsSound()
+        {
+            LoadLevel();
+            var manager = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/PassingAirplane")).GetComponent<PassingAirplaneManager>();
+            var airplane = manager.AirplaneModel;
+            var model = airplane.AirplaneModel;
+            Assert.False(model.activeSelf);
+            manager.Init(GameManager.Instance);
+
+            // two game days (2400 s) pass before it takes off
+            FramesAtTimeScale(600f, 119);
+            Assert.False(airplane.InFlight);
+            Engine.RunFrames(601);
+            Assert.True(airplane.InFlight);
+            Assert.True(model.activeSelf);
+            Assert.InRange(airplane.transform.position.z, -3000f, -2950f);
+
+            // 6000 units at 200 a second: its sound at 35% of the way, then it lands back at its start, hidden
+            Engine.RunFrames(330);
+            var sound = GameManager.Instance.SoundManager.GetComponents<AudioSource>().Single(source => source.clip != null && source.clip.name == "airplane_pass");
+            Assert.True(sound.isPlaying);
+            Engine.RunFrames(600);
+            Assert.False(airplane.InFlight);
+            Assert.False(model.activeSelf);
+            Assert.Equal(Vector3.zero, airplane.transform.position);
+        }
+
+        [Fact]
+        public void TheRadioTowerWorksOnlyWithAllItsPartsRepairedAndKeepsThemInItsSave()
+        {
+            GameStart.ToMainMenu();
+            var prefab = Resources.Load<GameObject>("Prefabs/Scenes/RadioTower");
+            var tower = Object.Instantiate(prefab);
+            var building = tower.GetComponent<PrePlacedBuilding>();
+            var controller = tower.GetComponent<RadioTowerController>();
+
+            // a new tower's parts are broken (the shipped radio_tower_base parts): it does not work
+            building.Initialize(null);
+            Assert.False(controller.WorkState);
+            Assert.True(tower.transform.Find("Antenna/Broken").gameObject.activeSelf);
+            Assert.False(tower.transform.Find("Antenna/Repaired").gameObject.activeSelf);
+
+            // a save with both parts at their full condition restores a working tower whose lamp blinks each second
+            var save = building.GetModel();
+            var parts = ((RadioTowerSaveModelComponent)save.GetComponentByType(RadioTowerSaveModelComponent.StringName)).RepairPartState;
+            parts["antenna"].CurrentCondition = 100;
+            parts["generator"].CurrentCondition = 50;
+            var restored = Object.Instantiate(prefab);
+            restored.GetComponent<PrePlacedBuilding>().SetModel(new PrePlacedBuildingSaveModel(new JSONObject(save.GetSerializedJson().ToString())));
+            var restoredController = restored.GetComponent<RadioTowerController>();
+            Assert.True(restoredController.WorkState);
+            Assert.True(restored.transform.Find("Generator/Repaired").gameObject.activeSelf);
+            var lamp = restoredController.LampRenderer.materials[0];
+            Engine.RunFrame();
+            var first = lamp.color;
+            Engine.RunFrames(30);
+            Assert.NotEqual(first, lamp.color);
+            Assert.Contains(Color.red, new[] { first, lamp.color });
+
+            // a part missing from the save starts broken, and the tower does not work
+            parts.Remove("generator");
+            var partial = Object.Instantiate(prefab);
+            partial.GetComponent<PrePlacedBuilding>().SetModel(new PrePlacedBuildingSaveModel(new JSONObject(save.GetSerializedJson().ToString())));
+            Assert.False(partial.GetComponent<RadioTowerController>().WorkState);
+            Assert.True(partial.transform.Find("Antenna/Repaired").gameObject.activeSelf);
+            Assert.True(partial.transform.Find("Generator/Broken").gameObject.activeSelf);
+        }
+    }
+}
