@@ -1,3 +1,5 @@
+using Controllers.GameScenesManagement;
+using Models.SaveModels;
 using Tools.FiniteStateMachine;
 using UnityEngine;
 
@@ -53,6 +55,80 @@ namespace Controllers.MainManagers
                     Debug.Log("Game logic: main menu");
                     break;
             }
+        }
+    }
+
+    /// <summary>
+    /// A scene of the game world is loading: the state waits for the scenes manager to report it loaded.
+    /// </summary>
+    public class GameLogicWaitForLoadingSceneState : GameLogicBaseState
+    {
+        public override void Enter()
+        {
+            Logic.GameScenesManager.OnSceneLoadComplete += OnSceneLoadComplete;
+        }
+
+        public override void Exit()
+        {
+            Logic.GameScenesManager.OnSceneLoadComplete -= OnSceneLoadComplete;
+        }
+
+        private void OnSceneLoadComplete(GameSceneData sceneData)
+        {
+            Logic.LoadedSceneData = sceneData;
+            GoTo<GameLogicOnLevelLoadState>();
+        }
+    }
+
+    /// <summary>
+    /// The scene has loaded: a game level gets the game screen and its level (restored from the scene's save when
+    /// there is one); the global world shows its map.
+    /// </summary>
+    public class GameLogicOnLevelLoadState : GameLogicBaseState
+    {
+        public override void Enter()
+        {
+            var sceneData = Logic.LoadedSceneData;
+            if (sceneData.SceneType != GameSceneType.GameLevel)
+            {
+                GoTo<GameLogicGlobalMapState>();
+                return;
+            }
+
+            SceneSaveModel sceneSaveModel = null;
+            var saveModel = Logic.SaveLoadManager.GetCurrentSaveModel();
+            if (saveModel != null && saveModel.AllScenesSaveModel != null)
+            {
+                saveModel.AllScenesSaveModel.ScenesData.TryGetValue(sceneData.SceneName, out sceneSaveModel);
+            }
+
+            GameManager.DisplayManager.InitializeGameMenu();
+            Logic.LevelManager.LoadLevel(sceneData, sceneSaveModel);
+            GoTo<GameLogicLocalLevelState>();
+        }
+    }
+
+    /// <summary>
+    /// The player is in a game level.
+    /// </summary>
+    public class GameLogicLocalLevelState : GameLogicBaseState
+    {
+        public override void Enter()
+        {
+            GameManager.DisplayManager.HideLoader();
+            Debug.Log("Game logic: level " + Logic.LoadedSceneData.SceneName);
+        }
+    }
+
+    /// <summary>
+    /// The player is on the global map, between places.
+    /// </summary>
+    public class GameLogicGlobalMapState : GameLogicBaseState
+    {
+        public override void Enter()
+        {
+            GameManager.DisplayManager.HideLoader();
+            Debug.Log("Game logic: global map");
         }
     }
 }

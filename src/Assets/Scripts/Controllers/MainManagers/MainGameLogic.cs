@@ -19,6 +19,9 @@ namespace Controllers.MainManagers
         }
         public World.GlobalWorldScripts.GlobalWorldController GlobalWorldController { get; private set; }
 
+        // The data of the scene of the game world that loaded last.
+        public GameSceneData LoadedSceneData { get; set; }
+
         // Set while the player has paused the loading from the loading-pause screen.
         public bool LoadingPaused { get; private set; }
 
@@ -79,6 +82,7 @@ namespace Controllers.MainManagers
         public void LoadNewScene(string sceneName)
         {
             GameScenesManager.LoadLevelOnAsync(sceneName);
+            StateMachine.GoTo<GameLogicWaitForLoadingSceneState>();
         }
 
         /// <summary>
