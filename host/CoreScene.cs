@@ -41,6 +41,14 @@ namespace Host
                 adPlayer.AddComponent(dontDestroyType);
             }
 
+            // The global map view of the Core scene, found by the global world controller before any level loads.
+            var mapViewPrefab = Resources.Load<GameObject>("Prefabs/Scenes/GlobalMapView");
+            if (mapViewPrefab != null)
+            {
+                var mapView = UnityEngine.Object.Instantiate(mapViewPrefab);
+                mapView.AddComponent(dontDestroyType);
+            }
+
             var gameManagerType = GameType(GameManagerTypeName);
             if (gameManagerType == null)
             {

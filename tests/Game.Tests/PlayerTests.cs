@@ -1,6 +1,8 @@
 using System.Linq;
 using Controllers;
+using Controllers.GameScenesManagement;
 using Controllers.InventoryData;
+using Controllers.World.Base;
 using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
@@ -8,6 +10,7 @@ using Controllers.MainManagers.ModelViewEvent;
 using Controllers.Map;
 using Models;
 using Models.PlayerStats;
+using UI.GameUi;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -226,6 +229,39 @@ namespace Game.Tests
             reload.ManualUpdate(0.2f);
             reload.ManualUpdate(5f);
             Assert.Equal(1, reloads);
+        }
+
+        [Fact]
+        public void ALevelLoadedOnTheGameScreenCreatesThePlayerWhoseQuickSlotsShowItsInventory()
+        {
+            // a new game's player in the global world of the Core scene; the game screen opens before the level loads
+            GameStart.ToMainMenu();
+            var logic = GameManager.Instance.DataManager.MainGameLogic;
+            logic.GlobalWorldController.Initialize();
+            logic.GlobalWorldController.PlayerController.SetNewGameData();
+            GameManager.Instance.DisplayManager.InitializeGameMenu();
+            var screen = Assert.IsType<GamePlayScreenView>(GameManager.Instance.DisplayManager.GetCurrentScreenView());
+
+            // every shipped game level asks for its terrain, which is scene content that does not exist here
+            logic.LevelManager.LoadLevel(new GameSceneData(new JSONObject("{\"SceneName\":\"MainIsland\",\"SceneType\":\"GameLevel\",\"LevelContents\":{}}")), null);
+            var player = logic.LevelManager.Player;
+            Assert.True(player.Initialized);
+            Assert.Same(logic.GlobalWorldController.PlayerController, player.GlobalPlayer);
+
+            // the player's view ran the screen's InitializeAfterPlayerVC: its panels are open and hidden, the HUD is in its simple mode
+            Assert.Same(screen, player.PlayerUiController.GameScreenView);
+            Assert.False(screen.PlayerInventoryInteractionPanel.IsShowing || screen.CraftPanel.IsShowing || screen.MapPanel.IsShowing);
+            Assert.True(screen.StatsView.IsEnabled() && screen.ActionButtons.IsEnabled() && screen.QuickSlotsPanel.gameObject.activeSelf);
+            Assert.False(screen.WeaponViewHud.IsEnabled() || screen.ConstructionButtons.IsEnabled() || screen.CarControlPanel.IsShowing);
+
+            // the quick slots show the new game's knife and five water bottles, and follow the inventory when it changes
+            var slots = screen.QuickSlotsPanel.QuickSlots;
+            Assert.Equal(5, slots.Count);
+            Assert.Equal("knife", slots[0].ItemIcon.spriteName);
+            Assert.Equal("5", slots[1].ItemAmountLabel.text);
+            Assert.False(slots[2].ItemIcon.enabled);
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(1).SetItem(ItemHolder.ItemHolderNull);
+            Assert.False(slots[1].ItemIcon.enabled);
         }
     }
 }

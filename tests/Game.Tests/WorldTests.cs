@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Controllers;
 using Controllers.GameScenesManagement;
+using Controllers.GlobalMapViewScripts;
 using Controllers.MainManagers;
 using Controllers.World;
 using Controllers.World.Airplanes;
@@ -19,8 +20,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The world's jobs that run without a level's terrain or player: the level manager the game created loads an empty
-    // level (no terrain, no player), which builds its object pool, environment and game clock as for a real one;
+    // The world's jobs that run without a level's terrain: the level manager the game created loads an empty level (no
+    // terrain) after the global world and the game screen, as the game does, which builds its object pool, environment and
+    // the player, on the global world's game clock;
     // the level's scene objects (sky, passing airplane, radio tower) are placed from their prefabs, since a scene loads empty.
     public class WorldTests
     {
@@ -31,7 +33,11 @@ namespace Game.Tests
             {
                 Object.Instantiate(Resources.Load<GameObject>(scenePrefab));
             }
-            var level = GameManager.Instance.DataManager.MainGameLogic.LevelManager;
+            var logic = GameManager.Instance.DataManager.MainGameLogic;
+            logic.GlobalWorldController.Initialize();
+            logic.GlobalWorldController.PlayerController.SetNewGameData();
+            GameManager.Instance.DisplayManager.InitializeGameMenu();
+            var level = logic.LevelManager;
             level.LoadLevel(new GameSceneData(new JSONObject("{\"SceneName\":\"TestLevel\",\"LevelContents\":" + levelContents + "}")), null);
             return level;
         }
@@ -318,6 +324,34 @@ namespace Game.Tests
             Assert.False(partial.GetComponent<RadioTowerController>().WorkState);
             Assert.True(partial.transform.Find("Antenna/Repaired").gameObject.activeSelf);
             Assert.True(partial.transform.Find("Generator/Broken").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ANewGameBuildsTheGlobalWorldOnTheCoreScenesMapAndLoadsThePlayersIsland()
+        {
+            GameStart.ToMainMenu();
+            var logic = GameManager.Instance.DataManager.MainGameLogic;
+            var world = logic.GlobalWorldController;
+
+            // the world takes the Core scene's map view: the player's marker and each static place of the scenes data, the map hidden
+            world.Initialize();
+            var map = Object.FindObjectOfType<GlobalMapView>();
+            Assert.Same(map, world.GlobalMapView);
+            Assert.NotNull(map.MapRoot.GetComponentInChildren<GlobalMapPlayerView>(true));
+            var places = map.MapRoot.GetComponentsInChildren<GlobalMapPlaceView>(true).Select(view => view.GetDataModel().PlaceData.SceneName);
+            Assert.Equal(new[] { "MainIsland", "PlayerBaseIsland", "PlayerBigIsland" }, places.OrderBy(name => name));
+            Assert.False(map.MapRoot.activeSelf);
+            Assert.Equal("DontDestroyOnLoad", map.gameObject.scene.name);
+
+            // a cleared save is a new game: the player starts on the big island at the shipped position, and the logic waits for its scene
+            var saves = logic.SaveLoadManager;
+            saves.ClearSaveModel();
+            world.LoadWorldState(saves.GetInitialSavedGameData());
+            Assert.Equal("PlayerBigIsland", world.PlayerController.CurrentPlaceOnGlobalMap.PlaceData.SceneName);
+            Assert.Equal(new Vector3(0, 6, 0), world.PlayerController.LocalPosition);
+            Assert.Equal(1, GameTimeController.Instance.GetCurrentGameDay());
+            Assert.IsType<GameLogicWaitForLoadingSceneState>(logic.StateMachine.CurrentState);
+            Assert.NotNull(logic.GameScenesManager.LoadingAsyncOperation);
         }
     }
 }

@@ -15,8 +15,8 @@ namespace Controllers.World
 
         public void Initialize(GameSceneData levelData)
         {
-            GameTimeController = gameObject.AddComponent<GameTimeController>();
-            GameTimeController.Initialize();
+            // the game clock belongs to the global world, which ticks it
+            GameTimeController = GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController.GameTimeController;
             GameTimeController.OnNewDayStartAction += OnNewDayStart;
 
             AmbientSoundManager = gameObject.AddComponent<WorldAmbientSoundsManager>();
@@ -38,7 +38,6 @@ namespace Controllers.World
 
             // Manual Updates
             var deltaTime = Time.deltaTime;
-            GameTimeController.ManualUpdate(deltaTime);
             AmbientSoundManager.ManualUpdate(deltaTime);
 
             if (NatureEnvironmentController != null)

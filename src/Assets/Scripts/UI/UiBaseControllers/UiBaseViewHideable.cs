@@ -7,7 +7,10 @@ namespace UI.UiBaseControllers
     {
         protected override void OnOpen()
         {
-            Show();
+            if (IsShowing)
+            {
+                Show();
+            }
         }
 
         public void Show()
