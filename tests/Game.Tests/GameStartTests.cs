@@ -56,5 +56,45 @@ namespace Game.Tests
             Assert.Equal("GameIntroScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.True(GameManager.Instance != null && DisplayManager.Instance != null);
         }
-    }
+    
+        [Fact]
+        public void ANewGameFromTheMainMenuPlaysTheIntroAndBringsThePlayerToTheStartIsland()
+        {
+            var mainMenu = GameStart.ToMainMenu();
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> placeSceneContent = (scene, mode) =>
+            {
+                // A scene loads empty: the test places what the scene would hold.
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(scene.name == "GameIntroScene" ? "Prefabs/Scenes/GameIntroScene" : "Prefabs/Scenes/IslandTerrain"));
+            };
+            Application.logMessageReceived += onLog;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += placeSceneContent;
+            try
+            {
+                mainMenu.MenuButtonsPanel.NewGameButton.GetComponent<UIEventListener>().onClick(mainMenu.MenuButtonsPanel.NewGameButton);
+                var confirm = (UiConfirmDialogView)mainMenu.OpenedDialogViews[0];
+                UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
+
+                var logic = GameManager.Instance.DataManager.MainGameLogic;
+                for (int frame = 0; frame < 8000 && !(logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
+                {
+                    Engine.RunFrame();
+                }
+                Engine.RunFrames(5);
+
+                Assert.Equal("PlayerBigIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                Assert.IsType<Controllers.MainManagers.GameLogicLocalLevelState>(logic.StateMachine.CurrentState);
+                Assert.NotNull(logic.LevelManager.Player);
+                Assert.IsType<UI.GameUi.GamePlayScreenView>(DisplayManager.Instance.GetCurrentScreenView());
+                Assert.Equal(5, logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.GetAmountResourceByName("water_bottle"));
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= placeSceneContent;
+            }
+        }
+}
 }

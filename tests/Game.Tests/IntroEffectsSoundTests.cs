@@ -92,16 +92,14 @@ namespace Game.Tests
                 UIEventListener.Get(skip.SkipButton).onClick(skip.SkipButton);
                 Assert.False(skip.SkipButton.activeSelf);
             }
+            Assert.False(intro.transform.Find("PlayerCameraInsideTerminalEvent/Camera").GetComponent<Camera>().enabled);
+            Assert.False(scene.StartEventById("NoSuchEvent"));
             Engine.RunFrames(300);
 
             Assert.Equal(MainEvents, skipped);
             Assert.Single(log, NewGameRequested);
-            Assert.False(intro.transform.Find("PlayerCameraInsideTerminalEvent/Camera").GetComponent<Camera>().enabled);
-            Assert.False(scene.StartEventById("NoSuchEvent"));
-
-            Object.Destroy(intro);
-            Engine.RunFrame();
-            Assert.True(skip == null);
+            // The hand-over leads to the start island: its scene replaces the intro's, skip sign included.
+            Assert.True(intro == null && skip == null);
         }
 
         [Fact]

@@ -30,7 +30,17 @@ namespace UnityEngine.StandIn
             FrameCount++;
             var actions = FrameActions.ToList();
             FrameActions.Clear();
-            foreach (var a in actions) a();
+            foreach (var a in actions)
+            {
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             foreach (var b in LiveBehaviours()) if (!b.Started && b.isActiveAndEnabled) { b.Started = true; Messages.Call(b, "Start"); }
             foreach (var b in LiveBehaviours()) if (b.Started && b.isActiveAndEnabled) Messages.Call(b, "FixedUpdate");
             foreach (var b in LiveBehaviours()) if (b.Started && b.isActiveAndEnabled) Messages.Call(b, "Update");

@@ -145,6 +145,9 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetScenes()
         {
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
             Loaded.Clear();
             _active = new Scene("Core", 0);
             Loaded.Add(_active);

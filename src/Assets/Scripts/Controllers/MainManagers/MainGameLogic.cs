@@ -59,15 +59,33 @@ namespace Controllers.MainManagers
             return true;
         }
 
+        /// <summary>
+        /// Goes on with the loading paused from the loading-pause screen; once the main menu is open, goes on into the
+        /// game world with the saved game.
+        /// </summary>
         public void ContinueLoadingGame()
         {
+            var initialization = StateMachine.CurrentState as GameLogicInitializationState;
             LoadingPaused = false;
+            if (initialization != null && initialization.LoadingFinished)
+            {
+                EnterGameWorld();
+            }
         }
 
         public void StartNewGame()
         {
             Debug.Log("Game logic: new game requested");
             LoadingPaused = false;
+            EnterGameWorld();
+        }
+
+        // The global world takes the game's save (an empty one for a new game) and loads the scene where the player is.
+        private void EnterGameWorld()
+        {
+            var saveModel = SaveLoadManager.GetCurrentSaveModel() ?? SaveLoadManager.GetInitialSavedGameData();
+            GlobalWorldController.Initialize();
+            GlobalWorldController.LoadWorldState(saveModel);
         }
 
         /// <summary>
