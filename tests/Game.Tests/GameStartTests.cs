@@ -14,7 +14,7 @@ namespace Game.Tests
 {
     // Starts the game as the host does: the Core scene's root objects, then frames until the main menu is open.
     // keepData starts it again in the data folder of the previous start (its PlayerPrefs and saves).
-    public static class GameStart
+    public static partial class GameStart
     {
         public static UiMainMenuScreenView ToMainMenu(bool keepData = false)
         {
@@ -33,6 +33,35 @@ namespace Game.Tests
             }
 
             return DisplayManager.Instance.GetCurrentScreenView() as UiMainMenuScreenView;
+        }
+    }
+
+    public static partial class GameStart
+    {
+        // A scene loads empty: what a scene would hold is placed from a prefab when it loads (the intro's contents, or
+        // a terrain for an island).
+        public static void PlaceSceneContents()
+        {
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(scene.name == "GameIntroScene" ? "Prefabs/Scenes/GameIntroScene" : "Prefabs/Scenes/IslandTerrain"));
+        }
+
+        // A new game from the main menu: New Game, confirm, the intro, then the start island with the player.
+        public static Controllers.MainManagers.MainGameLogic ToStartIsland()
+        {
+            var mainMenu = ToMainMenu();
+            PlaceSceneContents();
+            mainMenu.MenuButtonsPanel.NewGameButton.GetComponent<UIEventListener>().onClick(mainMenu.MenuButtonsPanel.NewGameButton);
+            var confirm = (UiConfirmDialogView)mainMenu.OpenedDialogViews[0];
+            UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
+
+            var logic = GameManager.Instance.DataManager.MainGameLogic;
+            for (int frame = 0; frame < 8000 && !(logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
+            {
+                Engine.RunFrame();
+            }
+            Engine.RunFrames(5);
+            return logic;
         }
     }
 
@@ -60,28 +89,12 @@ namespace Game.Tests
         [Fact]
         public void ANewGameFromTheMainMenuPlaysTheIntroAndBringsThePlayerToTheStartIsland()
         {
-            var mainMenu = GameStart.ToMainMenu();
             var errors = new System.Collections.Generic.List<string>();
             Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> placeSceneContent = (scene, mode) =>
-            {
-                // A scene loads empty: the test places what the scene would hold.
-                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(scene.name == "GameIntroScene" ? "Prefabs/Scenes/GameIntroScene" : "Prefabs/Scenes/IslandTerrain"));
-            };
             Application.logMessageReceived += onLog;
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += placeSceneContent;
             try
             {
-                mainMenu.MenuButtonsPanel.NewGameButton.GetComponent<UIEventListener>().onClick(mainMenu.MenuButtonsPanel.NewGameButton);
-                var confirm = (UiConfirmDialogView)mainMenu.OpenedDialogViews[0];
-                UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
-
-                var logic = GameManager.Instance.DataManager.MainGameLogic;
-                for (int frame = 0; frame < 8000 && !(logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
-                {
-                    Engine.RunFrame();
-                }
-                Engine.RunFrames(5);
+                var logic = GameStart.ToStartIsland();
 
                 Assert.Equal("PlayerBigIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                 Assert.IsType<Controllers.MainManagers.GameLogicLocalLevelState>(logic.StateMachine.CurrentState);
@@ -93,8 +106,7 @@ namespace Game.Tests
             finally
             {
                 Application.logMessageReceived -= onLog;
-                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= placeSceneContent;
             }
         }
-}
+    }
 }
