@@ -1,12 +1,17 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Controllers;
+using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.Map;
 using Controllers.World.Base;
 using Models;
 using Models.Items;
+using Models.PlayerItems.ItemControllers;
 using UI.GameUi.GameInventory;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -148,6 +153,209 @@ namespace Game.Tests
             Assert.Equal(65f, stats.Health.CurrentValue);
             stats.ItemUsed(FactoryManager.ItemBasePool.GetItem("medkit_small"));
             Assert.Equal(stats.Health.MaxValue, stats.Health.CurrentValue);
+        }
+    }
+
+    // The same jobs in the level: the player of the start island that a new game reaches, its game screen and the level's
+    // world items. Physics finds nothing, so what a raycast or a touch would reach is called as the engine would call it.
+    public class InventoryLevelTests
+    {
+        private static PlayerViewController ToStartIsland()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            // An empty scene has no ground: the player stands still as while a panel is open.
+            player.LockMovement(true);
+            return player;
+        }
+
+        private static PlayerInventory InventoryOf(PlayerViewController player)
+        {
+            return player.GlobalPlayer.InventoryController.PlayerInventory;
+        }
+
+        private static WorldItem[] WorldItems(string item)
+        {
+            return UnityEngine.Object.FindObjectsOfType<WorldItem>().Where(w => w.ItemType == item).OrderBy(w => w.ItemHolder.Amount).ToArray();
+        }
+
+        // The level's item creator puts an item into the world next to the player.
+        private static WorldItem PutNearPlayer(PlayerViewController player, string item, int amount)
+        {
+            var creator = GameManager.Instance.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator;
+            return creator.CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem(item, amount), player.CachedTransform.position, Vector3.zero);
+        }
+
+        // A click on a quick slot of the game screen, as NGUI delivers it.
+        private static void ClickQuickSlot(PlayerViewController player, int index)
+        {
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[index].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+        }
+
+        [Fact]
+        public void AWorldItemNextToThePlayerIsPickedUpWithTheGetItemButton()
+        {
+            var player = ToStartIsland();
+            var getItemButton = player.PlayerUiController.GameScreenView.ActionButtons.GetItemFromGroundButton;
+            var wood = PutNearPlayer(player, "wood", 7);
+
+            Engine.RunFrames(60);
+            Assert.Same(wood, player.WorldInteractionController.NearWorldItem);
+            Assert.True(getItemButton.activeSelf);
+            // The button does nothing while the player cannot move.
+            UIEventListener.Get(getItemButton).onClick(getItemButton);
+            Assert.Equal(0, InventoryOf(player).GetAmountResourceByName("wood"));
+
+            player.LockMovement(false);
+            UIEventListener.Get(getItemButton).onClick(getItemButton);
+            Assert.Equal(7, InventoryOf(player).GetAmountResourceByName("wood"));
+            Assert.False(wood.gameObject.activeSelf);
+            Assert.Null(player.WorldInteractionController.NearWorldItem);
+            Engine.RunFrame();
+            Assert.False(getItemButton.activeSelf);
+        }
+
+        [Fact]
+        public void AFullInventoryLeavesTheItemInTheWorldAndWhatDoesNotFitIsDroppedInStacks()
+        {
+            var player = ToStartIsland();
+            var inventory = InventoryOf(player);
+            while (inventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("knife", 1)))
+            {
+            }
+            var stone = PutNearPlayer(player, "stone", 5);
+            Engine.RunFrames(60);
+
+            player.WorldInteractionController.GetItemFromGroundButtonClicked();
+            Assert.Equal(0, inventory.GetAmountResourceByName("stone"));
+            Assert.True(stone.gameObject.activeSelf);
+            Assert.Equal(5, stone.ItemHolder.Amount);
+            Assert.Same(stone, player.WorldInteractionController.NearWorldItem);
+
+            // Loot that does not fit falls next to the player, a stack per full slot and one for the rest.
+            inventory.AddItemPackOrDropToTheGround("wood", 250);
+            Assert.Equal(new[] { 50, 100, 100 }, WorldItems("wood").Select(w => w.ItemHolder.Amount));
+        }
+
+        [Fact]
+        public void AnItemDroppedFromTheInventoryLiesInFrontOfThePlayerAndIsPooledOnceTakenBack()
+        {
+            var player = ToStartIsland();
+            var inventory = InventoryOf(player);
+            inventory.DropItemToTheGround(inventory.QuickSlots.GetItemHolderAtSlotIndex(1));
+            var dropped = Assert.Single(WorldItems("water_bottle"));
+            Assert.Equal(5, dropped.ItemHolder.Amount);
+            Assert.Equal(player.WorldInteractionController.CarryObjectPoint.transform.position, dropped.transform.position);
+
+            // Nothing, or an empty holder, is not dropped.
+            inventory.DropItemToTheGround(ItemHolder.ItemHolderNull);
+            inventory.DropItemToTheGround(FactoryManager.ItemHolderFactory.GetItem("knife", 0));
+            Assert.Empty(WorldItems("knife"));
+
+            // Picked up, the world object goes to the level's pool and the next one of its item that is dropped reuses it.
+            Engine.RunFrames(60);
+            player.WorldInteractionController.GetItemFromGroundButtonClicked();
+            Assert.False(dropped.gameObject.activeSelf);
+            inventory.DropItemToTheGround(FactoryManager.ItemHolderFactory.GetItem("water_bottle", 3));
+            Assert.Same(dropped, Assert.Single(WorldItems("water_bottle")));
+            Assert.Equal(3, dropped.ItemHolder.Amount);
+        }
+
+        [Fact]
+        public void AStackDroppedOnAFreeSlotOfTheBagIsSplitByTheAmountChosenInTheMoveToPanel()
+        {
+            var player = ToStartIsland();
+            var screen = player.PlayerUiController.GameScreenView;
+            var inventoryButton = screen.ModeButtons.InventoryButton;
+            UIEventListener.Get(inventoryButton).onClick(inventoryButton);
+
+            // NGUI sends OnDrop to the slot the dragged quick slot (5 bottles of water) is released on.
+            var bagSlot = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers[1];
+            bagSlot.gameObject.SendMessage("OnDrop", screen.QuickSlotsPanel.QuickSlots[1].gameObject);
+            var panel = Assert.IsType<MoveToInventoryPanel>(screen.OpenedPanelViews.Last());
+            panel.ScrollBar.value = 0.5f;
+            UIEventListener.Get(panel.OkButton).onClick(panel.OkButton);
+
+            var inventory = InventoryOf(player);
+            Assert.Equal(2, inventory.QuickSlots.GetItemHolderAtSlotIndex(1).Amount);
+            Assert.Equal("water_bottle", inventory.BagInventory.GetItemHolderAtSlotIndex(1).Item.Names[0]);
+            Assert.Equal(3, inventory.BagInventory.GetItemHolderAtSlotIndex(1).Amount);
+        }
+
+        [Fact]
+        public void EachKindOfItemSelectedInAQuickSlotTakesOverTheHandsWithItsController()
+        {
+            var player = ToStartIsland();
+            var equipment = player.PlayerEquipmentController;
+            var slot = InventoryOf(player).QuickSlots.GetInventorySlotAtIndex(2);
+            var controllers = new Dictionary<string, Type>
+            {
+                { "knife", typeof(MeleeItemController) }, { "metal_hatchet", typeof(MeleeItemController) },
+                { "colt", typeof(PistolItemController) }, { "ak47", typeof(RifleItemController) },
+                { "shotgun", typeof(ShotgunRifleController) }, { "sniper_rifle", typeof(SniperRifleController) },
+                { "rocket_launcher", typeof(RocketLauncherItemController) }, { "fishing_rod", typeof(RodItemController) },
+                { "garden_bed", typeof(GroundplacedItemController) },
+            };
+            foreach (var pair in controllers)
+            {
+                var item = FactoryManager.ItemHolderFactory.GetItem(pair.Key, 1);
+                slot.SetItem(item);
+                ClickQuickSlot(player, 2);
+                Assert.IsType(pair.Value, equipment.GetCurrentItemController());
+                Assert.Same(item, equipment.GetCurrentItemController().SelectedItem);
+            }
+
+            // A long tap on a world item takes it into the hands; the use button puts it down again.
+            var stone = PutNearPlayer(player, "stone", 2);
+            stone.ByLongTapUse();
+            Assert.IsType<GrabWorldItemController>(equipment.GetCurrentItemController());
+            Assert.Same(player.WorldInteractionController.InHandWorldObjectPoint.transform, stone.transform.parent);
+            player.WorldInteractionController.UseButtonClicked();
+            Assert.IsType<EmptyItemController>(equipment.GetCurrentItemController());
+            Assert.NotSame(player.WorldInteractionController.InHandWorldObjectPoint.transform, stone.transform.parent);
+        }
+
+        [Fact]
+        public void AnEmptyOrBrokenSlotLeavesTheHandsEmpty()
+        {
+            var player = ToStartIsland();
+            var equipment = player.PlayerEquipmentController;
+            var knife = InventoryOf(player).QuickSlots.GetItemHolderAtSlotIndex(0);
+
+            ClickQuickSlot(player, 0);
+            Assert.IsType<MeleeItemController>(equipment.GetCurrentItemController());
+            ClickQuickSlot(player, 4);
+            Assert.IsType<EmptyItemController>(equipment.GetCurrentItemController());
+
+            knife.Condition = 0f;
+            ClickQuickSlot(player, 0);
+            Assert.IsType<EmptyItemController>(equipment.GetCurrentItemController());
+        }
+
+        [Fact]
+        public void UsingAConsumableFromAQuickSlotFeedsThePlayerAndLowersItsAmountUntilTheSlotEmpties()
+        {
+            var player = ToStartIsland();
+            var stats = player.GlobalPlayer.PlayerStatsController.LiveStats;
+            var quickSlots = InventoryOf(player).QuickSlots;
+            quickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem("canned_food_fish", 2));
+            stats.Hunger.CurrentValue = 1000;
+
+            ClickQuickSlot(player, 2);
+            Assert.Equal(1600f, stats.Hunger.CurrentValue);
+            Assert.Equal(1, quickSlots.GetItemHolderAtSlotIndex(2).Amount);
+            Assert.IsType<EmptyItemController>(player.PlayerEquipmentController.GetCurrentItemController());
+
+            ClickQuickSlot(player, 2);
+            Assert.True(quickSlots.GetInventorySlotAtIndex(2).IsFree());
+
+            // Only what has a consume effect is used up, and nothing from an empty holder.
+            var knife = quickSlots.GetItemHolderAtSlotIndex(0);
+            var empty = FactoryManager.ItemHolderFactory.GetItem("water_bottle", 0);
+            Assert.False(player.PlayerEquipmentController.UseConsumableItem(knife));
+            Assert.False(player.PlayerEquipmentController.UseConsumableItem(empty));
+            Assert.Equal(1, knife.Amount);
+            Assert.Equal(0, empty.Amount);
         }
     }
 }

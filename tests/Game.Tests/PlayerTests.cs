@@ -3,6 +3,8 @@ using Controllers;
 using Controllers.GameScenesManagement;
 using Controllers.InventoryData;
 using Controllers.World.Base;
+using Controllers.Characters.PlayerControllers;
+using Models.PlayerItems;
 using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
@@ -262,6 +264,172 @@ namespace Game.Tests
             Assert.False(slots[2].ItemIcon.enabled);
             player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(1).SetItem(ItemHolder.ItemHolderNull);
             Assert.False(slots[1].ItemIcon.enabled);
+        }
+
+        // ---- the player on the start island -------------------------------------------------------------------------
+
+        private static PlayerViewController IslandPlayer()
+        {
+            return GameStart.ToStartIsland().LevelManager.Player;
+        }
+
+        // A quick slot clicked as NGUI calls its listener.
+        private static void ClickQuickSlot(PlayerViewController player, int index, ItemHolder item)
+        {
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(index).SetItem(item);
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[index].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+        }
+
+        private static Vector3 Flat(Vector3 v)
+        {
+            return new Vector3(v.x, 0f, v.z);
+        }
+
+        // One frame's move of the player: its horizontal part and its height.
+        private static (Vector3 flat, float dy) Step(PlayerViewController player)
+        {
+            var start = player.CachedTransform.position;
+            Engine.RunFrame();
+            var moved = player.CachedTransform.position - start;
+            return (Flat(moved), moved.y);
+        }
+
+        [Fact]
+        public void ThePlayerMovesTurnsAndJumpsOnItsInputCommands()
+        {
+            var player = IslandPlayer();
+            var movement = player.PlayerMovementController;
+
+            movement.OnPlayerMove(new Vector2(0f, 1f));
+            Assert.True(Vector3.Dot(Step(player).flat, player.CachedTransform.forward) > 0.01f);
+
+            movement.OnRotation(new Vector2(0.1f, 0f));
+            Step(player);
+            Assert.True(movement.RotationHorizontal > 1f);
+
+            float fall = Step(player).dy;
+            player.InputController.InputPlayerBinder.JumpButtonClicked(null);
+            Assert.True(Step(player).dy > fall);
+        }
+
+        [Fact]
+        public void ThePlayerGoesBackSlowlyStopsWithoutInputAndALockedPlayerNeitherMovesNorJumps()
+        {
+            var player = IslandPlayer();
+            var movement = player.PlayerMovementController;
+
+            movement.OnPlayerMove(new Vector2(0f, 0.05f));
+            float forward = Step(player).flat.magnitude;
+            movement.OnPlayerMove(new Vector2(0f, -0.05f));
+            Assert.Equal(forward * 0.1f, Step(player).flat.magnitude, 3);
+            // the keyboard, read after each move, reports nothing pressed: the player stands
+            Assert.Equal(0f, Step(player).flat.magnitude, 4);
+
+            player.LockMovement(true);
+            movement.OnPlayerMove(new Vector2(1f, 1f));
+            player.InputController.InputPlayerBinder.JumpButtonClicked(null);
+            Assert.False(movement.Jump);
+            Assert.Equal(0f, Step(player).flat.magnitude, 4);
+        }
+
+        [Fact]
+        public void APistolInHandShootsItsMagazineAndReloadsFromTheInventory()
+        {
+            var player = IslandPlayer();
+            var binder = player.InputController.InputPlayerBinder;
+            var colt = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem("colt");
+            ClickQuickSlot(player, 2, colt);
+            Assert.Same(colt, player.PlayerEquipmentController.GetCurrentItemController().SelectedItem);
+
+            player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("ammo_colt", 10);
+            binder.ReloadButtonClicked(null);
+            Engine.RunFrames(200);
+            Assert.Equal(7, colt.AmmoAmount);
+            Assert.Equal(3, player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName("ammo_colt"));
+
+            binder.AttackButtonPressed(null, true);
+            binder.AttackButtonPressed(null, false);
+            Engine.RunFrames(60);
+            Assert.Equal(6, colt.AmmoAmount);
+        }
+
+        [Fact]
+        public void EmptyHandsPunchAReloadNeedsAmmoAnEmptyMagazineRefusesAndARifleFiresWhileHeld()
+        {
+            var player = IslandPlayer();
+            var binder = player.InputController.InputPlayerBinder;
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            var equipment = player.PlayerEquipmentController;
+
+            // empty hands punch
+            binder.AttackButtonPressed(null, true);
+            Assert.Equal(HandsAnimationType.Attack, equipment.EmptyHands.LastAnimationType);
+
+            // a broken weapon is not taken in hand
+            var broken = FactoryManager.ItemHolderFactory.GetItem("colt");
+            broken.Condition = 0f;
+            ClickQuickSlot(player, 2, broken);
+            Assert.NotSame(broken, equipment.GetCurrentItemController().SelectedItem);
+
+            // without ammo in the inventory the reload is refused; an empty magazine refuses the attack
+            var ak47 = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem("ak47");
+            ClickQuickSlot(player, 3, ak47);
+            binder.ReloadButtonClicked(null);
+            binder.AttackButtonPressed(null, true);
+            Assert.Null(player.CurrentPlayerAction);
+            Assert.Equal(0, ak47.AmmoAmount);
+
+            // a reload takes what the inventory has, up to a full magazine
+            inventory.AddItem("ammo_ak47", 20);
+            binder.ReloadButtonClicked(null);
+            Engine.RunFrames(200);
+            Assert.Equal(20, ak47.AmmoAmount);
+            Assert.Equal(0, inventory.GetAmountResourceByName("ammo_ak47"));
+
+            // the automatic rifle fires while the button is held and stops when it is released
+            binder.AttackButtonPressed(null, true);
+            Engine.RunFrames(15);
+            binder.AttackButtonPressed(null, false);
+            Engine.RunFrames(30);
+            int left = ak47.AmmoAmount;
+            Assert.InRange(left, 10, 17);
+            Engine.RunFrames(30);
+            Assert.Equal(left, ak47.AmmoAmount);
+            Assert.Null(player.CurrentPlayerAction);
+
+            // a locked player does not attack
+            player.LockMovement(true);
+            binder.AttackButtonPressed(null, true);
+            Assert.Null(player.CurrentPlayerAction);
+        }
+
+        [Fact]
+        public void DeathDropsTheThingsInABagShowsTheDeadViewAndThePlayerComesBackAfterIt()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            var stats = player.GlobalPlayer.PlayerStatsController.LiveStats;
+            var bags = logic.GlobalWorldController.EntityManager.BackpacksManager.PlayerBags;
+            player.CachedTransform.position = new Vector3(40f, 0f, 30f);
+
+            player.MakeDamage(150f);
+            Assert.True(stats.IsDead && player.PlayerMovementController.Locked);
+            Assert.Equal("HUD_Death", player.PlayerUiController.GameScreenView.PreviousScreenMode);
+            Assert.Equal(0, player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName("water_bottle"));
+            Assert.Single(bags);
+
+            for (int frame = 0; frame < 300 && stats.IsDead; frame++)
+            {
+                Engine.RunFrame();
+            }
+
+            Assert.False(stats.IsDead);
+            Assert.Equal(100f, stats.Health.CurrentValue);
+            Assert.False(player.PlayerMovementController.Locked);
+            Assert.Equal(Flat(logic.LevelManager.GetDefaultSpawnPositionOnCurrentScene()), Flat(player.CachedTransform.position));
+            var screen = player.PlayerUiController.GameScreenView;
+            Assert.True(screen.StatsView.IsEnabled() && screen.QuickSlotsPanel.gameObject.activeSelf);
         }
     }
 }

@@ -353,5 +353,159 @@ namespace Game.Tests
             Assert.IsType<GameLogicWaitForLoadingSceneState>(logic.StateMachine.CurrentState);
             Assert.NotNull(logic.GameScenesManager.LoadingAsyncOperation);
         }
+        }
+
+    // The world's jobs in the level that a new game reaches (GameStart.ToStartIsland): travel between the places of the
+    // shipped ScenesData.json, mining a tree into the player's inventory and the bag the player leaves on death.
+    // The map's places are reached through the global world's travel manager, as the map's travel dialog calls it; the
+    // player's boat is its global model (the level's boat view holds nothing more for the travel).
+    public class WorldLevelTests
+    {
+        private static void Travel(MainGameLogic logic, Controllers.Map.GlobalBoatController boat, string sceneName, int fuel = 0)
+        {
+            var world = logic.GlobalWorldController;
+            world.GlobalTravelManager.StartTravel(world.GlobalMapPlaceManager.GetMapPlaceBySceneName(sceneName), boat, fuel);
+            Assert.IsType<GameLogicWaitForLoadingSceneState>(logic.StateMachine.CurrentState);
+            for (int frame = 0; frame < 100 && !(logic.StateMachine.CurrentState is GameLogicLocalLevelState); frame++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal(sceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        private static ResourceProducer LevelTree()
+        {
+            var zone = new GameObject("SpawnZone");
+            var placer = new ResourceProducerWorldPlacer { RootObject = zone, ProducerType = "tree", Position = new Vector3(2, 0, 2) };
+            placer.InitSaveModel();
+            placer.SpawnObject();
+            return zone.GetComponentInChildren<ResourceProducer>();
+        }
+
+        private static string[] IncomeTexts(Controllers.Characters.PlayerControllers.PlayerViewController player)
+        {
+            return player.PlayerUiController.GameScreenView.ResourceIncomeWidget.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
+        }
+
+        [Fact]
+        public void TravelToAnotherIslandAndBackRestoresTheIslandFromItsSave()
+        {
+            var logic = GameStart.ToStartIsland();
+            var bed = FactoryManager.ItemBasePool.GetItem("garden_bed");
+            logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(bed, new Vector3(3, 0, 4), Vector3.zero);
+            var boat = new Controllers.Map.GlobalBoatController(logic.GlobalWorldController);
+
+            // the other island loads as a level of its own; the player stands at its after-travel point
+            Travel(logic, boat, "PlayerBaseIsland");
+            var level = logic.LevelManager;
+            Assert.Equal("PlayerBaseIsland", level.SelectedScene.SceneName);
+            Assert.Empty(level.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems.Keys);
+            Assert.Equal(-450f, level.Player.CachedTransform.position.z, 1);
+
+            // back home the garden bed is there again, from the save made when the player left
+            Travel(logic, boat, "PlayerBigIsland");
+            var placed = Assert.Single(level.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems.Keys);
+            Assert.Equal(new Vector3(3, 0, 4), placed.transform.position);
+            Assert.Equal(-900f, level.Player.CachedTransform.position.z, 1);
+        }
+
+        [Fact]
+        public void TravelTakesItsFuelSavesBothIslandsAndTheTravelModeShowsTheMapBetweenPlaces()
+        {
+            var logic = GameStart.ToStartIsland();
+            var world = logic.GlobalWorldController;
+            var inventory = world.PlayerController.InventoryController.PlayerInventory;
+            inventory.AddItem("gasoline_cell", 3);
+            var boat = new Controllers.Map.GlobalBoatController(world);
+
+            // the fuel comes out of the player's gasoline cells; the boat goes along; the island left is saved
+            Travel(logic, boat, "PlayerBaseIsland", 2);
+            Assert.Equal(1, inventory.GetAmountResourceByName("gasoline_cell"));
+            Assert.Equal("PlayerBaseIsland", boat.CurrentPlaceOnGlobalMap.PlaceData.SceneName);
+            var saves = logic.SaveLoadManager.GetCurrentSaveModel();
+            Assert.Equal(new[] { "PlayerBigIsland" }, saves.AllScenesSaveModel.ScenesData.Keys);
+            Travel(logic, boat, "PlayerBigIsland");
+            Assert.Equal(new[] { "PlayerBaseIsland", "PlayerBigIsland" }, saves.AllScenesSaveModel.ScenesData.Keys.OrderBy(name => name));
+            Assert.Equal("PlayerBaseIsland", saves.GlobalWorldSaveModel.PlayerScene);
+
+            // the travel mode: the empty scene between places is no level; the map shows until the player enters a place
+            world.ShowTravelMode();
+            Engine.RunFrames(3);
+            Assert.IsType<GameLogicGlobalMapState>(logic.StateMachine.CurrentState);
+            Assert.True(world.GlobalMapView.MapRoot.activeSelf);
+            world.EnterToMapObject(world.GlobalMapPlaceManager.GetMapPlaceBySceneName("PlayerBigIsland"));
+            Assert.False(world.GlobalMapView.MapRoot.activeSelf);
+            Engine.RunFrames(3);
+            Assert.IsType<GameLogicLocalLevelState>(logic.StateMachine.CurrentState);
+        }
+
+        [Fact]
+        public void ThePlayersHatchetMinesATreeIntoTheInventoryAndOnlyAMiningToolDoes()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            var inventory = player.InventoryController.PlayerInventory;
+            var tree = LevelTree();
+            int wood = tree.Products[0].Value;
+
+            // a knife is no mining tool: the tree keeps its wood and the player is told
+            tree.Hit(FactoryManager.ItemBasePool.GetItem("knife"), 1f);
+            Assert.Equal(wood, tree.Products[0].Value);
+            Assert.Contains("wrong_mining_instrument", IncomeTexts(player));
+
+            // the hatchet mines twice a blow's size (16..24): all of the tree's 2..4 wood goes into the inventory at once
+            tree.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
+            Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
+            Assert.Contains("+" + wood, IncomeTexts(player));
+            Assert.Empty(tree.Products);
+
+            // an empty tree yields nothing more
+            tree.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
+            Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
+            Assert.Contains("ui-empty_resource", IncomeTexts(player));
+        }
+
+        [Fact]
+        public void ADeadPlayersBagHoldsTheInventoryUntilLootedOrAnHourHasPassed()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            var inventory = player.InventoryController.PlayerInventory;
+            var bags = logic.GlobalWorldController.EntityManager.BackpacksManager;
+
+            // on death the inventory goes into a bag left in the level and in the world's save
+            player.MakeDamage(10000f);
+            Engine.RunFrame();
+            Assert.Equal(0, inventory.GetAmountResourceByName("water_bottle"));
+            var bag = Object.FindObjectOfType<BackpackSceneView>();
+            Assert.NotNull(bag);
+            Assert.Single(Assert.Single(logic.GlobalWorldController.GetSaveModel().PlayerBags).SavedItems, item => item.BuildItemHolder().Item.Names[0] == "water_bottle");
+
+            // looting it gives everything back and the bag is gone
+            bag.Use(player);
+            Engine.RunFrame();
+            Assert.Equal(5, inventory.GetAmountResourceByName("water_bottle"));
+            Assert.Empty(bags.PlayerBags);
+            Assert.Null(Object.FindObjectOfType<BackpackSceneView>());
+
+            // a bag nobody loots goes after an hour of the world's time
+            logic.RespawnPlayerAfterDeath();
+            player.MakeDamage(10000f);
+            Engine.RunFrame();
+            Assert.Single(bags.PlayerBags);
+            Time.timeScale = 600f;
+            try
+            {
+                Engine.RunFrames(170);
+                Assert.Single(bags.PlayerBags);
+                Engine.RunFrames(15);
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
+            Assert.Empty(bags.PlayerBags);
+            Assert.Null(Object.FindObjectOfType<BackpackSceneView>());
+        }
     }
 }

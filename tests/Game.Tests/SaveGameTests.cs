@@ -1,0 +1,111 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Controllers;
+using Controllers.InventoryData;
+using Models;
+using Tools.WorkWithFiles;
+using UI.GameUi;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SaveGameTests
+    {
+        private static Controllers.MainManagers.MainGameLogic Logic { get { return GameManager.Instance.DataManager.MainGameLogic; } }
+
+        // The in-game options' Save button, opened from the game screen's options button.
+        private static void SaveFromTheInGameOptions()
+        {
+            var screen = (GamePlayScreenView)DisplayManager.Instance.GetCurrentScreenView();
+            UIEventListener.Get(screen.OptionsButton).onClick(screen.OptionsButton);
+            var options = (UI.GameUi.GameDialogs.UiIngameOptionsView)screen.OpenedDialogViews.Last();
+            UIEventListener.Get(options.SaveButton).onClick(options.SaveButton);
+        }
+
+        // Continue on the main menu of a later start in the same data folder; frames until the player is on a level.
+        private static void ContinueFromTheMainMenu()
+        {
+            var mainMenu = GameStart.ToMainMenu(keepData: true);
+            GameStart.PlaceSceneContents();
+            var continueButton = mainMenu.MenuButtonsPanel.ContinueGameButton;
+            UIEventListener.Get(continueButton).onClick(continueButton);
+            for (int frame = 0; frame < 8000 && !(Logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
+            {
+                Engine.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void TheInGameSaveButtonWritesTheGameAndContinueOnALaterStartRestoresIt()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            player.CachedTransform.position = new Vector3(12f, 3f, -7f);
+            player.GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue = 42f;
+            logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.BagInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 7);
+            logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem("garden_bed"), new Vector3(5f, 0f, 5f), Vector3.zero);
+
+            Engine.RunFrame();
+            SaveFromTheInGameOptions();
+            var savedPosition = player.CachedTransform.position;
+
+            // The save lies in the local user kept in PlayerPrefs under Application.persistentDataPath, compressed and encrypted.
+            var prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
+            var saveData = JsonNode.Parse(prefs["local_user_data"].GetValue<string>())["SaveData"].GetValue<string>();
+            Assert.Contains("\"garden_bed\"", AES.Decrypt(Tools.StringCompression.Decompress(saveData), ""));
+
+            ContinueFromTheMainMenu();
+
+            Assert.Equal("PlayerBigIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            var restored = Logic.LevelManager.Player;
+            // Physics finds no ground: the restored player falls from the saved spot during the frame that restores it.
+            Assert.Equal(new Vector2(savedPosition.x, savedPosition.z), new Vector2(restored.CachedTransform.position.x, restored.CachedTransform.position.z));
+            Assert.InRange(restored.CachedTransform.position.y, savedPosition.y - 0.5f, savedPosition.y);
+            Assert.Equal(42f, restored.GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue, 0);
+            var inventory = Logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory;
+            Assert.Equal(7, inventory.GetAmountResourceByName("wood"));
+            Assert.Equal(5, inventory.GetAmountResourceByName("water_bottle"));
+            var placed = Assert.Single(Logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems.Keys);
+            Assert.Equal(new Vector3(5f, 0f, 5f), placed.transform.position);
+        }
+
+        [Fact]
+        public void ContinueWithoutASaveStartsANewWorldAndACorruptSaveStopsTheLoading()
+        {
+            ContinueFromTheMainMenu();
+            Assert.Equal("PlayerBigIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(5, Logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.GetAmountResourceByName("water_bottle"));
+
+            var mainMenu = GameStart.ToMainMenu();
+            GameManager.Instance.DataManager.NetworkPart.NetworkApi.User.SaveData = "not a save";
+            var continueButton = mainMenu.MenuButtonsPanel.ContinueGameButton;
+            Assert.Throws<InvalidDataException>(() => UIEventListener.Get(continueButton).onClick(continueButton));
+            Assert.IsType<Controllers.MainManagers.GameLogicInitializationState>(Logic.StateMachine.CurrentState);
+        }
+
+        [Fact]
+        public void ALegacySaveIsConvertedOnceIntoThePlayersInbox()
+        {
+            var logic = GameStart.ToStartIsland();
+            var legacySave = "{\"Slots\":[{\"ItemName\":\"wood\",\"Amount\":30,},{\"ItemName\":\"fuel_cell\",\"Amount\":2,},"
+                + "{\"ItemName\":\"gas_can_medium\",\"Amount\":1,}],\"Constructions\":[{\"BaseItemName\":\"garden_bed\"}]}";
+            var legacyUser = new JSONObject();
+            legacyUser.AddField("SaveData", AES.Encrypt(legacySave, "LEGACY_SAVE_KEY_PLACEHOLDER"));
+            logic.GameManager.DataManager.NetworkPart.NetworkApi.LocalUserDataLegacy = legacyUser.ToString();
+
+            var dialog = (UI.GameUi.GameDialogs.ConvertLegacySaveDialog.ConvertLegacySaveDialog)DisplayManager.Instance.ShowDialogView("ConvertLegacySaveDialog");
+            var again = (UI.GameUi.GameDialogs.ConvertLegacySaveDialog.ConvertLegacySaveDialog)DisplayManager.Instance.ShowDialogView("ConvertLegacySaveDialog");
+
+            var inbox = logic.GlobalWorldController.PlayerController.InboxController.GetInventory();
+            Assert.Equal(30, inbox.GetAmountResourceByName("wood"));
+            Assert.Equal(22, inbox.GetAmountResourceByName("gasoline_cell"));
+            Assert.Equal(1, inbox.GetAmountResourceByName("garden_bed"));
+            Assert.Equal(3, dialog.ListViewContainer.childCount);
+            Assert.Equal(0, again.ListViewContainer.childCount);
+            Assert.Contains("AlreadyConverted3.0.3", logic.GameManager.DataManager.NetworkPart.NetworkApi.LocalUserDataLegacy);
+        }
+    }
+}
