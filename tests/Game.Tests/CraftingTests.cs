@@ -174,4 +174,93 @@ namespace Game.Tests
             Assert.Equal(0, Money.GetMoneyAmount());
         }
     }
+
+    // The furnace, the campfire and the repairbench, placed on the start island by the level's constructions manager.
+    public class ProcessingAndRepairTests
+    {
+        private static T Place<T>(string item) where T : Component
+        {
+            return Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
+                FactoryManager.ItemBasePool.GetItem(item), Vector3.zero, Vector3.zero).GetComponent<T>();
+        }
+
+        private static void Frames(float seconds)
+        {
+            for (float t = 0; t < seconds; t += Time.deltaTime)
+            {
+                Engine.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void AFurnaceWithWoodSmeltsTwoOresIntoAMetalFragmentAfterItsConversionTime()
+        {
+            GameStart.ToStartIsland();
+            var furnace = Place<FurnaceInteractive>("furnace");
+            InventoryController.Add(furnace.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", 2));
+            InventoryController.Add(furnace.SourceInventory, FactoryManager.ItemHolderFactory.GetItem("metal_ore", 3));
+
+            furnace.StartAction();
+            Assert.True(furnace.GetWorkStatus().OnProgress && furnace.SmokeParticles.isPlaying);
+            Assert.Equal(1, furnace.SourceInventory.GetAmountResourceByName("metal_ore"));
+            Frames(29.5f);
+            Assert.Equal(0, furnace.DestinationInventory.GetAmountResourceByName("metal_fragment"));
+            Frames(1f);
+            Assert.Equal(1, furnace.DestinationInventory.GetAmountResourceByName("metal_fragment"));
+            Assert.Equal(1, furnace.SourceInventory.GetAmountResourceByName("metal_ore"));
+
+            // the second wood is burnt at 40 seconds: the furnace goes out
+            Frames(10f);
+            Assert.False(furnace.GetWorkStatus().OnProgress || furnace.LightGameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ACampfireBurnsEachWoodForTwentySecondsAndDoesNotLightWithoutWood()
+        {
+            GameStart.ToStartIsland();
+            var campfire = Place<FireplaceInteractive>("campfire");
+            campfire.StartAction();
+            Assert.False(campfire.GetWorkStatus().OnProgress);
+
+            InventoryController.Add(campfire.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", 2));
+            campfire.StartAction();
+            Assert.True(campfire.GetWorkStatus().OnProgress && campfire.LightGameObject.activeSelf);
+            Assert.Equal(1, campfire.FuelInventory.GetAmountResourceByName("wood"));
+            Frames(20.5f);
+            Assert.Equal(0, campfire.FuelInventory.GetAmountResourceByName("wood"));
+            Assert.True(campfire.GetWorkStatus().OnProgress);
+            Frames(20f);
+            Assert.False(campfire.GetWorkStatus().OnProgress || campfire.SmokeParticles.isPlaying);
+        }
+
+        [Fact]
+        public void TheRepairbenchTakesItsCostFromThePlayersInventoryAndGivesTheItemBackWhole()
+        {
+            var logic = GameStart.ToStartIsland();
+            var inventory = logic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory;
+            var bench = Place<RepairbenchController>("repairbench");
+            InventoryController.Add(bench.SourceInventory, FactoryManager.ItemHolderFactory.GetItem("metal_hatchet", 1, 0.5f));
+            int wood = inventory.GetAmountResourceByName("wood"), metal = inventory.GetAmountResourceByName("metal_fragment");
+
+            // half worn: 90% of half the hatchet's recipe (5 wood, 3 metal fragments), at least one of each
+            inventory.AddItem("wood", 2);
+            bench.StartAction();
+            Assert.False(bench.GetWorkStatus().OnProgress);
+            Assert.Equal(1, bench.SourceInventory.GetAmountResourceByName("metal_hatchet"));
+            Assert.Equal(wood + 2, inventory.GetAmountResourceByName("wood"));
+
+            inventory.AddItem("metal_fragment", 1);
+            bench.StartAction();
+            Assert.True(bench.GetWorkStatus().OnProgress);
+            Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
+            Assert.Equal(metal, inventory.GetAmountResourceByName("metal_fragment"));
+            Assert.Equal(0, bench.SourceInventory.GetAmountResourceByName("metal_hatchet"));
+
+            Frames(119.5f);
+            Assert.Equal(0, bench.DestinationInventory.GetAmountResourceByName("metal_hatchet"));
+            Frames(1f);
+            Assert.Equal(1f, bench.DestinationInventory.GetItemHolderAtSlotIndex(0).Condition);
+            Assert.False(bench.GetWorkStatus().OnProgress);
+        }
+    }
 }

@@ -405,6 +405,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EveryFirearmSpendsItsMagazineAndReloadsFromTheInventoryButNotWithoutAmmo()
+        {
+            var player = IslandPlayer();
+            var binder = player.InputController.InputPlayerBinder;
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            var weapons = new[] { ("shotgun", "ammo_shotgun", 6), ("sniper_rifle", "ammo_sniper", 5), ("p90", "ammo_p90", 50), ("rg6", "ammo_rg6", 6), ("rocket_launcher", "rocket", 1) };
+            int slot = 2; // each weapon in the other of two quick slots, as a player switches weapons
+            foreach (var (name, ammo, max) in weapons)
+            {
+                var weapon = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem(name);
+                ClickQuickSlot(player, slot = 5 - slot, weapon);
+                Assert.Same(weapon, player.PlayerEquipmentController.GetCurrentItemController().SelectedItem);
+
+                // no ammo in the inventory: no reload
+                binder.ReloadButtonClicked(null);
+                Assert.Null(player.CurrentPlayerAction);
+
+                inventory.AddItem(ammo, max + 1);
+                binder.ReloadButtonClicked(null);
+                Engine.RunFrames(100);
+                Assert.Equal((name, max, 1), (name, weapon.AmmoAmount, inventory.GetAmountResourceByName(ammo)));
+
+                binder.AttackButtonPressed(null, true);
+                binder.AttackButtonPressed(null, false);
+                Engine.RunFrames(30);
+                Assert.Equal((name, max - 1), (name, weapon.AmmoAmount));
+            }
+        }
+
+        [Fact]
+        public void ABowShootsAnArrowFromTheInventoryAndWithoutArrowsDoesNotShoot()
+        {
+            var player = IslandPlayer();
+            var binder = player.InputController.InputPlayerBinder;
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            ClickQuickSlot(player, 2, FactoryManager.ItemHolderFactory.GetItem("bow"));
+
+            binder.AttackButtonPressed(null, true);
+            Assert.Null(player.CurrentPlayerAction);
+
+            inventory.AddItem("arrow", 3);
+            binder.AttackButtonPressed(null, true);
+            binder.AttackButtonPressed(null, false);
+            Engine.RunFrames(120);
+            Assert.Equal(2, inventory.GetAmountResourceByName("arrow"));
+            Assert.Null(player.CurrentPlayerAction);
+        }
+
+        [Fact]
         public void DeathDropsTheThingsInABagShowsTheDeadViewAndThePlayerComesBackAfterIt()
         {
             var logic = GameStart.ToStartIsland();

@@ -87,6 +87,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCloudSaveAnswersNotSignedInAndLeavesTheLocalSaveAsItIs()
+        {
+            var logic = GameStart.ToStartIsland();
+            SaveFromTheInGameOptions();
+            var prefsPath = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+            var localSave = File.ReadAllText(prefsPath);
+            var stats = logic.LevelManager.Player.GlobalPlayer.PlayerStatsController;
+            var startGameTime = stats.StartGameTime;
+
+            new GameObject("CloudSave").AddComponent<CloudSaveController>().Initialize(logic.GameManager);
+            var cloud = new GooglePlaySavedGamesController();
+            cloud.Initialize(logic.GameManager);
+            var answers = 0;
+            cloud.SaveGame(new SaveDataBundle("cloud"), success => answers++);
+            cloud.SaveGameWithSelection(new SaveDataBundle("cloud"), success => answers++);
+            cloud.LoadSavedGame(GooglePlayGames.PlayGamesPlatform.Instance.localUser, bundle => answers++);
+            GooglePlaySavedGamesController.OnSaveLoaded = null;
+
+            // Nobody is signed in: no slot is chosen, nothing is opened, read or committed, the play time is not counted off.
+            Assert.Equal(0, answers);
+            Assert.Equal(startGameTime, stats.StartGameTime);
+            Assert.Equal(localSave, File.ReadAllText(prefsPath));
+        }
+
+        [Fact]
         public void ALegacySaveIsConvertedOnceIntoThePlayersInbox()
         {
             var logic = GameStart.ToStartIsland();

@@ -38,6 +38,8 @@ namespace GooglePlayGames
 
         public BasicApi.Multiplayer.IRealTimeMultiplayerClient RealTime { get; } = new BasicApi.Multiplayer.RealTimeMultiplayerClient();
 
+        public BasicApi.SavedGame.ISavedGameClient SavedGame { get; } = new BasicApi.SavedGame.SavedGameClient();
+
         public void Authenticate(Action<bool> callback, bool silent)
         {
             localUser.Authenticate(callback);

@@ -202,7 +202,7 @@ namespace Controllers
                             DataManager.
                             MainGameLogic.
                             LevelManager.
-                            Player;
+                            Player.GlobalPlayer;
 
                         int elapsedTime = (int)(DateTime.Now.Subtract(player.PlayerStatsController.StartGameTime).TotalSeconds);
                         int playedTime = player.PlayerStatsController.TotalSecondsPlayed + elapsedTime;
