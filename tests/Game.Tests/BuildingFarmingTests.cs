@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Controllers;
+using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
 using Controllers.World;
+using Controllers.World.Base;
 using Controllers.World.BaseBuildings;
 using Controllers.World.Farming;
 using Models;
 using Models.Interactive;
+using Models.MapConstructions;
+using Models.PlayerItems.ItemControllers;
 using Models.SaveModels;
 using Models.SaveModels.NewSaveSystem.BaseBuilding;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
@@ -180,6 +184,103 @@ namespace Game.Tests
             Assert.Equal(100, money.GetMoneyAmount());
             Assert.Equal(3, bed.DestinationInventory.GetAmountResourceByName("wheat"));
             Assert.Equal(Vector3.one, bed.PlantPlaces[2].transform.GetChild(0).localScale);
+        }
+
+        // The plan in hand sets the coop down on the attack button (the box cast for other buildings finds nothing); each
+        // hammer hit (the hit a melee raycast would deliver) takes a tenth of the build resources from the inventory, or
+        // what the inventory has, and the last one finishes the building. Other tools build nothing.
+        [Fact]
+        public void AChickenCoopPlanInHandIsSetDownAndHammerHitsBuildItFromTheInventory()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            InHand(player, "chicken_coop_plan");
+            Frames(1.1f); // the no-construction zones are checked a second after the start
+            player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
+            var coop = UnityEngine.Object.FindObjectOfType<ChickenCoopController>().GetComponent<BaseBuilding>();
+            Assert.Equal(BaseBuilding.BaseBuildingState.Construction, coop.CurrentState);
+            Assert.Equal(0, inventory.GetAmountResourceByName("chicken_coop_plan"));
+
+            inventory.AddItem("wood", 26);
+            inventory.AddItem("metal_fragment", 10);
+            coop.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
+            Assert.Equal("12/40", coop.GetConstructionResourcesState()["wood"]);
+            for (int hit = 0; hit < 7; hit++)
+            {
+                coop.Hit(FactoryManager.ItemBasePool.GetItem("hammer"), 1f);
+            }
+            Assert.Equal(new Dictionary<string, string> { { "wood", "38/40" }, { "metal_fragment", "10/10" } }, coop.GetConstructionResourcesState());
+            Assert.Equal("38/40", player.PlayerUiController.GameScreenView.BaseBuildingStateInfoView.FirestRecipeItem.Title.text);
+            Assert.Equal(BaseBuilding.BaseBuildingState.Construction, coop.CurrentState);
+            Assert.Equal(0, inventory.GetAmountResourceByName("wood"));
+            Assert.Equal(3, inventory.GetAmountResourceByName("metal_fragment"));
+
+            inventory.AddItem("wood", 5);
+            coop.Hit(FactoryManager.ItemBasePool.GetItem("hammer"), 1f);
+            Assert.Equal(BaseBuilding.BaseBuildingState.Building, coop.CurrentState);
+            Assert.True(coop.BuildingRoot.activeSelf);
+            Assert.Equal(3, inventory.GetAmountResourceByName("wood"));
+        }
+
+        // ---- parts on a foundation (job 1) ------------------------------------------------------------------------
+        // Physics finds nothing: where the controller's raycast would reach the terrain or a placer, the test calls the
+        // construction manager's handler that the controller calls with that hit.
+
+        // An item taken in hand by a click on its quick slot, as NGUI calls the slot's listener.
+        private static void InHand(PlayerViewController player, string item)
+        {
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem(item));
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+        }
+
+        [Fact]
+        public void APartInHandIsBuiltOnTheFoundationsPlacersAndADestroyedPartDropsItsWood()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            var manager = logic.LevelManager.PlayerConstructionsManager.ConstructionManager;
+            InHand(player, "wood_foundation");
+            var inHand = Assert.IsType<ConstructionItemController>(player.PlayerEquipmentController.GetCurrentItemController());
+            var template = player.PlayerEquipmentController.EmptyHands.InstantiatedWeapon;
+            Assert.NotNull(template.GetComponent<ConstructionTemplate>());
+
+            var foundation = manager.PlaceConstructionObjectFromTemplate(template, inHand.SelectedItem.Item);
+            ConstructionObject Build(string part, ConstructionPartPlacer placer)
+            {
+                var item = FactoryManager.ItemBasePool.GetItem(part);
+                Assert.True(placer.CanPlaceHere(item.Construction.ConstructionDetailProperties.ConstructionTypeName));
+                return manager.PlaceConstructionObjectOnSelectedPlacer(placer, item, 90f);
+            }
+            var wall = Build("wood_wall", foundation.PartPlacers[0]);
+            Build("wood_door", foundation.PartPlacers[1]);
+            Build("wood_floor", foundation.PartPlacers[2]);
+            Assert.Equal(4, manager.Constructions.Count);
+            Assert.Same(wall, foundation.GetObjectInPlacerType("wall"));
+            Assert.Equal(new[] { "wood_foundation", "wood_wall", "wood_door", "wood_floor" }, manager.GetSerializedConstructionObjects().Select(m => m.BaseItemName));
+
+            wall.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1000f);
+            Assert.Equal(3, manager.Constructions.Count);
+            Assert.Null(foundation.PartPlacers[0].PlacedObject);
+            Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<WorldItem>().Where(w => w.ItemType == "wood").Sum(w => w.ItemHolder.Amount));
+        }
+
+        // A part needs its wood to be crafted; each placer takes only the parts its link names.
+        [Fact]
+        public void APartWithoutItsWoodIsRefusedAndAPlacerTakesOnlyItsLinkedParts()
+        {
+            var logic = GameStart.ToStartIsland();
+            var craft = logic.LevelManager.Player.GlobalPlayer.CraftController;
+            logic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("wood", 4);
+            craft.SetCraftableItem(craft.GetCraftableItems().First(c => c.Item.Names[0] == "wood_wall"));
+            Assert.Equal(CraftSettingsState.NotEnoughResources, craft.SettingsState);
+            Assert.False(craft.StartNewCraft());
+
+            var manager = logic.LevelManager.PlayerConstructionsManager.ConstructionManager;
+            var foundation = manager.PlaceConstructionObjectFromTemplate(new GameObject("Template"), FactoryManager.ItemBasePool.GetItem("wood_foundation"));
+            Assert.False(foundation.PartPlacers[2].CanPlaceHere("wall"));
+            Assert.False(foundation.PartPlacers[0].CanPlaceHere("ceiling"));
         }
     }
 }
