@@ -149,5 +149,64 @@ namespace Game.Tests
             Assert.False(music.isPlaying);
             Assert.Equal(1f, music.volume);
         }
+
+        // A sniper rifle in the player's hands, loaded, as the quick slot and the reload button put it there.
+        private static Controllers.Characters.PlayerControllers.PlayerViewController PlayerWithLoadedSniperRifle()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var rifle = Models.FactoryManager.ItemHolderFactory.GetItem("sniper_rifle");
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(rifle);
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+            player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("ammo_sniper", 5);
+            player.InputController.InputPlayerBinder.ReloadButtonClicked(null);
+            Engine.RunFrames(100);
+            return player;
+        }
+
+        [Fact]
+        public void AShotKicksTheCameraBackAndAHitOnThePlayerFadesTheDamageEffectInAndOut()
+        {
+            var player = PlayerWithLoadedSniperRifle();
+            var movement = player.PlayerMovementController;
+            float aim = movement.RotationVertical;
+
+            player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
+            player.InputController.InputPlayerBinder.AttackButtonPressed(null, false);
+            Engine.RunFrames(5);
+            Assert.NotEqual(0f, movement.KickbackVertical);
+            Engine.RunFrames(120);
+            Assert.Equal(0f, movement.KickbackVertical);
+            Assert.True(movement.RotationVertical > aim);
+
+            var fade = player.PlayerUiController.GameScreenView.UiScreenEffects.WidgetToFade;
+            player.MakeDamage(10f);
+            Engine.RunFrames(10);
+            Assert.InRange(fade.alpha, 0.01f, 0.6f);
+            Engine.RunFrames(300);
+            Assert.Equal(0f, fade.alpha);
+        }
+
+        [Fact]
+        public void TurningTheCameraCancelsTheKickbackAndAKilledPlayerTakesNoDamageEffect()
+        {
+            var player = PlayerWithLoadedSniperRifle();
+            var movement = player.PlayerMovementController;
+            player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
+            player.InputController.InputPlayerBinder.AttackButtonPressed(null, false);
+            Engine.RunFrames(5);
+
+            movement.OnRotation(new Vector2(0.5f, 0f));
+            Engine.RunFrame();
+            Assert.Equal(0f, movement.KickbackVertical);
+            Engine.RunFrames(3);
+            Assert.Equal(0f, movement.KickbackVertical);
+
+            var fade = player.PlayerUiController.GameScreenView.UiScreenEffects.WidgetToFade;
+            fade.alpha = 0f;
+            player.MakeDamage(1000f);
+            Engine.RunFrames(10);
+            Assert.Equal(0f, fade.alpha);
+        }
     }
 }

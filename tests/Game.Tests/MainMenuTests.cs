@@ -143,5 +143,24 @@ namespace Game.Tests
             Assert.Equal(0, Money.GetMoneyAmount());
             Assert.Empty(menu.OpenedDialogViews);
         }
+
+        [Fact]
+        public void TheShopOpenedFromTheGameScreenBuysAnAffordableItemIntoThePlayersInbox()
+        {
+            var logic = GameStart.ToStartIsland();
+            var screen = (UI.GameUi.GamePlayScreenView)DisplayManager.Instance.GetCurrentScreenView();
+            Money.WriteMoney(100, 100);
+            Click(screen.ActionButtons.ShopButton);
+            var shop = Assert.Single(screen.OpenedPanelViews.OfType<UiShopView>());
+
+            var knife = shop.GetComponentsInChildren<ShopSlotView>(true).Single(slot => slot.SlotItem.Names[0] == "knife");
+            Click(knife.gameObject);
+            Click(Child(shop.GetComponentInChildren<UiShopSelectedItemView>(), "Buy"));
+
+            Assert.Equal(80, Money.GetMoneyAmount());
+            Assert.Equal("80", shop.MoneyBalanceLabel.text);
+            Assert.Equal(1, logic.LevelManager.Player.GlobalPlayer.InboxController.GetInventory().GetAmountResourceByName("knife"));
+            Assert.Empty(screen.OpenedDialogViews);
+        }
     }
 }
