@@ -13,6 +13,7 @@ using Ai.SimpleNPC;
 using Controllers;
 using Controllers.Characters.Behaviours;
 using Controllers.Characters.LifeForm;
+using Controllers.Characters.PlayerControllers;
 using Controllers.MainManagers.EventBus;
 using Controllers.Target;
 using Controllers.World;
@@ -66,6 +67,11 @@ namespace Game.Tests
         {
             GameStart.ToMainMenu();
             new GameObject("Terrain").AddComponent<Terrain>();
+            return PlaceAnimal<T>(type, position);
+        }
+
+        private static T PlaceAnimal<T>(BasicLifeFormType type, Vector3 position) where T : BasicLifeForm
+        {
             var habitatObject = new GameObject("Habitat");
             habitatObject.AddComponent<NavigationZoneApi>();
             var habitat = habitatObject.AddComponent<BasicLifeFormsSpawnZone>();
@@ -353,6 +359,157 @@ namespace Game.Tests
             deer.OnObjectGetFromPull();
             Assert.True(deer.IsAlive());
             Assert.Equal(80f, deer.CurrentHp);
+        }
+
+        // On the start island: the level's player is the NPC's target; the hour is outside the harvest.
+        private static SimpleNpc SpawnNpcBy(PlayerViewController player, Vector3 offset, int seed)
+        {
+            var time = GameTimeController.Instance;
+            time.SetCurrentCycleTime(1200f * 9 / 24);
+            time.ManualUpdate(0f);
+            player.gameObject.AddComponent<ImTarget>(); // the target marker the NPC looks for (Initialize: FindObjectOfType<ImTarget>)
+            Random.InitState(seed);
+            var npc = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Npc/SimpleNpc")).GetComponent<SimpleNpc>();
+            npc.Initialize(GameManager.Instance, player.CachedTransform.position + offset);
+            npc.transform.LookAt(player.CachedTransform);
+            return npc;
+        }
+
+        [Fact]
+        public void AnNpcThatSeesThePlayerChasesAndHitsThem()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var stats = player.GlobalPlayer.PlayerStatsController.LiveStats;
+            var npc = SpawnNpcBy(player, new Vector3(0, 0, 10), 1);
+            var agent = npc.AiBrain.Agent;
+
+            Engine.RunFrames(20);
+            Assert.True(npc.Worry);
+            var attack = Assert.IsType<AttackPlayerJob>(agent.CurrentJob);
+            Assert.IsType<ChasePlayerJobAction>(attack.CurrentAction);
+            Assert.Equal(SimpleNpcAnimation.Run, npc.CurrentAnimationState);
+            Assert.True(Flat(npc.transform.position, player.CachedTransform.position) < 9f);
+
+            npc.transform.position = player.CachedTransform.position + new Vector3(0, 0, 1);
+            Engine.RunFrames(2);
+            Assert.IsType<AttackPlayerJobAction>(attack.CurrentAction);
+            float health = stats.Health.CurrentValue;
+            npc.HandsAttack(); // the attack animation's event
+            Assert.Equal(health - 5f, stats.Health.CurrentValue, 3);
+        }
+
+        [Fact]
+        public void AnNpcThatSeesThePlayerCarefullyWalksUpAndWatchesThem()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var npc = SpawnNpcBy(player, new Vector3(0, 0, 10), 2);
+            var agent = npc.AiBrain.Agent;
+
+            Engine.RunFrames(12);
+            var watch = Assert.IsType<CarefullyWatchOutJob>(agent.CurrentJob);
+            Assert.IsType<CarefullyGoToPlayerJobAction>(watch.CurrentAction);
+            Assert.Equal(SimpleNpcAnimation.Walk, npc.CurrentAnimationState);
+            Assert.False(npc.NeedUpdateWorry);
+            Assert.True(Flat(npc.transform.position, player.CachedTransform.position) < 9.8f);
+
+            npc.transform.position = player.CachedTransform.position + new Vector3(3, 0, 0);
+            Engine.RunFrames(2);
+            Assert.IsType<CarefullyWatchOnPlayerJobAction>(watch.CurrentAction);
+            Assert.Equal(SimpleNpcAnimation.Idle, npc.CurrentAnimationState);
+            var look = npc.transform.forward;
+            Assert.True(look.x < -0.5f && Mathf.Abs(look.z) < 0.01f);
+        }
+
+        // What the animal's spawn placer runs each frame once the level has its player. The stand-in's CharacterController is
+        // never grounded: the animal and the player are held on the terrain, where the physics would hold them.
+        private static void Lives(BasicLifeForm animal, int count)
+        {
+            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+            for (int i = 0; i < count; i++)
+            {
+                Engine.RunFrame();
+                foreach (var walker in new[] { animal.transform, player.CachedTransform })
+                {
+                    var position = walker.position;
+                    position.y = Terrain.activeTerrain.SampleHeight(position);
+                    walker.position = position;
+                }
+                animal.ManualUpdate(Time.deltaTime);
+            }
+        }
+
+        [Fact]
+        public void AWolfNearThePlayerPursuesAndBitesThemAndCanBeKilled()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var health = player.GlobalPlayer.PlayerStatsController.LiveStats.Health;
+            var wolf = PlaceAnimal<PredatorAnimal>(BasicLifeFormType.Wolf, player.CachedTransform.position + new Vector3(8, 0, 0));
+            EventBus.Instance.Subscribe(Topic.KilledByPlayer, this);
+
+            for (int i = 0; i < 300 && !(wolf.Behaviour.CurrentState is PredatorBehaviour.PredatorPursueState); i++)
+            {
+                Lives(wolf, 1);
+            }
+            Assert.IsType<PredatorBehaviour.PredatorPursueState>(wolf.Behaviour.CurrentState);
+            Assert.Equal(6.5f, wolf.NavigationAgent.Speed);
+            Assert.Equal(player.CachedTransform.position, wolf.NavigationAgent.CurrentTarget);
+            float distance = Flat(wolf.transform.position, player.CachedTransform.position);
+            for (int i = 0; i < 300 && !(wolf.Behaviour.CurrentState is PredatorBehaviour.PredatorAttackState); i++)
+            {
+                Lives(wolf, 1);
+            }
+            Assert.IsType<PredatorBehaviour.PredatorAttackState>(wolf.Behaviour.CurrentState);
+            Assert.True(Flat(wolf.transform.position, player.CachedTransform.position) < distance - 4f);
+            float before = health.CurrentValue;
+            Lives(wolf, 50);
+            Assert.Equal(before - 15f, health.CurrentValue, 1);
+
+            wolf.Hit(Item("ak47"), 3f);
+            Assert.False(wolf.IsAlive());
+            Assert.IsType<PredatorBehaviour.PredatorDeathState>(wolf.Behaviour.CurrentState);
+            Assert.IsType<Controllers.MainManagers.EventBus.Messages.KilledByPlayerMessage>(Assert.Single(_messages));
+            EventBus.Instance.Unsubscribe(Topic.KilledByPlayer, this);
+            Lives(wolf, 50);
+            Assert.Equal(before - 15f, health.CurrentValue, 1);
+        }
+
+        [Fact]
+        public void ADeerNearThePlayerFleesAwayFromThem()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var deer = PlaceAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, player.CachedTransform.position + new Vector3(6, 0, 0));
+            // The navigation mesh finds nothing: the deer runs to a point of its habitat's area, which lies beyond it.
+            var area = new Mesh { vertices = new[] { new Vector3(30, 0, -5), new Vector3(40, 0, 0), new Vector3(30, 0, 5) }, triangles = new[] { 0, 1, 2 } };
+            deer.Habitat.gameObject.AddComponent<MeshFilter>().sharedMesh = area;
+
+            for (int i = 0; i < 300 && !(deer.Behaviour.CurrentState is HerbivoreFormBehaviour.HerbivoreFearState); i++)
+            {
+                Lives(deer, 1);
+            }
+            Assert.IsType<HerbivoreFormBehaviour.HerbivoreFearState>(deer.Behaviour.CurrentState);
+            Assert.Equal(7f, deer.NavigationAgent.Speed);
+            float distance = Flat(deer.transform.position, player.CachedTransform.position);
+            Lives(deer, 20);
+            Assert.True(Flat(deer.transform.position, player.CachedTransform.position) > distance + 2f);
+        }
+
+        [Fact]
+        public void ADeadAnimalsLootGoesIntoThePlayersInventoryByTakeAll()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var inventory = player.InventoryController.PlayerInventory;
+            var deer = PlaceAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, player.CachedTransform.position + new Vector3(2, 0, 0));
+            deer.Hit(Item("ak47"), 3f);
+            var loot = deer.GetComponent<BasicLifeFormInventory>();
+
+            Assert.True(loot.Use(player));
+            Engine.RunFrame();
+            var panel = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel;
+            Assert.True(panel.IsShowing);
+            var takeAll = panel.transform.Find("RightButtons/Second").gameObject;
+            UIEventListener.Get(takeAll).onClick(takeAll);
+
+            Assert.InRange(inventory.GetAmountResourceByName("raw_meat"), 2, 4);
         }
     }
 }

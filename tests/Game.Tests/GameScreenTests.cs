@@ -168,6 +168,62 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheWellTanningRackRepairbenchOilRefineryAndLootPanelsShowTheirSlotsAndItemsMoveInAndOutThroughThem()
+        {
+            var logic = GameStart.ToStartIsland();
+            var screen = Screen();
+            var bagInventory = logic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
+            Controllers.InventoryData.InventoryController.Add(bagInventory, FactoryManager.ItemHolderFactory.GetItem("raw_meat", 1));
+            var ground = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager;
+            var panel = screen.PlayerInventoryInteractionPanel;
+            var bag = panel.BagInventorySlotsPanel.InventorySlotViewControllers;
+            var devices = new (string Name, System.Func<GameObject, bool> Use)[]
+            {
+                ("well", o => o.GetComponent<WellInteractive>().Use()),
+                ("tanning_rack", o => o.GetComponent<TanningRackInteractive>().Use()),
+                ("repairbench", o => o.GetComponent<RepairbenchController>().Use())
+            };
+
+            foreach (var device in devices)
+            {
+                var placed = ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(device.Name), Vector3.zero, Vector3.zero);
+                var source = placed.GetComponent<IInventoryThing>().GetInventoryList()[0];
+                Assert.True(device.Use(placed.gameObject));
+                Assert.True(panel.IsShowing);
+                var slots = panel.RootForChildPanels.GetComponentsInChildren<InventorySlotsPanel>();
+                Assert.Equal(new[] { 1, 1 }, slots.Select(s => s.InventorySlotViewControllers.Count));
+                Drop(bag[1], slots[0].InventorySlotViewControllers[0]);
+                Assert.Equal("raw_meat 1", Held(source, 0));
+                Assert.Equal("raw_meat 1", Shown(slots[0].InventorySlotViewControllers[0]));
+                Drop(slots[0].InventorySlotViewControllers[0], bag[1]);
+                Assert.Equal(new[] { "", "raw_meat 1" }, new[] { Held(source, 0), Held(bagInventory, 1) });
+                Click(panel.CloseButton);
+            }
+
+            var refinery = new GameObject("OilRefinery").AddComponent<OilRefineryConstroller>();
+            refinery.Initialize(null);
+            Assert.True(refinery.Use());
+            var oilSlot = panel.RootForChildPanels.GetComponentInChildren<OilRefineryPanel>().OilSlotView;
+            Drop(bag[1], oilSlot);
+            Assert.Equal("raw_meat 1", Shown(oilSlot));
+            Drop(oilSlot, bag[1]);
+            Assert.Equal("raw_meat 1", Held(bagInventory, 1));
+            Click(panel.CloseButton);
+
+            // a loot point fills its storage from its item's loot table when first opened and shows it in the box panel
+            var loot = new GameObject("LootPoint").AddComponent<Controllers.World.Loot.LootPoint>();
+            loot.Initialize(FactoryManager.ItemBasePool.GetItem("loot_crate"));
+            Assert.True(loot.Use());
+            var lootSlots = panel.RootForChildPanels.GetComponentInChildren<InventorySlotsPanel>().InventorySlotViewControllers;
+            Assert.Equal(new[] { "wood 3", "", "" }, lootSlots.Select(Shown));
+            Drop(lootSlots[0], bag[2]);
+            Click(screen.OpenedPanelViews.OfType<MoveToInventoryPanel>().Single(p => p != null).OkButton);
+            Drop(bag[1], lootSlots[1]);
+            Assert.Equal(new[] { "wood 3", "" }, new[] { Held(bagInventory, 2), Held(bagInventory, 1) });
+            Assert.Equal(new[] { "", "raw_meat 1", "" }, lootSlots.Select(Shown));
+        }
+
+        [Fact]
         public void TheMarketPanelListsItsOffersAndTradesTicketsForItemsOnlyWhenThePlayerHasEnough()
         {
             var logic = GameStart.ToStartIsland();

@@ -206,5 +206,67 @@ namespace Game.Tests
             line.PowerOn();
             Assert.Equal(Color.green, lamp.LightObject.color);
         }
+
+        // A generator burning one fuel cell a second powers the switch and lamps through the control unit on the island.
+        [Fact]
+        public void AGeneratorWithFuelPowersTheLampsThroughItsControlUnitUntilTheFuelRunsOutOrTheLineIsOverloaded()
+        {
+            GameStart.ToStartIsland();
+            var ground = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager;
+            var pcu = Place<PowerControlUnitInteractive>(ground, "pcu");
+            var generator = Place<ElectricGeneratorInteractive>(ground, "generator");
+            var tank = Place<FuelTankInteractive>(ground, "fuel_tank");
+            var line = Place<ElectricSwitchComponent>(ground, "electric_switch");
+            var lamps = new[] { Place<ElectricHomeLampInteractive>(ground, "home_lamp"), Place<ElectricHomeLampInteractive>(ground, "home_lamp") };
+            foreach (var lamp in lamps)
+            {
+                lamp.GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
+            }
+            generator.SetPcu(pcu.Id);
+            tank.SetPcu(pcu.Id);
+            line.SetPcu(pcu.Id);
+            bool Lit() => lamps.All(l => l.LightObject.gameObject.activeSelf);
+
+            pcu.Use();
+            Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
+            Assert.Equal(Color.yellow, pcu.GetStatusColor());
+
+            tank.SourceGasolineCellSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 2));
+            tank.OnFuelSlotChanged();
+            pcu.Use();
+            line.GetComponent<ElectricSwitchInteractive>().Use();
+            Assert.True(Lit());
+            Assert.Equal(DeviceWorkState.Working, generator.WorkState);
+            Assert.Equal(1, tank.GetFuelCellsAmount());
+
+            line.GetComponent<ElectricSwitchInteractive>().Use();
+            Assert.False(Lit());
+            Assert.Equal(DeviceWorkState.Stopped, generator.WorkState);
+            line.GetComponent<ElectricSwitchInteractive>().Use();
+            Assert.True(Lit());
+
+            Frames(2.5f);
+            Assert.True(Lit());
+            Assert.Equal(0, tank.GetFuelCellsAmount());
+            Frames(2f);
+            Assert.False(Lit());
+            Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
+            Assert.Equal(DeviceWorkState.Stopped, generator.WorkState);
+            Assert.Equal(DeviceFuelState.OutOfFuel, pcu.GetPowerData().FuelState);
+
+            // a third lamp on a working line asks 150 of the generator's 100: the unit stops and refuses to start
+            tank.SourceGasolineCellSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 5));
+            tank.OnFuelSlotChanged();
+            pcu.Use();
+            Assert.True(Lit());
+            Place<ElectricHomeLampInteractive>(ground, "home_lamp").GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
+            Assert.False(Lit());
+            Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
+            Assert.Equal(DevicePowerLoadState.LineOverload, pcu.GetPowerData().LoadState);
+            Assert.Equal(Color.red, pcu.GetStatusColor());
+            pcu.Use();
+            Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
+            Assert.False(Lit());
+        }
     }
 }
