@@ -14,7 +14,7 @@ using UnityEngine;
 
 namespace Models.Interactive
 {
-    public class TanningRackInteractive : GameObjectIndependentComponent, IInventoryThing, IStartable
+    public class TanningRackInteractive : GameObjectIndependentComponent, IInventoryThing, IStartable, IBaseInteractive
     {
         public Inventory SourceInventory;
         public Inventory DestinationInventory;

@@ -14,7 +14,7 @@ using UnityEngine;
 
 namespace Models.Interactive
 {
-    public class WellInteractive : GameObjectIndependentComponent, IInventoryThing, IStartable
+    public class WellInteractive : GameObjectIndependentComponent, IInventoryThing, IStartable, IBaseInteractive
     {
         public Inventory SourceInventory;
         public Inventory DestinationInventory;
