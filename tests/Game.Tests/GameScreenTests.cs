@@ -316,7 +316,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABedOpensTheSleepDialogWhoseScrollBarChoosesTheHoursAndItsPrice()
+        public void ABedOpensTheSleepDialogWhoseScrollBarChoosesTheHoursAndSleepingPassesThem()
         {
             GameStart.ToStartIsland();
             var screen = Screen();
@@ -332,6 +332,17 @@ namespace Game.Tests
             Assert.Equal((12 * UiSleepOnBedView.SKIP_ONE_HOUR_PRICE).ToString(), sleep.PriceLabel.text);
             Click(sleep.CloseWindowButton);
             Assert.Empty(screen.OpenedDialogViews);
+
+            // Sleeping three hours moves the game's clock on by three hours.
+            var clock = Controllers.World.GameTimeController.Instance;
+            var before = clock.GetCurrentGameDay() * 24 + clock.Hours;
+            bed.Use();
+            sleep = Assert.IsType<UiSleepOnBedView>(Assert.Single(screen.OpenedDialogViews));
+            sleep.ScrollBar.value = 0.25f;
+            Click(sleep.SkipTimeButton);
+            Engine.RunFrames(1);
+            Assert.Empty(screen.OpenedDialogViews);
+            Assert.Equal(before + 3, clock.GetCurrentGameDay() * 24 + clock.Hours);
         }
     }
 }

@@ -34,7 +34,8 @@ namespace Models.Interactive
                 _panelPrefab = Resources.Load<GameObject>("Prefabs/UI/SleepInBedPanel");
             }
 
-            _gameManager.DisplayManager.ShowDialogView("SleepInBedPanel");
+            var sleepView = (UI.GameUi.GameDialogs.UiSleepOnBedView)_gameManager.DisplayManager.ShowDialogView("SleepInBedPanel");
+            sleepView.SkipTimeAction = hours => Controllers.World.GameTimeController.Instance.AddGameHour(hours);
 
             return true;
         }
