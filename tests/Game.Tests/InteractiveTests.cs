@@ -1,6 +1,9 @@
 using System.Linq;
 using Controllers;
+using Controllers.InventoryData;
 using Controllers.Mechanics;
+using Controllers.Mechanics.Turret;
+using Controllers.Target;
 using Controllers.World;
 using Models;
 using Models.Interactive;
@@ -267,6 +270,26 @@ namespace Game.Tests
             pcu.Use();
             Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
             Assert.False(Lit());
+        }
+
+        // A placed turret waits without ammo, patrols once loaded, and lists an animal that enters its trigger zone.
+        [Fact]
+        public void ATurretWaitsForAmmoThenPatrolsAndListsTheAnimalsEnteringItsZone()
+        {
+            var turret = Place<TurretController>(Ground(), "turret");
+            var lamps = turret.StatusLampRenderer.materials;
+            Assert.Equal(Color.yellow, lamps[1].color);
+            Assert.Equal(20f, turret.TriggerCollider.radius);
+
+            InventoryController.Add(turret.AmmoInventory, FactoryManager.ItemHolderFactory.GetItem("ammo_colt", 5));
+            Assert.Equal(Color.green, lamps[1].color);
+            Assert.Equal(Color.green, lamps[2].color);
+
+            var boar = new GameObject("Boar").AddComponent<ImTarget>();
+            boar.Animal = true;
+            var zone = turret.GetComponentInChildren<TargetFinder>();
+            zone.gameObject.SendMessage("OnTriggerEnter", boar.gameObject.AddComponent<BoxCollider>());
+            Assert.Equal(new[] { boar }, zone.AvailableTargets);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Edy's Vehicle Physics (third-party Unity asset, namespace EVP): the vehicle and its
-// engine sound. Plain holders: they keep the inputs that are set; with no physics world the car
-// does not move, so its speed and simulated engine rpm stay where they are.
+// engine sound. Plain holders: they keep the inputs that are set; with no physics world the speed simply
+// follows the throttle each frame (full throttle: 20 m/s forward), the brake slows it; the rpm stays where it is.
 using UnityEngine;
 
 namespace EVP
@@ -12,6 +12,12 @@ namespace EVP
         public float brakeInput;
 
         public float speed { get; private set; }
+
+        private void FixedUpdate()
+        {
+            float target = throttleInput * 20f * (1f - Mathf.Clamp01(brakeInput));
+            speed = Mathf.MoveTowards(speed, target, 10f * Time.deltaTime);
+        }
     }
 
     public class VehicleAudio : MonoBehaviour

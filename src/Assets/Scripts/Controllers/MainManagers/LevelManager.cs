@@ -42,6 +42,8 @@ namespace Controllers.MainManagers
 
         public TransportManager TransportManager { get; private set; }
 
+        public SceneVehiclesSpawnController VehiclesSpawnController { get; private set; }
+
         public PlayerBagSpawnController PlayerBagSpawnController { get; private set; }
 
         public WayPointController WayPointController { get; private set; }
@@ -95,6 +97,9 @@ namespace Controllers.MainManagers
             {
                 TransportManager = AddLevelManager<TransportManager>("TransportManager");
                 TransportManager.Initialize();
+
+                VehiclesSpawnController = AddLevelManager<SceneVehiclesSpawnController>("SceneVehiclesSpawnController");
+                VehiclesSpawnController.Initialize();
             }
 
             PlayerBagSpawnController = AddLevelManager<PlayerBagSpawnController>("PlayerBagSpawnController");
@@ -116,6 +121,12 @@ namespace Controllers.MainManagers
             }
 
             RestoreLevel(sceneSaveModel);
+
+            // The vehicles of the global world that stand on this level get their views (they need the player)
+            if (VehiclesSpawnController != null)
+            {
+                VehiclesSpawnController.SpawnVehiclesOnSceneLoading();
+            }
         }
 
         /// <summary>
@@ -259,6 +270,10 @@ namespace Controllers.MainManagers
             {
                 PlayerBagSpawnController.ManualDestroy();
             }
+            if (VehiclesSpawnController != null)
+            {
+                VehiclesSpawnController.ManualDestroy();
+            }
             if (PlayerConstructionsManager != null)
             {
                 PlayerConstructionsManager.ManualDestroy();
@@ -292,6 +307,7 @@ namespace Controllers.MainManagers
             WorldEnvironmentController = null;
             PlayerConstructionsManager = null;
             TransportManager = null;
+            VehiclesSpawnController = null;
             PlayerBagSpawnController = null;
             WayPointController = null;
             GlobalMapController = null;
