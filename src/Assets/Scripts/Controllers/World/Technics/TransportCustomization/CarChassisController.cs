@@ -39,10 +39,6 @@ namespace Controllers.World.Technics.TransportCustomization
 
         private void InitializeWheelControllers()
         {
-            // the car's model on the global map (GlobalCarController) holds the wheels without their views
-            if (WheelFrontRightController == null)
-                return;
-
             WheelFrontRightController.Initialize(WheelFrontRight);
             WheelFrontLeftController.Initialize(WheelFrontLeft);
             WheelRearRightController.Initialize(WheelRearRight);
