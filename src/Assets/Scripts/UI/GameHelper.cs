@@ -69,19 +69,6 @@ namespace UI
         }
 
         /// <summary>
-        /// Brings an angle in degrees to the range -180..180.
-        /// </summary>
-        public static float ClampToPlusMinus180Degrees(float angle)
-        {
-            angle %= 360f;
-            if (angle > 180f)
-                angle -= 360f;
-            else if (angle < -180f)
-                angle += 360f;
-            return angle;
-        }
-
-        /// <summary>
         /// A random point of the terrain's area, on the terrain's surface.
         /// </summary>
         public static Vector3 GetRandomPosition(Terrain terrain)
