@@ -175,7 +175,7 @@ namespace Game.Tests
         }
     }
 
-    // The furnace, the campfire and the repairbench, placed on the start island by the level's constructions manager.
+    // The furnace, the campfire, the fireplace and the repairbench, placed on the start island by the level's constructions manager.
     public class ProcessingAndRepairTests
     {
         private static T Place<T>(string item) where T : Component
@@ -215,10 +215,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACampfireBurnsEachWoodForTwentySecondsAndDoesNotLightWithoutWood()
+        public void ACampfireOpensItsPanelAndCooksOnePortionWithEachWoodItBurns()
         {
             GameStart.ToStartIsland();
-            var campfire = Place<FireplaceInteractive>("campfire");
+            var campfire = Place<CampFireInteractive>("campfire");
+            Engine.RunFrame();
+            Assert.True(campfire.Use());
+            var panel = Object.FindObjectOfType<UI.GameUi.GameInventory.CampfirePanel>();
+            InventoryController.Add(campfire.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", 1));
+            InventoryController.Add(campfire.SourceInventory, FactoryManager.ItemHolderFactory.GetItem("raw_meat", 2));
+
+            UIEventListener.Get(panel.StartConvertButton).onClick(panel.StartConvertButton);
+            Assert.True(campfire.GetWorkStatus().OnProgress && campfire.LightGameObject.activeSelf && !panel.StartConvertButton.activeSelf);
+            Frames(19.5f);
+            Assert.Equal(0, campfire.DestinationInventory.GetAmountResourceByName("cooked_meat"));
+            Frames(1f);
+            Assert.Equal(1, campfire.DestinationInventory.GetAmountResourceByName("cooked_meat"));
+            Assert.Equal(1, campfire.SourceInventory.GetAmountResourceByName("raw_meat"));
+            // no wood left: the fire goes out
+            Assert.False(campfire.GetWorkStatus().OnProgress || campfire.SmokeParticles.isPlaying);
+            Assert.True(panel.StartConvertButton.activeSelf);
+        }
+
+        [Fact]
+        public void AFireplaceBurnsEachWoodForTwentySecondsAndDoesNotLightWithoutWood()
+        {
+            GameStart.ToStartIsland();
+            var campfire = Place<FireplaceInteractive>("fireplace");
             campfire.StartAction();
             Assert.False(campfire.GetWorkStatus().OnProgress);
 

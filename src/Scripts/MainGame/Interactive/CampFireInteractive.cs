@@ -1,179 +1,185 @@
-using Assets.Scripts.Controllers;
-using Assets.Scripts.UI.InventoryControllers;
+using Controllers;
+using Controllers.Characters.PlayerControllers;
+using Controllers.InventoryData;
+using Controllers.MainManagers.ModelViewEvent;
+using Controllers.World.Base;
+using Models.Interactive.Electricity;
+using Models.Interactive.Interfaces;
+using Models.Items;
+using Models.SaveModels.NewSaveSystem;
+using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
+using UI.GameUi.GameInventory;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Assets.Scripts.Models.Interactive
+namespace Models.Interactive
 {
-    public class CampFireInteractive : MonoBehaviour, IDestructibleThing, IInventoryThing, IBaseInteractive, IMoveable
+    public class CampFireInteractive : GameObjectIndependentComponent, IDestructibleThing, IInventoryThing, IBaseInteractive, IStartable, IMoveable
     {
         public ParticleSystem SmokeParticles;
         public GameObject LightGameObject;
-        public ItemHolder CurrentFuel;
-        public GameObject CampFirePanelPrefab;
         public float StrengthPoints;
 
-        public InventoryBase SourceInventory = new InventoryBase();
-        public InventoryBase DestinationInventory = new InventoryBase();
+        public Inventory FuelInventory = new Inventory(1);
+        public Inventory SourceInventory = new Inventory(2);
+        public Inventory DestinationInventory = new Inventory(2);
 
         Transform _oldParentTransform;
         GameManager _gameManager;
-        ItemConvertPanel _panel;
+        CampfirePanel _panel;
         float _maxHp;
-        float _energyAccumulated;
-        float _currentBurnTime;
-        float _currentBurnOutTime;
-        bool _isBurning;
+        ItemProcessStatus _processStatus = new ItemProcessStatus();
+        ModelViewEventLink _modelViewEventLink = new ModelViewEventLink();
 
         void Start()
         {
-            _gameManager = FindObjectOfType<GameManager>();
+            _gameManager = GameManager.Instance;
 
-            _panel = _gameManager.DisplayManager.ShowView(CampFirePanelPrefab, null) as ItemConvertPanel;
+            //Wood burns out in this time and cooks what lies on the fire
+            _processStatus.FullFuelBurnTime = 20f;
+            _processStatus.FullResourceConversionTime = _processStatus.FullFuelBurnTime;
 
-            //Cooking panel component
-            SourceInventory.MaxSlotsAmount = 2;
-            DestinationInventory.MaxSlotsAmount = 2;
-            SourceInventory.Init();
-            DestinationInventory.Init();
-
-            _panel.InputInventory = SourceInventory;
-            _panel.OutputInventory = DestinationInventory;
-            _panel.Init(_gameManager);
-
-            _panel.Hide();
-            UIEventListener.Get(_panel.StartConvertButton).onClick += StartFire;
-            UIEventListener.Get(_panel.StopConvertButton).onClick += StopFire;
-
-            LightGameObject.SetActive(false);
+            LightGameObject.SetActive(_processStatus.OnProgress);
             _maxHp = StrengthPoints;
         }
 
         void Update()
         {
-            if (_isBurning)
+            if (_processStatus.OnProgress)
             {
-                _currentBurnTime += Time.deltaTime;
+                _processStatus.CurrentFuelBurnTime += Time.deltaTime;
+                _processStatus.CurrentResourceConversionTime = _processStatus.CurrentFuelBurnTime;
 
-                if (_currentBurnTime >= _currentBurnOutTime)
+                if (_processStatus.CurrentFuelBurnTime >= _processStatus.FullFuelBurnTime)
                 {
-                    _energyAccumulated += CurrentFuel.Item.EnergyOfBurning;
                     RefreshCooking();
-                    CurrentFuel = null;
-                    _currentBurnTime = 0;
-                    _isBurning = false;
-                    SmokeParticles.Stop();
-                    LightGameObject.SetActive(false);
+                    _processStatus.ItemFuel = ItemBase.ItemBaseNull;
+                    _processStatus.CurrentFuelBurnTime = 0;
+                    StopFire();
                     StartFire();
                 }
             }
         }
 
+        public override ComponentOfSaveModel GetModel()
+        {
+            return _processStatus.GetSaveModel();
+        }
+
+        public override void SetModel(BaseComponentsSaveModel saveModel)
+        {
+            ComponentOfSaveModel fire = saveModel.GetComponentByType(ConversionSaveModelComponent.StringName);
+            if (fire != null)
+            {
+                _processStatus = new ItemProcessStatus((ConversionSaveModelComponent)fire);
+            }
+        }
+
         public void StartFire(GameObject go = null)
         {
-            if (_isBurning) return;
-
-            if (CurrentFuel != null && CurrentFuel.Amount > 0)
-            {
-                _currentBurnOutTime = CurrentFuel.Item.TimeOfBurning;
-                _isBurning = true;
-                SmokeParticles.Play();
-                LightGameObject.SetActive(true);
-                return;
-            }
+            if (_processStatus.OnProgress) return;
 
             //Get wood
-            for (int i = 0; i < SourceInventory.Slots.Count; i++)
+            if (_processStatus.ItemFuel == ItemBase.ItemBaseNull && FuelInventory.RemoveAmountResourceByName("wood", 1))
             {
-                ItemHolder item = SourceInventory.Slots[i];
-                if (item != null && item.Item is Assets.Scripts.Models.Items.Resource.WoodResource && item.Amount > 0)
-                {
-                    if (CurrentFuel == null || CurrentFuel.Amount == 0)
-                    {
-                        CurrentFuel = new ItemHolder(item.Item as Assets.Scripts.Models.Items.Resource.WoodResource, 1);
-                        item.ChangeAmount(-1);
-                        _currentBurnOutTime = CurrentFuel.Item.TimeOfBurning;
-                        if (item.Amount == 0)
-                        {
-                            SourceInventory.Slots[i] = null;
-                        }
+                _processStatus.ItemFuel = FactoryManager.ItemBasePool.GetItem("wood");
+                _processStatus.CurrentFuelBurnTime = 0;
+            }
 
-                        _panel.Refresh();
-                        _isBurning = true;
-                        SmokeParticles.Play();
-                        LightGameObject.SetActive(true);
-                        return;
-                    }
-                }
+            if (_processStatus.ItemFuel != ItemBase.ItemBaseNull)
+            {
+                _processStatus.OnProgress = true;
+                SmokeParticles.Play();
+                LightGameObject.SetActive(true);
+                _modelViewEventLink.Publish("on_progress_changed", _processStatus.OnProgress);
             }
         }
 
         public void StopFire(GameObject go = null)
         {
-            _isBurning = false;
+            _processStatus.OnProgress = false;
             SmokeParticles.Stop();
             LightGameObject.SetActive(false);
+            _modelViewEventLink.Publish("on_progress_changed", _processStatus.OnProgress);
         }
 
         void RefreshCooking()
         {
-            bool hasAnythingForCook = false;
-            //Get energy and spend it for cooking if any
-            for (int i = 0; i < SourceInventory.Slots.Count; i++)
+            //Spend the burnt wood for cooking one portion of anything lying on the fire
+            foreach (ConversionRecipe recipe in ModelsManager.ModelsData.ConversionRecipe.Values)
             {
-                ItemHolder item = SourceInventory.Slots[i];
-                if (item != null && item.Amount > 0 && item.Item.CookingResult != null && item.Item.ItemConverterType == Items.ItemConverterTypes.Cooking)
+                if (!recipe.Types.Contains(ConversionRecipe.RecipeType.Campfire)) continue;
+
+                bool hasAnythingForCook = true;
+                foreach (KeyValuePair<string, int> ingredient in recipe.Ingredients)
                 {
-                    hasAnythingForCook = true;
-                    if (item.Item.EnergyToCook < _energyAccumulated)
-                    {
-                        _energyAccumulated -= item.Item.EnergyToCook;
-                        item.ChangeAmount(-1);
-                        foreach (KeyValuePair<Assets.Scripts.Models.Items.ItemBase, int> cookingItemHolder in item.Item.CookingResult)
-                        {
-                            PlaceResult(new ItemHolder(cookingItemHolder.Key, cookingItemHolder.Value));
-                        }
-                        if (item.Amount == 0)
-                        {
-                            SourceInventory.Slots[i] = null;
-                        }
-
-                        _panel.Refresh();
-                    }
+                    hasAnythingForCook &= SourceInventory.GetAmountResourceByName(ingredient.Key) >= ingredient.Value;
                 }
-            }
 
-            //Destroy all energy if no need to cook anything
-            if (!hasAnythingForCook)
-            {
-                _energyAccumulated = 0;
+                if (hasAnythingForCook)
+                {
+                    foreach (KeyValuePair<string, int> ingredient in recipe.Ingredients)
+                    {
+                        SourceInventory.RemoveAmountResourceByName(ingredient.Key, ingredient.Value);
+                    }
+                    foreach (KeyValuePair<string, int> cookingItem in recipe.ResultItems)
+                    {
+                        PlaceResult(FactoryManager.ItemHolderFactory.GetItem(cookingItem.Key, cookingItem.Value));
+                    }
+                    return;
+                }
             }
         }
 
         void PlaceResult(ItemHolder itemHolder)
         {
             DestinationInventory.Add(itemHolder);
-            _panel.Refresh();
         }
 
-        public bool Use()
+        public bool Use(PlayerViewController pvc = null)
         {
-            if (!_panel.IsShowing)
+            PlayerInventoryInteractionPanel interactionPanel =
+                _gameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel;
+
+            _panel = interactionPanel.ShowWithParams(new Dictionary<string, object>
             {
-                _panel.Show();
-                _panel.Refresh();
-            }
-            else
-            {
-                _panel.Hide();
-            }
+                {"custom_panel", "CampfirePanel"},
+                {"startable_object", this},
+                {"custom_view_data", ModelsManager.ModelsData.CustomPanelViews["campfire_panel"]}
+            }) as CampfirePanel;
+            _panel.SetInventories(FuelInventory, SourceInventory, DestinationInventory);
 
             return true; //Return true if in hand should display hit animation
         }
 
+        // IStartable
+        public void StartAction()
+        {
+            StartFire();
+        }
+
+        public void StopAction()
+        {
+            StopFire();
+        }
+
+        public void SkipIteration()
+        {
+        }
+
+        public ItemProcessStatus GetWorkStatus()
+        {
+            return _processStatus;
+        }
+
+        public ModelViewEventLink GetModelViewEventLink()
+        {
+            return _modelViewEventLink;
+        }
+
         public void Hit(ItemHolder item)
         {
-            StrengthPoints -= item.Item.DamagePoints;
+            StrengthPoints -= item.Item.BaseProperties.DamagePoints;
 
             if (StrengthPoints <= 0)
             {
@@ -191,17 +197,18 @@ namespace Assets.Scripts.Models.Interactive
             return _maxHp;
         }
 
-        public List<InventoryBase> GetInventoryList()
+        public List<Inventory> GetInventoryList()
         {
-            return new List<InventoryBase> { SourceInventory, DestinationInventory };
+            return new List<Inventory> { FuelInventory, SourceInventory, DestinationInventory };
         }
 
-        public void SetInventoryList(List<InventoryBase> inventoryList)
+        public void SetInventoryList(List<Inventory> inventoryList)
         {
             if (inventoryList != null && inventoryList.Count > 0)
             {
-                SourceInventory = inventoryList[0];
-                DestinationInventory = inventoryList[1];
+                FuelInventory = inventoryList[0];
+                SourceInventory = inventoryList[1];
+                DestinationInventory = inventoryList[2];
             }
         }
 
@@ -209,7 +216,7 @@ namespace Assets.Scripts.Models.Interactive
         public bool Grab(PlayerViewController player)
         {
             _oldParentTransform = transform.parent;
-            transform.parent = player.DropObjectSpawnPlace.transform;
+            transform.parent = player.WorldInteractionController.CarryObjectPoint.transform;
             transform.localPosition = Vector3.zero;
             transform.localRotation = Quaternion.identity;
             GetComponent<Rigidbody>().isKinematic = true;
