@@ -39,10 +39,11 @@ namespace Game.Tests
     public static partial class GameStart
     {
         // A scene loads empty: what a scene would hold is placed from a prefab when it loads (the intro's contents, or
-        // a terrain for an island).
+        // a terrain for an island with its way point controller), as it becomes the active scene: before sceneLoaded, as
+        // in the engine a scene's objects are there when the game hears that it has loaded.
         public static void PlaceSceneContents()
         {
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (old, scene) =>
                 UnityEngine.Object.Instantiate(Resources.Load<GameObject>(scene.name == "GameIntroScene" ? "Prefabs/Scenes/GameIntroScene" : "Prefabs/Scenes/IslandTerrain"));
         }
 

@@ -2,6 +2,7 @@ using System.Linq;
 using Controllers;
 using Controllers.InventoryData;
 using Controllers.Mechanics;
+using Controllers.Mechanics.HouseElevator;
 using Controllers.Mechanics.Turret;
 using Controllers.Target;
 using Controllers.World;
@@ -290,6 +291,34 @@ namespace Game.Tests
             var zone = turret.GetComponentInChildren<TargetFinder>();
             zone.gameObject.SendMessage("OnTriggerEnter", boar.gameObject.AddComponent<BoxCollider>());
             Assert.Equal(new[] { boar }, zone.AvailableTargets);
+        }
+
+        // On the start island an elevator foundation on a wood foundation, a shaft above it and a cab: the cab's buttons
+        // move it a floor up and down, the call button of a floor brings it there.
+        [Fact]
+        public void AHouseElevatorMovesBetweenFloorsOnItsButtons()
+        {
+            var constructions = GameStart.ToStartIsland().LevelManager.PlayerConstructionsManager.ConstructionManager;
+            var ground = constructions.PlaceConstructionObjectFromTemplate(new GameObject("Spot"), FactoryManager.ItemBasePool.GetItem("wood_foundation"));
+            var foundation = constructions.PlaceConstructionObjectOnSelectedPlacer(ground.PartPlacers[2], FactoryManager.ItemBasePool.GetItem("elevator_foundation"));
+            constructions.PlaceConstructionObjectOnSelectedPlacer(foundation.PartPlacers[0], FactoryManager.ItemBasePool.GetItem("elevator_shaft"));
+            var cab = foundation.PlaceCustomObject(FactoryManager.ItemBasePool.GetItem("elevator"), foundation.CustomPartsPlacers[0]).GetComponent<HouseElevatorController>();
+            var buttons = cab.GetComponentsInChildren<HouseElevatorButtonController>();
+            Assert.Equal(2, cab.Floors.Count);
+
+            buttons[0].Use();
+            Frames(5f);
+            Assert.Equal(new Vector3(0, 6, 0), cab.transform.position);
+            buttons[0].Use();
+            Frames(5f);
+            Assert.Equal(new Vector3(0, 6, 0), cab.transform.position);
+
+            foundation.GetComponent<InteractiveActivator>().Use();
+            Frames(5f);
+            Assert.Equal(new Vector3(0, 3, 0), cab.transform.position);
+            Assert.Equal(HouseElevatorState.Stop, cab.State);
+            buttons[1].Use();
+            Assert.Equal(HouseElevatorState.Stop, cab.State);
         }
     }
 }

@@ -188,6 +188,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WalkingShakesTheCameraInALoopAndStandingStillOrSwimmingStopsIt()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var movement = player.PlayerMovementController;
+            var shaking = player.PlayerCameraFxController.MainCameraShaking;
+            var log = CaptureLog();
+
+            // The joystick's handler, each frame, as the input does while the stick is held forward.
+            for (int frame = 0; frame < 5; frame++)
+            {
+                movement.OnPlayerMove(new Vector2(0f, 1f));
+                Engine.RunFrame();
+            }
+            Assert.True(shaking.IsShaking && shaking.Looped);
+            Assert.Equal(movement.Speed * 0.3f, shaking.ShakeSpeed, 3);
+            Engine.RunFrame();
+            Assert.False(shaking.IsShaking);
+
+            movement.OnPlayerMove(new Vector2(0f, 1f));
+            Engine.RunFrame();
+            movement.InWaterMode = true;
+            movement.OnPlayerMove(new Vector2(0f, 1f));
+            Engine.RunFrame();
+            Assert.False(shaking.IsShaking);
+            Assert.DoesNotContain(log, line => line.StartsWith("Exception"));
+        }
+
+        [Fact]
         public void TurningTheCameraCancelsTheKickbackAndAKilledPlayerTakesNoDamageEffect()
         {
             var player = PlayerWithLoadedSniperRifle();

@@ -2,13 +2,19 @@ using System;
 using System.Collections.Generic;
 using Controllers;
 using Controllers.Multiplayer;
+using Controllers.World;
 using Controllers.World.Base;
+using Controllers.World.Spawn;
 using Models;
+using Models.Interactive;
+using Models.Interactive.Interfaces;
+using Models.Items;
 using Models.MultiplayerWorld;
 using Multiplayer;
 using Multiplayer.JsonMessages;
 using UI.MainMenuUi;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -120,6 +126,72 @@ namespace Game.Tests
             Assert.Empty(animals.Animals);
             Assert.Null(FactoryManager.JsonMessageFactory.BuildMessage("JM_Unknown", null, null));
             WorldObjectsPool.WorldItemsPool.Clear();
+        }
+
+        // What one game's factory writes about its world item, placed oven and tree, another game's JsonMessagesManager
+        // puts into its own world through its own managers, under the sender's ids.
+        [Fact]
+        public void TheWorldMessagesOfOneGameAreAppliedByTheOthersManagersUnderTheSameIds()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var wood = level.ItemCreationManager.WorldItemObjectCreator.CreateWorldItem(FactoryManager.ItemHolderFactory.CreateItemHolder(
+                FactoryManager.ItemBasePool.GetItem("wood"), 3, 0.5f), new Vector3(4f, 1f, -2f), Vector3.zero);
+            WorldObjectsPool.WorldItemsPool[12] = wood;
+            var oven = level.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
+                FactoryManager.ItemBasePool.GetItem("oven"), new Vector3(1f, 0f, 5f), new Vector3(0f, 90f, 0f));
+            var placer = new ResourceProducerWorldPlacer { RootObject = new GameObject("zone"), ProducerType = "tree", Position = new Vector3(2, 0, 2) };
+            placer.InitSaveModel();
+            placer.SpawnObject();
+            var tree = placer.RootObject.GetComponentInChildren<ResourceProducer>();
+            tree.GlobalId = 7;
+            var ovenId = oven.GlobalId;
+            var messages = new[]
+            {
+                FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", new List<WorldItem> { wood }, null),
+                FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateInteractiveItem",
+                    new Dictionary<IBaseInteractive, ItemBase> { { oven.GetComponent<IBaseInteractive>(), oven.BaseItem } }, null),
+                FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", new List<ResourceProducer> { tree }, null)
+            };
+            WorldObjectsPool.RemoveWorldItem(12);
+            WorldObjectsPool.RemoveGroundPlacedItem(ovenId);
+
+            foreach (var message in messages) GameManager.Instance.DataManager.JsonMessagesManager.JsonMessageReceived(message);
+
+            var item = WorldObjectsPool.WorldItemsPool[12];
+            Assert.Equal(("wood", 3, 0.5f, new Vector3(4f, 1f, -2f)), (item.ItemType, item.ItemHolder.Amount, item.ItemHolder.Condition, item.transform.position));
+            var placed = WorldObjectsPool.InteractiveObjectsPool[ovenId];
+            Assert.NotSame(oven, placed);
+            Assert.Equal(("oven", new Vector3(1f, 0f, 5f), 90f), (placed.BaseItem.Names[0], placed.transform.position, Mathf.Round(placed.transform.eulerAngles.y)));
+            var spawner = WorldObjectsPool.ResourceSpawnersPool[7];
+            Assert.NotSame(tree, spawner);
+            Assert.Equal((ResourceProducerType.Tree, tree.ProductSize, new Vector3(2, 0, 2)), (spawner.ProducerType, spawner.ProductSize, spawner.transform.position));
+        }
+
+        // Remove messages take the objects out of the world by their ids; a message of no known type is logged as an error.
+        [Fact]
+        public void RemoveMessagesTakeTheObjectsOutByIdAndAnUnknownMessageIsAnError()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var wood = level.ItemCreationManager.WorldItemObjectCreator.CreateWorldItem(FactoryManager.ItemHolderFactory.CreateItemHolder(
+                FactoryManager.ItemBasePool.GetItem("wood"), 1), Vector3.zero, Vector3.zero);
+            WorldObjectsPool.WorldItemsPool[5] = wood;
+            var oven = level.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
+                FactoryManager.ItemBasePool.GetItem("oven"), Vector3.zero, Vector3.zero);
+            var errors = new List<string>();
+            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Application.logMessageReceived += log;
+
+            var manager = GameManager.Instance.DataManager.JsonMessagesManager;
+            manager.JsonMessageReceived("{\"MessageType\":\"JM_RemoveWorldItem\",\"ItemIds\":[5]}");
+            manager.JsonMessageReceived("{\"MessageType\":\"JM_RemoveInteractiveItem\",\"ItemIds\":[" + oven.GlobalId + "]}");
+            manager.JsonMessageReceived("{\"MessageType\":\"JM_Teleport\"}");
+            Application.logMessageReceived -= log;
+            Engine.RunFrame();
+
+            Assert.False(WorldObjectsPool.WorldItemsPool.ContainsKey(5));
+            Assert.False(WorldObjectsPool.InteractiveObjectsPool.ContainsKey(oven.GlobalId));
+            Assert.True(wood == null && oven == null);
+            Assert.Equal(new[] { "[JsonMessagesManager] unknown message type JM_Teleport" }, errors);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Game.Tests
         private static Controllers.MainManagers.MainGameLogic Logic { get { return GameManager.Instance.DataManager.MainGameLogic; } }
 
         // The in-game options' Save button, opened from the game screen's options button.
-        private static void SaveFromTheInGameOptions()
+        internal static void SaveFromTheInGameOptions()
         {
             var screen = (GamePlayScreenView)DisplayManager.Instance.GetCurrentScreenView();
             UIEventListener.Get(screen.OptionsButton).onClick(screen.OptionsButton);
@@ -26,7 +26,7 @@ namespace Game.Tests
         }
 
         // Continue on the main menu of a later start in the same data folder; frames until the player is on a level.
-        private static void ContinueFromTheMainMenu()
+        internal static void ContinueFromTheMainMenu()
         {
             var mainMenu = GameStart.ToMainMenu(keepData: true);
             GameStart.PlaceSceneContents();

@@ -466,6 +466,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABagLeftOnAnIslandIsThereAgainAfterTravelAwayAndBack()
+        {
+            var logic = GameStart.ToStartIsland();
+            var inventory = logic.LevelManager.Player.InventoryController.PlayerInventory;
+            logic.LevelManager.Player.MakeDamage(10000f);
+            Engine.RunFrame();
+            logic.RespawnPlayerAfterDeath();
+            var boat = new Controllers.Map.GlobalBoatController(logic.GlobalWorldController);
+
+            // the bag stays on its island: none on the other one, its view again back home, and it still loots
+            Travel(logic, boat, "PlayerBaseIsland");
+            Assert.Null(Object.FindObjectOfType<BackpackSceneView>());
+            Travel(logic, boat, "PlayerBigIsland");
+            Object.FindObjectOfType<BackpackSceneView>().Use(logic.LevelManager.Player);
+            Engine.RunFrame();
+            Assert.Equal(5, inventory.GetAmountResourceByName("water_bottle"));
+            Assert.Null(Object.FindObjectOfType<BackpackSceneView>());
+        }
+
+        [Fact]
+        public void ALootZoneAwayFromThePlayerFillsItsBoxWhichIsLootedIntoTheInventory()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var inventory = player.InventoryController.PlayerInventory;
+            var zones = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/LootZones")).GetComponent<Controllers.Loot.LootManager>();
+            zones.Init(GameManager.Instance);
+            zones.SpawnLoot();
+
+            // the zone by the player hides its points; the far one's box gets a new player's default reward
+            Assert.False(zones.transform.Find("Near/Point").gameObject.activeSelf);
+            var box = zones.transform.Find("Far/Point/Box").GetComponent<LootInventoryBox>();
+            int fish = inventory.GetAmountResourceByName("canned_food_fish");
+            Assert.True(box.Use(player));
+            var takeAll = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.transform.Find("RightButtons/Second").gameObject;
+            UIEventListener.Get(takeAll).onClick(takeAll);
+            Assert.Equal(6, inventory.GetAmountResourceByName("water_bottle"));
+            Assert.Equal(fish + 1, inventory.GetAmountResourceByName("canned_food_fish"));
+
+            // the opening is kept by the box's loot point for the level's save; the next spawn fills the box anew
+            var point = zones.transform.Find("Far/Point").GetComponent<Controllers.World.Loot.LootPoint>();
+            Assert.True(((Models.SaveModels.NewSaveSystem.StaticEnviroment.LootPointSaveModel)point.GetModel()).Looted);
+            zones.SpawnLoot();
+            Assert.Equal(1, box.GetInventory().GetAmountResourceByName("water_bottle"));
+        }
+
+        [Fact]
         public void ADeadPlayersBagHoldsTheInventoryUntilLootedOrAnHourHasPassed()
         {
             var logic = GameStart.ToStartIsland();

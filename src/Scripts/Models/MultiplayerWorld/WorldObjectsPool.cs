@@ -52,6 +52,19 @@ namespace Models.MultiplayerWorld
             }
         }
 
+        public static void RemoveWorldItem(int item)
+        {
+            if (WorldItemsPool.ContainsKey(item))
+            {
+                Object.Destroy(WorldItemsPool[item].gameObject);
+                WorldItemsPool.Remove(item);
+            }
+            else
+            {
+                Debug.LogError("World item with ID " + item + " not found");
+            }
+        }
+
         public static void ClearWorld()
         {
         }

@@ -121,6 +121,7 @@ namespace Controllers.MainManagers
             }
 
             RestoreLevel(sceneSaveModel);
+            PlayerBagSpawnController.SpawnBagViewsOnSceneLoading();
 
             // The vehicles of the global world that stand on this level get their views (they need the player)
             if (VehiclesSpawnController != null)

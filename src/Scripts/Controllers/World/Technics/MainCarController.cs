@@ -206,7 +206,9 @@ namespace Controllers.World.Technics
             GasTank = globalModel.GasTank;
             EngineController = globalModel.EngineController;
             BodyController.InitDefaults(TransportDefaultInitData);
-            Chassis.Initialize(TransportTemplateData);
+            Chassis = globalModel.Chassis;
+            GetComponent<CarChassisSceneView>().Initialize(Chassis);
+            TrunkController.Initialize(ModelsManager.ModelsData.ItemStorageTypes["car_trunk"]);
 
             _initialized = true;
         }

@@ -35,6 +35,7 @@ namespace Controllers.World.Spawn
                 {
                     var view = CreateBackpackViewOnScene(bag.LocalPosition);
                     view.SetModel(bag);
+                    _spawnedBags.Add(view);
                 }
             }
         }
@@ -46,6 +47,7 @@ namespace Controllers.World.Spawn
             
             var view = CreateBackpackViewOnScene(backpack.LocalPosition);
             view.SetModel(backpack);
+            _spawnedBags.Add(view);
         }
         
         public void ManualDestroy()

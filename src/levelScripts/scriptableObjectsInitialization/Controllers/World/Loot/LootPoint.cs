@@ -63,6 +63,14 @@ namespace Controllers.World.Loot
 
 
 
+        public void LootBoxOpened()
+        {
+            if (_looted)
+                return;
+            _looted = true;
+            _lastOpenTime = DateTime.Now;
+        }
+
         #region Управление инвентарем
 
         public bool Use(PlayerViewController pvc = null)

@@ -25,7 +25,6 @@ namespace Controllers.World.Technics.TransportCustomization
         {
             MainInitialization();
             InitDefaults();
-            InitializeWheelControllers();
             IsInitialized = true;
         }
 
@@ -93,7 +92,6 @@ namespace Controllers.World.Technics.TransportCustomization
                 InitDefaults();
             }
 
-            InitializeWheelControllers();
             IsInitialized = true;
         }
     }

@@ -17,6 +17,18 @@ namespace Models
         private float _luckCoeff;
         private int _rewardType;
 
+        /// <summary>
+        /// Fills the box with its reward anew (its loot point spawns the loot); the box tells its loot point when it is opened.
+        /// </summary>
+        public void Init(GameManager gameManager)
+        {
+            _gameManager = gameManager;
+            _lootPoint = GetComponentInParent<LootPoint>();
+            SetReward();
+            SpawnInventory(true);
+            SpawnGas();
+        }
+
         public override bool Use(PlayerViewController pvc = null)
         {
             base.Use(pvc);

@@ -1,0 +1,133 @@
+using Controllers;
+using Controllers.InventoryData;
+using Controllers.World.Technics;
+using Controllers.World.Technics.TransportCustomization;
+using Models;
+using UI.GameUi;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Cars: the start island's pickup (StartGameConfiguration.json spawn data, TransportData.json "pickup" with its
+    // "player_pickup" setup, Prefabs/Vehicles/pickup.json) as the level's vehicle spawn places it.
+    // Nothing in the program turns a car's engine on: the tests call GasEngineController.TurnOn themselves.
+    public class VehicleTests
+    {
+        private static SceneCarViewController TheIslandCar()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            return (SceneCarViewController)level.VehiclesSpawnController.FindNearestToPlayerVehicle(level.Player.CachedTransform.position);
+        }
+
+        private static Inventory Bag
+        {
+            get { return GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.BagInventory; }
+        }
+
+        [Fact]
+        public void GetIntoTheCarDriveUntilTheTankIsEmptyAndGetOut()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var player = level.Player;
+            var car = (SceneCarViewController)level.VehiclesSpawnController.FindNearestToPlayerVehicle(player.CachedTransform.position);
+            var panel = ((GamePlayScreenView)player.PlayerUiController.GameScreenView).CarControlPanel;
+
+            Assert.True(car.Use(player));
+            Assert.True(car.IsUsing());
+            Assert.Same(car.PlayerPlaceInCar.transform, player.CachedTransform.parent);
+            Assert.False(car.CanDrive());
+
+            car.EngineController.TurnOn();
+            Assert.True(car.CanDrive());
+            Assert.Equal(1, car.GasTank.GetFuelAmount());
+            var gasArrow = car.DashboardController.GasLevelArrow.transform;
+            UIEventListener.Get(panel.AccelButton).onPress(panel.AccelButton, true);
+            Engine.RunFrame();
+            Assert.Equal(-60f + 120f / 20f, Mathf.DeltaAngle(0f, gasArrow.localEulerAngles.y), 3);
+
+            // the engine burns a cell of the tank at a time; with the tank empty the car cannot drive and rolls to a stop
+            for (int i = 0; i < 5000 && car.CanDrive(); i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.False(car.CanDrive());
+            Assert.Equal(0, car.GasTank.GetFuelAmount());
+            Assert.True(car.GasLevel < 1f);
+            Assert.Equal(-60f, Mathf.DeltaAngle(0f, gasArrow.localEulerAngles.y), 3);
+            for (int i = 0; i < 100; i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal(0f, car.CarPhysicsController.GetCurrentSpeedInKph());
+
+            UIEventListener.Get(panel.LeaveCarButton).onClick(panel.LeaveCarButton);
+            Assert.False(car.IsUsing());
+            Assert.Null(player.CachedTransform.parent);
+            Assert.False(car.EngineController.IsWorking);
+        }
+    
+        // What a car part's slot does on a drop from the bag (the car hood's panel); the slots are the global model's
+        [Fact]
+        public void RefuelFromTheBagAndAMissingPartKeepsTheEngineOffWhileAMissingWheelLeavesItsViewEmpty()
+        {
+            var car = TheIslandCar();
+            var model = car.GetGlobalModel();
+            Assert.Same(model.GasTank, car.GasTank);
+            Assert.Same(model.Chassis, car.Chassis);
+
+            Bag.SetAt(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 3), 5);
+            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(5), car.GasTank.FuelSlot);
+            Assert.Equal(5, car.GasTank.GetFuelAmount());
+
+            var plugs = car.EngineController.SparkPlugsPlacer.TechPartSlot;
+            InventoryController.SwapOrStackSlots(plugs, Bag.GetInventorySlotAtIndex(6));
+            car.EngineController.TurnOn();
+            Assert.False(car.CanDrive());
+            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(6), plugs);
+            car.EngineController.TurnOn();
+            Assert.True(car.CanDrive());
+
+            // the wheel's view follows its slot: no wheel, no wheel object and no wheel collider (the engine still runs)
+            var wheelView = car.GetComponent<CarChassisSceneView>().WheelFrontRightView;
+            Assert.NotNull(wheelView.WheelGameObject);
+            InventoryController.SwapOrStackSlots(model.Chassis.WheelFrontRight.TechPartSlot, Bag.GetInventorySlotAtIndex(7));
+            Engine.RunFrame();
+            Assert.True(wheelView.WheelGameObject == null);
+            Assert.False(wheelView.WheelCollider.enabled);
+            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(7), model.Chassis.WheelFrontRight.TechPartSlot);
+            Assert.True(wheelView.WheelCollider.enabled);
+
+            // a wrecked body stops the car
+            car.BodyController.Condition = 0;
+            Assert.False(car.CanDrive());
+        }
+    
+        // The trunk opens the storage panel on its inventory; the car's tank and parts are kept in its model on the global
+        // map, which the game's save holds
+        [Fact]
+        public void TheTrunkTakesItemsAndTheCarsTankAndPartsAreSavedAndRestoredWithTheGame()
+        {
+            var car = TheIslandCar();
+            car.TrunkController.Use(null);
+            var panel = ((GamePlayScreenView)DisplayManager.Instance.GetCurrentScreenView()).PlayerInventoryInteractionPanel;
+            Assert.True(panel.IsShowing);
+            Bag.SetAt(FactoryManager.ItemHolderFactory.GetItem("wood", 4), 5);
+            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(5), car.TrunkController.GetInventory().GetInventorySlotAtIndex(0));
+            Assert.Equal(4, car.TrunkController.GetInventory().GetAmountResourceByName("wood"));
+
+            car.GasTank.FuelSlot.RemoveItems(1);
+            InventoryController.SwapOrStackSlots(car.Chassis.WheelRearLeft.TechPartSlot, Bag.GetInventorySlotAtIndex(6));
+            Engine.RunFrame();
+            SaveGameTests.SaveFromTheInGameOptions();
+            SaveGameTests.ContinueFromTheMainMenu();
+
+            var restored = (SceneCarViewController)GameManager.Instance.DataManager.MainGameLogic.LevelManager.VehiclesSpawnController.FindNearestToPlayerVehicle(Vector3.zero);
+            Assert.NotSame(car, restored);
+            Assert.Equal(1, restored.GasTank.GetFuelAmount());
+            Assert.False(restored.Chassis.WheelRearLeft.TechPartSlot.PlacedItem != Controllers.World.Base.ItemHolder.ItemHolderNull);
+            Assert.True(restored.Chassis.WheelFrontLeft.IsWorking());
+        }
+    }
+}
