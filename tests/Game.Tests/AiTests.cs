@@ -361,6 +361,18 @@ namespace Game.Tests
             Assert.Equal(80f, deer.CurrentHp);
         }
 
+        // The stand-in's CharacterController is never grounded: after each frame's moves the walker is held on the terrain,
+        // where the physics would hold it.
+        private class OnTheGround : MonoBehaviour
+        {
+            private void Update()
+            {
+                var position = transform.position;
+                position.y = Terrain.activeTerrain.SampleHeight(position);
+                transform.position = position;
+            }
+        }
+
         // On the start island: the level's player is the NPC's target; the hour is outside the harvest.
         private static SimpleNpc SpawnNpcBy(PlayerViewController player, Vector3 offset, int seed)
         {
@@ -373,6 +385,44 @@ namespace Game.Tests
             npc.Initialize(GameManager.Instance, player.CachedTransform.position + offset);
             npc.transform.LookAt(player.CachedTransform);
             return npc;
+        }
+
+        [Fact]
+        public void AnNpcAtHarvestTimeFindsTheIslandsNearestTreesWalksToTheFirstAndHarvestsIt()
+        {
+            var logic = GameStart.ToStartIsland();
+            var time = GameTimeController.Instance;
+            time.SetCurrentCycleTime(1200f * 7 / 24);
+            time.ManualUpdate(0f);
+            var npc = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Npc/SimpleNpc")).GetComponent<SimpleNpc>();
+            npc.Initialize(GameManager.Instance, new Vector3(10, 0, 0));
+            npc.gameObject.AddComponent<OnTheGround>();
+            Engine.RunFrame();
+
+            // the terrain's trees seen by the space partitioning, nearest first: it heads for the first one
+            var harvest = Assert.IsType<HarvestJob>(npc.AiBrain.Agent.CurrentJob);
+            Assert.Equal(new Vector3(20, 0, 10), harvest.CurrentTreePoint);
+            Assert.Equal(new[] { new Vector3(30, 0, 20), new Vector3(600, 0, 600) }, harvest.TreePoints);
+            for (int i = 0; i < 600 && !(harvest.CurrentAction is HarvestJobAction); i++)
+            {
+                Engine.RunFrame();
+            }
+            // its path's last step is the tree: it works from the step before, facing the tree
+            Assert.IsType<HarvestJobAction>(harvest.CurrentAction);
+            Engine.RunFrame();
+            Assert.InRange(Flat(npc.transform.position, new Vector3(20, 0, 10)), 2f, 12f);
+            Assert.Equal(SimpleNpcAnimation.MeleeAttack, npc.CurrentAnimationState);
+            Assert.True(Vector3.Dot(npc.transform.forward, (new Vector3(20, 0, 10) - npc.transform.position).normalized) > 0.99f);
+
+            // after 5..15 s of work it goes on to the next tree
+            int frames = 0;
+            for (; frames < 460 && harvest.CurrentAction is HarvestJobAction; frames++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.InRange(frames, 149, 451);
+            Assert.Equal(new Vector3(30, 0, 20), harvest.CurrentTreePoint);
+            Assert.IsType<GotoPointWithPathFinderJobAction>(harvest.CurrentAction);
         }
 
         [Fact]

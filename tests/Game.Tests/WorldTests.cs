@@ -6,6 +6,7 @@ using Controllers.GlobalMapViewScripts;
 using Controllers.MainManagers;
 using Controllers.World;
 using Controllers.World.Airplanes;
+using Controllers.World.Base;
 using Controllers.World.RadioTower;
 using Controllers.World.Spawn;
 using Controllers.World.Temperature;
@@ -385,6 +386,88 @@ namespace Game.Tests
         private static string[] IncomeTexts(Controllers.Characters.PlayerControllers.PlayerViewController player)
         {
             return player.PlayerUiController.GameScreenView.ResourceIncomeWidget.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
+        }
+
+        [Fact]
+        public void TheIslandsSpawnZonesPlaceTreesLootDeerAndFishFromTheirTemplates()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var terrain = level.TerrainResourcesManager;
+            var resources = terrain.ResourceSpawnZonesAgregator.ResourceRoot;
+            var lifeForms = terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot;
+
+            // each zone of the island's terrain places its list inside its area: 3 trees, 2 stones, 2 deer, 2 fish
+            var trees = resources.GetComponentsInChildren<ResourceProducer>();
+            Assert.Equal(3, trees.Length);
+            Assert.All(trees, tree => Assert.InRange(tree.transform.position.x, 100f, 140f));
+            Assert.All(trees, tree => Assert.InRange(Assert.Single(tree.Products).Value, 2, 4));
+            Assert.Equal(new[] { "stone", "stone" }, resources.GetComponentsInChildren<WorldItem>().Select(item => item.ItemType));
+            var deer = lifeForms.GetComponentsInChildren<Controllers.Characters.LifeForm.HerbivoreAnimal>();
+            Assert.Equal(2, deer.Length);
+            Assert.All(deer, animal => Assert.Equal(80f, animal.CurrentHp));
+            var fish = lifeForms.GetComponentsInChildren<Controllers.World.Underwater.FishController>();
+            Assert.Equal(2, fish.Length);
+            Assert.All(fish, one => Assert.InRange(one.transform.position.y, 3f, 4.5f));
+        }
+
+        [Fact]
+        public void AnIslandsZonesComeBackFromItsSaveWithinTheirCooldownAndAnewAfterIt()
+        {
+            var logic = GameStart.ToStartIsland();
+            var boat = new Controllers.Map.GlobalBoatController(logic.GlobalWorldController);
+            var trees = logic.LevelManager.TerrainResourcesManager.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>();
+            trees[0].Produce(trees[0].Products[0], 0, 100);
+            var left = trees.Skip(1).Select(tree => tree.transform.position.x + ":" + tree.Products[0].Value).OrderBy(tree => tree).ToArray();
+
+            // the island's save keeps each zone's placers but the mined-out tree's; back within a day they are as saved
+            Travel(logic, boat, "PlayerBaseIsland");
+            var save = logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["PlayerBigIsland"];
+            Assert.Equal(new[] { 2, 2 }, save.ResourceSpawnZoneSaveModels.Select(zone => zone.PlacerSaveModels.Count));
+            Assert.Equal(new[] { "fish", "deer" }, save.AnimalSpawnZoneSaveModels.Select(zone => zone.ZoneId));
+            Travel(logic, boat, "PlayerBigIsland");
+            var terrain = logic.LevelManager.TerrainResourcesManager;
+            trees = terrain.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>();
+            Assert.Equal(left, trees.Select(tree => tree.transform.position.x + ":" + tree.Products[0].Value).OrderBy(tree => tree));
+            Assert.Equal(2, terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot.GetComponentsInChildren<Controllers.Characters.LifeForm.BasicLifeForm>().Length);
+
+            // a zone saved longer ago than its cooldown (24 hours) places its list anew
+            Travel(logic, boat, "PlayerBaseIsland");
+            save = logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["PlayerBigIsland"];
+            save.ResourceSpawnZoneSaveModels[0].SpawnTime = System.DateTime.Now.AddHours(-25);
+            Travel(logic, boat, "PlayerBigIsland");
+            Assert.Equal(3, logic.LevelManager.TerrainResourcesManager.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>().Length);
+        }
+
+        [Fact]
+        public void TheSpacePartitioningTakesAwayWhatIsFarFromThePlayerAndPlacesItAgainWhenThePlayerComesBack()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var terrain = level.TerrainResourcesManager;
+            var resources = terrain.ResourceSpawnZonesAgregator.ResourceRoot;
+            var lifeForms = terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot;
+            var spaces = terrain.GameSpaceManager;
+            Assert.Equal(16, spaces.GetActiveClusters().Count);
+            Assert.Equal(3, spaces.GetVisibleTrees().Count);
+
+            // 3000 away every cluster of the 2000-wide island is beyond its 2000 reach: the placed objects go to the pool
+            level.Player.CachedTransform.position = new Vector3(3000, 0, 0);
+            Engine.RunFrames(31);
+            Assert.Empty(spaces.GetActiveClusters());
+            Assert.Empty(spaces.GetVisibleTrees());
+            Assert.Empty(resources.GetComponentsInChildren<ResourceProducer>());
+            Assert.Empty(resources.GetComponentsInChildren<WorldItem>());
+            Assert.Empty(lifeForms.GetComponentsInChildren<Controllers.Characters.LifeForm.BasicLifeForm>());
+
+            // half way back only the clusters within reach come back, with what they hold
+            level.Player.CachedTransform.position = new Vector3(1500, 0, 0);
+            Engine.RunFrames(31);
+            Assert.Equal(12, spaces.GetActiveClusters().Count);
+            level.Player.CachedTransform.position = Vector3.zero;
+            Engine.RunFrames(31);
+            Assert.Equal(16, spaces.GetActiveClusters().Count);
+            Assert.Equal(3, resources.GetComponentsInChildren<ResourceProducer>().Length);
+            Assert.Equal(2, resources.GetComponentsInChildren<WorldItem>().Length);
+            Assert.Equal(4, lifeForms.GetComponentsInChildren<MonoBehaviour>().Count(one => one is Controllers.Characters.LifeForm.BasicLifeForm || one is Controllers.World.Underwater.FishController));
         }
 
         [Fact]

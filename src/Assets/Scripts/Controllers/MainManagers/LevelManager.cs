@@ -84,12 +84,6 @@ namespace Controllers.MainManagers
             WorldEnvironmentController = AddLevelManager<WorldEnvironmentController>("WorldEnvironmentController");
             WorldEnvironmentController.Initialize(levelData);
 
-            if (levelData.GetLevelContent(LevelContentType.Terrain) != null)
-            {
-                TerrainResourcesManager = AddLevelManager<TerrainResourcesManager>("TerrainResourcesManager");
-                TerrainResourcesManager.Initialize(levelData);
-            }
-
             PlayerConstructionsManager = AddLevelManager<PlayerConstructionsManager>("PlayerConstructionsManager");
             PlayerConstructionsManager.Initialize(this);
 
@@ -118,6 +112,13 @@ namespace Controllers.MainManagers
             if (Player != null)
             {
                 Player.Initialize();
+            }
+
+            // The terrain's space partitioning follows the level's player.
+            if (levelData.GetLevelContent(LevelContentType.Terrain) != null)
+            {
+                TerrainResourcesManager = AddLevelManager<TerrainResourcesManager>("TerrainResourcesManager");
+                TerrainResourcesManager.Initialize(levelData);
             }
 
             RestoreLevel(sceneSaveModel);
