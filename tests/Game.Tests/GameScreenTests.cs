@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EnteringALevelOpensTheGameScreenWhoseHudShowsThePlayersStatsQuickSlotsAndTime()
+        public void EnteringALevelOpensTheGameScreenWhoseHudShowsThePlayersStatsQuickSlotsTimeAndTemperature()
         {
             var logic = GameStart.ToStartIsland();
             var screen = Screen();
@@ -59,6 +59,7 @@ namespace Game.Tests
             Engine.RunFrames(1);
             Assert.Equal(Mathf.RoundToInt(stats.Health.CurrentValue).ToString(), screen.StatsView.LifeStatsView.HealthView.CurrentLevelLabel.text);
             Assert.Equal(GameTimeController.Instance.Hours + " : " + GameTimeController.Instance.Minutes.ToString("00"), screen.GameTimeWidget.TimeLabel.text);
+            Assert.Equal("+" + logic.GlobalWorldController.GameTemperatureController.GetCurrentTemperature() + " °C", screen.UiGameTemperatureWidget.TemperatureLabel.text);
             Assert.Equal(new[] { "knife 1", "water_bottle 5", "", "", "" }, screen.QuickSlotsPanel.QuickSlots.Select(Shown));
             Assert.Equal("5", screen.QuickSlotsPanel.QuickSlots[1].ItemAmountLabel.text);
         }
