@@ -93,7 +93,7 @@ namespace Game.Tests
             Assert.Equal(Keys(Reference("SocialData"), "achievements"), Sorted(ModelsData.Achievements));
             Assert.Equal(Keys(Reference("SocialData"), "ratings"), Sorted(ModelsData.Ratings));
             Assert.Equal(Keys(Reference("ScenesData")), Sorted(ModelsData.ScenesData));
-            Assert.Equal(Keys(Reference("TransportData"), "cars"), Sorted(ModelsData.Transports));
+            Assert.Equal(Keys(Reference("TransportData"), "boats").Concat(Keys(Reference("TransportData"), "cars")).OrderBy(k => k), Sorted(ModelsData.Transports));
             Assert.Equal(Keys(Reference("TransportData"), "default_init_data"), Sorted(ModelsData.TransportDefaultInits));
             Assert.Equal(Keys(Reference("ItemStorageTypes")), Sorted(ModelsData.ItemStorageTypes));
             Assert.Equal(Keys(Reference("SlotRequirements"), "slot_requirement_templates"), Sorted(ModelsData.SlotRequirements));

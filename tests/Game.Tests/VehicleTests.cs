@@ -1,9 +1,12 @@
 using Controllers;
 using Controllers.InventoryData;
+using Controllers.World.Boats;
 using Controllers.World.Technics;
 using Controllers.World.Technics.TransportCustomization;
 using Models;
 using UI.GameUi;
+using UI.GameUi.GameInventory;
+using UI.GameUi.InteractiveItemDialogs;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -68,7 +71,13 @@ namespace Game.Tests
             Assert.False(car.EngineController.IsWorking);
         }
     
-        // What a car part's slot does on a drop from the bag (the car hood's panel); the slots are the global model's
+        // NGUI sends OnDrop to the slot under the finger with the dragged slot's object.
+        private static void Drop(ItemHolderSlotViewController dragged, ItemHolderSlotViewController target)
+        {
+            target.gameObject.SendMessage("OnDrop", dragged.gameObject);
+        }
+
+        // The car hood's condition panel on the inventory screen: its slots are the parts of the car's global model
         [Fact]
         public void RefuelFromTheBagAndAMissingPartKeepsTheEngineOffWhileAMissingWheelLeavesItsViewEmpty()
         {
@@ -76,27 +85,31 @@ namespace Game.Tests
             var model = car.GetGlobalModel();
             Assert.Same(model.GasTank, car.GasTank);
             Assert.Same(model.Chassis, car.Chassis);
+            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+            var screen = (GamePlayScreenView)player.PlayerUiController.GameScreenView;
+            Assert.True(car.HoodController.Use(player));
+            var hood = screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<CarConditionPanel>();
+            var bag = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers;
 
             Bag.SetAt(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 3), 5);
-            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(5), car.GasTank.FuelSlot);
+            Drop(bag[5], hood.GasolineWidget.ItemSlotView);
             Assert.Equal(5, car.GasTank.GetFuelAmount());
 
-            var plugs = car.EngineController.SparkPlugsPlacer.TechPartSlot;
-            InventoryController.SwapOrStackSlots(plugs, Bag.GetInventorySlotAtIndex(6));
+            Drop(hood.SparkPlugsWidget.ItemSlotView, bag[6]);
             car.EngineController.TurnOn();
             Assert.False(car.CanDrive());
-            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(6), plugs);
+            Drop(bag[6], hood.SparkPlugsWidget.ItemSlotView);
             car.EngineController.TurnOn();
             Assert.True(car.CanDrive());
 
             // the wheel's view follows its slot: no wheel, no wheel object and no wheel collider (the engine still runs)
             var wheelView = car.GetComponent<CarChassisSceneView>().WheelFrontRightView;
             Assert.NotNull(wheelView.WheelGameObject);
-            InventoryController.SwapOrStackSlots(model.Chassis.WheelFrontRight.TechPartSlot, Bag.GetInventorySlotAtIndex(7));
+            Drop(hood.RightFrontWheelWidget.ItemSlotView, bag[7]);
             Engine.RunFrame();
             Assert.True(wheelView.WheelGameObject == null);
             Assert.False(wheelView.WheelCollider.enabled);
-            InventoryController.SwapOrStackSlots(Bag.GetInventorySlotAtIndex(7), model.Chassis.WheelFrontRight.TechPartSlot);
+            Drop(bag[7], hood.RightFrontWheelWidget.ItemSlotView);
             Assert.True(wheelView.WheelCollider.enabled);
 
             // a wrecked body stops the car
@@ -104,8 +117,8 @@ namespace Game.Tests
             Assert.False(car.CanDrive());
         }
     
-        // The trunk opens the storage panel on its inventory; the car's tank and parts are kept in its model on the global
-        // map, which the game's save holds
+        // The trunk opens the storage panel on its inventory; the car's tank, parts and trunk are kept in its model on the
+        // global map, which the game's save holds
         [Fact]
         public void TheTrunkTakesItemsAndTheCarsTankAndPartsAreSavedAndRestoredWithTheGame()
         {
@@ -128,6 +141,51 @@ namespace Game.Tests
             Assert.Equal(1, restored.GasTank.GetFuelAmount());
             Assert.False(restored.Chassis.WheelRearLeft.TechPartSlot.PlacedItem != Controllers.World.Base.ItemHolder.ItemHolderNull);
             Assert.True(restored.Chassis.WheelFrontLeft.IsWorking());
+            Assert.Equal(4, restored.TrunkController.GetInventory().GetAmountResourceByName("wood"));
+        }
+
+        // The start island's boat (StartGameConfiguration.json "island_boat", TransportData.json "boat", Prefabs/Vehicles/boat.json)
+        // lies in the island's ocean (IslandTerrain.json). Forces move nothing on the stand-in: the test reads what the boat's
+        // controller makes of the boat panel's turn axis.
+        [Fact]
+        public void GetIntoTheBoatOnTheWaterSteerItGetOutAndItsEngineIsSavedAndRestoredWithTheGame()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var player = level.Player;
+            var boat = (SceneBoatViewController)level.VehiclesSpawnController.FindNearestToPlayerVehicle(new Vector3(-100, 0, -100));
+            var panel = ((GamePlayScreenView)player.PlayerUiController.GameScreenView).BoatControlPanel;
+            Assert.Same(boat.GetGlobalModel().BoatEngine, boat.BoatEngine);
+
+            // on land the boat is pushed towards the water, not boarded
+            boat.transform.position = Vector3.zero;
+            Engine.RunFrames(2);
+            Assert.True(boat.Use(player));
+            Assert.False(boat.IsUsing());
+            boat.transform.position = new Vector3(-100, 0, -100);
+            Engine.RunFrames(2);
+
+            Assert.True(boat.Use(player));
+            Assert.True(boat.IsUsing());
+            Assert.Same(boat.PlayerPlaceInBoat.transform, player.CachedTransform.parent);
+            Assert.True(boat.BoatEngine.IsWorking);
+            Assert.True(panel.IsShowing);
+            panel.TurnAxis.Slider.value = 1f;
+            Engine.RunFrames(30);
+            Assert.Equal(0.3f, boat._steeringValue, 2);
+            Assert.True(boat._stabilizationPower > 0f);
+            Assert.True(boat.BoatEngine.EngineCondition < 80f);
+
+            UIEventListener.Get(panel.LeaveBoatButton).onClick(panel.LeaveBoatButton);
+            Assert.False(boat.IsUsing());
+            Assert.Null(player.CachedTransform.parent);
+            Assert.False(boat.BoatEngine.IsWorking);
+
+            var condition = boat.BoatEngine.EngineCondition;
+            SaveGameTests.SaveFromTheInGameOptions();
+            SaveGameTests.ContinueFromTheMainMenu();
+            var restored = (SceneBoatViewController)GameManager.Instance.DataManager.MainGameLogic.LevelManager.VehiclesSpawnController.FindNearestToPlayerVehicle(new Vector3(-100, 0, -100));
+            Assert.NotSame(boat, restored);
+            Assert.Equal(condition, restored.BoatEngine.EngineCondition, 3);
         }
     }
 }

@@ -14,8 +14,8 @@ namespace Controllers.World.Boats
         public void Initialize()
         {
             _waterVolumes = new List<Collider>();
-            WaterVolumeController[] volumes = FindObjectsOfType<WaterVolumeController>();
-            foreach (WaterVolumeController volume in volumes)
+            Water.WaterVolumeController[] volumes = FindObjectsOfType<Water.WaterVolumeController>();
+            foreach (Water.WaterVolumeController volume in volumes)
             {
                 Collider collider = volume.GetComponent<Collider>();
                 if (collider != null)

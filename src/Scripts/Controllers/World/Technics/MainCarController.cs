@@ -196,7 +196,7 @@ namespace Controllers.World.Technics
             return Mathf.Min(GasTank.GetFillPercent(), 1f);
         }
 
-        // The view on the scene takes the fuel and engine of the car's model on the global map
+        // The view on the scene takes the fuel, engine, chassis and trunk of the car's model on the global map
         public void SetDataModel(GlobalCarController globalModel)
         {
             _globalModel = globalModel;
@@ -209,6 +209,7 @@ namespace Controllers.World.Technics
             Chassis = globalModel.Chassis;
             GetComponent<CarChassisSceneView>().Initialize(Chassis);
             TrunkController.Initialize(ModelsManager.ModelsData.ItemStorageTypes["car_trunk"]);
+            TrunkController.SetInventory(globalModel.TrunkController.GetInventory());
 
             _initialized = true;
         }

@@ -240,6 +240,7 @@ namespace Controllers.World.Boats
         {
             _globalModel = globalModel;
             BoatEngine = globalModel.BoatEngine;
+            Initialize(globalModel.SpawnTag);
         }
 
         public GlobalBoatController GetGlobalModel()

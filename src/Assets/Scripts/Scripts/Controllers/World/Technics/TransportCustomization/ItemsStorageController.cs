@@ -85,5 +85,11 @@ namespace Controllers.World.Technics.TransportCustomization
         {
             return _inventory;
         }
+
+        // A car's trunk on the scene shows the inventory of the car's model on the global map
+        public void SetInventory(Inventory inventory)
+        {
+            _inventory = inventory;
+        }
     }
 }
