@@ -569,15 +569,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALootZoneAwayFromThePlayerFillsItsBoxWhichIsLootedIntoTheInventory()
+        public void ALevelsLootZoneAwayFromThePlayerFillsItsBoxWhichIsLootedIntoTheInventory()
         {
-            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var logic = GameStart.ToStartIsland();
+            UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (old, scene) => Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/LootZones"));
+            Travel(logic, new Controllers.Map.GlobalBoatController(logic.GlobalWorldController), "PlayerBaseIsland");
+            var player = logic.LevelManager.Player;
             var inventory = player.InventoryController.PlayerInventory;
-            var zones = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/LootZones")).GetComponent<Controllers.Loot.LootManager>();
-            zones.Init(GameManager.Instance);
-            zones.SpawnLoot();
+            var zones = Object.FindObjectOfType<Controllers.Loot.LootManager>();
 
-            // the zone by the player hides its points; the far one's box gets a new player's default reward
+            // the level started its loot zones: the one by the arriving player hides its points; the far one's box gets a new player's default reward
             Assert.False(zones.transform.Find("Near/Point").gameObject.activeSelf);
             var box = zones.transform.Find("Far/Point/Box").GetComponent<LootInventoryBox>();
             int fish = inventory.GetAmountResourceByName("canned_food_fish");

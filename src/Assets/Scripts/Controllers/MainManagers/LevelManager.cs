@@ -1,5 +1,6 @@
 using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
+using Controllers.Loot;
 using Controllers.Target;
 using Controllers.World;
 using Controllers.World.Spawn;
@@ -123,6 +124,14 @@ namespace Controllers.MainManagers
 
             RestoreLevel(sceneSaveModel);
             PlayerBagSpawnController.SpawnBagViewsOnSceneLoading();
+
+            // The scene's loot zones fill the loot boxes that are away from the player
+            LootManager lootManager = FindObjectOfType<LootManager>();
+            if (lootManager != null)
+            {
+                lootManager.Init(_gameManager);
+                lootManager.SpawnLoot();
+            }
 
             // The vehicles of the global world that stand on this level get their views (they need the player)
             if (VehiclesSpawnController != null)
