@@ -63,14 +63,14 @@ namespace Game.Tests
         }
 
         // An animal as its spawn placer makes it: the prefab named by its template from Animals.json, in a habitat.
-        private static T SpawnAnimal<T>(BasicLifeFormType type, Vector3 position) where T : BasicLifeForm
+        private static T SpawnAnimal<T>(AnimalType type, Vector3 position) where T : BasicLifeForm
         {
             GameStart.ToMainMenu();
             new GameObject("Terrain").AddComponent<Terrain>();
             return PlaceAnimal<T>(type, position);
         }
 
-        private static T PlaceAnimal<T>(BasicLifeFormType type, Vector3 position) where T : BasicLifeForm
+        private static T PlaceAnimal<T>(AnimalType type, Vector3 position) where T : BasicLifeForm
         {
             var habitatObject = new GameObject("Habitat");
             habitatObject.AddComponent<NavigationZoneApi>();
@@ -288,7 +288,7 @@ namespace Game.Tests
         [Fact]
         public void ADeerFromAnimalsJsonWalksInItsHabitatAndDiesLeavingItsLoot()
         {
-            var deer = SpawnAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, new Vector3(10, 0, 0));
+            var deer = SpawnAnimal<HerbivoreAnimal>(AnimalType.Deer, new Vector3(10, 0, 0));
             EventBus.Instance.Subscribe(Topic.KilledByPlayer, this);
 
             Assert.Equal(80f, deer.CurrentHp);
@@ -322,7 +322,7 @@ namespace Game.Tests
         [Fact]
         public void AWolfWalksToAPointOfItsHabitatAndIdlesWhenItsNavigationReachesIt()
         {
-            var wolf = SpawnAnimal<PredatorAnimal>(BasicLifeFormType.Wolf, new Vector3(10, 0, 0));
+            var wolf = SpawnAnimal<PredatorAnimal>(AnimalType.Wolf, new Vector3(10, 0, 0));
 
             Assert.IsType<PredatorBehaviour.PredatorIdleState>(wolf.Behaviour.CurrentState);
             for (int i = 0; i < 150 && wolf.Behaviour.CurrentState is PredatorBehaviour.PredatorIdleState; i++)
@@ -342,12 +342,12 @@ namespace Game.Tests
         public void AnimalTemplatesLootAndThePoolFollowTheirRules()
         {
             var pool = FactoryManager.BasicLifeFormTemplatesPool;
-            Assert.Equal(BasicLifeFormType.Wolf, pool.GetAnimalTypeByString("wolf"));
-            Assert.Equal(BasicLifeFormType.None, pool.GetAnimalTypeByString("dragon"));
-            Assert.Equal("None", pool.GetAnimalTypeName(BasicLifeFormType.None));
-            Assert.Throws<KeyNotFoundException>(() => pool.GetTemplate(BasicLifeFormType.Bear));
+            Assert.Equal(AnimalType.Wolf, pool.GetAnimalTypeByString("wolf"));
+            Assert.Equal(AnimalType.None, pool.GetAnimalTypeByString("dragon"));
+            Assert.Equal("None", pool.GetAnimalTypeName(AnimalType.None));
+            Assert.Throws<KeyNotFoundException>(() => pool.GetTemplate(AnimalType.Bear));
 
-            var deer = SpawnAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, Vector3.zero);
+            var deer = SpawnAnimal<HerbivoreAnimal>(AnimalType.Deer, Vector3.zero);
             var loot = deer.GetComponent<BasicLifeFormInventory>();
             deer.Hit(Item("ak47"), 2f);
             deer.Hit(Item("ak47"), 2f);
@@ -493,7 +493,7 @@ namespace Game.Tests
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
             var health = player.GlobalPlayer.PlayerStatsController.LiveStats.Health;
-            var wolf = PlaceAnimal<PredatorAnimal>(BasicLifeFormType.Wolf, player.CachedTransform.position + new Vector3(8, 0, 0));
+            var wolf = PlaceAnimal<PredatorAnimal>(AnimalType.Wolf, player.CachedTransform.position + new Vector3(8, 0, 0));
             EventBus.Instance.Subscribe(Topic.KilledByPlayer, this);
 
             for (int i = 0; i < 300 && !(wolf.Behaviour.CurrentState is PredatorBehaviour.PredatorPursueState); i++)
@@ -527,7 +527,7 @@ namespace Game.Tests
         public void ADeerNearThePlayerFleesAwayFromThem()
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
-            var deer = PlaceAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, player.CachedTransform.position + new Vector3(6, 0, 0));
+            var deer = PlaceAnimal<HerbivoreAnimal>(AnimalType.Deer, player.CachedTransform.position + new Vector3(6, 0, 0));
             // The navigation mesh finds nothing: the deer runs to a point of its habitat's area, which lies beyond it.
             var area = new Mesh { vertices = new[] { new Vector3(30, 0, -5), new Vector3(40, 0, 0), new Vector3(30, 0, 5) }, triangles = new[] { 0, 1, 2 } };
             deer.Habitat.gameObject.AddComponent<MeshFilter>().sharedMesh = area;
@@ -548,7 +548,7 @@ namespace Game.Tests
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
             var inventory = player.InventoryController.PlayerInventory;
-            var deer = PlaceAnimal<HerbivoreAnimal>(BasicLifeFormType.Deer, player.CachedTransform.position + new Vector3(2, 0, 0));
+            var deer = PlaceAnimal<HerbivoreAnimal>(AnimalType.Deer, player.CachedTransform.position + new Vector3(2, 0, 0));
             deer.Hit(Item("ak47"), 3f);
             var loot = deer.GetComponent<BasicLifeFormInventory>();
 

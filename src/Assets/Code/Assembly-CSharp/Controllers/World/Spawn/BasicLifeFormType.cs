@@ -1,13 +1,2 @@
-namespace Controllers.World.Spawn
-{
-    public enum BasicLifeFormType
-    {
-        None,
-        Bear,
-        Boar,
-        Deer,
-        Rabbit,
-        Wolf,
-        Fox
-    }
-}
+// The life-form spawning code names the kinds of animals BasicLifeFormType: they are the AnimalType kinds
+global using BasicLifeFormType = Controllers.World.Spawn.AnimalType;
