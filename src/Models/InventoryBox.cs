@@ -13,7 +13,7 @@ using UnityEngine;
 
 namespace Models
 {
-    public class InventoryBox : GroundPlacedBase, IHitable, IInventoryThing, IMoveable
+    public class InventoryBox : GroundPlacedBase, IHitable, IInventoryThing, IMoveable, IBaseInteractive
     {
         public bool IsFounded;
         public float OpeningLuckPointsReward;

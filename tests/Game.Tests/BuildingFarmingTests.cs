@@ -186,9 +186,9 @@ namespace Game.Tests
             Assert.Equal(Vector3.one, bed.PlantPlaces[2].transform.GetChild(0).localScale);
         }
 
-        // The plan in hand sets the coop down on the attack button (the box cast for other buildings finds nothing); each
-        // hammer hit (the hit a melee raycast would deliver) takes a tenth of the build resources from the inventory, or
-        // what the inventory has, and the last one finishes the building. Other tools build nothing.
+        // The plan in hand, looking at the ground, sets the coop down on the attack button; each hammer blow on it takes
+        // a tenth of the build resources from the inventory, or what the inventory has, and the last one finishes the
+        // building. Other tools build nothing.
         [Fact]
         public void AChickenCoopPlanInHandIsSetDownAndHammerHitsBuildItFromTheInventory()
         {
@@ -196,19 +196,23 @@ namespace Game.Tests
             var player = logic.LevelManager.Player;
             var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
             InHand(player, "chicken_coop_plan");
+            GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 4f + Vector3.down);
             Frames(1.1f); // the no-construction zones are checked a second after the start
-            player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
+            GameStart.Attack(player);
             var coop = UnityEngine.Object.FindObjectOfType<ChickenCoopController>().GetComponent<BaseBuilding>();
             Assert.Equal(BaseBuilding.BaseBuildingState.Construction, coop.CurrentState);
             Assert.Equal(0, inventory.GetAmountResourceByName("chicken_coop_plan"));
+            Assert.Equal(0f, Vector3.Distance(coop.transform.position, new Vector3(0, 0, 4)), 1);
 
             inventory.AddItem("wood", 26);
             inventory.AddItem("metal_fragment", 10);
             coop.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
             Assert.Equal("12/40", coop.GetConstructionResourcesState()["wood"]);
+            InHand(player, "hammer");
+            GameStart.Face(player, coop);
             for (int hit = 0; hit < 7; hit++)
             {
-                coop.Hit(FactoryManager.ItemBasePool.GetItem("hammer"), 1f);
+                GameStart.Attack(player);
             }
             Assert.Equal(new Dictionary<string, string> { { "wood", "38/40" }, { "metal_fragment", "10/10" } }, coop.GetConstructionResourcesState());
             Assert.Equal("38/40", player.PlayerUiController.GameScreenView.BaseBuildingStateInfoView.FirestRecipeItem.Title.text);
@@ -217,7 +221,7 @@ namespace Game.Tests
             Assert.Equal(3, inventory.GetAmountResourceByName("metal_fragment"));
 
             inventory.AddItem("wood", 5);
-            coop.Hit(FactoryManager.ItemBasePool.GetItem("hammer"), 1f);
+            GameStart.Attack(player);
             Assert.Equal(BaseBuilding.BaseBuildingState.Building, coop.CurrentState);
             Assert.True(coop.BuildingRoot.activeSelf);
             Assert.Equal(3, inventory.GetAmountResourceByName("wood"));

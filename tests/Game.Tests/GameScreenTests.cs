@@ -102,7 +102,7 @@ namespace Game.Tests
             var panel = screen.PlayerInventoryInteractionPanel;
             var bag = panel.BagInventorySlotsPanel.InventorySlotViewControllers;
 
-            Assert.True(box.Use());
+            GameStart.UseFacing(logic.LevelManager.Player, box);
             Assert.True(panel.IsShowing);
             var boxSlots = panel.RootForChildPanels.GetComponentInChildren<InventorySlotsPanel>().InventorySlotViewControllers;
             Assert.Equal(4, boxSlots.Count);
@@ -143,7 +143,7 @@ namespace Game.Tests
             var oven = ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem("oven"), Vector3.zero, Vector3.zero).GetComponent<OvenInteractive>();
             var bag = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers;
 
-            Assert.True(oven.Use());
+            GameStart.UseFacing(logic.LevelManager.Player, oven);
             var panel = screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<OvenPanel>();
             Assert.True(screen.PlayerInventoryInteractionPanel.IsShowing);
             Assert.Equal(oven.FuelInventory.MaxSlotsAmount, panel.FuelInventoryPanel.InventorySlotViewControllers.Count);

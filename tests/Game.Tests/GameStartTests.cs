@@ -38,24 +38,18 @@ namespace Game.Tests
 
     public static partial class GameStart
     {
-        // A scene loads empty: what a scene would hold is placed from a prefab when it loads (the intro's contents, or
-        // a terrain for an island with its way point controller), as it becomes the active scene: before sceneLoaded, as
-        // in the engine a scene's objects are there when the game hears that it has loaded.
-        public static void PlaceSceneContents()
+        // New Game on the main menu, confirmed: the game asks for the intro scene.
+        public static void NewGame(UiMainMenuScreenView mainMenu)
         {
-            UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (old, scene) =>
-                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(scene.name == "GameIntroScene" ? "Prefabs/Scenes/GameIntroScene" : "Prefabs/Scenes/IslandTerrain"));
+            mainMenu.MenuButtonsPanel.NewGameButton.GetComponent<UIEventListener>().onClick(mainMenu.MenuButtonsPanel.NewGameButton);
+            var confirm = (UiConfirmDialogView)mainMenu.OpenedDialogViews[0];
+            UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
         }
 
         // A new game from the main menu: New Game, confirm, the intro, then the start island with the player.
         public static Controllers.MainManagers.MainGameLogic ToStartIsland()
         {
-            var mainMenu = ToMainMenu();
-            PlaceSceneContents();
-            mainMenu.MenuButtonsPanel.NewGameButton.GetComponent<UIEventListener>().onClick(mainMenu.MenuButtonsPanel.NewGameButton);
-            var confirm = (UiConfirmDialogView)mainMenu.OpenedDialogViews[0];
-            UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
-
+            NewGame(ToMainMenu());
             var logic = GameManager.Instance.DataManager.MainGameLogic;
             for (int frame = 0; frame < 8000 && !(logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
             {
@@ -63,6 +57,66 @@ namespace Game.Tests
             }
             Engine.RunFrames(5);
             return logic;
+        }
+    }
+
+    public static partial class GameStart
+    {
+        // The player put on the ground before the object, facing the middle of its collider; then a frame for the
+        // camera to follow.
+        public static void Face(Controllers.Characters.PlayerControllers.PlayerViewController player, Component target, float distance = 2f)
+        {
+            var aim = target.GetComponentInChildren<Collider>().bounds.center;
+            var away = player.CachedTransform.position - aim;
+            away.y = 0f;
+            var position = aim + (away.sqrMagnitude > 0.01f ? away.normalized : Vector3.back) * distance;
+            position.y = 1f;
+            player.CachedTransform.position = position;
+            LookAt(player, aim);
+        }
+
+        // The player turned to look at a point, as the joystick turns them (the movement's rotation); then a frame.
+        public static void LookAt(Controllers.Characters.PlayerControllers.PlayerViewController player, Vector3 aim)
+        {
+            var movement = player.PlayerMovementController;
+            var look = aim - movement.CameraPivot.position;
+            movement.RotationHorizontal = Mathf.Atan2(look.x, look.z) * Mathf.Rad2Deg;
+            movement.RotationVertical = Mathf.Atan2(look.y, new Vector2(look.x, look.z).magnitude) * Mathf.Rad2Deg;
+            player.CachedTransform.rotation = Quaternion.Euler(0f, movement.RotationHorizontal, 0f);
+            movement.CameraPivot.localRotation = Quaternion.Euler(-movement.RotationVertical, 0f, 0f);
+            Engine.RunFrame();
+        }
+
+        // The HUD's attack button pressed and let go: one blow, frames until the player's action has ended.
+        public static void Attack(Controllers.Characters.PlayerControllers.PlayerViewController player)
+        {
+            var attack = player.PlayerUiController.GameScreenView.ActionButtons.AttackButton.gameObject;
+            UIEventListener.Get(attack).onPress(attack, true);
+            UIEventListener.Get(attack).onPress(attack, false);
+            for (int frame = 0; frame < 300 && player.CurrentPlayerAction != null; frame++)
+            {
+                Engine.RunFrame();
+            }
+        }
+
+        // The HUD's use button pressed and let go over frames, as NGUI tells its listener (a button hidden meanwhile
+        // hears no release); the use happens on the frame after the release.
+        public static void PressUse(Controllers.Characters.PlayerControllers.PlayerViewController player)
+        {
+            var use = player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
+            UIEventListener.Get(use).onPress(use, true);
+            Engine.RunFrame();
+            if (use.activeInHierarchy)
+            {
+                UIEventListener.Get(use).onPress(use, false);
+            }
+            Engine.RunFrame();
+        }
+
+        public static void UseFacing(Controllers.Characters.PlayerControllers.PlayerViewController player, Component target)
+        {
+            Face(player, target);
+            PressUse(player);
         }
     }
 

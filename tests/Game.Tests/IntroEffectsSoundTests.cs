@@ -10,7 +10,6 @@ namespace Game.Tests
     using ScriptedSceneController = Controllers.ScriptedScenesControllers.ScriptedSceneController;
 
     // The new game's intro scene and the sounds played by name, through the objects the game creates.
-    // The intro scene's contents are scene content (a loaded scene is empty), built from their prefab.
     public class IntroEffectsSoundTests
     {
         private const string NewGameRequested = "Game logic: new game requested";
@@ -28,9 +27,15 @@ namespace Game.Tests
             return log;
         }
 
+        // New Game on the main menu: the intro scene loads with its contents.
         private static GameObject OpenIntroScene()
         {
-            return Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/GameIntroScene"));
+            GameStart.NewGame((UI.MainMenuUi.UiMainMenuScreenView)DisplayManager.Instance.GetCurrentScreenView());
+            for (int frame = 0; frame < 10 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "GameIntroScene"; frame++)
+            {
+                Engine.RunFrame();
+            }
+            return UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().First(root => root.name == "GameIntroScene(Clone)");
         }
 
         private static SoundManager Sounds

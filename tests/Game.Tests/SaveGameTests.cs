@@ -29,7 +29,6 @@ namespace Game.Tests
         internal static void ContinueFromTheMainMenu()
         {
             var mainMenu = GameStart.ToMainMenu(keepData: true);
-            GameStart.PlaceSceneContents();
             var continueButton = mainMenu.MenuButtonsPanel.ContinueGameButton;
             UIEventListener.Get(continueButton).onClick(continueButton);
             for (int frame = 0; frame < 8000 && !(Logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)

@@ -349,7 +349,7 @@ namespace Game.Tests
             saves.ClearSaveModel();
             world.LoadWorldState(saves.GetInitialSavedGameData());
             Assert.Equal("PlayerBigIsland", world.PlayerController.CurrentPlaceOnGlobalMap.PlaceData.SceneName);
-            Assert.Equal(new Vector3(0, 6, 0), world.PlayerController.LocalPosition);
+            Assert.Equal(new Vector3(0, 1, 0), world.PlayerController.LocalPosition);
             Assert.Equal(1, GameTimeController.Instance.GetCurrentGameDay());
             Assert.IsType<GameLogicWaitForLoadingSceneState>(logic.StateMachine.CurrentState);
             Assert.NotNull(logic.GameScenesManager.LoadingAsyncOperation);
@@ -572,7 +572,6 @@ namespace Game.Tests
         public void ALevelsLootZoneAwayFromThePlayerFillsItsBoxWhichIsLootedIntoTheInventory()
         {
             var logic = GameStart.ToStartIsland();
-            UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (old, scene) => Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/LootZones"));
             Travel(logic, new Controllers.Map.GlobalBoatController(logic.GlobalWorldController), "PlayerBaseIsland");
             var player = logic.LevelManager.Player;
             var inventory = player.InventoryController.PlayerInventory;

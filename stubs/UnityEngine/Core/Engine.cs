@@ -13,6 +13,7 @@ namespace UnityEngine.StandIn
     {
         private static readonly List<GameObject> GameObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
+        private static readonly List<Collider> Colliders = new List<Collider>();
         private static readonly List<Object> PendingDestroy = new List<Object>();
         private static readonly List<KeyValuePair<Object, float>> TimedDestroy = new List<KeyValuePair<Object, float>>();
         private static readonly List<Action> FrameActions = new List<Action>();
@@ -23,7 +24,7 @@ namespace UnityEngine.StandIn
 
         public static int FrameCount { get; private set; }
 
-        // Runs one frame: Start, FixedUpdate, Update, coroutines, LateUpdate, Invoke timers, end of frame, destruction.
+        // Runs one frame: Start, FixedUpdate, contacts, Update, coroutines, LateUpdate, Invoke timers, end of frame, destruction.
         public static void RunFrame()
         {
             Time.Advance(FrameTime);
@@ -43,6 +44,7 @@ namespace UnityEngine.StandIn
             }
             foreach (var b in LiveBehaviours()) if (!b.Started && b.isActiveAndEnabled) { b.Started = true; Messages.Call(b, "Start"); }
             foreach (var b in LiveBehaviours()) if (b.Started && b.isActiveAndEnabled) Messages.Call(b, "FixedUpdate");
+            Physics.SendContacts();
             foreach (var b in LiveBehaviours()) if (b.Started && b.isActiveAndEnabled) Messages.Call(b, "Update");
             StepCoroutines(false);
             foreach (var b in LiveBehaviours()) if (b.Started && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
@@ -69,6 +71,9 @@ namespace UnityEngine.StandIn
 
         private static List<MonoBehaviour> LiveBehaviours() { return Behaviours.Where(b => !b.IsDestroyed).ToList(); }
 
+        // The colliders that physics sees: enabled, on active objects of a scene.
+        internal static List<Collider> LiveColliders() { return Colliders.Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList(); }
+
         internal static IEnumerable<GameObject> LiveGameObjects() { return GameObjects.Where(g => !g.IsDestroyed && !g.IsAsset).ToList(); }
 
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
@@ -89,11 +94,13 @@ namespace UnityEngine.StandIn
             var all = root.SelfAndDescendants(true).ToList();
             foreach (var go in all) go.IsAsset = false;
             foreach (var go in all) Behaviours.AddRange(go.Alive.OfType<MonoBehaviour>());
+            foreach (var go in all) Colliders.AddRange(go.Alive.OfType<Collider>());
             foreach (var go in all.Where(g => g.activeInHierarchy)) foreach (var b in go.Alive.OfType<MonoBehaviour>()) Wake(b);
         }
 
         internal static void OnComponentAdded(Component component)
         {
+            if (component is Collider && !component.gameObject.IsAsset) Colliders.Add((Collider)component);
             var b = component as MonoBehaviour;
             if (b == null || b.gameObject.IsAsset) return;
             Behaviours.Add(b);
@@ -197,6 +204,7 @@ namespace UnityEngine.StandIn
                 }
                 component.IsDestroyed = true;
                 component.gameObject.Components.Remove(component);
+                if (component is Collider) Colliders.Remove((Collider)component);
                 return;
             }
             obj.IsDestroyed = true;

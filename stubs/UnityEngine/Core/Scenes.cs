@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): loading a scene unloads the current scene's objects
-// (not those under DontDestroyOnLoad), completes on a later frame and raises sceneLoaded. No scene content is
-// rebuilt: a scene is loaded empty.
+// (not those under DontDestroyOnLoad), completes on a later frame and raises sceneLoaded. No scene is rebuilt: what a
+// scene holds is the prefab Prefabs/Scenes/<scene name> where that file exists, placed in the scene before sceneLoaded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,6 +121,8 @@ namespace UnityEngine.SceneManagement
                 Time.LevelLoadTime = Time.time;
                 if (activeSceneChanged != null) activeSceneChanged(old, scene);
             }
+            var contents = Resources.Load<GameObject>("Prefabs/Scenes/" + scene.name);
+            if (contents != null) Object.Instantiate(contents).SceneHandle = scene;
             Debug.Log("[Scene] loaded " + scene.name);
             if (sceneLoaded != null) sceneLoaded(scene, mode);
             foreach (var b in Engine.FindObjects(typeof(MonoBehaviour), false).Cast<MonoBehaviour>().ToList()) Messages.Send(b, "OnLevelWasLoaded", scene.buildIndex);

@@ -1,19 +1,39 @@
-// Stand-in for the Unity engine (UnityEngine): CharacterController. Move() displaces the transform freely
-// (there is no physics world to collide with), so the controller is never grounded.
+// Stand-in for the Unity engine (UnityEngine): CharacterController. A capsule collider (center, radius, height) that
+// Move() displaces: sideways freely, and down until its foot stands on the highest collider below it (a top no higher
+// than a step above the foot), which makes it grounded. Walls do not stop it.
 namespace UnityEngine
 {
     public class CharacterController : Collider
     {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public float stepOffset = 0.3f;
+
         public Vector3 velocity { get; private set; }
 
-        public bool isGrounded
+        public bool isGrounded { get; private set; }
+
+        public override Bounds bounds
         {
-            get { return false; }
+            get { return CapsuleBox(center, radius, height, 1); }
         }
 
         public void Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
+            var target = transform.position + motion;
+            isGrounded = false;
+            if (motion.y <= 0f)
+            {
+                float foot = bounds.min.y;
+                float ground;
+                if (Physics.GroundBelow(this, new Vector3(target.x, foot, target.z), foot + stepOffset, foot + motion.y, out ground))
+                {
+                    target.y += ground - (foot + motion.y);
+                    isGrounded = true;
+                }
+            }
+            transform.position = target;
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
         }
     }

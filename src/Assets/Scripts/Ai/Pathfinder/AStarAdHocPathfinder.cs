@@ -7,7 +7,7 @@ namespace Ai.Pathfinder
 {
     /// <summary>
     /// A* search on a grid laid out on the fly ("ad hoc") around Start and Target: a step between two cells is
-    /// free when no collider stands on the line between them. OnPathFound tells whether the Target was reached;
+    /// free when no collider but the Target's own stands on the line between them. OnPathFound tells whether the Target was reached;
     /// the path then runs from FirstNode along PathNode.Next.
     /// </summary>
     public class AStarAdHocPathfinder : MonoBehaviour
@@ -156,7 +156,8 @@ namespace Ai.Pathfinder
             Vector3 step = to - from;
             float distance = step.magnitude;
             RaycastHit hit;
-            return distance <= 0f || !Physics.Raycast(new Ray(from + lift, step / distance), out hit, distance);
+            return distance <= 0f || !Physics.Raycast(new Ray(from + lift, step / distance), out hit, distance) ||
+                   hit.collider.bounds.Contains(Target);
         }
 
         private Vector2Int ToCell(Vector3 position)

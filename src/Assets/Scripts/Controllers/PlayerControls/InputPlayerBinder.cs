@@ -9,7 +9,8 @@ namespace Controllers.PlayerControls
     // Binds the buttons of the game screen to the player: each handler passes the press on to the player's controllers.
     public class InputPlayerBinder
     {
-        private const float JUMP_SPEED = 5f;
+        // above the pull of gravity (added to the fall each frame), so that the player leaves the ground
+        private const float JUMP_SPEED = 15f;
 
         private AttackCommand _attackCommand;
         private StopUseCommand _stopUseCommand;
@@ -58,7 +59,6 @@ namespace Controllers.PlayerControls
             if (pressed)
             {
                 Player.WorldInteractionController.ChangeUseButtonState(true);
-                Player.WorldInteractionController.UseButtonClicked();
             }
             else
             {

@@ -130,7 +130,7 @@ namespace Models.PlayerItems.ItemControllers
             int cnt;
             {
                 var bd = _currentBuilding.TemplateTrigger.bounds;
-                cnt = Physics.BoxCastNonAlloc(bd.center, _currentBuilding.TemplateTrigger.bounds.extents, Vector3.up, hits);
+                cnt = Physics.BoxCastNonAlloc(bd.center, _currentBuilding.TemplateTrigger.bounds.extents, Vector3.up, hits, Quaternion.identity, bd.size.y);
                 for (var i = 0; i < cnt; i++)
                 {
                     if (hits[i].collider.GetComponent<TerrainCollider>() != null)
