@@ -53,25 +53,25 @@ namespace Game.Tests
             return button;
         }
 
+        // The start island's door: the HUD's use button on its button opens it, and again closes it.
         [Fact]
         public void ADoorOpensAndClosesOnItsButton()
         {
-            GameStart.ToMainMenu();
-            var door = new GameObject("Door").AddComponent<Door>();
-            var leaf = new GameObject("Leaf").AddComponent<DoorLeaf>();
-            leaf.LinkedWayPoints = new[] { Point("Opened", new Vector3(1, 0, 0)), Point("Closed", Vector3.zero) };
-            door.DoorLeaves = new[] { leaf };
-            var button = Scene(door, leaf);
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var door = Object.FindObjectOfType<Door>();
+            var leaf = door.DoorLeaves[0];
+            var closed = leaf.transform.position;
+            var button = door.GetComponentInChildren<InteractiveActivator>();
 
-            button.Use();
+            GameStart.UseFacing(player, button);
             Frames(1.5f);
             Assert.True(door.ActivatedState);
-            Assert.Equal(new Vector3(1, 0, 0), leaf.transform.position);
+            Assert.Equal(closed + new Vector3(1.5f, 0, 0), leaf.transform.position);
 
-            button.Use();
+            GameStart.UseFacing(player, button);
             Frames(1.5f);
             Assert.False(door.ActivatedState);
-            Assert.Equal(Vector3.zero, leaf.transform.position);
+            Assert.Equal(closed, leaf.transform.position);
         }
 
         [Fact]

@@ -313,6 +313,26 @@ namespace Game.Tests
             Assert.True(Step(player).dy > fall);
         }
 
+        // The island's ground holds the player through 10 s of frames; a jump on the HUD's button lifts them and they
+        // land on the ground again, unhurt.
+        [Fact]
+        public void ThePlayerStandsOnTheGroundAndLandsOnItAgainAfterAJump()
+        {
+            var player = IslandPlayer();
+            Engine.RunFrames(300);
+            Assert.Equal(1f, player.CachedTransform.position.y, 3);
+            Assert.True(player.PlayerMovementController.CharacterController.isGrounded);
+
+            var jump = player.PlayerUiController.GameScreenView.ActionButtons.JumpButton;
+            UIEventListener.Get(jump).onClick(jump);
+            Engine.RunFrames(10);
+            Assert.True(player.CachedTransform.position.y > 1.5f);
+            Engine.RunFrames(60);
+            Assert.Equal(1f, player.CachedTransform.position.y, 3);
+            Assert.True(player.PlayerMovementController.CharacterController.isGrounded);
+            Assert.Equal(100f, player.GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue);
+        }
+
         [Fact]
         public void ThePlayerGoesBackSlowlyStopsWithoutInputAndALockedPlayerNeitherMovesNorJumps()
         {

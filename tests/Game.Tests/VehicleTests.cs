@@ -37,7 +37,7 @@ namespace Game.Tests
             var car = (SceneCarViewController)level.VehiclesSpawnController.FindNearestToPlayerVehicle(player.CachedTransform.position);
             var panel = ((GamePlayScreenView)player.PlayerUiController.GameScreenView).CarControlPanel;
 
-            Assert.True(car.Use(player));
+            GameStart.UseFacing(player, car);
             Assert.True(car.IsUsing());
             Assert.Same(car.PlayerPlaceInCar.transform, player.CachedTransform.parent);
             Assert.False(car.CanDrive());
@@ -87,7 +87,7 @@ namespace Game.Tests
             Assert.Same(model.Chassis, car.Chassis);
             var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
             var screen = (GamePlayScreenView)player.PlayerUiController.GameScreenView;
-            Assert.True(car.HoodController.Use(player));
+            GameStart.UseFacing(player, car.HoodController);
             var hood = screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<CarConditionPanel>();
             var bag = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers;
 
@@ -123,7 +123,7 @@ namespace Game.Tests
         public void TheTrunkTakesItemsAndTheCarsTankAndPartsAreSavedAndRestoredWithTheGame()
         {
             var car = TheIslandCar();
-            car.TrunkController.Use(null);
+            GameStart.UseFacing(GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player, car.TrunkController);
             var panel = ((GamePlayScreenView)DisplayManager.Instance.GetCurrentScreenView()).PlayerInventoryInteractionPanel;
             Assert.True(panel.IsShowing);
             Bag.SetAt(FactoryManager.ItemHolderFactory.GetItem("wood", 4), 5);
@@ -159,12 +159,12 @@ namespace Game.Tests
             // on land the boat is pushed towards the water, not boarded
             boat.transform.position = Vector3.zero;
             Engine.RunFrames(2);
-            Assert.True(boat.Use(player));
+            GameStart.UseFacing(player, boat);
             Assert.False(boat.IsUsing());
             boat.transform.position = new Vector3(-100, 0, -100);
             Engine.RunFrames(2);
 
-            Assert.True(boat.Use(player));
+            GameStart.UseFacing(player, boat);
             Assert.True(boat.IsUsing());
             Assert.Same(boat.PlayerPlaceInBoat.transform, player.CachedTransform.parent);
             Assert.True(boat.BoatEngine.IsWorking);

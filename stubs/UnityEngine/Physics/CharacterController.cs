@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): CharacterController. A capsule collider (center, radius, height) that
-// Move() displaces: sideways freely, and down until its foot stands on the highest collider below it (a top no higher
-// than a step above the foot), which makes it grounded. Walls do not stop it.
+// Move() displaces: sideways freely, and down until its foot stands on the highest collider top under it that is no
+// higher than its middle (a controller sunk into the ground is pushed up), which makes it grounded. Walls do not stop it.
 namespace UnityEngine
 {
     public class CharacterController : Collider
@@ -25,9 +25,10 @@ namespace UnityEngine
             isGrounded = false;
             if (motion.y <= 0f)
             {
-                float foot = bounds.min.y;
+                var box = bounds;
+                float foot = box.min.y;
                 float ground;
-                if (Physics.GroundBelow(this, new Vector3(target.x, foot, target.z), foot + stepOffset, foot + motion.y, out ground))
+                if (Physics.GroundBelow(this, new Vector3(target.x, foot, target.z), Mathf.Max(box.center.y, foot + stepOffset), foot + motion.y, out ground))
                 {
                     target.y += ground - (foot + motion.y);
                     isGrounded = true;

@@ -133,6 +133,14 @@ namespace Controllers.MainManagers
                 lootManager.SpawnLoot();
             }
 
+            // The scene's moving objects (door leaves, platforms) move along its way points; its activated objects
+            // (doors, platforms) and their activators (buttons) start
+            foreach (MovingObject movingObject in FindObjectsOfType<MovingObject>())
+            {
+                movingObject.Init(WayPointController);
+            }
+            AddLevelManager<ActivatedObjectsManager>("ActivatedObjectsManager").Init(_gameManager);
+
             // The vehicles of the global world that stand on this level get their views (they need the player)
             if (VehiclesSpawnController != null)
             {
