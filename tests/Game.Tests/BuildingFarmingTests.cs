@@ -228,8 +228,6 @@ namespace Game.Tests
         }
 
         // ---- parts on a foundation (job 1) ------------------------------------------------------------------------
-        // Physics finds nothing: where the controller's raycast would reach the terrain or a placer, the test calls the
-        // construction manager's handler that the controller calls with that hit.
 
         // An item taken in hand by a click on its quick slot, as NGUI calls the slot's listener.
         private static void InHand(PlayerViewController player, string item)
@@ -239,23 +237,36 @@ namespace Game.Tests
             UIEventListener.Get(slot).onClick(slot);
         }
 
+        // The foundation in hand, looking at the ground 4 m ahead: its template follows the look, and after the
+        // second in which the player may not build yet, the attack button builds the foundation there, 2 m high.
+        private static ConstructionObject Foundation(PlayerViewController player)
+        {
+            InHand(player, "wood_foundation");
+            Assert.NotNull(player.PlayerEquipmentController.EmptyHands.InstantiatedWeapon.GetComponent<ConstructionTemplate>());
+            GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 4f + Vector3.down);
+            Frames(1.1f);
+            GameStart.Attack(player);
+            var foundation = UnityEngine.Object.FindObjectOfType<ConstructionObject>();
+            Assert.Equal(0f, Vector3.Distance(foundation.transform.position, new Vector3(0, 2, 4)), 1);
+            return foundation;
+        }
+
         [Fact]
         public void APartInHandIsBuiltOnTheFoundationsPlacersAndADestroyedPartDropsItsWood()
         {
             var logic = GameStart.ToStartIsland();
             var player = logic.LevelManager.Player;
             var manager = logic.LevelManager.PlayerConstructionsManager.ConstructionManager;
-            InHand(player, "wood_foundation");
-            var inHand = Assert.IsType<ConstructionItemController>(player.PlayerEquipmentController.GetCurrentItemController());
-            var template = player.PlayerEquipmentController.EmptyHands.InstantiatedWeapon;
-            Assert.NotNull(template.GetComponent<ConstructionTemplate>());
+            var foundation = Foundation(player);
 
-            var foundation = manager.PlaceConstructionObjectFromTemplate(template, inHand.SelectedItem.Item);
+            // a part in hand, looking from the foundation's side at one of its placers: the attack button builds it there
+            player.CachedTransform.position = new Vector3(3, 1, 4);
             ConstructionObject Build(string part, ConstructionPartPlacer placer)
             {
-                var item = FactoryManager.ItemBasePool.GetItem(part);
-                Assert.True(placer.CanPlaceHere(item.Construction.ConstructionDetailProperties.ConstructionTypeName));
-                return manager.PlaceConstructionObjectOnSelectedPlacer(placer, item, 90f);
+                InHand(player, part);
+                GameStart.LookAt(player, placer.transform.position);
+                GameStart.Attack(player);
+                return placer.PlacedObject;
             }
             var wall = Build("wood_wall", foundation.PartPlacers[0]);
             Build("wood_door", foundation.PartPlacers[1]);
@@ -281,8 +292,7 @@ namespace Game.Tests
             Assert.Equal(CraftSettingsState.NotEnoughResources, craft.SettingsState);
             Assert.False(craft.StartNewCraft());
 
-            var manager = logic.LevelManager.PlayerConstructionsManager.ConstructionManager;
-            var foundation = manager.PlaceConstructionObjectFromTemplate(new GameObject("Template"), FactoryManager.ItemBasePool.GetItem("wood_foundation"));
+            var foundation = Foundation(logic.LevelManager.Player);
             Assert.False(foundation.PartPlacers[2].CanPlaceHere("wall"));
             Assert.False(foundation.PartPlacers[0].CanPlaceHere("ceiling"));
         }

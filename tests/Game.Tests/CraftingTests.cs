@@ -175,7 +175,8 @@ namespace Game.Tests
         }
     }
 
-    // The furnace, the campfire, the fireplace and the repairbench, placed on the start island by the level's constructions manager.
+    // The furnace, the fireplace and the repairbench, placed on the start island by the level's constructions manager;
+    // the campfire, set down by the player.
     public class ProcessingAndRepairTests
     {
         private static T Place<T>(string item) where T : Component
@@ -214,13 +215,20 @@ namespace Game.Tests
             Assert.False(furnace.GetWorkStatus().OnProgress || furnace.LightGameObject.activeSelf);
         }
 
+        // The campfire taken in hand by a click on its quick slot; looking at the ground 3 m ahead, its template follows
+        // the look and the attack button sets the campfire down there; the use button opens its panel.
         [Fact]
-        public void ACampfireOpensItsPanelAndCooksOnePortionWithEachWoodItBurns()
+        public void ACampfireSetDownFromTheHandOpensItsPanelAndCooksOnePortionWithEachWoodItBurns()
         {
-            GameStart.ToStartIsland();
-            var campfire = Place<CampFireInteractive>("campfire");
-            Engine.RunFrame();
-            Assert.True(campfire.Use());
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem("campfire"));
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+            GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 3f + Vector3.down);
+            GameStart.Attack(player);
+            var campfire = Object.FindObjectOfType<CampFireInteractive>();
+            Assert.Equal(0f, Vector3.Distance(campfire.transform.position, new Vector3(0, 0, 3)), 1);
+            GameStart.UseFacing(player, campfire);
             var panel = Object.FindObjectOfType<UI.GameUi.GameInventory.CampfirePanel>();
             InventoryController.Add(campfire.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", 1));
             InventoryController.Add(campfire.SourceInventory, FactoryManager.ItemHolderFactory.GetItem("raw_meat", 2));
