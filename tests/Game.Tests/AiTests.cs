@@ -544,16 +544,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AKnifeBlowOfThePlayerTakesADeersHealth()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var deer = PlaceAnimal<HerbivoreAnimal>(AnimalType.Deer, player.CachedTransform.position + new Vector3(2, 0, 0));
+
+            // the knife taken in hand by its quick slot; one press of the attack button facing the deer: 80 - 20
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem("knife"));
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+            GameStart.Face(player, deer);
+            GameStart.Attack(player);
+            Assert.Equal(60f, deer.CurrentHp);
+        }
+
+        [Fact]
         public void ADeadAnimalsLootGoesIntoThePlayersInventoryByTakeAll()
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
             var inventory = player.InventoryController.PlayerInventory;
             var deer = PlaceAnimal<HerbivoreAnimal>(AnimalType.Deer, player.CachedTransform.position + new Vector3(2, 0, 0));
             deer.Hit(Item("ak47"), 3f);
-            var loot = deer.GetComponent<BasicLifeFormInventory>();
 
-            Assert.True(loot.Use(player));
-            Engine.RunFrame();
+            GameStart.UseFacing(player, deer);
             var panel = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel;
             Assert.True(panel.IsShowing);
             var takeAll = panel.transform.Find("RightButtons/Second").gameObject;

@@ -22,8 +22,8 @@ using Xunit;
 namespace Game.Tests
 {
     // The world's jobs that run without a level's terrain: the level manager the game created loads an empty level (no
-    // terrain) after the global world and the game screen, as the game does, which builds its object pool, environment and
-    // the player, on the global world's game clock;
+    // terrain; a tree's tests add a bare one for the tree to stand on) after the global world and the game screen, as
+    // the game does, which builds its object pool, environment and the player, on the global world's game clock;
     // the level's scene objects (sky, passing airplane, radio tower) are placed from their prefabs, since a scene loads empty.
     public class WorldTests
     {
@@ -196,6 +196,7 @@ namespace Game.Tests
         public void AMinedTreeLosesItsWoodThenGoesToTheLevelsPoolFromWhichTheNextTreeComes()
         {
             LoadLevel();
+            new GameObject("Terrain").AddComponent<Terrain>(); // the ground the placer stands its tree on
             var zone = new GameObject("SpawnZone");
             var placer = SpawnTree(zone);
             var tree = zone.GetComponentInChildren<ResourceProducer>();
@@ -233,6 +234,7 @@ namespace Game.Tests
         public void ASavedTreeKeepsItsWoodAndOnlyAMiningToolHitsIt()
         {
             LoadLevel();
+            new GameObject("Terrain").AddComponent<Terrain>(); // the ground the placer stands its tree on
             var zone = new GameObject("SpawnZone");
 
             // a placer restored from the level's save places its tree with the saved wood; the save keeps only what is left
@@ -383,6 +385,14 @@ namespace Game.Tests
             return zone.GetComponentInChildren<ResourceProducer>();
         }
 
+        // The item taken in hand by a click on its quick slot of the HUD.
+        private static void InHand(Controllers.Characters.PlayerControllers.PlayerViewController player, string item)
+        {
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem(item));
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+        }
+
         private static string[] IncomeTexts(Controllers.Characters.PlayerControllers.PlayerViewController player)
         {
             return player.PlayerUiController.GameScreenView.ResourceIncomeWidget.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
@@ -531,18 +541,21 @@ namespace Game.Tests
             var tree = LevelTree();
             int wood = tree.Products[0].Value;
 
-            // a knife is no mining tool: the tree keeps its wood and the player is told
-            tree.Hit(FactoryManager.ItemBasePool.GetItem("knife"), 1f);
+            // a knife in hand is no mining tool: the player's blow leaves the tree its wood and the player is told
+            InHand(player, "knife");
+            GameStart.Face(player, tree);
+            GameStart.Attack(player);
             Assert.Equal(wood, tree.Products[0].Value);
             Assert.Contains("wrong_mining_instrument", IncomeTexts(player));
 
-            // the hatchet mines twice a blow's size (16..24): all of the tree's 2..4 wood goes into the inventory at once
-            tree.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
+            // a blow of the hatchet mines twice a blow's size (16..24): all of the tree's 2..4 wood goes into the inventory at once
+            InHand(player, "metal_hatchet");
+            GameStart.Attack(player);
             Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
             Assert.Contains("+" + wood, IncomeTexts(player));
             Assert.Empty(tree.Products);
 
-            // an empty tree yields nothing more
+            // an empty tree yields nothing more (it went to the level's pool: a rule of the tree, no blow of the player)
             tree.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
             Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
             Assert.Contains("ui-empty_resource", IncomeTexts(player));
