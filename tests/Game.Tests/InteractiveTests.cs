@@ -1,11 +1,14 @@
 using System.Linq;
 using Controllers;
+using Controllers.Characters.LifeForm;
 using Controllers.InventoryData;
 using Controllers.Mechanics;
 using Controllers.Mechanics.HouseElevator;
 using Controllers.Mechanics.Turret;
 using Controllers.Target;
 using Controllers.World;
+using Controllers.World.Spawn;
+using Controllers.ZoneSystem.ZoneApi;
 using Models;
 using Models.Interactive;
 using Models.Interactive.Electricity;
@@ -273,11 +276,14 @@ namespace Game.Tests
             Assert.False(Lit());
         }
 
-        // A placed turret waits without ammo, patrols once loaded, and lists an animal that enters its trigger zone.
+        // On the start island a turret set down near the player waits without ammo and patrols once loaded; a wolf that
+        // runs after the player into its zone is listed, and the turret shoots it, spending its ammo.
         [Fact]
-        public void ATurretWaitsForAmmoThenPatrolsAndListsTheAnimalsEnteringItsZone()
+        public void ATurretWaitsForAmmoThenListsAWolfRunningIntoItsZoneAndShootsIt()
         {
-            var turret = Place<TurretController>(Ground(), "turret");
+            GameStart.ToStartIsland();
+            var turret = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
+                FactoryManager.ItemBasePool.GetItem("turret"), new Vector3(5, 0, 5), Vector3.zero).GetComponent<TurretController>();
             var lamps = turret.StatusLampRenderer.materials;
             Assert.Equal(Color.yellow, lamps[1].color);
             Assert.Equal(20f, turret.TriggerCollider.radius);
@@ -286,11 +292,33 @@ namespace Game.Tests
             Assert.Equal(Color.green, lamps[1].color);
             Assert.Equal(Color.green, lamps[2].color);
 
-            var boar = new GameObject("Boar").AddComponent<ImTarget>();
-            boar.Animal = true;
+            // the wolf as its spawn placer makes and runs it, 30 m from the player and outside the zone
+            var habitat = new GameObject("Habitat");
+            habitat.AddComponent<NavigationZoneApi>();
+            var template = FactoryManager.BasicLifeFormTemplatesPool.GetTemplate(AnimalType.Wolf);
+            var wolf = AssetResourcesManager.InstantiateFromReference(template.LifeFormPrefab).GetComponent<PredatorAnimal>();
+            wolf.Init(template);
+            wolf.Habitat = habitat.AddComponent<BasicLifeFormsSpawnZone>();
+            wolf.Habitat.Init(new GameObject("LifeFormRoot"));
+            wolf.PlaceIn(new Vector3(30, 1, 0));
             var zone = turret.GetComponentInChildren<TargetFinder>();
-            zone.gameObject.SendMessage("OnTriggerEnter", boar.gameObject.AddComponent<BoxCollider>());
-            Assert.Equal(new[] { boar }, zone.AvailableTargets);
+            var target = wolf.GetComponent<ImTarget>();
+            for (int frame = 0; frame < 600 && zone.AvailableTargets.Count == 0; frame++)
+            {
+                Engine.RunFrame();
+                wolf.ManualUpdate(Time.deltaTime);
+            }
+            Assert.Equal(new[] { target }, zone.AvailableTargets);
+            Assert.Equal(Color.red, lamps[2].color);
+
+            // the turret turns to the wolf and shoots: one colt bullet spent, its 35 damage points off the wolf's 60
+            for (int frame = 0; frame < 100 && turret.AmmoInventory.GetAmountResourceByName("ammo_colt") == 5; frame++)
+            {
+                Engine.RunFrame();
+                wolf.ManualUpdate(Time.deltaTime);
+            }
+            Assert.Equal(4, turret.AmmoInventory.GetAmountResourceByName("ammo_colt"));
+            Assert.Equal(25f, wolf.CurrentHp);
         }
 
         // On the start island an elevator foundation on a wood foundation, a shaft above it and a cab: the cab's buttons
