@@ -434,6 +434,23 @@ namespace Game.Tests
             }
         }
 
+        // The loaded rocket launcher fired through the HUD at the ground 4 m ahead: the rocket explodes there, and the
+        // explosion reaches the player.
+        [Fact]
+        public void ARocketExplodingNextToThePlayerHurtsThem()
+        {
+            var player = IslandPlayer();
+            var health = player.GlobalPlayer.PlayerStatsController.LiveStats.Health;
+            var launcher = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem("rocket_launcher");
+            launcher.AmmoAmount = 1;
+            ClickQuickSlot(player, 2, launcher);
+
+            GameStart.LookAt(player, new Vector3(0, 0, 4));
+            GameStart.Attack(player);
+            Assert.Equal(0, launcher.AmmoAmount);
+            Assert.InRange(health.CurrentValue, 1f, 99f);
+        }
+
         [Fact]
         public void ABowShootsAnArrowFromTheInventoryAndWithoutArrowsDoesNotShoot()
         {

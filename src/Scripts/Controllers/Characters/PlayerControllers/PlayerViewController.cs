@@ -13,7 +13,7 @@ using UnityEngine;
 
 namespace Controllers.Characters.PlayerControllers
 {
-    public class PlayerViewController : MonoBehaviour, IModelViewSubscriber
+    public class PlayerViewController : MonoBehaviour, IModelViewSubscriber, IHitable
     {
         public GlobalPlayerController GlobalPlayer { get; private set; }
 
@@ -221,6 +221,45 @@ namespace Controllers.Characters.PlayerControllers
             {
                 OnDamaged();
             }
+        }
+
+        // An explosion that reaches the player: the item's damage, scaled by the distance, as to players and enemies.
+        public void Hit(Models.Items.ItemBase item, float damageCoeff = 1f, Vector3? hitPos = null)
+        {
+            MakeDamage(item.BaseProperties.DamagePoints * damageCoeff);
+        }
+
+        public MaterialType GetMaterialType()
+        {
+            return MaterialType.Meat;
+        }
+
+        public void SetMaxHp(float newHp)
+        {
+        }
+
+        public float GetMaxHp()
+        {
+            return GlobalPlayer.PlayerStatsController.LiveStats.Health.MaxValue;
+        }
+
+        public float GetCurrentHp()
+        {
+            return GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue;
+        }
+
+        public void SetCurrentHp(float hp)
+        {
+        }
+
+        public bool NeedShowDamage()
+        {
+            return false;
+        }
+
+        public Models.TemplateBase GetTemplate()
+        {
+            return null;
         }
 
         public void SetWorkbench(Models.Interactive.WorkbenchController workbenchController)
