@@ -30,8 +30,8 @@ namespace Game.Tests
     // Animals and AI on the started game. Before a level there is no player (PlayerViewController): the decision-tree
     // agent's Update and BasicLifeForm.ManualUpdate wait for it, so the tests disable the agent and run, each frame,
     // what those updates run (the current job; the behaviour's state and the navigation agent). A level would also bring
-    // the terrain and the world's GameTimeController: the tests add them. The CharacterController stand-in is never
-    // grounded, so walkers sink while they move: distances are measured on the ground plane.
+    // the terrain and the world's GameTimeController: the tests add them. Without a level's ground, walkers sink while
+    // they move: distances are measured on the ground plane.
     public class AiTests : ISubscriber
     {
         private readonly List<BaseEventBusMessage> _messages = new List<BaseEventBusMessage>();
@@ -361,18 +361,6 @@ namespace Game.Tests
             Assert.Equal(80f, deer.CurrentHp);
         }
 
-        // The stand-in's CharacterController is never grounded: after each frame's moves the walker is held on the terrain,
-        // where the physics would hold it.
-        private class OnTheGround : MonoBehaviour
-        {
-            private void Update()
-            {
-                var position = transform.position;
-                position.y = Terrain.activeTerrain.SampleHeight(position);
-                transform.position = position;
-            }
-        }
-
         // On the start island: the level's player is the NPC's target; the hour is outside the harvest.
         private static SimpleNpc SpawnNpcBy(PlayerViewController player, Vector3 offset, int seed)
         {
@@ -396,7 +384,6 @@ namespace Game.Tests
             time.ManualUpdate(0f);
             var npc = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Npc/SimpleNpc")).GetComponent<SimpleNpc>();
             npc.Initialize(GameManager.Instance, new Vector3(10, 0, 0));
-            npc.gameObject.AddComponent<OnTheGround>();
             Engine.RunFrame();
 
             // the terrain's trees seen by the space partitioning, nearest first: it heads for the first one
@@ -470,20 +457,12 @@ namespace Game.Tests
             Assert.True(look.x < -0.5f && Mathf.Abs(look.z) < 0.01f);
         }
 
-        // What the animal's spawn placer runs each frame once the level has its player. The stand-in's CharacterController is
-        // never grounded: the animal and the player are held on the terrain, where the physics would hold them.
+        // What the animal's spawn placer runs each frame once the level has its player.
         private static void Lives(BasicLifeForm animal, int count)
         {
-            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
             for (int i = 0; i < count; i++)
             {
                 Engine.RunFrame();
-                foreach (var walker in new[] { animal.transform, player.CachedTransform })
-                {
-                    var position = walker.position;
-                    position.y = Terrain.activeTerrain.SampleHeight(position);
-                    walker.position = position;
-                }
                 animal.ManualUpdate(Time.deltaTime);
             }
         }
@@ -550,9 +529,7 @@ namespace Game.Tests
             var deer = PlaceAnimal<HerbivoreAnimal>(AnimalType.Deer, player.CachedTransform.position + new Vector3(2, 0, 0));
 
             // the knife taken in hand by its quick slot; one press of the attack button facing the deer: 80 - 20
-            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem("knife"));
-            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
-            UIEventListener.Get(slot).onClick(slot);
+            GameStart.InHand(player, "knife");
             GameStart.Face(player, deer);
             GameStart.Attack(player);
             Assert.Equal(60f, deer.CurrentHp);

@@ -195,7 +195,7 @@ namespace Game.Tests
             var logic = GameStart.ToStartIsland();
             var player = logic.LevelManager.Player;
             var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
-            InHand(player, "chicken_coop_plan");
+            GameStart.InHand(player, "chicken_coop_plan");
             GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 4f + Vector3.down);
             Frames(1.1f); // the no-construction zones are checked a second after the start
             GameStart.Attack(player);
@@ -208,7 +208,7 @@ namespace Game.Tests
             inventory.AddItem("metal_fragment", 10);
             coop.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
             Assert.Equal("12/40", coop.GetConstructionResourcesState()["wood"]);
-            InHand(player, "hammer");
+            GameStart.InHand(player, "hammer");
             GameStart.Face(player, coop);
             for (int hit = 0; hit < 7; hit++)
             {
@@ -229,19 +229,11 @@ namespace Game.Tests
 
         // ---- parts on a foundation (job 1) ------------------------------------------------------------------------
 
-        // An item taken in hand by a click on its quick slot, as NGUI calls the slot's listener.
-        private static void InHand(PlayerViewController player, string item)
-        {
-            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem(item));
-            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
-            UIEventListener.Get(slot).onClick(slot);
-        }
-
         // The foundation in hand, looking at the ground 4 m ahead: its template follows the look, and after the
         // second in which the player may not build yet, the attack button builds the foundation there, 2 m high.
         private static ConstructionObject Foundation(PlayerViewController player)
         {
-            InHand(player, "wood_foundation");
+            GameStart.InHand(player, "wood_foundation");
             Assert.NotNull(player.PlayerEquipmentController.EmptyHands.InstantiatedWeapon.GetComponent<ConstructionTemplate>());
             GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 4f + Vector3.down);
             Frames(1.1f);
@@ -263,7 +255,7 @@ namespace Game.Tests
             player.CachedTransform.position = new Vector3(3, 1, 4);
             ConstructionObject Build(string part, ConstructionPartPlacer placer)
             {
-                InHand(player, part);
+                GameStart.InHand(player, part);
                 GameStart.LookAt(player, placer.transform.position);
                 GameStart.Attack(player);
                 return placer.PlacedObject;

@@ -221,9 +221,7 @@ namespace Game.Tests
         public void ACampfireSetDownFromTheHandOpensItsPanelAndCooksOnePortionWithEachWoodItBurns()
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
-            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem("campfire"));
-            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
-            UIEventListener.Get(slot).onClick(slot);
+            GameStart.InHand(player, "campfire");
             GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 3f + Vector3.down);
             GameStart.Attack(player);
             var campfire = Object.FindObjectOfType<CampFireInteractive>();

@@ -87,6 +87,19 @@ namespace Game.Tests
             Engine.RunFrame();
         }
 
+        // An item put in a quick slot and taken in hand by a click on the slot, as NGUI calls its listener.
+        public static void InHand(Controllers.Characters.PlayerControllers.PlayerViewController player, Controllers.World.Base.ItemHolder item, int index = 2)
+        {
+            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(index).SetItem(item);
+            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[index].gameObject;
+            UIEventListener.Get(slot).onClick(slot);
+        }
+
+        public static void InHand(Controllers.Characters.PlayerControllers.PlayerViewController player, string item)
+        {
+            InHand(player, Models.FactoryManager.ItemHolderFactory.GetItem(item));
+        }
+
         // The HUD's attack button pressed and let go: one blow, frames until the player's action has ended.
         public static void Attack(Controllers.Characters.PlayerControllers.PlayerViewController player)
         {

@@ -160,9 +160,7 @@ namespace Game.Tests
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
             var rifle = Models.FactoryManager.ItemHolderFactory.GetItem("sniper_rifle");
-            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(rifle);
-            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
-            UIEventListener.Get(slot).onClick(slot);
+            GameStart.InHand(player, rifle);
             player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("ammo_sniper", 5);
             player.InputController.InputPlayerBinder.ReloadButtonClicked(null);
             Engine.RunFrames(100);

@@ -273,14 +273,6 @@ namespace Game.Tests
             return GameStart.ToStartIsland().LevelManager.Player;
         }
 
-        // A quick slot clicked as NGUI calls its listener.
-        private static void ClickQuickSlot(PlayerViewController player, int index, ItemHolder item)
-        {
-            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(index).SetItem(item);
-            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[index].gameObject;
-            UIEventListener.Get(slot).onClick(slot);
-        }
-
         private static Vector3 Flat(Vector3 v)
         {
             return new Vector3(v.x, 0f, v.z);
@@ -359,7 +351,7 @@ namespace Game.Tests
             var player = IslandPlayer();
             var binder = player.InputController.InputPlayerBinder;
             var colt = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem("colt");
-            ClickQuickSlot(player, 2, colt);
+            GameStart.InHand(player, colt);
             Assert.Same(colt, player.PlayerEquipmentController.GetCurrentItemController().SelectedItem);
 
             player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("ammo_colt", 10);
@@ -389,12 +381,12 @@ namespace Game.Tests
             // a broken weapon is not taken in hand
             var broken = FactoryManager.ItemHolderFactory.GetItem("colt");
             broken.Condition = 0f;
-            ClickQuickSlot(player, 2, broken);
+            GameStart.InHand(player, broken);
             Assert.NotSame(broken, equipment.GetCurrentItemController().SelectedItem);
 
             // without ammo in the inventory the reload is refused; an empty magazine refuses the attack
             var ak47 = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem("ak47");
-            ClickQuickSlot(player, 3, ak47);
+            GameStart.InHand(player, ak47, 3);
             binder.ReloadButtonClicked(null);
             binder.AttackButtonPressed(null, true);
             Assert.Null(player.CurrentPlayerAction);
@@ -435,7 +427,7 @@ namespace Game.Tests
             foreach (var (name, ammo, max) in weapons)
             {
                 var weapon = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem(name);
-                ClickQuickSlot(player, slot = 5 - slot, weapon);
+                GameStart.InHand(player, weapon, slot = 5 - slot);
                 Assert.Same(weapon, player.PlayerEquipmentController.GetCurrentItemController().SelectedItem);
 
                 // no ammo in the inventory: no reload
@@ -463,7 +455,7 @@ namespace Game.Tests
             var health = player.GlobalPlayer.PlayerStatsController.LiveStats.Health;
             var launcher = (FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem("rocket_launcher");
             launcher.AmmoAmount = 1;
-            ClickQuickSlot(player, 2, launcher);
+            GameStart.InHand(player, launcher);
 
             GameStart.LookAt(player, new Vector3(0, 0, 4));
             GameStart.Attack(player);
@@ -477,7 +469,7 @@ namespace Game.Tests
             var player = IslandPlayer();
             var binder = player.InputController.InputPlayerBinder;
             var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
-            ClickQuickSlot(player, 2, FactoryManager.ItemHolderFactory.GetItem("bow"));
+            GameStart.InHand(player, "bow");
 
             binder.AttackButtonPressed(null, true);
             Assert.Null(player.CurrentPlayerAction);

@@ -385,14 +385,6 @@ namespace Game.Tests
             return zone.GetComponentInChildren<ResourceProducer>();
         }
 
-        // The item taken in hand by a click on its quick slot of the HUD.
-        private static void InHand(Controllers.Characters.PlayerControllers.PlayerViewController player, string item)
-        {
-            player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem(item));
-            var slot = player.PlayerUiController.GameScreenView.QuickSlotsPanel.QuickSlots[2].gameObject;
-            UIEventListener.Get(slot).onClick(slot);
-        }
-
         private static string[] IncomeTexts(Controllers.Characters.PlayerControllers.PlayerViewController player)
         {
             return player.PlayerUiController.GameScreenView.ResourceIncomeWidget.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
@@ -542,14 +534,14 @@ namespace Game.Tests
             int wood = tree.Products[0].Value;
 
             // a knife in hand is no mining tool: the player's blow leaves the tree its wood and the player is told
-            InHand(player, "knife");
+            GameStart.InHand(player, "knife");
             GameStart.Face(player, tree);
             GameStart.Attack(player);
             Assert.Equal(wood, tree.Products[0].Value);
             Assert.Contains("wrong_mining_instrument", IncomeTexts(player));
 
             // a blow of the hatchet mines twice a blow's size (16..24): all of the tree's 2..4 wood goes into the inventory at once
-            InHand(player, "metal_hatchet");
+            GameStart.InHand(player, "metal_hatchet");
             GameStart.Attack(player);
             Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
             Assert.Contains("+" + wood, IncomeTexts(player));
