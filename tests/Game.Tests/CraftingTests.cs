@@ -98,8 +98,8 @@ namespace Game.Tests
             Assert.Equal(1, Money.GetMoneyAmount());
         }
 
-        // The player of the global world as GlobalWorldController.Initialize creates it (nothing calls that yet: it needs
-        // the global map's scene), with the new game's inventory and craft state as SetNewGameData gives them.
+        // The player of the global world as GlobalWorldController.Initialize creates it for a new game, built here on the
+        // main menu's world, with the new game's inventory and craft state as SetNewGameData gives them.
         private static GlobalPlayerController Player(int wood, int metal)
         {
             GameStart.ToMainMenu();

@@ -65,14 +65,6 @@ namespace GooglePlayGames
             }
         }
 
-        public void IncrementAchievement(string achievementId, int steps, Action<bool> callback)
-        {
-            if (callback != null)
-            {
-                callback(false);
-            }
-        }
-
         public void SetStepsAtLeast(string achievementId, int steps, Action<bool> callback)
         {
             if (callback != null)

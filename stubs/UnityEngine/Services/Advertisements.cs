@@ -13,7 +13,6 @@ namespace UnityEngine.Advertisements
 
     public class ShowOptions
     {
-        public bool pause;
         public Action<ShowResult> resultCallback;
     }
 
@@ -38,22 +37,12 @@ namespace UnityEngine.Advertisements
             return false;
         }
 
-        public static bool isReady(string zoneId)
-        {
-            return false;
-        }
-
         public static void Show(ShowOptions options)
         {
             if (options != null && options.resultCallback != null)
             {
                 options.resultCallback(ShowResult.Failed);
             }
-        }
-
-        public static void Show(string zoneId, ShowOptions options)
-        {
-            Show(options);
         }
     }
 }

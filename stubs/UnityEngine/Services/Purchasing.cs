@@ -58,11 +58,10 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string priceString, string title, string currencyCode, decimal localizedPrice)
         {
             localizedPriceString = priceString;
             localizedTitle = title;
-            localizedDescription = description;
             isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
@@ -70,8 +69,6 @@ namespace UnityEngine.Purchasing
         public string localizedPriceString { get; private set; }
 
         public string localizedTitle { get; private set; }
-
-        public string localizedDescription { get; private set; }
 
         public string isoCurrencyCode { get; private set; }
 
@@ -93,13 +90,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; set; }
 
         public string transactionID { get; set; }
-
-        public string receipt { get; set; }
-
-        public bool hasReceipt
-        {
-            get { return !string.IsNullOrEmpty(receipt); }
-        }
     }
 
     public class ProductCollection

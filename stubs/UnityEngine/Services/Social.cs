@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         private static readonly LocalUser User = new LocalUser();
 
-        public static ISocialPlatform Active { get; set; } = new LocalPlatform();
+        public static ISocialPlatform Active { get; } = new LocalPlatform();
 
         public static ILocalUser localUser
         {

@@ -16,11 +16,8 @@ namespace Controllers.World.Airplanes
         public void StartEngines()
         {
             _enginesStarted = true;
-            if (EnginesAudio != null)
-            {
-                EnginesAudio.loop = true;
-                EnginesAudio.Play();
-            }
+            EnginesAudio.loop = true;
+            EnginesAudio.Play();
         }
 
         public void SetRpmByPower(float power, float changeTime)
@@ -46,10 +43,7 @@ namespace Controllers.World.Airplanes
             {
                 time += Time.deltaTime;
                 _currentPower = Mathf.Lerp(startPower, targetPower, time / changeTime);
-                if (EnginesAudio != null)
-                {
-                    EnginesAudio.volume = _currentPower;
-                }
+                EnginesAudio.volume = _currentPower;
 
                 yield return null;
             }
