@@ -112,30 +112,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClothingGoesOnlyIntoTheEquipmentSlotOfItsWearPointAndGivesItsResistance()
-        {
-            var player = NewPlayer();
-            var equipment = player.InventoryController.PlayerInventory.EquipmentInventory;
-            // The hat slot of the equipment panel, bound as EquipmentPanel binds it.
-            var hatSlot = new GameObject("HatSlotView").AddComponent<EquipmentSlotViewController>();
-            hatSlot.SetInventorySlot(equipment.GetInventorySlotAtIndex(0));
-            hatSlot.WearPoint = WearPoint.Head;
-
-            hatSlot.ItemHolder = Item("cloth_vest");
-            hatSlot.ItemHolder = Item("knife");
-            Assert.True(equipment.GetInventorySlotAtIndex(0).IsFree());
-            Assert.Equal(0f, player.PlayerStatsController.EquipmentStats.DamageResistance);
-
-            hatSlot.ItemHolder = Item("cloth_helmet");
-            Holds(equipment, 0, "cloth_helmet", 1);
-            Assert.Equal(0.05f, player.PlayerStatsController.EquipmentStats.DamageResistance);
-
-            hatSlot.ItemHolder = null;
-            Assert.True(equipment.GetInventorySlotAtIndex(0).IsFree());
-            Assert.Equal(0f, player.PlayerStatsController.EquipmentStats.DamageResistance);
-        }
-
-        [Fact]
         public void FoodWaterAndMedicineChangeThePlayersStatsWithinTheirLimits()
         {
             var stats = NewPlayer().PlayerStatsController.LiveStats;
@@ -259,6 +235,51 @@ namespace Game.Tests
             inventory.DropItemToTheGround(FactoryManager.ItemHolderFactory.GetItem("water_bottle", 3));
             Assert.Same(dropped, Assert.Single(WorldItems("water_bottle")));
             Assert.Equal(3, dropped.ItemHolder.Amount);
+        }
+
+        [Fact]
+        public void ClothingDroppedOnTheEquipmentPanelsSlotIsWornOnlyOnItsWearPointAndGivesItsResistance()
+        {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var player = ToStartIsland();
+                var screen = player.PlayerUiController.GameScreenView;
+                var inventory = InventoryOf(player);
+                inventory.BagInventory.GetInventorySlotAtIndex(1).SetItem(FactoryManager.ItemHolderFactory.GetItem("cloth_vest", 1));
+                inventory.BagInventory.GetInventorySlotAtIndex(2).SetItem(FactoryManager.ItemHolderFactory.GetItem("cloth_helmet", 1));
+                var inventoryButton = screen.ModeButtons.InventoryButton;
+                UIEventListener.Get(inventoryButton).onClick(inventoryButton);
+                // The inventory opens with the inbox; its second right button opens the equipment in its place.
+                var inventoryPanel = screen.PlayerInventoryInteractionPanel;
+                var equipmentButton = inventoryPanel.PlayerInventoryRightButtonBlockWidget.transform.Find("Second").gameObject;
+                UIEventListener.Get(equipmentButton).onClick(equipmentButton);
+                var hatSlot = inventoryPanel.RootForChildPanels.GetComponentInChildren<EquipmentPanel>().HatSlotView;
+                var bagSlots = inventoryPanel.BagInventorySlotsPanel.InventorySlotViewControllers;
+                var stats = player.GlobalPlayer.PlayerStatsController.EquipmentStats;
+
+                // NGUI sends OnDrop to the slot the dragged slot is released on.
+                hatSlot.gameObject.SendMessage("OnDrop", bagSlots[1].gameObject);
+                hatSlot.gameObject.SendMessage("OnDrop", screen.QuickSlotsPanel.QuickSlots[0].gameObject);
+                Assert.True(inventory.EquipmentInventory.GetInventorySlotAtIndex(0).IsFree());
+                Assert.Equal(0f, stats.DamageResistance);
+
+                hatSlot.gameObject.SendMessage("OnDrop", bagSlots[2].gameObject);
+                Assert.Equal("cloth_helmet", inventory.EquipmentInventory.GetItemHolderAtSlotIndex(0).Item.Names[0]);
+                Assert.True(inventory.BagInventory.GetInventorySlotAtIndex(2).IsFree());
+                Assert.Equal(0.05f, stats.DamageResistance);
+
+                bagSlots[2].gameObject.SendMessage("OnDrop", hatSlot.gameObject);
+                Assert.True(inventory.EquipmentInventory.GetInventorySlotAtIndex(0).IsFree());
+                Assert.Equal(0f, stats.DamageResistance);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
         }
 
         [Fact]

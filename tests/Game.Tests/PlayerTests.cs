@@ -288,6 +288,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelUpOnTheStartIslandShowsTheLevelUpDialogWithTheLevelsRewardsAndTheHudsProgress()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var player = IslandPlayer();
+                var screen = player.PlayerUiController.GameScreenView;
+
+                Mine(67);
+                var dialog = Assert.IsType<UI.GameUi.GameDialogs.LevelUpDialogView>(Assert.Single(screen.OpenedDialogViews));
+                Assert.Equal("2", dialog.transform.Find("Level").GetComponent<UILabel>().text);
+                var ok = dialog.transform.Find("Ok").gameObject;
+                UIEventListener.Get(ok).onClick(ok);
+                Assert.Empty(screen.OpenedDialogViews);
+                // the experience message that follows the level up reaches the HUD
+                Assert.Equal(0.5f / 250, screen.GetComponentInChildren<UI.GameUi.HUD.UiPlayerLevelView>().LevelStateSprite.fillAmount, 5);
+
+                // the level up to 3 gives a skill point and a small medkit
+                Mine(167);
+                dialog = Assert.IsType<UI.GameUi.GameDialogs.LevelUpDialogView>(Assert.Single(screen.OpenedDialogViews));
+                var rewards = dialog.transform.Find("Rewards");
+                Assert.Equal(new[] { "item_xp_point_icon 1", "medkit_small 1" }, Enumerable.Range(0, rewards.childCount).Select(i => rewards.GetChild(i))
+                    .Select(r => r.Find("Icon").GetComponent<UISprite>().spriteName + " " + r.Find("Count").GetComponent<UILabel>().text));
+                Assert.True(dialog.transform.Find("Hint").GetComponent<UILabel>().enabled);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        [Fact]
         public void ThePlayerMovesTurnsAndJumpsOnItsInputCommands()
         {
             var player = IslandPlayer();

@@ -360,7 +360,8 @@ namespace Game.Tests
 
     // The world's jobs in the level that a new game reaches (GameStart.ToStartIsland): travel between the places of the
     // shipped ScenesData.json, mining a tree into the player's inventory and the bag the player leaves on death.
-    // The map's places are reached through the global world's travel manager, as the map's travel dialog calls it; the
+    // The player travels through the map (TravelThroughTheMap); where a test only needs to be on another island, the
+    // map's places are reached through the global world's travel manager, as the map's travel dialog calls it, and the
     // player's boat is its global model (the level's boat view holds nothing more for the travel).
     public class WorldLevelTests
     {
@@ -368,6 +369,31 @@ namespace Game.Tests
         {
             var world = logic.GlobalWorldController;
             world.GlobalTravelManager.StartTravel(world.GlobalMapPlaceManager.GetMapPlaceBySceneName(sceneName), boat, fuel);
+            WaitForTheLevel(logic, sceneName);
+        }
+
+        // In the island's boat (the HUD's use button), the in-boat map button opens the map; a tap on the place (the map
+        // camera's tap, as its touch delivers it) opens the place's dialog, whose travel button starts the travel.
+        private static Controllers.World.Boats.SceneBoatViewController TravelThroughTheMap(MainGameLogic logic, string sceneName)
+        {
+            var player = logic.LevelManager.Player;
+            var boat = (Controllers.World.Boats.SceneBoatViewController)logic.LevelManager.VehiclesSpawnController.FindNearestToPlayerVehicle(new Vector3(-100, 0, -100));
+            GameStart.UseFacing(player, boat);
+            var screen = (UI.GameUi.GamePlayScreenView)player.PlayerUiController.GameScreenView;
+            UIEventListener.Get(screen.MapButtons.InBoatMapButton).onClick(screen.MapButtons.InBoatMapButton);
+            var map = logic.GlobalWorldController.GlobalMapView;
+            var place = map.MapRoot.GetComponentsInChildren<GlobalMapPlaceView>().Single(view => view.GetDataModel().PlaceData.SceneName == sceneName);
+            map.TapController.OnTapAction(map.TapController.Camera.WorldToScreenPoint(place.transform.position));
+            var dialog = Assert.IsType<UI.GameUi.GameDialogs.UiMapPlaceInfoDialogView>(Assert.Single(screen.OpenedDialogViews));
+            Assert.Equal("isl-" + sceneName, dialog.transform.Find("Title").GetComponent<UILabel>().text);
+            var start = dialog.transform.Find("Travel/Start").gameObject;
+            UIEventListener.Get(start).onClick(start);
+            WaitForTheLevel(logic, sceneName);
+            return boat;
+        }
+
+        private static void WaitForTheLevel(MainGameLogic logic, string sceneName)
+        {
             Assert.IsType<GameLogicWaitForLoadingSceneState>(logic.StateMachine.CurrentState);
             for (int frame = 0; frame < 100 && !(logic.StateMachine.CurrentState is GameLogicLocalLevelState); frame++)
             {
@@ -497,14 +523,18 @@ namespace Game.Tests
         [Fact]
         public void TravelTakesItsFuelSavesBothIslandsAndTheTravelModeShowsTheMapBetweenPlaces()
         {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
             var logic = GameStart.ToStartIsland();
             var world = logic.GlobalWorldController;
             var inventory = world.PlayerController.InventoryController.PlayerInventory;
-            inventory.AddItem("gasoline_cell", 3);
-            var boat = new Controllers.Map.GlobalBoatController(world);
+            inventory.AddItem("gasoline_cell", 11);
 
-            // the fuel comes out of the player's gasoline cells; the boat goes along; the island left is saved
-            Travel(logic, boat, "PlayerBaseIsland", 2);
+            // the fuel (10 for a place without a cost of its own) comes out of the player's gasoline cells; the boat goes along; the island left is saved
+            var boat = TravelThroughTheMap(logic, "PlayerBaseIsland").GetGlobalModel();
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(errors);
             Assert.Equal(1, inventory.GetAmountResourceByName("gasoline_cell"));
             Assert.Equal("PlayerBaseIsland", boat.CurrentPlaceOnGlobalMap.PlaceData.SceneName);
             var saves = logic.SaveLoadManager.GetCurrentSaveModel();
