@@ -244,6 +244,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOvenPanelsHelpButtonOpensTheListOfTheOvensRecipesWithTheirIngredients()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var player = GameStart.ToStartIsland().LevelManager.Player;
+                GameStart.UseFacing(player, Place<OvenInteractive>("oven"));
+                var panel = Object.FindObjectOfType<UI.GameUi.GameInventory.OvenPanel>();
+
+                UIEventListener.Get(panel.HelpButton).onClick(panel.HelpButton);
+                var recipes = Assert.IsType<UI.GameUi.Recipes.UiRecipesListView>(DisplayManager.Instance.GetCurrentScreenView().OpenedDialogViews.Last());
+                var shown = recipes.Grid.GetComponentsInChildren<UI.GameUi.Recipes.RecipeItemController>().Select(item =>
+                    item.transform.Find("Result").GetComponent<UISprite>().spriteName + " <- " + string.Join(", ",
+                        item.GetComponentsInChildren<UI.GameUi.Recipes.RecipeItemIngredientView>().Select(ingredient =>
+                            ingredient.transform.Find("Icon").GetComponent<UISprite>().spriteName + " " + ingredient.transform.Find("Amount").GetComponent<UILabel>().text)));
+                Assert.Equal(new[] { "cooked_sea_bream <- raw_sea_bream 1", "cooked_meat <- raw_meat 1", "bread <- wheat 2" }, shown);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        [Fact]
         public void AFireplaceBurnsEachWoodForTwentySecondsAndDoesNotLightWithoutWood()
         {
             GameStart.ToStartIsland();

@@ -65,6 +65,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHudsDevShopListsEveryItemAndASlotClickedPutsOneOfItsItemInThePlayersInbox()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var logic = GameStart.ToStartIsland();
+                var screen = Screen();
+
+                Click(screen.ActionButtons.DevShopButton);
+                var devShop = Assert.Single(screen.OpenedPanelViews.OfType<UI.ShopUi.UiDevShopView>());
+                var slots = devShop.GetComponentsInChildren<UI.ShopUi.UiDevShopSlotView>();
+                Assert.Equal(Controllers.MainManagers.ModelsManager.ModelsData.AllItemsList.Count, slots.Length);
+                var colt = slots.First(slot => slot.transform.Find("Name").GetComponent<UILabel>().text == "item-colt");
+                Click(colt.gameObject);
+                Assert.Equal(1, logic.LevelManager.Player.GlobalPlayer.InboxController.GetInventory().GetAmountResourceByName("colt"));
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        [Fact]
         public void TheInventoryScreenShowsTheBagAndDroppingASlotOnAnotherMovesTheItemInTheInventory()
         {
             var logic = GameStart.ToStartIsland();

@@ -264,22 +264,42 @@ namespace Game.Tests
         [Fact]
         public void AStackDroppedOnAFreeSlotOfTheBagIsSplitByTheAmountChosenInTheMoveToPanel()
         {
-            var player = ToStartIsland();
-            var screen = player.PlayerUiController.GameScreenView;
-            var inventoryButton = screen.ModeButtons.InventoryButton;
-            UIEventListener.Get(inventoryButton).onClick(inventoryButton);
+            var errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var player = ToStartIsland();
+                var screen = player.PlayerUiController.GameScreenView;
+                var inventoryButton = screen.ModeButtons.InventoryButton;
+                UIEventListener.Get(inventoryButton).onClick(inventoryButton);
 
-            // NGUI sends OnDrop to the slot the dragged quick slot (5 bottles of water) is released on.
-            var bagSlot = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers[1];
-            bagSlot.gameObject.SendMessage("OnDrop", screen.QuickSlotsPanel.QuickSlots[1].gameObject);
-            var panel = Assert.IsType<MoveToInventoryPanel>(screen.OpenedPanelViews.Last());
-            panel.ScrollBar.value = 0.5f;
-            UIEventListener.Get(panel.OkButton).onClick(panel.OkButton);
+                // NGUI drags the quick slot (5 bottles of water): OnDragStart to it (a dragged copy of the slot follows
+                // the finger), OnDrop to the slot it is released on, OnDragEnd to it.
+                var quickSlot = screen.QuickSlotsPanel.QuickSlots[1].gameObject;
+                var bagSlot = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers[1];
+                quickSlot.SendMessage("OnDragStart");
+                var dragged = quickSlot.GetComponentInChildren<InventoryDraggableItem>();
+                Assert.Equal("5", dragged.ItemAmountLabel.text);
+                quickSlot.SendMessage("OnDrag", new Vector2(0f, 120f));
+                bagSlot.gameObject.SendMessage("OnDrop", quickSlot);
+                quickSlot.SendMessage("OnDragEnd");
+                Engine.RunFrame();
+                Assert.Null(quickSlot.GetComponentInChildren<InventoryDraggableItem>());
+                var panel = Assert.IsType<MoveToInventoryPanel>(screen.OpenedPanelViews.Last());
+                panel.ScrollBar.value = 0.5f;
+                UIEventListener.Get(panel.OkButton).onClick(panel.OkButton);
 
-            var inventory = InventoryOf(player);
-            Assert.Equal(2, inventory.QuickSlots.GetItemHolderAtSlotIndex(1).Amount);
-            Assert.Equal("water_bottle", inventory.BagInventory.GetItemHolderAtSlotIndex(1).Item.Names[0]);
-            Assert.Equal(3, inventory.BagInventory.GetItemHolderAtSlotIndex(1).Amount);
+                var inventory = InventoryOf(player);
+                Assert.Equal(2, inventory.QuickSlots.GetItemHolderAtSlotIndex(1).Amount);
+                Assert.Equal("water_bottle", inventory.BagInventory.GetItemHolderAtSlotIndex(1).Item.Names[0]);
+                Assert.Equal(3, inventory.BagInventory.GetItemHolderAtSlotIndex(1).Amount);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
         }
 
         [Fact]

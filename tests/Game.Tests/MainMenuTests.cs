@@ -1,10 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using Controllers;
+using Controllers.MainManagers.InApps;
 using Models.GameSettings;
 using Models;
 using UI.MainMenuUi.MainMenuDialogs;
 using UI.ShopUi;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -95,6 +98,51 @@ namespace Game.Tests
 
             Assert.IsType<UiInShopNotEnoughMoneyDialogView>(Assert.Single(menu.OpenedDialogViews));
             Assert.Equal(100, Money.GetMoneyAmount());
+        }
+
+        // A store that has a price for each product of the game (a test hands it to the game's store listener).
+        private class Store : IStoreController
+        {
+            public ProductCollection products { get; set; }
+
+            public void InitiatePurchase(Product product)
+            {
+            }
+        }
+
+        [Fact]
+        public void WithAStoreTheShopShowsItsInAppSlotsAndAPacksContentsForTheChosenAmount()
+        {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var menu = GameStart.ToMainMenu();
+                var inApps = GameManager.Instance.DataManager.ShopManager.InAppPurchasesController;
+                inApps.OnInitialized(new Store { products = new ProductCollection(inApps.MoneyItems.Select(item => new Product(
+                    new ProductDefinition(item.InnerName, item.GooglePlayId, item.ProductType), new ProductMetadata("0.99", item.InnerName, "", "EUR", 0.99m)))) }, null);
+                Click(menu.MenuButtonsPanel.ShopButton);
+                var shop = Assert.IsType<UiShopView>(Assert.Single(menu.OpenedPanelViews));
+
+                var inApp = Assert.Single(shop.GetComponentsInChildren<ShopInappSlotView>());
+                Assert.Equal("0.99 EUR", inApp.BuyButton.Label.text);
+                Assert.Equal("SHOP-CAPS_PACK", inApp.NameLabel.text);
+
+                Click(shop.PacksCategoryButton);
+                var pack = shop.GetComponentsInChildren<ShopSlotView>().Single(slot => slot.SlotItem.Names[0] == "survival_pack");
+                Click(pack.gameObject);
+                var selected = shop.GetComponentInChildren<UiShopSelectedItemView>();
+                Click(Child(selected, "Amount/X5"));
+                var contents = selected.GetComponentsInChildren<ShopPackContentItemView>();
+                Assert.Equal(new[] { "x15", "x10", "x5" }, contents.Select(view => Child(view, "Amount").GetComponent<UILabel>().text));
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                OihInAppController.m_StoreController = null;
+                Application.logMessageReceived -= onLog;
+            }
         }
 
         [Fact]
