@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using Assets.resources.Prefabs.UI.Widgets.ChooseWidget;
 using Controllers;
+using Controllers.Characters.PlayerControllers;
 using Controllers.Characters.LifeForm;
 using Controllers.InventoryData;
 using Controllers.Mechanics;
@@ -16,7 +19,11 @@ using Models.Interactive.Electricity.Base;
 using Models.Interactive.Electricity.Base.ControlUnit;
 using Models.MovementObjects;
 using Models.MovementObjects.Door;
+using UI.GameUi.Electricity;
+using UI.GameUi.GameInventory;
 using UI.GameUi.InteractiveItemDialogs.PasscodeDoor;
+using UI.GameUi.Mechanics;
+using UI.UiHelpScripts;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -143,26 +150,88 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, 0, 2), go.transform.position);
         }
 
-        // The level's constructions manager with its electricity manager and ground placed items.
-        private static GroundPlacedItemsManager Ground()
+        private static void Click(GameObject button)
         {
-            GameStart.ToMainMenu();
-            var constructions = new GameObject("PlayerConstructionsManager").AddComponent<PlayerConstructionsManager>();
-            constructions.Initialize(GameManager.Instance.DataManager.MainGameLogic.LevelManager);
-            return constructions.GroundPlacedItemsManager;
+            UIEventListener.Get(button).onClick(button);
         }
 
-        private static T Place<T>(GroundPlacedItemsManager ground, string item) where T : Component
+        // An item set down on the start island by the level's ground placed items, apart from the others for the player to face it alone.
+        private static T Place<T>(string item, Vector3 position) where T : Component
         {
-            return ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(item), Vector3.zero, Vector3.zero).GetComponent<T>();
+            var ground = GameManager.Instance.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager;
+            return ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(item), position, Vector3.zero).GetComponent<T>();
         }
 
+        // The HUD's use button held on the object past its long tap (a second), as NGUI tells its listener.
+        private static void HoldUse(PlayerViewController player, Component target)
+        {
+            GameStart.Face(player, target);
+            var use = player.PlayerUiController.GameScreenView.ActionButtons.UseButton.gameObject;
+            UIEventListener.Get(use).onPress(use, true);
+            Frames(1.1f);
+            UIEventListener.Get(use).onPress(use, false);
+            Engine.RunFrame();
+        }
+
+        // The device's panel that the use button opened in the inventory screen (a long tap where a tap switches the device).
+        private static T Open<T>(PlayerViewController player, Component device, bool longTap = false) where T : Component
+        {
+            if (longTap)
+            {
+                HoldUse(player, device);
+            }
+            else
+            {
+                GameStart.UseFacing(player, device);
+            }
+            var screen = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel;
+            Assert.True(screen.IsShowing);
+            return screen.RootForChildPanels.GetComponentInChildren<T>();
+        }
+
+        // The panel's chooser (of a control unit, of a switch) stepped to its next entry, which the device is wired to.
+        private static void ChooseNext(Component panel)
+        {
+            Click(panel.GetComponentInChildren<ChooseWidgetController>().NextButton);
+        }
+
+        private static void CloseInventoryScreen(PlayerViewController player)
+        {
+            Click(player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.CloseButton);
+        }
+
+        // The errors and exceptions that the game logs while it is listened to.
+        private sealed class ErrorLog : System.IDisposable
+        {
+            public readonly List<string> Errors = new List<string>();
+
+            public ErrorLog()
+            {
+                Application.logMessageReceived += OnLog;
+            }
+
+            private void OnLog(string text, string stack, LogType type)
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                {
+                    Errors.Add(text);
+                }
+            }
+
+            public void Dispose()
+            {
+                Application.logMessageReceived -= OnLog;
+            }
+        }
+
+        // On the start island a switch with two lamps: the HUD's use button turns it on and off; the lamps light only while
+        // it is on and powered.
         [Fact]
         public void ASwitchLightsItsLampsOnlyWhenItIsOnAndPowered()
         {
-            var ground = Ground();
-            var line = Place<ElectricSwitchComponent>(ground, "electric_switch");
-            var lamps = new[] { Place<ElectricHomeLampInteractive>(ground, "home_lamp"), Place<ElectricHomeLampInteractive>(ground, "home_lamp") };
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var line = Place<ElectricSwitchComponent>("electric_switch", new Vector3(0, 0, -6));
+            var lamps = new[] { Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(4, 0, -6)), Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(8, 0, -6)) };
             foreach (var lamp in lamps)
             {
                 lamp.GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
@@ -170,7 +239,7 @@ namespace Game.Tests
             bool Lit() => lamps.All(l => l.LightObject.gameObject.activeSelf);
             bool Dark() => lamps.All(l => !l.LightObject.gameObject.activeSelf);
 
-            line.GetComponent<ElectricSwitchInteractive>().Use();
+            GameStart.UseFacing(player, line);
             Assert.Equal(DeviceActivityState.OnState, line.ActivityState);
             Assert.True(Dark());
 
@@ -178,11 +247,11 @@ namespace Game.Tests
             Assert.True(Lit());
             Assert.Equal(lamps[0].LightObject.color, lamps[0].GetComponentInChildren<MeshRenderer>().materials[1].color);
 
-            line.GetComponent<ElectricSwitchInteractive>().Use();
+            GameStart.UseFacing(player, line);
             Assert.True(Dark());
             Assert.Equal(0f, line.CurrentPowerConsumption);
 
-            line.Switch();
+            GameStart.UseFacing(player, line);
             Assert.True(Lit());
             Assert.Equal(100f, line.CurrentPowerConsumption);
             line.PowerOff();
@@ -190,66 +259,106 @@ namespace Game.Tests
             Assert.Equal(Color.red, line.GetComponentInChildren<MeshRenderer>().materials[1].color);
         }
 
+        // An rgb lamp's panel, opened by the use button, wires it to the switch and shows a button per colour: the colour
+        // picked there is taken while the lamp is lit, and kept while it is dark.
         [Fact]
         public void AnRgbLampTakesItsColourWhenLitAndKeepsItWhileDark()
         {
-            var ground = Ground();
-            var line = Place<ElectricSwitchComponent>(ground, "electric_switch");
-            var lamp = Place<ElectricHomeRgbLampInteractive>(ground, "rgb_lamp");
-            lamp.GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
-            line.Switch();
-            line.PowerOn();
-            Assert.Equal(lamp.Colors[0], lamp.LightObject.color);
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var line = Place<ElectricSwitchComponent>("electric_switch", new Vector3(0, 0, -6));
+            var lamp = Place<ElectricHomeRgbLampInteractive>("rgb_lamp", new Vector3(4, 0, -6));
+            using (var log = new ErrorLog())
+            {
+                var panel = Open<RgbLampPanel>(player, lamp);
+                ChooseNext(panel);
+                line.Switch();
+                line.PowerOn();
+                Assert.Equal(lamp.Colors[0], lamp.LightObject.color);
+                var colours = panel.GetComponentsInChildren<ButtonController>();
+                Assert.Equal(lamp.Colors, colours.Select(button => button.BackgroundSprite.color));
 
-            lamp.SetColor(Color.blue);
-            Frames(4.5f);
-            Assert.Equal(Color.blue, lamp.LightObject.color);
+                Click(colours[2].gameObject);
+                Frames(4.5f);
+                Assert.Equal(Color.blue, lamp.LightObject.color);
 
-            line.PowerOff();
-            Assert.Equal(Color.gray, lamp.LightObject.color);
-            lamp.SetColor(Color.green);
-            Frames(4.5f);
-            Assert.Equal(Color.gray, lamp.LightObject.color);
-            line.PowerOn();
-            Assert.Equal(Color.green, lamp.LightObject.color);
+                line.PowerOff();
+                Assert.Equal(Color.gray, lamp.LightObject.color);
+                Click(colours[1].gameObject);
+                Frames(4.5f);
+                Assert.Equal(Color.gray, lamp.LightObject.color);
+                line.PowerOn();
+                Assert.Equal(Color.green, lamp.LightObject.color);
+                Assert.Empty(log.Errors);
+            }
         }
 
-        // A generator burning one fuel cell a second powers the switch and lamps through the control unit on the island.
+        // On the start island a control unit, a generator, a fuel tank, a switch and two lamps. The panels that the HUD's use
+        // button opens wire them (the switch's by a long tap, as its tap turns it): the generator and the switch to the unit,
+        // the lamps to the switch; the unit's long tap shows its dialog. Turned on by the use button, the unit and the switch
+        // light the lamps while the generator burns a fuel cell a second, until the fuel runs out or the line is overloaded.
         [Fact]
         public void AGeneratorWithFuelPowersTheLampsThroughItsControlUnitUntilTheFuelRunsOutOrTheLineIsOverloaded()
         {
-            GameStart.ToStartIsland();
-            var ground = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager;
-            var pcu = Place<PowerControlUnitInteractive>(ground, "pcu");
-            var generator = Place<ElectricGeneratorInteractive>(ground, "generator");
-            var tank = Place<FuelTankInteractive>(ground, "fuel_tank");
-            var line = Place<ElectricSwitchComponent>(ground, "electric_switch");
-            var lamps = new[] { Place<ElectricHomeLampInteractive>(ground, "home_lamp"), Place<ElectricHomeLampInteractive>(ground, "home_lamp") };
-            foreach (var lamp in lamps)
-            {
-                lamp.GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
-            }
-            generator.SetPcu(pcu.Id);
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var screen = player.PlayerUiController.GameScreenView;
+            var pcu = Place<PowerControlUnitInteractive>("pcu", new Vector3(-8, 0, -6));
+            var generator = Place<ElectricGeneratorInteractive>("generator", new Vector3(-4, 0, -6));
+            var tank = Place<FuelTankInteractive>("fuel_tank", new Vector3(-8, 0, -12));
+            var line = Place<ElectricSwitchComponent>("electric_switch", new Vector3(0, 0, -6));
+            var lamps = new[] { Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(4, 0, -6)), Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(8, 0, -6)) };
             tank.SetPcu(pcu.Id);
-            line.SetPcu(pcu.Id);
             bool Lit() => lamps.All(l => l.LightObject.gameObject.activeSelf);
+            string Shown(Component view, string label) => view.transform.Find(label).GetComponent<UILabel>().text;
 
-            pcu.Use();
+            using (var log = new ErrorLog())
+            {
+                HoldUse(player, pcu);
+                var dialog = Assert.IsType<ElectricalControlUnitPanel>(screen.OpenedDialogViews.Last());
+                Assert.Equal(pcu.Id, Shown(dialog, "PcuId"));
+                Assert.Equal("ui-ecu_state_not_enough_fuel", Shown(dialog, "Status/Label"));
+                Assert.Equal(Color.yellow, dialog.transform.Find("Status").GetComponent<UISprite>().color);
+                Click(dialog.transform.Find("Close").gameObject);
+                Assert.DoesNotContain(dialog, screen.OpenedDialogViews);
+
+                var generatorPanel = Open<GeneratorPanel>(player, generator);
+                Assert.Equal("100", Shown(generatorPanel, "Power"));
+                ChooseNext(generatorPanel);
+                Assert.Equal(pcu.Id, Shown(generatorPanel, "ChooseEcu/Selected"));
+                Assert.Equal(pcu.Id, generator.GetParentPcuId());
+                CloseInventoryScreen(player);
+
+                ChooseNext(Open<ElectricSwitchPanel>(player, line, longTap: true));
+                Assert.Equal(pcu.Id, line.GetParentPcuId());
+                Assert.Equal(DeviceActivityState.OffState, line.ActivityState);
+                CloseInventoryScreen(player);
+                foreach (var lamp in lamps)
+                {
+                    var lampPanel = Open<ElectricConsumerPanel>(player, lamp);
+                    Assert.Equal("50", Shown(lampPanel, "Consumption"));
+                    ChooseNext(lampPanel);
+                    Assert.Equal(line.LineId, lamp.GetComponent<ElectricConsumerComponent>().GetParentSwitchId());
+                    CloseInventoryScreen(player);
+                }
+                Assert.Empty(log.Errors);
+            }
+
+            GameStart.UseFacing(player, pcu);
             Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
             Assert.Equal(Color.yellow, pcu.GetStatusColor());
 
+            // the tank's fuel slot filled as its panel would (that panel, FuelTankPanel, is not in the data)
             tank.SourceGasolineCellSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 2));
             tank.OnFuelSlotChanged();
-            pcu.Use();
-            line.GetComponent<ElectricSwitchInteractive>().Use();
+            GameStart.UseFacing(player, pcu);
+            GameStart.UseFacing(player, line);
             Assert.True(Lit());
             Assert.Equal(DeviceWorkState.Working, generator.WorkState);
             Assert.Equal(1, tank.GetFuelCellsAmount());
 
-            line.GetComponent<ElectricSwitchInteractive>().Use();
+            GameStart.UseFacing(player, line);
             Assert.False(Lit());
             Assert.Equal(DeviceWorkState.Stopped, generator.WorkState);
-            line.GetComponent<ElectricSwitchInteractive>().Use();
+            GameStart.UseFacing(player, line);
             Assert.True(Lit());
 
             Frames(2.5f);
@@ -261,17 +370,18 @@ namespace Game.Tests
             Assert.Equal(DeviceWorkState.Stopped, generator.WorkState);
             Assert.Equal(DeviceFuelState.OutOfFuel, pcu.GetPowerData().FuelState);
 
-            // a third lamp on a working line asks 150 of the generator's 100: the unit stops and refuses to start
+            // a third lamp wired to the working line asks 150 of the generator's 100: the unit stops and refuses to start
             tank.SourceGasolineCellSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 5));
             tank.OnFuelSlotChanged();
-            pcu.Use();
+            GameStart.UseFacing(player, pcu);
             Assert.True(Lit());
-            Place<ElectricHomeLampInteractive>(ground, "home_lamp").GetComponent<ElectricConsumerComponent>().SetSwitch(line.LineId);
+            ChooseNext(Open<ElectricConsumerPanel>(player, Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(12, 0, -6))));
+            CloseInventoryScreen(player);
             Assert.False(Lit());
             Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
             Assert.Equal(DevicePowerLoadState.LineOverload, pcu.GetPowerData().LoadState);
             Assert.Equal(Color.red, pcu.GetStatusColor());
-            pcu.Use();
+            GameStart.UseFacing(player, pcu);
             Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
             Assert.False(Lit());
         }
@@ -281,14 +391,27 @@ namespace Game.Tests
         [Fact]
         public void ATurretWaitsForAmmoThenListsAWolfRunningIntoItsZoneAndShootsIt()
         {
-            GameStart.ToStartIsland();
+            var player = GameStart.ToStartIsland().LevelManager.Player;
             var turret = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
-                FactoryManager.ItemBasePool.GetItem("turret"), new Vector3(5, 0, 5), Vector3.zero).GetComponent<TurretController>();
+                FactoryManager.ItemBasePool.GetItem("turret"), new Vector3(5, 0, -5), Vector3.zero).GetComponent<TurretController>();
             var lamps = turret.StatusLampRenderer.materials;
             Assert.Equal(Color.yellow, lamps[1].color);
             Assert.Equal(20f, turret.TriggerCollider.radius);
 
-            InventoryController.Add(turret.AmmoInventory, FactoryManager.ItemHolderFactory.GetItem("ammo_colt", 5));
+            // the ammo dropped from the bag onto the ammo slot of the turret's panel, opened by the use button; all of the stack moved
+            var bag = player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
+            InventoryController.Add(bag, FactoryManager.ItemHolderFactory.GetItem("ammo_colt", 5));
+            var bagSlot = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers
+                .Single(slot => slot.ItemHolder.Amount > 0 && slot.ItemHolder.Item.Names[0] == "ammo_colt");
+            using (var log = new ErrorLog())
+            {
+                var panel = Open<TurretPanel>(player, turret);
+                panel.GetComponentInChildren<InventorySlotViewController>().gameObject.SendMessage("OnDrop", bagSlot.gameObject);
+                Click(player.PlayerUiController.GameScreenView.OpenedPanelViews.OfType<MoveToInventoryPanel>().Single(p => p != null).OkButton);
+                CloseInventoryScreen(player);
+                Assert.Empty(log.Errors);
+            }
+            Assert.Equal(5, turret.AmmoInventory.GetAmountResourceByName("ammo_colt"));
             Assert.Equal(Color.green, lamps[1].color);
             Assert.Equal(Color.green, lamps[2].color);
 

@@ -329,6 +329,59 @@ namespace Game.Tests
             Assert.True(partial.transform.Find("Generator/Broken").gameObject.activeSelf);
         }
 
+        // The radio tower set on the start island: the HUD's use button on a broken part opens its repair panel, which asks
+        // for metal fragments; those dropped from the bag into its slot and its repair button mend the part, and the tower
+        // works once both its parts are mended. No error in the log meanwhile.
+        [Fact]
+        public void TheRadioTowersPartsAreRepairedThroughTheirPanelWithTheItemsTheyAskFor()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var tower = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/RadioTower"));
+            tower.transform.position = new Vector3(0, 0, -8);
+            tower.GetComponent<PrePlacedBuilding>().Initialize(null);
+            var controller = tower.GetComponent<RadioTowerController>();
+            var screen = player.PlayerUiController.GameScreenView;
+            var bagInventory = player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
+            var errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                void Repair(string part, int fragments)
+                {
+                    Controllers.InventoryData.InventoryController.Add(bagInventory, FactoryManager.ItemHolderFactory.GetItem("metal_fragment", fragments));
+                    GameStart.UseFacing(player, tower.transform.Find(part).GetComponent<InteractiveRadioTowerPart>());
+                    var panel = screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<UI.GameUi.GameInventory.PrePlacedBuildingRepairPartPanel>();
+                    Assert.Equal("radio_tower_" + part.ToLower(), panel.Title.text);
+                    Assert.Equal(0f, panel.ConditionProgressSprite.fillAmount);
+                    Assert.Equal("metal_fragment", panel.RepairResource1.spriteName);
+                    Assert.Equal(new[] { true, false, false, false }, new[] { panel.RepairResource1, panel.RepairResource2, panel.RepairResource3, panel.RepairResource4 }
+                        .Select(icon => icon.transform.parent.gameObject.activeSelf));
+                    var fragmentsSlot = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers
+                        .Single(slot => slot.ItemHolder.Amount > 0 && slot.ItemHolder.Item.Names[0] == "metal_fragment");
+                    panel.InputInventoryPanel.InventorySlotViewControllers[0].gameObject.SendMessage("OnDrop", fragmentsSlot.gameObject);
+                    var move = screen.OpenedPanelViews.OfType<UI.GameUi.GameInventory.MoveToInventoryPanel>().Single(view => view != null);
+                    UIEventListener.Get(move.OkButton).onClick(move.OkButton);
+                    UIEventListener.Get(panel.RepairButton).onClick(panel.RepairButton);
+                    Assert.Equal(1f, panel.ConditionProgressSprite.fillAmount);
+                    Assert.Equal(0, panel.InputInventoryPanel.InventorySlotViewControllers[0].ItemHolder.Amount);
+                    Assert.True(tower.transform.Find(part + "/Repaired").gameObject.activeSelf);
+                    Assert.False(tower.transform.Find(part + "/Broken").gameObject.activeSelf);
+                    UIEventListener.Get(screen.PlayerInventoryInteractionPanel.CloseButton).onClick(screen.PlayerInventoryInteractionPanel.CloseButton);
+                }
+
+                Repair("Antenna", 10);
+                Assert.False(controller.WorkState);
+                Repair("Generator", 10);
+                Assert.True(controller.WorkState);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
         [Fact]
         public void ANewGameBuildsTheGlobalWorldOnTheCoreScenesMapAndLoadsThePlayersIsland()
         {
