@@ -4,6 +4,7 @@ using System.Linq;
 using Controllers;
 using Controllers.Characters.PlayerControllers;
 using Controllers.InventoryData;
+using Controllers.MainManagers;
 using Controllers.World;
 using Controllers.World.Base;
 using Controllers.World.BaseBuildings;
@@ -44,14 +45,27 @@ namespace Game.Tests
             return ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem("garden_bed"), Vector3.zero, Vector3.zero).GetComponent<GardenBedController>();
         }
 
+        // A garden bed placed on the start island and opened by the use button: the start button of its panel.
+        private static GameObject GardenBedStartButton(MainGameLogic logic, GardenBedController bed)
+        {
+            GameStart.UseFacing(logic.LevelManager.Player, bed);
+            return UnityEngine.Object.FindObjectOfType<UI.GameUi.Farming.GardenBedPanel>().StartConvertButton;
+        }
+
+        private static void Click(GameObject button)
+        {
+            UIEventListener.Get(button).onClick(button);
+        }
+
         // Growth runs on frame time; the two hours of wheat pass here partly in frames, the rest while the game is closed.
         [Fact]
         public void AGardenBedGrowsItsSeedWithTimeAndItsHarvestGoesIntoAnInventory()
         {
-            var ground = Constructions().GroundPlacedItemsManager;
+            var logic = GameStart.ToStartIsland();
+            var ground = logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager;
             var bed = GardenBed(ground);
             bed.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wheat_grain"), 2);
-            bed.StartAction();
+            Click(GardenBedStartButton(logic, bed));
             Assert.Equal(1, bed.SourceInventory.GetAmountResourceByName("wheat_grain"));
             var plant = bed.PlantPlaces[0].transform.GetChild(0);
             Frames(360f);
@@ -159,17 +173,19 @@ namespace Game.Tests
         [Fact]
         public void AGardenBedPlantsOnlySeedsOneAtATimeAndSkipsItsGrowthOnlyForMoney()
         {
-            var bed = GardenBed(Constructions().GroundPlacedItemsManager);
+            var logic = GameStart.ToStartIsland();
+            var bed = GardenBed(logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager);
             var money = GameManager.Instance.DataManager.ShopManager.GameMoney;
             bed.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 5);
-            bed.StartAction();
+            var start = GardenBedStartButton(logic, bed);
+            Click(start);
             Assert.False(bed.GetWorkStatus().OnProgress);
             Assert.Equal(5, bed.SourceInventory.GetAmountResourceByName("wood"));
 
             bed.SourceInventory.Clear();
             bed.SourceInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wheat_grain"), 2);
-            bed.StartAction();
-            bed.StartAction();
+            Click(start);
+            Assert.False(start.activeSelf);
             Assert.Equal(1, bed.SourceInventory.GetAmountResourceByName("wheat_grain"));
 
             Engine.RunFrame();
@@ -190,7 +206,7 @@ namespace Game.Tests
         // a tenth of the build resources from the inventory, or what the inventory has, and the last one finishes the
         // building. Other tools build nothing.
         [Fact]
-        public void AChickenCoopPlanInHandIsSetDownAndHammerHitsBuildItFromTheInventory()
+        public void AChickenCoopPlanInHandIsSetDownAndHammerHitsBuildItFromTheInventoryAndItsUseOpensItsPanel()
         {
             var logic = GameStart.ToStartIsland();
             var player = logic.LevelManager.Player;
@@ -225,6 +241,12 @@ namespace Game.Tests
             Assert.Equal(BaseBuilding.BaseBuildingState.Building, coop.CurrentState);
             Assert.True(coop.BuildingRoot.activeSelf);
             Assert.Equal(3, inventory.GetAmountResourceByName("wood"));
+
+            // the built coop's use opens its panel: three chicken slots, one for eggs, one for feed
+            GameStart.PressUse(player);
+            var panel = UnityEngine.Object.FindObjectOfType<UI.GameUi.GameInventory.ChickenCoopPanel>();
+            Assert.True(player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.IsShowing);
+            Assert.Equal(new[] { 3, 1, 1 }, new[] { panel.ChickenInventoryPanel, panel.EggsInventoryPanel, panel.FeedInventoryPanel }.Select(p => p.InventorySlotViewControllers.Count));
         }
 
         // ---- parts on a foundation (job 1) ------------------------------------------------------------------------

@@ -193,16 +193,24 @@ namespace Game.Tests
             }
         }
 
+        private static void Click(GameObject button)
+        {
+            UIEventListener.Get(button).onClick(button);
+        }
+
+        // The furnace opened by the use button; its panel's start button lights it.
         [Fact]
         public void AFurnaceWithWoodSmeltsTwoOresIntoAMetalFragmentAfterItsConversionTime()
         {
-            GameStart.ToStartIsland();
+            var player = GameStart.ToStartIsland().LevelManager.Player;
             var furnace = Place<FurnaceInteractive>("furnace");
+            GameStart.UseFacing(player, furnace);
+            var start = Object.FindObjectOfType<UI.GameUi.GameInventory.FurnacePanel>().transform.Find("Start").gameObject;
             InventoryController.Add(furnace.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", 2));
             InventoryController.Add(furnace.SourceInventory, FactoryManager.ItemHolderFactory.GetItem("metal_ore", 3));
 
-            furnace.StartAction();
-            Assert.True(furnace.GetWorkStatus().OnProgress && furnace.SmokeParticles.isPlaying);
+            Click(start);
+            Assert.True(furnace.GetWorkStatus().OnProgress && furnace.SmokeParticles.isPlaying && !start.activeSelf);
             Assert.Equal(1, furnace.SourceInventory.GetAmountResourceByName("metal_ore"));
             Frames(29.5f);
             Assert.Equal(0, furnace.DestinationInventory.GetAmountResourceByName("metal_fragment"));
@@ -243,17 +251,21 @@ namespace Game.Tests
             Assert.True(panel.StartConvertButton.activeSelf);
         }
 
+        // The fireplace opened by the use button, lit by its panel's start button.
         [Fact]
         public void AFireplaceBurnsEachWoodForTwentySecondsAndDoesNotLightWithoutWood()
         {
-            GameStart.ToStartIsland();
+            var player = GameStart.ToStartIsland().LevelManager.Player;
             var campfire = Place<FireplaceInteractive>("fireplace");
-            campfire.StartAction();
+            GameStart.UseFacing(player, campfire);
+            var panel = Object.FindObjectOfType<UI.GameUi.GameInventory.FireplacePanel>();
+            Click(panel.StartConvertButton);
             Assert.False(campfire.GetWorkStatus().OnProgress);
+            Assert.True(panel.StartConvertButton.activeSelf);
 
             InventoryController.Add(campfire.FuelInventory, FactoryManager.ItemHolderFactory.GetItem("wood", 2));
-            campfire.StartAction();
-            Assert.True(campfire.GetWorkStatus().OnProgress && campfire.LightGameObject.activeSelf);
+            Click(panel.StartConvertButton);
+            Assert.True(campfire.GetWorkStatus().OnProgress && campfire.LightGameObject.activeSelf && panel.StopConvertButton.activeSelf);
             Assert.Equal(1, campfire.FuelInventory.GetAmountResourceByName("wood"));
             Frames(20.5f);
             Assert.Equal(0, campfire.FuelInventory.GetAmountResourceByName("wood"));

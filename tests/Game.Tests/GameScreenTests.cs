@@ -178,18 +178,13 @@ namespace Game.Tests
             var ground = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager;
             var panel = screen.PlayerInventoryInteractionPanel;
             var bag = panel.BagInventorySlotsPanel.InventorySlotViewControllers;
-            var devices = new (string Name, System.Func<GameObject, bool> Use)[]
-            {
-                ("well", o => o.GetComponent<WellInteractive>().Use()),
-                ("tanning_rack", o => o.GetComponent<TanningRackInteractive>().Use()),
-                ("repairbench", o => o.GetComponent<RepairbenchController>().Use())
-            };
+            var devices = new[] { "well", "tanning_rack", "repairbench" };
 
-            foreach (var device in devices)
+            for (int i = 0; i < devices.Length; i++)
             {
-                var placed = ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(device.Name), Vector3.zero, Vector3.zero);
+                var placed = ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(devices[i]), new Vector3(3f * i, 0f, 0f), Vector3.zero);
                 var source = placed.GetComponent<IInventoryThing>().GetInventoryList()[0];
-                Assert.True(device.Use(placed.gameObject));
+                GameStart.UseFacing(logic.LevelManager.Player, placed);
                 Assert.True(panel.IsShowing);
                 var slots = panel.RootForChildPanels.GetComponentsInChildren<InventorySlotsPanel>();
                 Assert.Equal(new[] { 1, 1 }, slots.Select(s => s.InventorySlotViewControllers.Count));
@@ -222,6 +217,48 @@ namespace Game.Tests
             Drop(bag[1], lootSlots[1]);
             Assert.Equal(new[] { "wood 3", "" }, new[] { Held(bagInventory, 2), Held(bagInventory, 1) });
             Assert.Equal(new[] { "", "raw_meat 1", "" }, lootSlots.Select(Shown));
+        }
+
+        // Each opened by the use button: an empty bottle dropped into the well gives a water bottle after 30 s, a hide on
+        // the tanning rack gives leather after 300 s, once the panel's start button is clicked.
+        [Fact]
+        public void TheWellAndTheTanningRackAtWork()
+        {
+            var logic = GameStart.ToStartIsland();
+            var screen = Screen();
+            var bagInventory = logic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
+            var ground = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager;
+            var panel = screen.PlayerInventoryInteractionPanel;
+            var bag = panel.BagInventorySlotsPanel.InventorySlotViewControllers;
+            var devices = new[] { ("well", "empty_bottle", "water_bottle", 30f), ("tanning_rack", "hide", "leather", 300f) };
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+
+            for (int i = 0; i < devices.Length; i++)
+            {
+                var (device, input, output, seconds) = devices[i];
+                Controllers.InventoryData.InventoryController.Add(bagInventory, FactoryManager.ItemHolderFactory.GetItem(input, 1));
+                var placed = ground.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem(device), new Vector3(3f * i, 0f, 0f), Vector3.zero);
+                GameStart.UseFacing(logic.LevelManager.Player, placed);
+                var converter = panel.RootForChildPanels.GetComponentInChildren<ItemConvertPanel>();
+                var slots = converter.GetComponentsInChildren<InventorySlotsPanel>();
+                Drop(bag[1], slots[0].InventorySlotViewControllers[0]);
+                var start = converter.transform.Find("Start").gameObject;
+                Click(start);
+                Assert.True(placed.GetComponent<Models.Interactive.Interfaces.IStartable>().GetWorkStatus().OnProgress && !start.activeSelf);
+                Assert.Equal("", Shown(slots[0].InventorySlotViewControllers[0]));
+                for (float t = 0; t < seconds - 0.5f; t += Time.deltaTime)
+                {
+                    Engine.RunFrame();
+                }
+                Assert.Equal("", Shown(slots[1].InventorySlotViewControllers[0]));
+                Engine.RunFrames(Mathf.CeilToInt(1f / Time.deltaTime));
+                Assert.Equal(output + " 1", Shown(slots[1].InventorySlotViewControllers[0]));
+                Click(panel.CloseButton);
+            }
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(errors);
         }
 
         [Fact]
