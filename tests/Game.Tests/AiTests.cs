@@ -367,7 +367,6 @@ namespace Game.Tests
             var time = GameTimeController.Instance;
             time.SetCurrentCycleTime(1200f * 9 / 24);
             time.ManualUpdate(0f);
-            player.gameObject.AddComponent<ImTarget>(); // the target marker the NPC looks for (Initialize: FindObjectOfType<ImTarget>)
             Random.InitState(seed);
             var npc = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Npc/SimpleNpc")).GetComponent<SimpleNpc>();
             npc.Initialize(GameManager.Instance, player.CachedTransform.position + offset);

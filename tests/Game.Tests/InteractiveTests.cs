@@ -77,41 +77,54 @@ namespace Game.Tests
             Assert.Equal(closed, leaf.transform.position);
         }
 
+        // The start island's passcode door: the HUD's use button on it opens its keypad, whose keys take clicks.
         [Fact]
         public void APasscodeDoorOpensWithTheRightCodeOnlyAndShowsItsCodeOnceOpen()
         {
-            var menu = GameStart.ToMainMenu();
-            var door = new GameObject("PasscodeDoor").AddComponent<DoorWithCode>();
-            door.Password = "1234";
-            door.Init(GameManager.Instance);
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var screen = DisplayManager.Instance.GetCurrentScreenView();
+            var door = Object.FindObjectOfType<DoorWithCode>();
+            Application.logMessageReceived += onLog;
 
+            // a key is clicked as NGUI does: the OnClick message to the key's object
+            void Click(DoorWithCodeDialogView view, string key) => view.transform.Find("Keypad/" + key).gameObject.SendMessage("OnClick");
             DoorWithCodeDialogView Enter(string code)
             {
-                door.Use();
-                var view = (DoorWithCodeDialogView)menu.OpenedDialogViews.Last();
+                GameStart.UseFacing(player, door);
+                var view = (DoorWithCodeDialogView)screen.OpenedDialogViews.Last();
                 foreach (char symbol in code)
                 {
-                    view.transform.Find("Keypad/" + symbol).GetComponent<KeypadButton>().OnButtonPressed();
-                    view.KeypadPressed();
+                    Click(view, symbol.ToString());
                 }
                 return view;
             }
 
-            var wrong = Enter("12435");
-            Assert.Equal("1243", wrong.PasscodeUiLabel.text);
-            Assert.False(door.IsOpen);
-            Assert.Equal(Color.red, wrong.PasscodeUiSprite.color);
-            wrong.DeleteLastSymbol();
-            Assert.Equal("124", wrong.PasscodeUiLabel.text);
-            UIEventListener.Get(wrong.CloseButton2).onClick(wrong.CloseButton2);
-            Assert.DoesNotContain(wrong, menu.OpenedDialogViews);
+            try
+            {
+                var wrong = Enter("12435");
+                Assert.Equal("1243", wrong.PasscodeUiLabel.text);
+                Assert.False(door.IsOpen);
+                Assert.Equal(Color.red, wrong.PasscodeUiSprite.color);
+                Click(wrong, "Delete");
+                Assert.Equal("124", wrong.PasscodeUiLabel.text);
+                UIEventListener.Get(wrong.CloseButton2).onClick(wrong.CloseButton2);
+                Assert.DoesNotContain(wrong, screen.OpenedDialogViews);
 
-            var right = Enter("1234");
-            Assert.True(door.IsOpen);
-            Assert.Equal(Color.green, right.PasscodeUiSprite.color);
+                var right = Enter("1234");
+                Assert.True(door.IsOpen);
+                Assert.Equal(Color.green, right.PasscodeUiSprite.color);
+                UIEventListener.Get(right.CloseButton2).onClick(right.CloseButton2);
 
-            var again = Enter("");
-            Assert.Equal("1234", again.PasscodeUiLabel.text);
+                var again = Enter("");
+                Assert.Equal("1234", again.PasscodeUiLabel.text);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
         }
 
         [Fact]
@@ -281,7 +294,7 @@ namespace Game.Tests
         [Fact]
         public void ATurretWaitsForAmmoThenListsAWolfRunningIntoItsZoneAndShootsIt()
         {
-            GameStart.ToStartIsland();
+            var player = GameStart.ToStartIsland().LevelManager.Player;
             var turret = Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
                 FactoryManager.ItemBasePool.GetItem("turret"), new Vector3(5, 0, 5), Vector3.zero).GetComponent<TurretController>();
             var lamps = turret.StatusLampRenderer.materials;
@@ -303,12 +316,13 @@ namespace Game.Tests
             wolf.PlaceIn(new Vector3(30, 1, 0));
             var zone = turret.GetComponentInChildren<TargetFinder>();
             var target = wolf.GetComponent<ImTarget>();
-            for (int frame = 0; frame < 600 && zone.AvailableTargets.Count == 0; frame++)
+            for (int frame = 0; frame < 600 && !zone.AvailableTargets.Contains(target); frame++)
             {
                 Engine.RunFrame();
                 wolf.ManualUpdate(Time.deltaTime);
             }
-            Assert.Equal(new[] { target }, zone.AvailableTargets);
+            // the player in the zone is listed too: a humanoid, which the turret does not shoot unless set to
+            Assert.Equal(new[] { player.GetComponent<ImTarget>(), target }, zone.AvailableTargets);
             Assert.Equal(Color.red, lamps[2].color);
 
             // the turret turns to the wolf and shoots: one colt bullet spent, its 35 damage points off the wolf's 60

@@ -391,14 +391,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheIslandsSpawnZonesPlaceTreesLootDeerAndFishFromTheirTemplates()
+        public void TheIslandsSpawnZonesPlaceTreesLootDeerWolvesAndFishFromTheirTemplates()
         {
             var level = GameStart.ToStartIsland().LevelManager;
             var terrain = level.TerrainResourcesManager;
             var resources = terrain.ResourceSpawnZonesAgregator.ResourceRoot;
             var lifeForms = terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot;
 
-            // each zone of the island's terrain places its list inside its area: 3 trees, 2 stones, 2 deer, 2 fish
+            // each zone of the island's terrain places its list inside its area: 3 trees, 2 stones, 2 deer, 2 wolves, 2 fish
             var trees = resources.GetComponentsInChildren<ResourceProducer>();
             Assert.Equal(3, trees.Length);
             Assert.All(trees, tree => Assert.InRange(tree.transform.position.x, 100f, 140f));
@@ -407,6 +407,9 @@ namespace Game.Tests
             var deer = lifeForms.GetComponentsInChildren<Controllers.Characters.LifeForm.HerbivoreAnimal>();
             Assert.Equal(2, deer.Length);
             Assert.All(deer, animal => Assert.Equal(80f, animal.CurrentHp));
+            var wolves = lifeForms.GetComponentsInChildren<Controllers.Characters.LifeForm.PredatorAnimal>();
+            Assert.Equal(2, wolves.Length);
+            Assert.All(wolves, animal => Assert.Equal(60f, animal.CurrentHp));
             var fish = lifeForms.GetComponentsInChildren<Controllers.World.Underwater.FishController>();
             Assert.Equal(2, fish.Length);
             Assert.All(fish, one => Assert.InRange(one.transform.position.y, 3f, 4.5f));
@@ -425,12 +428,12 @@ namespace Game.Tests
             Travel(logic, boat, "PlayerBaseIsland");
             var save = logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["PlayerBigIsland"];
             Assert.Equal(new[] { 2, 2 }, save.ResourceSpawnZoneSaveModels.Select(zone => zone.PlacerSaveModels.Count));
-            Assert.Equal(new[] { "fish", "deer" }, save.AnimalSpawnZoneSaveModels.Select(zone => zone.ZoneId));
+            Assert.Equal(new[] { "fish", "deer", "wolves" }, save.AnimalSpawnZoneSaveModels.Select(zone => zone.ZoneId));
             Travel(logic, boat, "PlayerBigIsland");
             var terrain = logic.LevelManager.TerrainResourcesManager;
             trees = terrain.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>();
             Assert.Equal(left, trees.Select(tree => tree.transform.position.x + ":" + tree.Products[0].Value).OrderBy(tree => tree));
-            Assert.Equal(2, terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot.GetComponentsInChildren<Controllers.Characters.LifeForm.BasicLifeForm>().Length);
+            Assert.Equal(4, terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot.GetComponentsInChildren<Controllers.Characters.LifeForm.BasicLifeForm>().Length);
 
             // a zone saved longer ago than its cooldown (24 hours) places its list anew
             Travel(logic, boat, "PlayerBaseIsland");
@@ -469,7 +472,7 @@ namespace Game.Tests
             Assert.Equal(16, spaces.GetActiveClusters().Count);
             Assert.Equal(3, resources.GetComponentsInChildren<ResourceProducer>().Length);
             Assert.Equal(2, resources.GetComponentsInChildren<WorldItem>().Length);
-            Assert.Equal(4, lifeForms.GetComponentsInChildren<MonoBehaviour>().Count(one => one is Controllers.Characters.LifeForm.BasicLifeForm || one is Controllers.World.Underwater.FishController));
+            Assert.Equal(6, lifeForms.GetComponentsInChildren<MonoBehaviour>().Count(one => one is Controllers.Characters.LifeForm.BasicLifeForm || one is Controllers.World.Underwater.FishController));
         }
 
         [Fact]

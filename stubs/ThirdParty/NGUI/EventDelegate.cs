@@ -1,15 +1,41 @@
-// Stand-in for NGUI (third-party Unity asset): EventDelegate, a callback kept in a widget's event list.
+// Stand-in for NGUI (third-party Unity asset): EventDelegate, a callback kept in a widget's event list. One set in a
+// prefab names its target behaviour and method (as NGUI serializes it) and calls that method by name.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
+
     private readonly Callback _callback;
+
+    public EventDelegate()
+    {
+    }
 
     public EventDelegate(Callback call)
     {
         _callback = call;
+        mTarget = call != null ? call.Target as MonoBehaviour : null;
+        mMethodName = call != null ? call.Method.Name : null;
+    }
+
+    public MonoBehaviour target
+    {
+        get { return mTarget; }
+        set { mTarget = value; }
+    }
+
+    public string methodName
+    {
+        get { return mMethodName; }
+        set { mMethodName = value; }
     }
 
     public void Execute()
@@ -17,6 +43,14 @@ public class EventDelegate
         if (_callback != null)
         {
             _callback();
+        }
+        else if (mTarget != null && !string.IsNullOrEmpty(mMethodName))
+        {
+            MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (method != null)
+            {
+                method.Invoke(mTarget, null);
+            }
         }
     }
 

@@ -1,6 +1,7 @@
 using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
 using Controllers.Loot;
+using Controllers.Mechanics;
 using Controllers.Target;
 using Controllers.World;
 using Controllers.World.Spawn;
@@ -134,12 +135,16 @@ namespace Controllers.MainManagers
             }
 
             // The scene's moving objects (door leaves, platforms) move along its way points; its activated objects
-            // (doors, platforms) and their activators (buttons) start
+            // (doors, platforms), their activators (buttons) and its passcode doors start
             foreach (MovingObject movingObject in FindObjectsOfType<MovingObject>())
             {
                 movingObject.Init(WayPointController);
             }
             AddLevelManager<ActivatedObjectsManager>("ActivatedObjectsManager").Init(_gameManager);
+            foreach (DoorWithCode door in FindObjectsOfType<DoorWithCode>())
+            {
+                door.Init(_gameManager);
+            }
 
             // The vehicles of the global world that stand on this level get their views (they need the player)
             if (VehiclesSpawnController != null)
