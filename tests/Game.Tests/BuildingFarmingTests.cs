@@ -68,7 +68,7 @@ namespace Game.Tests
             Click(GardenBedStartButton(logic, bed));
             Assert.Equal(1, bed.SourceInventory.GetAmountResourceByName("wheat_grain"));
             var plant = bed.PlantPlaces[0].transform.GetChild(0);
-            Frames(360f);
+            GameStart.Wait(360f);
             Assert.Equal(0.24f, plant.localScale.x, 2);
             Assert.Equal(190, bed.GetWorkStatus().SkipPrice);
 

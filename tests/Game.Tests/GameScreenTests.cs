@@ -183,10 +183,7 @@ namespace Game.Tests
             Assert.True(oven.GetWorkStatus().OnProgress);
             Assert.False(panel.StartConvertButton.activeSelf);
             Assert.True(panel.StopConvertButton.activeSelf);
-            for (float t = 0; t < 121f; t += Time.deltaTime)
-            {
-                Engine.RunFrame();
-            }
+            GameStart.Wait(121f);
             var output = panel.OutputInventoryPanel.InventorySlotViewControllers[0];
             Assert.Equal("cooked_meat 1", Shown(output));
             Drop(output, bag[1]);

@@ -19,6 +19,8 @@ namespace Game.Tests
         public static UiMainMenuScreenView ToMainMenu(bool keepData = false)
         {
             Engine.Reset();
+            // as in a new process, the game-wide event bus has none of an earlier start's subscribers
+            typeof(Controllers.MainManagers.EventBus.EventBus).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             if (!keepData)
             {
                 var dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -98,6 +100,24 @@ namespace Game.Tests
         public static void InHand(Controllers.Characters.PlayerControllers.PlayerViewController player, string item)
         {
             InHand(player, Models.FactoryManager.ItemHolderFactory.GetItem(item));
+        }
+
+        // Frames for the given seconds of game time, run ten times faster (Time.timeScale) so that a long wait takes
+        // few frames.
+        public static void Wait(float seconds)
+        {
+            Time.timeScale = 10f;
+            try
+            {
+                for (float t = 0; t < seconds; t += Time.deltaTime)
+                {
+                    Engine.RunFrame();
+                }
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
         }
 
         // The HUD's attack button pressed and let go: one blow, frames until the player's action has ended.

@@ -319,7 +319,6 @@ namespace Game.Tests
             var tank = Place<FuelTankInteractive>("fuel_tank", new Vector3(-8, 0, -12));
             var line = Place<ElectricSwitchComponent>("electric_switch", new Vector3(0, 0, -6));
             var lamps = new[] { Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(4, 0, -6)), Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(8, 0, -6)) };
-            tank.SetPcu(pcu.Id);
             bool Lit() => lamps.All(l => l.LightObject.gameObject.activeSelf);
             string Shown(Component view, string label) => view.transform.Find(label).GetComponent<UILabel>().text;
 
@@ -338,6 +337,10 @@ namespace Game.Tests
                 ChooseNext(generatorPanel);
                 Assert.Equal(pcu.Id, Shown(generatorPanel, "ChooseEcu/Selected"));
                 Assert.Equal(pcu.Id, generator.GetParentPcuId());
+                CloseInventoryScreen(player);
+
+                ChooseNext(Open<FuelTankPanel>(player, tank));
+                Assert.Equal(pcu.Id, tank.GetParentPcuId());
                 CloseInventoryScreen(player);
 
                 ChooseNext(Open<ElectricSwitchPanel>(player, line, longTap: true));
@@ -359,9 +362,14 @@ namespace Game.Tests
             Assert.Equal(DeviceWorkState.Stopped, pcu.WorkState);
             Assert.Equal(Color.yellow, pcu.GetStatusColor());
 
-            // the tank's fuel slot filled as its panel would (that panel, FuelTankPanel, is not in the data)
-            tank.SourceGasolineCellSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 2));
-            tank.OnFuelSlotChanged();
+            // two gasoline cells dropped from the bag onto the slot of the tank's panel, all of the stack moved
+            var bag = player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
+            InventoryController.Add(bag, FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 2));
+            var cells = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers
+                .Single(slot => slot.ItemHolder.Amount > 0 && slot.ItemHolder.Item.Names[0] == "gasoline_cell");
+            Open<FuelTankPanel>(player, tank).transform.Find("Slot").gameObject.SendMessage("OnDrop", cells.gameObject);
+            Click(screen.OpenedPanelViews.OfType<MoveToInventoryPanel>().Single(p => p != null).OkButton);
+            CloseInventoryScreen(player);
             GameStart.UseFacing(player, pcu);
             GameStart.UseFacing(player, line);
             Assert.True(Lit());

@@ -121,7 +121,7 @@ namespace Game.Tests
                 var menu = GameStart.ToMainMenu();
                 var inApps = GameManager.Instance.DataManager.ShopManager.InAppPurchasesController;
                 inApps.OnInitialized(new Store { products = new ProductCollection(inApps.MoneyItems.Select(item => new Product(
-                    new ProductDefinition(item.InnerName, item.GooglePlayId, item.ProductType), new ProductMetadata("0.99", item.InnerName, "", "EUR", 0.99m)))) }, null);
+                    new ProductDefinition(item.InnerName, item.GooglePlayId, item.ProductType), new ProductMetadata("0.99", item.InnerName, "EUR", 0.99m)))) }, null);
                 Click(menu.MenuButtonsPanel.ShopButton);
                 var shop = Assert.IsType<UiShopView>(Assert.Single(menu.OpenedPanelViews));
 

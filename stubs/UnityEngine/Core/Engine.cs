@@ -78,11 +78,11 @@ namespace UnityEngine.StandIn
 
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
         {
-            foreach (var go in LiveGameObjects())
+            foreach (var go in GameObjects)
             {
-                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (go.IsDestroyed || go.IsAsset || !includeInactive && !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
-                foreach (var c in go.Alive) if (type.IsInstanceOfType(c)) yield return c;
+                foreach (var c in go.Components) if (!c.IsDestroyed && type.IsInstanceOfType(c)) yield return c;
             }
         }
 
@@ -234,11 +234,11 @@ namespace UnityEngine.StandIn
     // Finds and calls the messages (Awake, Update, OnClick, ...) by reflection on private methods, as the engine does.
     public static class Messages
     {
-        private static readonly Dictionary<string, MethodInfo> Cache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> Cache = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 
         public static MethodInfo Find(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
+            var key = Tuple.Create(type, name, argCount);
             MethodInfo found;
             if (Cache.TryGetValue(key, out found)) return found;
             for (var t = type; t != null && found == null; t = t.BaseType)

@@ -92,7 +92,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static Object FindObjectOfType(Type type) { return Engine.FindObjects(type, false).FirstOrDefault(); }
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, false).ToArray(); }
     }
 
@@ -177,9 +177,17 @@ namespace UnityEngine
 
         internal IEnumerable<Component> Alive { get { return Components.Where(c => !c.IsDestroyed).ToList(); } }
 
-        public Component GetComponent(Type type) { return Alive.FirstOrDefault(type.IsInstanceOfType); }
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in Components) if (!c.IsDestroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
 
-        public T GetComponent<T>() { return Alive.OfType<T>().FirstOrDefault(); }
+        public T GetComponent<T>()
+        {
+            foreach (var c in Components) if (!c.IsDestroyed && c is T) return (T)(object)c;
+            return default(T);
+        }
 
         public Component GetComponent(string type) { return Alive.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type); }
 
@@ -222,7 +230,16 @@ namespace UnityEngine
             for (var t = transform; t != null; t = t.parent) yield return t.gameObject;
         }
 
-        public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
+        public T GetComponentInParent<T>()
+        {
+            foreach (var go in SelfAndAncestors())
+            {
+                if (!go.activeInHierarchy) continue;
+                var c = go.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default(T);
+        }
 
         public Component GetComponentInParent(Type type) { return SelfAndAncestors().SelectMany(g => g.Alive.Where(type.IsInstanceOfType)).FirstOrDefault(); }
 

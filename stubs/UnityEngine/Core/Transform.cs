@@ -98,6 +98,24 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
+        // The world position, rotation and scale in one walk up the hierarchy.
+        private void World(out Vector3 pos, out Quaternion rot, out Vector3 scale)
+        {
+            if (_parent == null)
+            {
+                pos = _localPosition;
+                rot = _localRotation;
+                scale = _localScale;
+                return;
+            }
+            Vector3 pp, ps;
+            Quaternion pr;
+            _parent.World(out pp, out pr, out ps);
+            pos = pp + pr * Vector3.Scale(ps, _localPosition);
+            rot = pr * _localRotation;
+            scale = Vector3.Scale(ps, _localScale);
+        }
+
         public Vector3 position
         {
             get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
@@ -124,14 +142,22 @@ namespace UnityEngine
 
         public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 pos, scale;
+            Quaternion rot;
+            World(out pos, out rot, out scale);
+            return pos + rot * Vector3.Scale(scale, p);
+        }
 
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 s = lossyScale;
-            Vector3 v = Quaternion.Inverse(rotation) * (p - position);
+            Vector3 pos, s;
+            Quaternion rot;
+            World(out pos, out rot, out s);
+            Vector3 v = Quaternion.Inverse(rot) * (p - pos);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
 
