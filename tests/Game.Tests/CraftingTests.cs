@@ -255,10 +255,7 @@ namespace Game.Tests
         [Fact]
         public void TheOvenPanelsHelpButtonOpensTheListOfTheOvensRecipesWithTheirIngredients()
         {
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 var player = GameStart.ToStartIsland().LevelManager.Player;
                 GameStart.UseFacing(player, Place<OvenInteractive>("oven"));
@@ -271,11 +268,7 @@ namespace Game.Tests
                         item.GetComponentsInChildren<UI.GameUi.Recipes.RecipeItemIngredientView>().Select(ingredient =>
                             ingredient.transform.Find("Icon").GetComponent<UISprite>().spriteName + " " + ingredient.transform.Find("Amount").GetComponent<UILabel>().text)));
                 Assert.Equal(new[] { "cooked_sea_bream <- raw_sea_bream 1", "cooked_meat <- raw_meat 1", "bread <- wheat 2" }, shown);
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
 

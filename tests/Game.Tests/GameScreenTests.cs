@@ -67,10 +67,7 @@ namespace Game.Tests
         [Fact]
         public void TheHudsDevShopListsEveryItemAndASlotClickedPutsOneOfItsItemInThePlayersInbox()
         {
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 var logic = GameStart.ToStartIsland();
                 var screen = Screen();
@@ -82,11 +79,7 @@ namespace Game.Tests
                 var colt = slots.First(slot => slot.transform.Find("Name").GetComponent<UILabel>().text == "item-colt");
                 Click(colt.gameObject);
                 Assert.Equal(1, logic.LevelManager.Player.GlobalPlayer.InboxController.GetInventory().GetAmountResourceByName("colt"));
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
 
@@ -254,9 +247,7 @@ namespace Game.Tests
             var panel = screen.PlayerInventoryInteractionPanel;
             var bag = panel.BagInventorySlotsPanel.InventorySlotViewControllers;
             var devices = new[] { ("well", "empty_bottle", "water_bottle", 30f), ("tanning_rack", "hide", "leather", 300f) };
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
+            var log = new ErrorLog();
 
             for (int i = 0; i < devices.Length; i++)
             {
@@ -280,8 +271,8 @@ namespace Game.Tests
                 Assert.Equal(output + " 1", Shown(slots[1].InventorySlotViewControllers[0]));
                 Click(panel.CloseButton);
             }
-            Application.logMessageReceived -= onLog;
-            Assert.Empty(errors);
+            log.Dispose();
+            Assert.Empty(log.Errors);
         }
 
         [Fact]

@@ -153,6 +153,30 @@ namespace Game.Tests
         }
     }
 
+    // The errors and exceptions that the game logs while it is listened to.
+    internal sealed class ErrorLog : IDisposable
+    {
+        public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
+        public ErrorLog()
+        {
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string text, string stack, LogType type)
+        {
+            if (type == LogType.Error || type == LogType.Exception)
+            {
+                Errors.Add(text);
+            }
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+        }
+    }
+
     public class GameStartTests
     {
         [Fact]
@@ -177,10 +201,7 @@ namespace Game.Tests
         [Fact]
         public void ANewGameFromTheMainMenuPlaysTheIntroAndBringsThePlayerToTheStartIsland()
         {
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 var logic = GameStart.ToStartIsland();
 
@@ -189,11 +210,7 @@ namespace Game.Tests
                 Assert.NotNull(logic.LevelManager.Player);
                 Assert.IsType<UI.GameUi.GamePlayScreenView>(DisplayManager.Instance.GetCurrentScreenView());
                 Assert.Equal(5, logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.GetAmountResourceByName("water_bottle"));
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
     }

@@ -88,12 +88,10 @@ namespace Game.Tests
         [Fact]
         public void APasscodeDoorOpensWithTheRightCodeOnlyAndShowsItsCodeOnceOpen()
         {
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
             var player = GameStart.ToStartIsland().LevelManager.Player;
             var screen = DisplayManager.Instance.GetCurrentScreenView();
             var door = Object.FindObjectOfType<DoorWithCode>();
-            Application.logMessageReceived += onLog;
+            var log = new ErrorLog();
 
             // a key is clicked as NGUI does: the OnClick message to the key's object
             void Click(DoorWithCodeDialogView view, string key) => view.transform.Find("Keypad/" + key).gameObject.SendMessage("OnClick");
@@ -126,11 +124,11 @@ namespace Game.Tests
 
                 var again = Enter("");
                 Assert.Equal("1234", again.PasscodeUiLabel.text);
-                Assert.Empty(errors);
+                Assert.Empty(log.Errors);
             }
             finally
             {
-                Application.logMessageReceived -= onLog;
+                log.Dispose();
             }
         }
 
@@ -211,30 +209,6 @@ namespace Game.Tests
         private static void CloseInventoryScreen(PlayerViewController player)
         {
             Click(player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.CloseButton);
-        }
-
-        // The errors and exceptions that the game logs while it is listened to.
-        private sealed class ErrorLog : System.IDisposable
-        {
-            public readonly List<string> Errors = new List<string>();
-
-            public ErrorLog()
-            {
-                Application.logMessageReceived += OnLog;
-            }
-
-            private void OnLog(string text, string stack, LogType type)
-            {
-                if (type == LogType.Error || type == LogType.Exception)
-                {
-                    Errors.Add(text);
-                }
-            }
-
-            public void Dispose()
-            {
-                Application.logMessageReceived -= OnLog;
-            }
         }
 
         // On the start island a switch with two lamps: the HUD's use button turns it on and off; the lamps light only while

@@ -240,10 +240,7 @@ namespace Game.Tests
         [Fact]
         public void ClothingDroppedOnTheEquipmentPanelsSlotIsWornOnlyOnItsWearPointAndGivesItsResistance()
         {
-            var errors = new List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 var player = ToStartIsland();
                 var screen = player.PlayerUiController.GameScreenView;
@@ -274,21 +271,14 @@ namespace Game.Tests
                 bagSlots[2].gameObject.SendMessage("OnDrop", hatSlot.gameObject);
                 Assert.True(inventory.EquipmentInventory.GetInventorySlotAtIndex(0).IsFree());
                 Assert.Equal(0f, stats.DamageResistance);
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
 
         [Fact]
         public void AStackDroppedOnAFreeSlotOfTheBagIsSplitByTheAmountChosenInTheMoveToPanel()
         {
-            var errors = new List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 var player = ToStartIsland();
                 var screen = player.PlayerUiController.GameScreenView;
@@ -315,11 +305,7 @@ namespace Game.Tests
                 Assert.Equal(2, inventory.QuickSlots.GetItemHolderAtSlotIndex(1).Amount);
                 Assert.Equal("water_bottle", inventory.BagInventory.GetItemHolderAtSlotIndex(1).Item.Names[0]);
                 Assert.Equal(3, inventory.BagInventory.GetItemHolderAtSlotIndex(1).Amount);
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
 

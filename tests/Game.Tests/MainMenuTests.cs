@@ -113,9 +113,7 @@ namespace Game.Tests
         [Fact]
         public void WithAStoreTheShopShowsItsInAppSlotsAndAPacksContentsForTheChosenAmount()
         {
-            var errors = new List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
+            var log = new ErrorLog();
             try
             {
                 var menu = GameStart.ToMainMenu();
@@ -136,12 +134,12 @@ namespace Game.Tests
                 Click(Child(selected, "Amount/X5"));
                 var contents = selected.GetComponentsInChildren<ShopPackContentItemView>();
                 Assert.Equal(new[] { "x15", "x10", "x5" }, contents.Select(view => Child(view, "Amount").GetComponent<UILabel>().text));
-                Assert.Empty(errors);
+                Assert.Empty(log.Errors);
             }
             finally
             {
                 OihInAppController.m_StoreController = null;
-                Application.logMessageReceived -= onLog;
+                log.Dispose();
             }
         }
 

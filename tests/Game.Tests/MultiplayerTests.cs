@@ -177,21 +177,18 @@ namespace Game.Tests
             WorldObjectsPool.WorldItemsPool[5] = wood;
             var oven = level.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
                 FactoryManager.ItemBasePool.GetItem("oven"), Vector3.zero, Vector3.zero);
-            var errors = new List<string>();
-            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
-            Application.logMessageReceived += log;
-
             var manager = GameManager.Instance.DataManager.JsonMessagesManager;
+            var log = new ErrorLog();
             manager.JsonMessageReceived("{\"MessageType\":\"JM_RemoveWorldItem\",\"ItemIds\":[5]}");
             manager.JsonMessageReceived("{\"MessageType\":\"JM_RemoveInteractiveItem\",\"ItemIds\":[" + oven.GlobalId + "]}");
             manager.JsonMessageReceived("{\"MessageType\":\"JM_Teleport\"}");
-            Application.logMessageReceived -= log;
+            log.Dispose();
             Engine.RunFrame();
 
             Assert.False(WorldObjectsPool.WorldItemsPool.ContainsKey(5));
             Assert.False(WorldObjectsPool.InteractiveObjectsPool.ContainsKey(oven.GlobalId));
             Assert.True(wood == null && oven == null);
-            Assert.Equal(new[] { "[JsonMessagesManager] unknown message type JM_Teleport" }, errors);
+            Assert.Equal(new[] { "[JsonMessagesManager] unknown message type JM_Teleport" }, log.Errors);
         }
     }
 }

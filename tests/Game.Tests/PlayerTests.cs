@@ -290,10 +290,7 @@ namespace Game.Tests
         [Fact]
         public void ALevelUpOnTheStartIslandShowsTheLevelUpDialogWithTheLevelsRewardsAndTheHudsProgress()
         {
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 var player = IslandPlayer();
                 var screen = player.PlayerUiController.GameScreenView;
@@ -314,11 +311,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { "item_xp_point_icon 1", "medkit_small 1" }, Enumerable.Range(0, rewards.childCount).Select(i => rewards.GetChild(i))
                     .Select(r => r.Find("Icon").GetComponent<UISprite>().spriteName + " " + r.Find("Count").GetComponent<UILabel>().text));
                 Assert.True(dialog.transform.Find("Hint").GetComponent<UILabel>().enabled);
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
 

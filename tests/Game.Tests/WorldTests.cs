@@ -342,10 +342,7 @@ namespace Game.Tests
             var controller = tower.GetComponent<RadioTowerController>();
             var screen = player.PlayerUiController.GameScreenView;
             var bagInventory = player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
-            var errors = new List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
-            try
+            using (var log = new ErrorLog())
             {
                 void Repair(string part, int fragments)
                 {
@@ -374,11 +371,7 @@ namespace Game.Tests
                 Assert.False(controller.WorkState);
                 Repair("Generator", 10);
                 Assert.True(controller.WorkState);
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
+                Assert.Empty(log.Errors);
             }
         }
 
@@ -579,9 +572,7 @@ namespace Game.Tests
         [Fact]
         public void TravelTakesItsFuelSavesBothIslandsAndTheTravelModeShowsTheMapBetweenPlaces()
         {
-            var errors = new List<string>();
-            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += onLog;
+            var log = new ErrorLog();
             var logic = GameStart.ToStartIsland();
             var world = logic.GlobalWorldController;
             var inventory = world.PlayerController.InventoryController.PlayerInventory;
@@ -589,8 +580,8 @@ namespace Game.Tests
 
             // the fuel (10 for a place without a cost of its own) comes out of the player's gasoline cells; the boat goes along; the island left is saved
             var boat = TravelThroughTheMap(logic, "PlayerBaseIsland").GetGlobalModel();
-            Application.logMessageReceived -= onLog;
-            Assert.Empty(errors);
+            log.Dispose();
+            Assert.Empty(log.Errors);
             Assert.Equal(1, inventory.GetAmountResourceByName("gasoline_cell"));
             Assert.Equal("PlayerBaseIsland", boat.CurrentPlaceOnGlobalMap.PlaceData.SceneName);
             var saves = logic.SaveLoadManager.GetCurrentSaveModel();
