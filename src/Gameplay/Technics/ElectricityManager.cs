@@ -26,12 +26,9 @@ namespace Controllers.World.Technics
 
         public List<ElectricConsumerComponent> Consumers;
 
-        public Dictionary<string, PowerControlUnitInteractive> PowerControlUnits;
-
         public void Initialize()
         {
             Instance = this;
-            PowerControlUnits = new Dictionary<string, PowerControlUnitInteractive>();
             Generators = new List<ElectricGeneratorInteractive>();
             FuelTanks = new List<FuelTankInteractive>();
             ControlUnits = new Dictionary<string, PowerControlUnitInteractive>();
@@ -92,7 +89,7 @@ namespace Controllers.World.Technics
             }
 
             // all control units are loaded and linked: they take back the state they were saved in
-            foreach (var powerControlUnit in new List<PowerControlUnitInteractive>(PowerControlUnits.Values))
+            foreach (var powerControlUnit in new List<PowerControlUnitInteractive>(ControlUnits.Values))
             {
                 powerControlUnit.ReloadSavedGameState();
             }
@@ -102,35 +99,27 @@ namespace Controllers.World.Technics
 
         public string GetUniqueIdForPcu()
         {
-            while (PowerControlUnits.ContainsKey("PCU" + EcuCounter))
-            {
-                EcuCounter++;
-            }
-
-            return "PCU" + EcuCounter;
+            return GetIdForEcu();
         }
 
         public PowerControlUnitInteractive GetPcuById(string pcuId)
         {
-            return pcuId == null || !PowerControlUnits.ContainsKey(pcuId) ? null : PowerControlUnits[pcuId];
+            return GetEcuById(pcuId);
         }
 
         public List<string> GetAllPcuIds()
         {
-            return new List<string>(PowerControlUnits.Keys);
+            return new List<string>(ControlUnits.Keys);
         }
 
         public void AddPowerControlUnit(PowerControlUnitInteractive pcu)
         {
-            PowerControlUnits[pcu.Id] = pcu;
+            ControlUnits[pcu.Id] = pcu;
         }
 
         public void RemovePowerControlUnit(PowerControlUnitInteractive pcu)
         {
-            if (pcu.Id != null && PowerControlUnits.ContainsKey(pcu.Id) && PowerControlUnits[pcu.Id] == pcu)
-            {
-                PowerControlUnits.Remove(pcu.Id);
-            }
+            ControlUnits.Remove(pcu.Id);
         }
 
         #endregion
@@ -154,10 +143,7 @@ namespace Controllers.World.Technics
 
         public void RemovePowerSwitch(ElectricSwitchComponent electricSwitch)
         {
-            if (electricSwitch.LineId != null && Switches.ContainsKey(electricSwitch.LineId) && Switches[electricSwitch.LineId] == electricSwitch)
-            {
-                Switches.Remove(electricSwitch.LineId);
-            }
+            Switches.Remove(electricSwitch.LineId);
         }
 
         public void AddGenerator(ElectricGeneratorInteractive generator)
