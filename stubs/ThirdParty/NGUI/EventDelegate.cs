@@ -1,5 +1,6 @@
-// Stand-in for NGUI (third-party Unity asset): EventDelegate, a callback kept in a widget's event list. One set in a
-// prefab names its target behaviour and method (as NGUI serializes it) and calls that method by name.
+// Stand-in for NGUI (third-party Unity asset): EventDelegate, a callback kept in a widget's event list. It keeps its
+// target behaviour and method's name (as NGUI serializes it: set in a prefab, or taken from a callback), so that a copy
+// made by Instantiate calls the method on the copy's behaviour.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,18 +25,6 @@ public class EventDelegate
         _callback = call;
         mTarget = call != null ? call.Target as MonoBehaviour : null;
         mMethodName = call != null ? call.Method.Name : null;
-    }
-
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-        set { mTarget = value; }
-    }
-
-    public string methodName
-    {
-        get { return mMethodName; }
-        set { mMethodName = value; }
     }
 
     public void Execute()
