@@ -1,4 +1,6 @@
+using System.Linq;
 using Controllers;
+using Controllers.World;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
 using Controllers.MainManagers.ModelsManager;
@@ -18,12 +20,12 @@ namespace Game.Tests
             get { return GameManager.Instance.DataManager.NetworkPart.SocialManager; }
         }
 
-        // a start as from a fresh process: no game data read yet
-        private static void FirstStart()
+        // a new game as from a fresh process: no game data read yet
+        private static Controllers.MainManagers.MainGameLogic FirstStart()
         {
             ModelsData.Achievements.Clear();
             ModelsData.Ratings.Clear();
-            GameStart.ToMainMenu();
+            return GameStart.ToStartIsland();
         }
 
         private static void Mine(string item, int amount)
@@ -32,17 +34,28 @@ namespace Game.Tests
             EventBus.Instance.Publish(Topic.RatingUpdate, new RatingChangeMessage("best_miner", amount));
         }
 
-        // the achievement "wood_collector" of SocialData.json as the controller saves it: "current_value/is_unlocked"
+        // A blow of the hatchet in hand at one of the island's trees: the wood it mines
+        private static int ChopATree(Controllers.Characters.PlayerControllers.PlayerViewController player)
+        {
+            var trees = GameManager.Instance.DataManager.MainGameLogic.LevelManager.TerrainResourcesManager.ResourceSpawnZonesAgregator.ResourceRoot;
+            var tree = trees.GetComponentsInChildren<ResourceProducer>().First(producer => producer.Products.Count > 0);
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            int wood = inventory.GetAmountResourceByName("wood");
+            GameStart.InHand(player, "metal_hatchet");
+            GameStart.Face(player, tree);
+            GameStart.Attack(player);
+            return inventory.GetAmountResourceByName("wood") - wood;
+        }
+
+        // the achievement "wood_collector" of SocialData.json as the game's save left it: "current_value/is_unlocked"
         private static string SavedWoodCollector()
         {
-            Social.AchievementsController.SaveLocalAchievements();
             var json = new JSONObject(AES.Decrypt(PlayerPrefs.GetString("LOCAL_SAVE_ACHIEVEMENTS"), "<AES_CACHE_KEY>"))["wood_collector"];
             return json["current_value"].n + "/" + json["is_unlocked"].b;
         }
 
         private static int SavedBestMiner()
         {
-            Social.RatingsController.SaveLocalRatings();
             return (int)new JSONObject(AES.Decrypt(PlayerPrefs.GetString("LOCAL_SAVE_RATINGS"), "RATINGS_AES_KEY_PLACEHOLDER"))["best_miner"].n;
         }
 
@@ -53,45 +66,39 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MinedWoodProgressesTheAchievementWhichIsRestoredOnTheNextStartAndUnlocksAtItsFinishValue()
+        public void WoodMinedInAGameIsSavedWithTheGameAndCountsOnAfterTheNextStart()
         {
-            FirstStart();
-            Mine("wood", 60);
-            Assert.Equal("60/False", SavedWoodCollector());
+            var logic = FirstStart();
+            int wood = ChopATree(logic.LevelManager.Player);
+            Assert.True(wood > 0);
+            SaveGameTests.SaveFromTheInGameOptions();
+            Assert.Equal(wood + "/False", SavedWoodCollector());
+            Assert.Equal(wood, SavedBestMiner());
 
-            GameStart.ToMainMenu(keepData: true);
-            Assert.Equal("60/False", SavedWoodCollector());
-            Mine("wood", 40);
-            Assert.Equal("100/True", SavedWoodCollector());
+            SaveGameTests.ContinueFromTheMainMenu();
+            wood += ChopATree(GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player);
+            EventBus.Instance.Publish(Topic.RatingUpdate, new RatingChangeMessage("no_such_rating", 100));
+            SaveGameTests.SaveFromTheInGameOptions();
+            Assert.Equal(wood + "/False", SavedWoodCollector());
+            Assert.Equal(wood, SavedBestMiner());
         }
 
         [Fact]
-        public void OnlyTheAchievementsResourceCountsAndAnUnlockedAchievementCountsNoMore()
+        public void OnlyTheAchievementsResourceCountsItUnlocksAtItsFinishValueAndAnUnlockedAchievementCountsNoMore()
         {
-            GameStart.ToMainMenu();
+            GameStart.ToStartIsland();
             Mine("stone", 50);
             Mine("wood", 99);
             Mine("wood", 5);
             Mine("wood", 5);
+            SaveGameTests.SaveFromTheInGameOptions();
             Assert.Equal("104/True", SavedWoodCollector());
 
             SaveAchievements("{\"wood_collector\":{\"current_value\":100,\"is_unlocked\":true},\"gone\":{\"current_value\":3}}");
-            GameStart.ToMainMenu(keepData: true);
+            SaveGameTests.ContinueFromTheMainMenu();
             Mine("wood", 5);
+            SaveGameTests.SaveFromTheInGameOptions();
             Assert.Equal("100/True", SavedWoodCollector());
-        }
-
-        [Fact]
-        public void MinedAmountsAddToTheRatingWhichIsSavedLocallyAndRestoredOnTheNextStart()
-        {
-            FirstStart();
-            Mine("wood", 7);
-            Assert.Equal(7, SavedBestMiner());
-
-            GameStart.ToMainMenu(keepData: true);
-            Mine("stone", 3);
-            EventBus.Instance.Publish(Topic.RatingUpdate, new RatingChangeMessage("no_such_rating", 100));
-            Assert.Equal(10, SavedBestMiner());
         }
 
         [Fact]

@@ -100,6 +100,22 @@ namespace Game.Tests
             Assert.Equal(100, Money.GetMoneyAmount());
         }
 
+        [Fact]
+        public void AMainMenuPurchaseTakesNoMoneyWhileNoPlayerIsThereToReceiveIt()
+        {
+            var menu = GameStart.ToMainMenu();
+            Click(menu.MenuButtonsPanel.ShopButton);
+            var shop = Assert.IsType<UiShopView>(Assert.Single(menu.OpenedPanelViews));
+            Money.WriteMoney(100, 100);
+
+            var knife = shop.GetComponentsInChildren<ShopSlotView>(true).Single(slot => slot.SlotItem.Names[0] == "knife");
+            Click(knife.gameObject);
+            Click(Child(shop.GetComponentInChildren<UiShopSelectedItemView>(), "Buy"));
+
+            Assert.Equal(100, Money.GetMoneyAmount());
+            Assert.Equal("100", shop.MoneyBalanceLabel.text);
+        }
+
         // A store that has a price for each product of the game (a test hands it to the game's store listener).
         private class Store : IStoreController
         {

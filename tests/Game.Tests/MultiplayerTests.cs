@@ -12,7 +12,6 @@ using Models.Items;
 using Models.MultiplayerWorld;
 using Multiplayer;
 using Multiplayer.JsonMessages;
-using UI.MainMenuUi;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -51,9 +50,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGameMakesItsMultiplayerManagersHostingKeepsSavingGooglePlayMakesNoRoomAndALostServerLeadsToTheMenu()
+        public void TheGameMakesItsMultiplayerManagersHostingKeepsSavingAndGooglePlayMakesNoRoom()
         {
-            var mainMenu = GameStart.ToMainMenu();
+            GameStart.ToMainMenu();
             var multiplayer = GameManager.Instance.MultiplayerManager.MainMultiplayerController;
 
             Assert.True(multiplayer.IsInitialized);
@@ -69,11 +68,6 @@ namespace Game.Tests
             Assert.Equal(MultiplayerControllerState.Host, multiplayer.MpState);
             Assert.True(multiplayer.IsOnline());
             Assert.True(multiplayer.IsCanSaveGame());
-
-            multiplayer.OnServerDisconnected();
-            var menuAgain = DisplayManager.Instance.GetCurrentScreenView();
-            Assert.IsType<UiMainMenuScreenView>(menuAgain);
-            Assert.NotSame(mainMenu, menuAgain);
         }
 
         [Fact]

@@ -72,6 +72,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALostMultiplayerServerLeavesTheGameAsTheInGameExitDoesSavedAndQuit()
+        {
+            var logic = GameStart.ToStartIsland();
+            logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.BagInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 7);
+            var quit = false;
+            System.Action onQuit = () => quit = true;
+            Application.quitting += onQuit;
+            GameManager.Instance.MultiplayerManager.MainMultiplayerController.OnServerDisconnected();
+            Application.quitting -= onQuit;
+            Assert.True(quit);
+
+            ContinueFromTheMainMenu();
+            Assert.Equal(7, Logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.GetAmountResourceByName("wood"));
+        }
+
+        [Fact]
         public void ContinueWithoutASaveStartsANewWorldAndACorruptSaveStopsTheLoading()
         {
             ContinueFromTheMainMenu();

@@ -6,7 +6,8 @@ namespace Controllers.MainManagers
 {
     /// <summary>
     /// Sells the shop's items for game money: pays the price of the amount bought and puts the items (a package's
-    /// content, or the item itself) into the player's inbox.
+    /// content, or the item itself) into the player's inbox, which the global player keeps outside a level too; while
+    /// there is no player (the main menu of a start), nothing is bought.
     /// </summary>
     public class ItemShopController
     {
@@ -20,7 +21,8 @@ namespace Controllers.MainManagers
         public bool TryToBuyItem(ItemBase item, int amount)
         {
             int price = item.BaseProperties.ShopPrice.Value * amount;
-            if (!_shopManager.GameMoney.PayPrice(price))
+            var player = GameManager.Instance.DataManager.MainGameLogic.GlobalWorldController.PlayerController;
+            if (player == null || !_shopManager.GameMoney.PayPrice(price))
             {
                 return false;
             }
@@ -38,7 +40,7 @@ namespace Controllers.MainManagers
                 boughtItems[item] = amount;
             }
 
-            GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player.GlobalPlayer.InboxController.AddToInventory(boughtItems);
+            player.InboxController.AddToInventory(boughtItems);
             return true;
         }
     }

@@ -63,11 +63,13 @@ namespace Controllers
         }
 
         /// <summary>
-        /// Leaves the game for the main menu (e.g. when the multiplayer server disconnects): the main menu screen replaces the open screen.
+        /// Leaves the game for the main menu (e.g. when the multiplayer server disconnects) as the in-game options' Exit
+        /// does: the game is saved and the application quits; its next start opens the main menu.
         /// </summary>
         public void LoadMainMenu()
         {
-            DisplayManager.ShowScreenView("MainMenuScreen");
+            DataManager.MainGameLogic.SaveLoadManager.SaveGame(false);
+            Application.Quit();
         }
     }
 }

@@ -109,6 +109,8 @@ namespace Controllers.Save
          
 
             _saveDataJob.StartJob(_gameWorldSaveModel);
+            _socialManager.AchievementsController.SaveLocalAchievements();
+            _socialManager.RatingsController.SaveLocalRatings();
 
             _gameWorldSaveModel.IsEmpty = false;
         }
