@@ -54,7 +54,6 @@ namespace Controllers
             SoundManager.Initialize();
 
             GiveawayManager = new GiveawayManager(this);
-            GiveawayManager.CheckDailyBonus();
             
             MultiplayerManager = gameObject.AddComponent<MultiplayerManager>();
             MultiplayerManager.Initialize(this);

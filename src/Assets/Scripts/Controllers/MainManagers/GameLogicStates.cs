@@ -22,7 +22,8 @@ namespace Controllers.MainManagers
 
     /// <summary>
     /// The game's start, one step a frame unless the player paused it (the game data is read from the references by
-    /// DataManager.Initialize): the loader fills, then hides and the main menu opens. The game stays in this state while the main menu is open.
+    /// DataManager.Initialize): the loader fills; once the server time has answered, the first launch time is stored and
+    /// the daily bonus checked; then the loader hides and the main menu opens. The game stays in this state while the main menu is open.
     /// </summary>
     public class GameLogicInitializationState : GameLogicBaseState
     {
@@ -48,6 +49,9 @@ namespace Controllers.MainManagers
                     GameManager.DisplayManager.SetLoaderContents(0.3f, "ui-loading");
                     break;
                 default:
+                    ServerTimeManager.WaitForServerTime();
+                    ServerTimeManager.SetFirstLaunchTime();
+                    GameManager.GiveawayManager.CheckDailyBonus();
                     GameManager.DisplayManager.SetLoaderContents(1f, "ui-loading");
                     GameManager.DisplayManager.HideLoader();
                     GameManager.DisplayManager.ShowScreenView("MainMenuScreen");

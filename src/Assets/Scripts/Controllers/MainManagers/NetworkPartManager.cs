@@ -18,8 +18,6 @@ namespace Controllers.MainManagers
 
             ServerTimeManager.RefreshServerTimeAsync();
 
-            ServerTimeManager.SetFirstLaunchTime();
-
             NetworkApi = gameObject.AddComponent<NetworkApi>();
             NetworkApi.Initialize();
 

@@ -1,6 +1,7 @@
 using RestSharp;
 using System;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 namespace Controllers.MainManagers
@@ -16,17 +17,11 @@ namespace Controllers.MainManagers
 
         private static string LAST_LAUNCH_TIME = "LastLaunchTime";
 
-        static ServerTimeManager()
-        {
-            Client = new RestClient(Environment.GetEnvironmentVariable("GAME_SERVER_TIME_URL") ?? "http://127.0.0.1:8080/")
-            {
-                Timeout = 5000
-            };
-        }
+        private static ManualResetEvent _serverTimeAnswered = new ManualResetEvent(true);
 
         public static void SetFirstLaunchTime()
         {
-            if (PlayerPrefs.HasKey("FirstLaunchTime"))
+            if (PlayerPrefs.HasKey("FirstLaunchTime") || CurrentServerTime == null)
             {
                 return;
             }
@@ -67,20 +62,35 @@ namespace Controllers.MainManagers
         /// </summary>
         public static void RefreshServerTimeAsync()
         {
+            Client = new RestClient(Environment.GetEnvironmentVariable("GAME_SERVER_TIME_URL") ?? "http://127.0.0.1:8080/")
+            {
+                Timeout = 5000
+            };
             var request = new RestRequest(Method.GET);
 
+            var answered = _serverTimeAnswered = new ManualResetEvent(false);
             Client.ExecuteAsync(request, (response) =>
             {
                 DateTime parseTime = new DateTime();
                 var dateTime = response.Headers.FirstOrDefault(x => x.Name == "Date");
                 if (dateTime == null || dateTime.Value == null)
                 {
+                    answered.Set();
                     return;
                 }
                 DateTime.TryParse(dateTime.Value.ToString().Replace("\"", string.Empty), out parseTime);
 
                 CurrentServerTime = parseTime;
+                answered.Set();
             });
+        }
+
+        /// <summary>
+        /// Wait for the answer of the server time request (at most the request's timeout)
+        /// </summary>
+        public static void WaitForServerTime()
+        {
+            _serverTimeAnswered.WaitOne(Client.Timeout);
         }
 
         /// <summary>

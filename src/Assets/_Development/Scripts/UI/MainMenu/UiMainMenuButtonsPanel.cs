@@ -2,6 +2,7 @@ namespace UI.MainMenuUi
 {
     using System.Collections.Generic;
     using Controllers;
+    using UI.MainMenuControllers;
     using UI.MainMenuUi.MainMenuDialogs;
     using UI.MainMenuUi.MainMenuOthers;
     using UI.UiBaseControllers;
@@ -31,6 +32,12 @@ namespace UI.MainMenuUi
             UIEventListener.Get(ExitButton).onClick = ExitClicked;
             UIEventListener.Get(AchievementsButton).onClick = AchievementsClicked;
             UIEventListener.Get(RatingsButton).onClick = RatingsClicked;
+            if (GameManager.GiveawayManager.DailyBonusAvailable)
+            {
+                var panel = UiMenuPanel.ShowPanel("Prefabs/UI/DailyBonusPanel") as UiDailyBonusPanel;
+                //Init daily bonus panel
+                panel.Init();
+            }
         }
 
         void NewGameClicked(GameObject go)
