@@ -537,5 +537,98 @@ namespace Game.Tests
             var screen = player.PlayerUiController.GameScreenView;
             Assert.True(screen.StatsView.IsEnabled() && screen.QuickSlotsPanel.gameObject.activeSelf);
         }
+
+        // The player walks (or swims) ahead as the joystick moves them, frame after frame, until the condition holds.
+        private static void WalkUntil(PlayerViewController player, System.Func<bool> done)
+        {
+            for (int frame = 0; frame < 300 && !done(); frame++)
+            {
+                player.PlayerMovementController.OnPlayerMove(new Vector2(0f, 1f));
+                Engine.RunFrame();
+            }
+        }
+
+        // The island's ocean (IslandTerrain.json: its surface at the sea level 5 m above the island's flat ground) takes
+        // the player in by their legs: walking in from the shore they swim, with their head under water, and the HUD's
+        // oxygen view shows the O2 falling; back on the shore it refills and the view hides.
+        [Fact]
+        public void ThePlayerWalksIntoTheOceanSwimsUnderWaterWithTheHudsOxygenFallingAndOnTheShoreItRefills()
+        {
+            var player = IslandPlayer();
+            var movement = player.PlayerMovementController;
+            var o2 = player.GlobalPlayer.PlayerStatsController.LiveStats.O2Level;
+            var oxygen = player.PlayerUiController.GameScreenView.StatsView.OxygenLevelView;
+            player.CachedTransform.position = new Vector3(-48f, 1f, -48f);
+            GameStart.LookAt(player, new Vector3(-100f, 1f, -100f));
+            Assert.False(movement.InWaterMode || oxygen.RootObj.activeInHierarchy);
+
+            WalkUntil(player, () => movement.InWaterMode);
+            WalkUntil(player, () => o2.CurrentValue < 95f);
+            Assert.True(movement.UnderWaterMode);
+            Assert.True(oxygen.RootObj.activeInHierarchy);
+            Assert.Equal(o2.CurrentValue / o2.MaxValue, oxygen.StateSprite.fillAmount, 2);
+
+            GameStart.LookAt(player, Vector3.zero);
+            WalkUntil(player, () => !movement.InWaterMode);
+            Assert.False(movement.UnderWaterMode);
+            GameStart.Wait(2f);
+            Assert.Equal(100f, o2.CurrentValue);
+            Assert.False(oxygen.RootObj.activeInHierarchy);
+        }
+
+        // Over the ocean's fish zone the player swims up to the surface (the island's ground lies under the sea level),
+        // takes the rod from a quick slot and holds its end out over the water. A pull before any bite catches nothing;
+        // then one of the zone's fish comes to the rod and bites (the hands play the bite), and the HUD's attack button
+        // pulls it into the inventory.
+        [Fact]
+        public void TheRodOverTheWaterGetsABiteFromTheZonesFishAndItsPullCatchesItButNotWithoutABite()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var player = level.Player;
+            var movement = player.PlayerMovementController;
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            var fishRoot = level.TerrainResourcesManager.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot;
+            Assert.Equal(2, fishRoot.GetComponentsInChildren<Controllers.World.Underwater.FishController>().Length);
+            player.CachedTransform.position = new Vector3(-110f, 1f, -110f);
+            GameStart.LookAt(player, new Vector3(-115f, 10f, -115f));
+            WalkUntil(player, () => player.CachedTransform.position.y > 4f && !movement.UnderWaterMode);
+            Assert.True(movement.InWaterMode);
+            GameStart.LookAt(player, player.CachedTransform.position + new Vector3(-5f, 0f, -5f));
+            GameStart.InHand(player, "fishing_rod");
+            var hands = player.GetComponentInChildren<Models.PlayerItems.HandsControllers.RodHandsController>();
+
+            GameStart.Attack(player);
+            GameStart.Wait(2f);
+            Assert.Equal(0, inventory.GetAmountResourceByName("raw_sea_bream"));
+
+            for (int second = 0; second < 300 && inventory.GetAmountResourceByName("raw_sea_bream") == 0; second++)
+            {
+                GameStart.Wait(1f);
+                if (hands.LastAnimationType == HandsAnimationType.Custom)
+                {
+                    GameStart.Attack(player);
+                }
+            }
+            Assert.Equal(1, inventory.GetAmountResourceByName("raw_sea_bream"));
+            Assert.Single(fishRoot.GetComponentsInChildren<Controllers.World.Underwater.FishController>());
+        }
+
+        // A note in a quick slot: its click opens the note dialog with the note's title and text (Items.json "note").
+        [Fact]
+        public void ANoteInAQuickSlotOpensTheNoteDialogWithItsTitleAndText()
+        {
+            using (var log = new ErrorLog())
+            {
+                var player = IslandPlayer();
+                var screen = player.PlayerUiController.GameScreenView;
+                GameStart.InHand(player, "note");
+                var note = Assert.IsType<UI.GameUi.GameDialogs.UiNoteDialogView>(Assert.Single(screen.OpenedDialogViews));
+                Assert.Equal("A torn note", note.TitleLabel.text);
+                Assert.Equal("The boat is moored in the bay south-west of the camp.", note.SubtitleLabel.text);
+                UIEventListener.Get(note.CloseWindowButton).onClick(note.CloseWindowButton);
+                Assert.Empty(screen.OpenedDialogViews);
+                Assert.Empty(log.Errors);
+            }
+        }
     }
 }
