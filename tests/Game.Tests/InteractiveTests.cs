@@ -41,28 +41,6 @@ namespace Game.Tests
             }
         }
 
-        private static WayPoint Point(string name, Vector3 position, WayPoint next = null)
-        {
-            var point = new GameObject(name).AddComponent<WayPoint>();
-            point.transform.position = position;
-            point.MoveValue = 1f;
-            point.NextPoint = next;
-            point.CompleteAction = next != null ? WayPointController.WayPointCompleteAction.MoveToNextPoint : WayPointController.WayPointCompleteAction.Stop;
-            return point;
-        }
-
-        // The scene's way point controller and activated objects, set up as the level does; the moving object is
-        // given the controller (nothing in the program initializes door leaves and platforms).
-        private static InteractiveActivator Scene(BaseActivatedObject linked, MovingObject moving)
-        {
-            var wayPoints = new GameObject("WayPointController").AddComponent<WayPointController>();
-            var button = new GameObject("Button").AddComponent<InteractiveActivator>();
-            button.LinkedObject = linked;
-            new GameObject("ActivatedObjects").AddComponent<ActivatedObjectsManager>().Init(GameManager.Instance);
-            moving.Init(wayPoints);
-            return button;
-        }
-
         // The start island's door: the HUD's use button on its button opens it, and again closes it.
         [Fact]
         public void ADoorOpensAndClosesOnItsButton()
@@ -132,33 +110,32 @@ namespace Game.Tests
             }
         }
 
+        // The start island's platform: the HUD's use button on its button sets it off along its way points, again stops
+        // it, again resumes it.
         [Fact]
         public void AMovingPlatformFollowsItsWayPointsAndItsButtonStopsAndResumesIt()
         {
-            GameStart.ToMainMenu();
-            var go = new GameObject("Platform");
-            var moving = go.AddComponent<MovingObject>();
-            var platform = go.AddComponent<Platform>();
-            var end = Point("End", new Vector3(0, 0, 2));
-            var middle = Point("Middle", new Vector3(2, 0, 0), end);
-            var button = Scene(platform, moving);
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var platform = Object.FindObjectOfType<Platform>();
+            var start = platform.transform.position;
+            Assert.Equal(platform.transform.parent.position, start);
+            var button = platform.transform.parent.GetComponentInChildren<InteractiveActivator>();
+            var arrived = new List<string>();
+            platform.GetComponent<MovingObject>().OnArriveWayPoint += point => arrived.Add(point.name);
 
-            var arrived = new System.Collections.Generic.List<string>();
-            moving.OnArriveWayPoint += point => arrived.Add(point.name);
-
-            moving.MoveTo(middle);
+            GameStart.UseFacing(player, button);
             Frames(0.5f);
-            button.Use();
-            button.Use();
-            var stoppedAt = go.transform.position;
+            GameStart.UseFacing(player, button);
+            var stoppedAt = platform.transform.position;
+            Assert.NotEqual(start, stoppedAt);
             Frames(1f);
-            Assert.Equal(stoppedAt, go.transform.position);
+            Assert.Equal(stoppedAt, platform.transform.position);
             Assert.Empty(arrived);
 
-            button.Use();
+            GameStart.UseFacing(player, button);
             Frames(5f);
             Assert.Equal(new[] { "Middle", "End" }, arrived);
-            Assert.Equal(new Vector3(0, 0, 2), go.transform.position);
+            Assert.Equal(start + new Vector3(0, 0, 2), platform.transform.position);
         }
 
         private static void Click(GameObject button)

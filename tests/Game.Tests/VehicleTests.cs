@@ -14,8 +14,8 @@ using Xunit;
 namespace Game.Tests
 {
     // Cars: the start island's pickup (StartGameConfiguration.json spawn data, TransportData.json "pickup" with its
-    // "player_pickup" setup, Prefabs/Vehicles/pickup.json) as the level's vehicle spawn places it.
-    // Nothing in the program turns a car's engine on: the tests call GasEngineController.TurnOn themselves.
+    // "player_pickup" setup, Prefabs/Vehicles/pickup.json) as the level's vehicle spawn places it; its engine starts
+    // when the player gets in.
     public class VehicleTests
     {
         private static SceneCarViewController TheIslandCar()
@@ -40,9 +40,6 @@ namespace Game.Tests
             GameStart.UseFacing(player, car);
             Assert.True(car.IsUsing());
             Assert.Same(car.PlayerPlaceInCar.transform, player.CachedTransform.parent);
-            Assert.False(car.CanDrive());
-
-            car.EngineController.TurnOn();
             Assert.True(car.CanDrive());
             Assert.Equal(1, car.GasTank.GetFuelAmount());
             var gasArrow = car.DashboardController.GasLevelArrow.transform;
@@ -87,22 +84,36 @@ namespace Game.Tests
             Assert.Same(model.Chassis, car.Chassis);
             var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
             var screen = (GamePlayScreenView)player.PlayerUiController.GameScreenView;
-            GameStart.UseFacing(player, car.HoodController);
-            var hood = screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<CarConditionPanel>();
             var bag = screen.PlayerInventoryInteractionPanel.BagInventorySlotsPanel.InventorySlotViewControllers;
+            // the player walks to the car's front for its hood, to its door side (exit point) to get in, the inventory screen closed
+            CarConditionPanel OpenHood()
+            {
+                player.CachedTransform.position = car.HoodController.transform.position + car.transform.forward * 2f;
+                GameStart.UseFacing(player, car.HoodController);
+                return screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<CarConditionPanel>();
+            }
+            void GetIn()
+            {
+                UIEventListener.Get(screen.PlayerInventoryInteractionPanel.CloseButton).onClick(screen.PlayerInventoryInteractionPanel.CloseButton);
+                player.CachedTransform.position = car.ExitPoint.transform.position;
+                GameStart.UseFacing(player, car);
+                Assert.True(car.IsUsing());
+            }
+            var hood = OpenHood();
 
             Bag.SetAt(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 3), 5);
             Drop(bag[5], hood.GasolineWidget.ItemSlotView);
             Assert.Equal(5, car.GasTank.GetFuelAmount());
 
+            // without its spark plugs the engine does not start when the player gets in
             Drop(hood.SparkPlugsWidget.ItemSlotView, bag[6]);
-            car.EngineController.TurnOn();
+            GetIn();
             Assert.False(car.CanDrive());
+            UIEventListener.Get(screen.CarControlPanel.LeaveCarButton).onClick(screen.CarControlPanel.LeaveCarButton);
+            hood = OpenHood();
             Drop(bag[6], hood.SparkPlugsWidget.ItemSlotView);
-            car.EngineController.TurnOn();
-            Assert.True(car.CanDrive());
 
-            // the wheel's view follows its slot: no wheel, no wheel object and no wheel collider (the engine still runs)
+            // the wheel's view follows its slot: no wheel, no wheel object and no wheel collider
             var wheelView = car.GetComponent<CarChassisSceneView>().WheelFrontRightView;
             Assert.NotNull(wheelView.WheelGameObject);
             Drop(hood.RightFrontWheelWidget.ItemSlotView, bag[7]);
@@ -111,6 +122,8 @@ namespace Game.Tests
             Assert.False(wheelView.WheelCollider.enabled);
             Drop(bag[7], hood.RightFrontWheelWidget.ItemSlotView);
             Assert.True(wheelView.WheelCollider.enabled);
+            GetIn();
+            Assert.True(car.CanDrive());
 
             // a wrecked body stops the car
             car.BodyController.Condition = 0;

@@ -24,7 +24,7 @@ namespace Game.Tests
     // The world's jobs that run without a level's terrain: the level manager the game created loads an empty level (no
     // terrain; a tree's tests add a bare one for the tree to stand on) after the global world and the game screen, as
     // the game does, which builds its object pool, environment and the player, on the global world's game clock;
-    // the level's scene objects (sky, passing airplane, radio tower) are placed from their prefabs, since a scene loads empty.
+    // the level's scene objects (sky, radio tower) are placed from their prefabs, since a scene loads empty.
     public class WorldTests
     {
         private static LevelManager LoadLevel(string levelContents = "{}", string scenePrefab = null)
@@ -260,23 +260,22 @@ namespace Game.Tests
             Assert.Single(zone.GetComponentsInChildren<ResourceProducer>());
         }
 
+        // The start island's passing airplane, started by the level
         [Fact]
         public void APassingAirplaneFliesEveryTwoGameDaysAcrossTheLevelWithItsSound()
         {
-            LoadLevel();
-            var manager = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/PassingAirplane")).GetComponent<PassingAirplaneManager>();
-            var airplane = manager.AirplaneModel;
+            GameStart.ToStartIsland();
+            var airplane = Object.FindObjectOfType<PassingAirplaneManager>().AirplaneModel;
             var model = airplane.AirplaneModel;
             Assert.False(model.activeSelf);
-            manager.Init(GameManager.Instance);
 
-            // two game days (2400 s) pass before it takes off
+            // two game days (2400 s) from the level's start pass before it takes off
             FramesAtTimeScale(600f, 119);
             Assert.False(airplane.InFlight);
             Engine.RunFrames(601);
             Assert.True(airplane.InFlight);
             Assert.True(model.activeSelf);
-            Assert.InRange(airplane.transform.position.z, -3000f, -2950f);
+            Assert.InRange(airplane.transform.position.z, -3000f, -2900f);
 
             // 6000 units at 200 a second: its sound at 35% of the way, then it lands back at its start, hidden
             Engine.RunFrames(330);

@@ -4,6 +4,7 @@ using Controllers.Loot;
 using Controllers.Mechanics;
 using Controllers.Target;
 using Controllers.World;
+using Controllers.World.Airplanes;
 using Controllers.World.Spawn;
 using Controllers.World.Technics;
 using Models.MovementObjects;
@@ -144,6 +145,21 @@ namespace Controllers.MainManagers
             foreach (DoorWithCode door in FindObjectsOfType<DoorWithCode>())
             {
                 door.Init(_gameManager);
+            }
+
+            // A platform waits for its button (not activated) with its first way point as the point it sets off to
+            foreach (Platform platform in FindObjectsOfType<Platform>())
+            {
+                MovingObject platformMovement = platform.GetComponent<MovingObject>();
+                platformMovement.MoveTo(platformMovement.LinkedWayPoints[0]);
+                platformMovement.StopMoving();
+            }
+
+            // The scene's passing airplane flies over the level every two game days
+            PassingAirplaneManager airplaneManager = FindObjectOfType<PassingAirplaneManager>();
+            if (airplaneManager != null)
+            {
+                airplaneManager.Init(_gameManager);
             }
 
             // The vehicles of the global world that stand on this level get their views (they need the player)

@@ -93,6 +93,7 @@ namespace Controllers.World.Technics
                 return true;
             
             _player.WorldInteractionController.EnterCar(this);
+            EngineController.TurnOn();
             return true;
         }
 
