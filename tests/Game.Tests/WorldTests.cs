@@ -643,7 +643,7 @@ namespace Game.Tests
             Travel(logic, boat, "PlayerBaseIsland");
             Assert.Null(Object.FindObjectOfType<BackpackSceneView>());
             Travel(logic, boat, "PlayerBigIsland");
-            Object.FindObjectOfType<BackpackSceneView>().Use(logic.LevelManager.Player);
+            GameStart.UseFacing(logic.LevelManager.Player, Object.FindObjectOfType<BackpackSceneView>());
             Engine.RunFrame();
             Assert.Equal(5, inventory.GetAmountResourceByName("water_bottle"));
             Assert.Null(Object.FindObjectOfType<BackpackSceneView>());
@@ -662,13 +662,15 @@ namespace Game.Tests
             Assert.False(zones.transform.Find("Near/Point").gameObject.activeSelf);
             var box = zones.transform.Find("Far/Point/Box").GetComponent<LootInventoryBox>();
             int fish = inventory.GetAmountResourceByName("canned_food_fish");
-            Assert.True(box.Use(player));
+            var arrival = player.CachedTransform.position;
+            GameStart.UseFacing(player, box);
             var takeAll = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.transform.Find("RightButtons/Second").gameObject;
             UIEventListener.Get(takeAll).onClick(takeAll);
             Assert.Equal(6, inventory.GetAmountResourceByName("water_bottle"));
             Assert.Equal(fish + 1, inventory.GetAmountResourceByName("canned_food_fish"));
 
-            // the opening is kept by the box's loot point for the level's save; the next spawn fills the box anew
+            // the opening is kept by the box's loot point for the level's save; the next spawn, the player away, fills the box anew
+            player.CachedTransform.position = arrival;
             var point = zones.transform.Find("Far/Point").GetComponent<Controllers.World.Loot.LootPoint>();
             Assert.True(((Models.SaveModels.NewSaveSystem.StaticEnviroment.LootPointSaveModel)point.GetModel()).Looted);
             zones.SpawnLoot();
@@ -691,8 +693,12 @@ namespace Game.Tests
             Assert.NotNull(bag);
             Assert.Single(Assert.Single(logic.GlobalWorldController.GetSaveModel().PlayerBags).SavedItems, item => item.BuildItemHolder().Item.Names[0] == "water_bottle");
 
-            // looting it gives everything back and the bag is gone
-            bag.Use(player);
+            // back on their feet, looting it gives everything back and the bag is gone
+            for (int frame = 0; frame < 300 && player.GlobalPlayer.PlayerStatsController.LiveStats.IsDead; frame++)
+            {
+                Engine.RunFrame();
+            }
+            GameStart.UseFacing(player, bag);
             Engine.RunFrame();
             Assert.Equal(5, inventory.GetAmountResourceByName("water_bottle"));
             Assert.Empty(bags.PlayerBags);
