@@ -175,14 +175,17 @@ namespace Game.Tests
         }
     }
 
-    // The furnace, the fireplace and the repairbench, placed on the start island by the level's constructions manager;
-    // the campfire, set down by the player.
+    // The oven, the furnace, the fireplace, the repairbench and the campfire, set down on the start island by the player.
     public class ProcessingAndRepairTests
     {
+        // The item taken in hand and set down by the attack button on the ground 3 m ahead.
         private static T Place<T>(string item) where T : Component
         {
-            return Object.FindObjectOfType<PlayerConstructionsManager>().GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(
-                FactoryManager.ItemBasePool.GetItem(item), Vector3.zero, Vector3.zero).GetComponent<T>();
+            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+            GameStart.InHand(player, item);
+            GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 3f + Vector3.down);
+            GameStart.Attack(player);
+            return Object.FindObjectOfType<T>();
         }
 
         private static void Frames(float seconds)

@@ -417,6 +417,65 @@ namespace Game.Tests
             Assert.Equal(25f, wolf.CurrentHp);
         }
 
+        // Each ground-placed item taken in hand by a click on its quick slot: its template follows the look, and the attack
+        // button sets the item down only on a flat surface within reach, not at the sky nor against the side of the item
+        // set down before. The use button then opens its panel (the switch's and the control unit's by a long tap, as their
+        // tap turns them on).
+        [Fact]
+        public void EachGroundPlacedItemIsSetDownFromTheHandOnlyOnFlatGroundAndOpensOnTheUseButton()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var screen = player.PlayerUiController.GameScreenView;
+            var ground = GameManager.Instance.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager;
+            var quickSlots = player.GlobalPlayer.InventoryController.PlayerInventory.QuickSlots;
+            var items = new[] { ("oven", "OvenPanel"), ("furnace", "FurnacePanel"), ("fireplace", "FireplacePanel"),
+                ("repairbench", "RepairbenchPanel"), ("storage_box", "InventorySlotsPanel"), ("well", "WellPanel"),
+                ("tanning_rack", "TanningRackPanel"), ("garden_bed", "GardenBedPanel"), ("home_lamp", "ElectricConsumerPanel"),
+                ("rgb_lamp", "RgbLampPanel"), ("electric_switch", "ElectricSwitchPanel"), ("generator", "GeneratorPanel"),
+                ("fuel_tank", "FuelTankPanel"), ("pcu", "ElectricalControlUnitPanel"), ("turret", "TurretPanel") };
+            Component placed = null;
+            using (var log = new ErrorLog())
+            {
+                for (int i = 0; i < items.Length; i++)
+                {
+                    var (item, panel) = items[i];
+                    GameStart.InHand(player, item);
+                    GameStart.LookAt(player, placed == null ? player.CachedTransform.position + new Vector3(0, 10, 1) : placed.GetComponentInChildren<Collider>().bounds.center);
+                    GameStart.Attack(player);
+                    Assert.Equal(i, ground.PlacedItems.Count);
+                    Assert.Equal(1, quickSlots.GetAmountResourceByName(item));
+
+                    var at = new Vector3(3f * i - 21f, 0f, -6f);
+                    player.CachedTransform.position = at + new Vector3(0, 1, -3);
+                    GameStart.LookAt(player, at);
+                    GameStart.Attack(player);
+                    placed = ground.PlacedItems.Single(pair => pair.Value == item).Key;
+                    Assert.Equal(0f, Vector3.Distance(placed.transform.position, at), 1);
+                    Assert.Equal(0, quickSlots.GetAmountResourceByName(item));
+
+                    if (item == "pcu" || item == "electric_switch")
+                    {
+                        HoldUse(player, placed);
+                    }
+                    else
+                    {
+                        GameStart.UseFacing(player, placed);
+                    }
+                    Component opened = item == "pcu" ? screen.OpenedDialogViews.Last() : screen.PlayerInventoryInteractionPanel.RootForChildPanels;
+                    Assert.Contains(panel, opened.GetComponentsInChildren<MonoBehaviour>().Select(view => view.GetType().Name));
+                    if (item == "pcu")
+                    {
+                        Click(opened.transform.Find("Close").gameObject);
+                    }
+                    else
+                    {
+                        CloseInventoryScreen(player);
+                    }
+                }
+                Assert.Empty(log.Errors);
+            }
+        }
+
         // On the start island an elevator foundation on a wood foundation, a shaft above it and a cab: the cab's buttons
         // move it a floor up and down, the call button of a floor brings it there.
         [Fact]
