@@ -424,6 +424,7 @@ namespace Game.Tests
             var player = logic.LevelManager.Player;
             var boat = (Controllers.World.Boats.SceneBoatViewController)logic.LevelManager.VehiclesSpawnController.FindNearestToPlayerVehicle(new Vector3(-100, 0, -100));
             GameStart.UseFacing(player, boat);
+            Assert.True(boat.IsUsing());
             var screen = (UI.GameUi.GamePlayScreenView)player.PlayerUiController.GameScreenView;
             UIEventListener.Get(screen.MapButtons.InBoatMapButton).onClick(screen.MapButtons.InBoatMapButton);
             var map = logic.GlobalWorldController.GlobalMapView;
@@ -546,6 +547,23 @@ namespace Game.Tests
             Assert.Equal(6, lifeForms.GetComponentsInChildren<MonoBehaviour>().Count(one => one is Controllers.Characters.LifeForm.BasicLifeForm || one is Controllers.World.Underwater.FishController));
         }
 
+        // The HUD's map button opens the map over the player standing at the spawn point; a tap on a place (the map
+        // camera's ray) meets the place, not the player below, and opens its dialog.
+        [Fact]
+        public void AMapTapOnAPlaceOpensItsDialogWithThePlayerAtTheSpawnPoint()
+        {
+            var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            Assert.Equal(new Vector3(0, 1, 0), player.CachedTransform.position);
+            var screen = (UI.GameUi.GamePlayScreenView)player.PlayerUiController.GameScreenView;
+            UIEventListener.Get(screen.MapButtons.MainMapButton).onClick(screen.MapButtons.MainMapButton);
+            var map = logic.GlobalWorldController.GlobalMapView;
+            var place = map.MapRoot.GetComponentsInChildren<GlobalMapPlaceView>().Single(view => view.GetDataModel().PlaceData.SceneName == "PlayerBaseIsland");
+            map.TapController.OnTapAction(map.TapController.Camera.WorldToScreenPoint(place.transform.position));
+            var dialog = Assert.IsType<UI.GameUi.GameDialogs.UiMapPlaceInfoDialogView>(Assert.Single(screen.OpenedDialogViews));
+            Assert.Equal("isl-PlayerBaseIsland", dialog.transform.Find("Title").GetComponent<UILabel>().text);
+        }
+
         [Fact]
         public void TravelToAnotherIslandAndBackRestoresTheIslandFromItsSave()
         {
@@ -559,13 +577,13 @@ namespace Game.Tests
             var level = logic.LevelManager;
             Assert.Equal("PlayerBaseIsland", level.SelectedScene.SceneName);
             Assert.Empty(level.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems.Keys);
-            Assert.Equal(-450f, level.Player.CachedTransform.position.z, 1);
+            Assert.Equal(-100f, level.Player.CachedTransform.position.z, 1);
 
             // back home the garden bed is there again, from the save made when the player left
             Travel(logic, boat, "PlayerBigIsland");
             var placed = Assert.Single(level.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems.Keys);
             Assert.Equal(new Vector3(3, 0, 4), placed.transform.position);
-            Assert.Equal(-900f, level.Player.CachedTransform.position.z, 1);
+            Assert.Equal(-100f, level.Player.CachedTransform.position.z, 1);
         }
 
         [Fact]
@@ -575,17 +593,22 @@ namespace Game.Tests
             var logic = GameStart.ToStartIsland();
             var world = logic.GlobalWorldController;
             var inventory = world.PlayerController.InventoryController.PlayerInventory;
-            inventory.AddItem("gasoline_cell", 11);
+            inventory.AddItem("gasoline_cell", 20);
 
             // the fuel (10 for a place without a cost of its own) comes out of the player's gasoline cells; the boat goes along; the island left is saved
             var boat = TravelThroughTheMap(logic, "PlayerBaseIsland").GetGlobalModel();
-            log.Dispose();
-            Assert.Empty(log.Errors);
-            Assert.Equal(1, inventory.GetAmountResourceByName("gasoline_cell"));
+            Assert.Equal(10, inventory.GetAmountResourceByName("gasoline_cell"));
             Assert.Equal("PlayerBaseIsland", boat.CurrentPlaceOnGlobalMap.PlaceData.SceneName);
             var saves = logic.SaveLoadManager.GetCurrentSaveModel();
             Assert.Equal(new[] { "PlayerBigIsland" }, saves.AllScenesSaveModel.ScenesData.Keys);
-            Travel(logic, boat, "PlayerBigIsland");
+
+            // the boat arrived on the other island's water is boarded again for the way back (the map takes a tap a second
+            // after the last travel dialog closed)
+            GameStart.Wait(1f);
+            Assert.Same(boat, TravelThroughTheMap(logic, "PlayerBigIsland").GetGlobalModel());
+            log.Dispose();
+            Assert.Empty(log.Errors);
+            Assert.Equal(0, inventory.GetAmountResourceByName("gasoline_cell"));
             Assert.Equal(new[] { "PlayerBaseIsland", "PlayerBigIsland" }, saves.AllScenesSaveModel.ScenesData.Keys.OrderBy(name => name));
             Assert.Equal("PlayerBaseIsland", saves.GlobalWorldSaveModel.PlayerScene);
 
