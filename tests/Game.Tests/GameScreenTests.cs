@@ -212,9 +212,7 @@ namespace Game.Tests
                 Click(panel.CloseButton);
             }
 
-            var refinery = new GameObject("OilRefinery").AddComponent<OilRefineryConstroller>();
-            refinery.Initialize(null);
-            Assert.True(refinery.Use());
+            GameStart.UseFacing(logic.LevelManager.Player, Object.FindObjectOfType<OilRefineryConstroller>());
             var oilSlot = panel.RootForChildPanels.GetComponentInChildren<OilRefineryPanel>().OilSlotView;
             Drop(bag[1], oilSlot);
             Assert.Equal("raw_meat 1", Shown(oilSlot));
@@ -275,16 +273,31 @@ namespace Game.Tests
             Assert.Empty(log.Errors);
         }
 
+        // The start island's oil refinery, opened by the use button, holds a gasoline cell once its two hours have passed.
+        [Fact]
+        public void TheOilRefineryYieldsAGasolineCellAfterItsHours()
+        {
+            var logic = GameStart.ToStartIsland();
+            var refinery = Object.FindObjectOfType<OilRefineryConstroller>();
+            GameStart.UseFacing(logic.LevelManager.Player, refinery);
+            var oilSlot = Screen().PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<OilRefineryPanel>().OilSlotView;
+            Assert.Equal("", Shown(oilSlot));
+            Click(Screen().PlayerInventoryInteractionPanel.CloseButton);
+
+            GameStart.Wait(2 * 3600);
+            GameStart.UseFacing(logic.LevelManager.Player, refinery);
+            oilSlot = Screen().PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<OilRefineryPanel>().OilSlotView;
+            Assert.Equal("gasoline_cell 1", Shown(oilSlot));
+        }
+
         [Fact]
         public void TheMarketPanelListsItsOffersAndTradesTicketsForItemsOnlyWhenThePlayerHasEnough()
         {
             var logic = GameStart.ToStartIsland();
             var screen = Screen();
             var inventory = logic.LevelManager.Player.GlobalPlayer.InventoryController.PlayerInventory;
-            var market = new GameObject("Market").AddComponent<MarketController>();
-            market.Initialize(null);
 
-            Assert.True(market.Use());
+            GameStart.UseFacing(logic.LevelManager.Player, Object.FindObjectOfType<MarketController>());
             var panel = screen.PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<UI.GameUi.Market.MarketPanel>();
             var offers = panel.MainGrid.GetComponentsInChildren<UI.GameUi.Market.MarketItemController>(true);
             var water = offers.Single(o => o.gameObject.activeSelf);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
 using Controllers.Loot;
@@ -7,8 +8,10 @@ using Controllers.World;
 using Controllers.World.Airplanes;
 using Controllers.World.Spawn;
 using Controllers.World.Technics;
+using Models;
 using Models.MovementObjects;
 using Models.SaveModels;
+using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -147,6 +150,23 @@ namespace Controllers.MainManagers
                 door.Init(_gameManager);
             }
 
+            // The scene's pre-placed buildings (market, oil refinery, radio tower) start from their save, else anew
+            if (levelData.GetLevelContent(LevelContentType.PrePlacedBuilding) != null)
+            {
+                foreach (PrePlacedBuilding building in FindObjectsOfType<PrePlacedBuilding>())
+                {
+                    PrePlacedBuildingSaveModel buildingSaveModel = sceneSaveModel != null ? sceneSaveModel.PrePlacedBuildings.Find(saved => saved.BuildingId == building.Id) : null;
+                    if (buildingSaveModel != null)
+                    {
+                        building.SetModel(buildingSaveModel);
+                    }
+                    else
+                    {
+                        building.Initialize(null);
+                    }
+                }
+            }
+
             // A platform waits for its button (not activated) with its first way point as the point it sets off to
             foreach (Platform platform in FindObjectsOfType<Platform>())
             {
@@ -199,6 +219,15 @@ namespace Controllers.MainManagers
             if (PlayerConstructionsManager != null)
             {
                 PlayerConstructionsManager.AddPlayerConstructionsDataToSaveModel(sceneSaveModel);
+            }
+
+            if (SelectedScene.GetLevelContent(LevelContentType.PrePlacedBuilding) != null)
+            {
+                sceneSaveModel.PrePlacedBuildings = new List<PrePlacedBuildingSaveModel>();
+                foreach (PrePlacedBuilding building in FindObjectsOfType<PrePlacedBuilding>())
+                {
+                    sceneSaveModel.PrePlacedBuildings.Add((PrePlacedBuildingSaveModel)building.GetModel());
+                }
             }
 
             if (TerrainResourcesManager != null)
