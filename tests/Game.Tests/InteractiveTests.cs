@@ -110,6 +110,42 @@ namespace Game.Tests
             }
         }
 
+        // The start island's bunker door: its keypad refuses a wrong code; the right one opens it and its Enter button takes
+        // the player to its map place.
+        [Fact]
+        public void TheBunkerDoorsCodeOpensItAndItsEnterButtonTakesThePlayerToItsPlace()
+        {
+            var logic = GameStart.ToStartIsland();
+            var screen = DisplayManager.Instance.GetCurrentScreenView();
+            var door = Object.FindObjectOfType<BunkerDoor>();
+            DoorWithCodeDialogView Enter(string code)
+            {
+                GameStart.UseFacing(logic.LevelManager.Player, door);
+                var view = (DoorWithCodeDialogView)screen.OpenedDialogViews.Last();
+                foreach (char symbol in code)
+                {
+                    view.transform.Find("Keypad/" + symbol).gameObject.SendMessage("OnClick");
+                }
+                return view;
+            }
+
+            var wrong = Enter("1234");
+            Assert.False(door.IsOpen);
+            UIEventListener.Get(wrong.EnterButton).onClick(wrong.EnterButton);
+            Engine.RunFrames(30);
+            Assert.Equal("PlayerBigIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            var right = Enter("2580");
+            Assert.True(door.IsOpen);
+            UIEventListener.Get(right.EnterButton).onClick(right.EnterButton);
+            for (int frame = 0; frame < 300 && !(logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState && logic.LevelManager.Player != null); frame++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal("MainIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("MainIsland", logic.LevelManager.SelectedScene.SceneName);
+        }
+
         // The start island's platform: the HUD's use button on its button sets it off along its way points, again stops
         // it, again resumes it.
         [Fact]

@@ -328,17 +328,15 @@ namespace Game.Tests
             Assert.True(partial.transform.Find("Generator/Broken").gameObject.activeSelf);
         }
 
-        // The radio tower set on the start island: the HUD's use button on a broken part opens its repair panel, which asks
+        // The start island's radio tower: the HUD's use button on a broken part opens its repair panel, which asks
         // for metal fragments; those dropped from the bag into its slot and its repair button mend the part, and the tower
-        // works once both its parts are mended. No error in the log meanwhile.
+        // works once both its parts are mended, also after the in-game Save and Continue. No error in the log meanwhile.
         [Fact]
         public void TheRadioTowersPartsAreRepairedThroughTheirPanelWithTheItemsTheyAskFor()
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
-            var tower = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/RadioTower"));
-            tower.transform.position = new Vector3(0, 0, -8);
-            tower.GetComponent<PrePlacedBuilding>().Initialize(null);
-            var controller = tower.GetComponent<RadioTowerController>();
+            var controller = Object.FindObjectOfType<RadioTowerController>();
+            var tower = controller.gameObject;
             var screen = player.PlayerUiController.GameScreenView;
             var bagInventory = player.GlobalPlayer.InventoryController.PlayerInventory.BagInventory;
             using (var log = new ErrorLog())
@@ -370,6 +368,10 @@ namespace Game.Tests
                 Assert.False(controller.WorkState);
                 Repair("Generator", 10);
                 Assert.True(controller.WorkState);
+
+                SaveGameTests.SaveFromTheInGameOptions();
+                SaveGameTests.ContinueFromTheMainMenu();
+                Assert.True(Object.FindObjectOfType<RadioTowerController>().WorkState);
                 Assert.Empty(log.Errors);
             }
         }
