@@ -284,7 +284,7 @@ namespace Game.Tests
             Assert.Equal("", Shown(oilSlot));
             Click(Screen().PlayerInventoryInteractionPanel.CloseButton);
 
-            GameStart.Wait(2 * 3600);
+            GameStart.Wait(2 * 3600, 100f);
             GameStart.UseFacing(logic.LevelManager.Player, refinery);
             oilSlot = Screen().PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<OilRefineryPanel>().OilSlotView;
             Assert.Equal("gasoline_cell 1", Shown(oilSlot));

@@ -102,11 +102,11 @@ namespace Game.Tests
             InHand(player, Models.FactoryManager.ItemHolderFactory.GetItem(item));
         }
 
-        // Frames for the given seconds of game time, run ten times faster (Time.timeScale) so that a long wait takes
-        // few frames.
-        public static void Wait(float seconds)
+        // Frames for the given seconds of game time, run ten (or scale) times faster (Time.timeScale) so that a long wait
+        // takes few frames.
+        public static void Wait(float seconds, float scale = 10f)
         {
-            Time.timeScale = 10f;
+            Time.timeScale = scale;
             try
             {
                 for (float t = 0; t < seconds; t += Time.deltaTime)
