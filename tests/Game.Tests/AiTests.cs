@@ -535,6 +535,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AP90ShotAndAShotgunShotOfThePlayerTakeADeersHealth()
+        {
+            var player = GameStart.ToStartIsland().LevelManager.Player;
+            var deer = PlaceAnimal<HerbivoreAnimal>(AnimalType.Deer, player.CachedTransform.position + new Vector3(6, 0, 0));
+
+            // each loaded gun taken in hand by its quick slot; one press of the attack button facing the deer: 80 - 30 - 60
+            foreach (var (gun, hp) in new[] { ("p90", 50f), ("shotgun", -10f) })
+            {
+                var weapon = (Controllers.World.Base.FireWeaponItemHolder)FactoryManager.ItemHolderFactory.GetItem(gun);
+                weapon.AmmoAmount = 1;
+                GameStart.InHand(player, weapon);
+                GameStart.Face(player, deer, 5f);
+                GameStart.Attack(player);
+                Assert.Equal((gun, hp), (gun, deer.CurrentHp));
+            }
+        }
+
+        [Fact]
         public void ADeadAnimalsLootGoesIntoThePlayersInventoryByTakeAll()
         {
             var player = GameStart.ToStartIsland().LevelManager.Player;
