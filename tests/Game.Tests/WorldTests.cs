@@ -470,7 +470,7 @@ namespace Game.Tests
             var lifeForms = terrain.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot;
 
             // each zone of the island's terrain places its list inside its area: 3 trees, 2 stones, 2 deer, 2 wolves, 2 fish
-            var trees = resources.GetComponentsInChildren<ResourceProducer>();
+            var trees = resources.GetComponentsInChildren<ResourceProducer>().Where(producer => producer.ProducerType == ResourceProducerType.Tree).ToArray();
             Assert.Equal(3, trees.Length);
             Assert.All(trees, tree => Assert.InRange(tree.transform.position.x, 100f, 140f));
             Assert.All(trees, tree => Assert.InRange(Assert.Single(tree.Products).Value, 2, 4));
@@ -498,7 +498,7 @@ namespace Game.Tests
             // the island's save keeps each zone's placers but the mined-out tree's; back within a day they are as saved
             Travel(logic, boat, "PlayerBaseIsland");
             var save = logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["PlayerBigIsland"];
-            Assert.Equal(new[] { 2, 2 }, save.ResourceSpawnZoneSaveModels.Select(zone => zone.PlacerSaveModels.Count));
+            Assert.Equal(new[] { 2, 2, 2 }, save.ResourceSpawnZoneSaveModels.Select(zone => zone.PlacerSaveModels.Count));
             Assert.Equal(new[] { "fish", "deer", "wolves" }, save.AnimalSpawnZoneSaveModels.Select(zone => zone.ZoneId));
             Travel(logic, boat, "PlayerBigIsland");
             var terrain = logic.LevelManager.TerrainResourcesManager;
@@ -511,7 +511,7 @@ namespace Game.Tests
             save = logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["PlayerBigIsland"];
             save.ResourceSpawnZoneSaveModels[0].SpawnTime = System.DateTime.Now.AddHours(-25);
             Travel(logic, boat, "PlayerBigIsland");
-            Assert.Equal(3, logic.LevelManager.TerrainResourcesManager.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>().Length);
+            Assert.Equal(3, logic.LevelManager.TerrainResourcesManager.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>().Count(producer => producer.ProducerType == ResourceProducerType.Tree));
         }
 
         [Fact]
@@ -541,7 +541,7 @@ namespace Game.Tests
             level.Player.CachedTransform.position = Vector3.zero;
             Engine.RunFrames(31);
             Assert.Equal(16, spaces.GetActiveClusters().Count);
-            Assert.Equal(3, resources.GetComponentsInChildren<ResourceProducer>().Length);
+            Assert.Equal(5, resources.GetComponentsInChildren<ResourceProducer>().Length);
             Assert.Equal(2, resources.GetComponentsInChildren<WorldItem>().Length);
             Assert.Equal(6, lifeForms.GetComponentsInChildren<MonoBehaviour>().Count(one => one is Controllers.Characters.LifeForm.BasicLifeForm || one is Controllers.World.Underwater.FishController));
         }
@@ -627,6 +627,28 @@ namespace Game.Tests
             tree.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
             Assert.Equal(wood, inventory.GetAmountResourceByName("wood"));
             Assert.Contains("ui-empty_resource", IncomeTexts(player));
+        }
+
+        [Fact]
+        public void TheIslandsStoneZonePlacesStoneProducersWhichTheHatchetMinesIntoStone()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var player = level.Player;
+            var inventory = player.InventoryController.PlayerInventory;
+            var stones = level.TerrainResourcesManager.ResourceSpawnZonesAgregator.ResourceRoot.GetComponentsInChildren<ResourceProducer>().Where(producer => producer.ProducerType == ResourceProducerType.Stone).ToArray();
+            Assert.Equal(2, stones.Length);
+            Assert.All(stones, stone => Assert.InRange(stone.transform.position.z, 60f, 100f));
+            var products = stones[0].Products.ToDictionary(product => product.Key.Names[0], product => product.Value);
+            Assert.InRange(products["stone"], 2, 3);
+
+            // a blow of the hatchet (10..15 a blow) takes all of one product: two blows empty the stone into the inventory
+            GameStart.InHand(player, "metal_hatchet");
+            GameStart.Face(player, stones[0]);
+            GameStart.Attack(player);
+            GameStart.Attack(player);
+            Assert.Empty(stones[0].Products);
+            Assert.Equal(products["stone"], inventory.GetAmountResourceByName("stone"));
+            Assert.Equal(products.GetValueOrDefault("metal_fragment"), inventory.GetAmountResourceByName("metal_fragment"));
         }
 
         [Fact]
