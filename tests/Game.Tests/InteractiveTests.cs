@@ -417,12 +417,15 @@ namespace Game.Tests
             Assert.Equal(25f, wolf.CurrentHp);
         }
 
-        // On the start island an elevator foundation on a wood foundation, a shaft above it and a cab: the cab's buttons
-        // move it a floor up and down, the call button of a floor brings it there.
+        // On the start island an elevator foundation on a wood foundation, a shaft above it and a cab: the cab's buttons,
+        // used by the player in the cab through the HUD's use button, move it a floor up and down; the call button of a
+        // floor brings it there.
         [Fact]
         public void AHouseElevatorMovesBetweenFloorsOnItsButtons()
         {
-            var constructions = GameStart.ToStartIsland().LevelManager.PlayerConstructionsManager.ConstructionManager;
+            var level = GameStart.ToStartIsland().LevelManager;
+            var player = level.Player;
+            var constructions = level.PlayerConstructionsManager.ConstructionManager;
             var ground = constructions.PlaceConstructionObjectFromTemplate(new GameObject("Spot"), FactoryManager.ItemBasePool.GetItem("wood_foundation"));
             var foundation = constructions.PlaceConstructionObjectOnSelectedPlacer(ground.PartPlacers[2], FactoryManager.ItemBasePool.GetItem("elevator_foundation"));
             constructions.PlaceConstructionObjectOnSelectedPlacer(foundation.PartPlacers[0], FactoryManager.ItemBasePool.GetItem("elevator_shaft"));
@@ -430,18 +433,27 @@ namespace Game.Tests
             var buttons = cab.GetComponentsInChildren<HouseElevatorButtonController>();
             Assert.Equal(2, cab.Floors.Count);
 
-            buttons[0].Use();
-            Frames(5f);
-            Assert.Equal(new Vector3(0, 6, 0), cab.transform.position);
-            buttons[0].Use();
-            Frames(5f);
-            Assert.Equal(new Vector3(0, 6, 0), cab.transform.position);
+            // the player stands at the point, aims at the object and presses the use button; then the cab's ride
+            void Use(Vector3 at, Component target)
+            {
+                player.CachedTransform.position = at;
+                GameStart.LookAt(player, target.GetComponent<Collider>().bounds.center);
+                GameStart.PressUse(player);
+                Frames(5f);
+            }
+            var inCab = new Vector3(0, 1.5f, 0);
+            foreach (var (button, floor) in new[] { (buttons[0], 6), (buttons[0], 6), (buttons[1], 3), (buttons[0], 6) })
+            {
+                Use(cab.transform.position + inCab, button);
+                Assert.Equal(new Vector3(0, floor, 0), cab.transform.position);
+            }
 
-            foundation.GetComponent<InteractiveActivator>().Use();
-            Frames(5f);
+            // the call button of the ground floor, used by the player before the shaft
+            Use(foundation.transform.position + new Vector3(0, 1.5f, -1.5f), foundation);
             Assert.Equal(new Vector3(0, 3, 0), cab.transform.position);
             Assert.Equal(HouseElevatorState.Stop, cab.State);
-            buttons[1].Use();
+            Use(cab.transform.position + inCab, buttons[1]);
+            Assert.Equal(new Vector3(0, 3, 0), cab.transform.position);
             Assert.Equal(HouseElevatorState.Stop, cab.State);
         }
     }
