@@ -319,6 +319,27 @@ namespace Game.Tests
             EventBus.Instance.Unsubscribe(Topic.KilledByPlayer, this);
         }
 
+        // On the start island: a deer at its habitat's corner, the player inside the habitat; startled, it runs off away
+        // from the player, out of the habitat, to a point of the ground.
+        [Fact]
+        public void AnIslandDeerStartledByThePlayerRunsAwayFromThem()
+        {
+            var level = GameStart.ToStartIsland().LevelManager;
+            var player = level.Player;
+            var deer = level.TerrainResourcesManager.BasicLifeFormsSpawnZonesAgregator.LifeFormRoot.GetComponentsInChildren<HerbivoreAnimal>()[0];
+            deer.NavigationAgent.PlaceAt(new Vector3(200, 0, 200));
+            player.CachedTransform.position = new Vector3(220, 1, 213);
+            for (int i = 0; i < 1000 && !(deer.Behaviour.CurrentState is HerbivoreFormBehaviour.HerbivoreFearState); i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.IsType<HerbivoreFormBehaviour.HerbivoreFearState>(deer.Behaviour.CurrentState);
+            float distance = Flat(deer.transform.position, player.CachedTransform.position);
+
+            GameStart.Wait(5f);
+            Assert.True(Flat(deer.transform.position, player.CachedTransform.position) > distance + 20f);
+        }
+
         [Fact]
         public void AWolfWalksToAPointOfItsHabitatAndIdlesWhenItsNavigationReachesIt()
         {

@@ -43,11 +43,23 @@ namespace Game.Tests
             Assert.True(car.CanDrive());
             Assert.Equal(1, car.GasTank.GetFuelAmount());
             var gasArrow = car.DashboardController.GasLevelArrow.transform;
+            var start = car.transform.position;
+            var heading = car.transform.eulerAngles.y;
             UIEventListener.Get(panel.AccelButton).onPress(panel.AccelButton, true);
             Engine.RunFrame();
             Assert.Equal(-60f + 120f / 20f, Mathf.DeltaAngle(0f, gasArrow.localEulerAngles.y), 3);
 
-            // the engine burns a cell of the tank at a time; with the tank empty the car cannot drive and rolls to a stop
+            // the throttle drives it along its forward, the right turn button turns it right as it goes
+            GameStart.Wait(1f);
+            Assert.True(Vector3.Dot(car.transform.position - start, car.transform.forward) > 2f);
+            Assert.Equal(heading, car.transform.eulerAngles.y, 3);
+            UIEventListener.Get(panel.RightTurnButton).onPress(panel.RightTurnButton, true);
+            GameStart.Wait(0.5f);
+            UIEventListener.Get(panel.RightTurnButton).onPress(panel.RightTurnButton, false);
+            Assert.True(Mathf.DeltaAngle(heading, car.transform.eulerAngles.y) > 10f);
+
+            // the engine burns a cell of the tank at a time; with the tank empty the car cannot drive and rolls to a stop,
+            // where it stays with the throttle held
             for (int i = 0; i < 5000 && car.CanDrive(); i++)
             {
                 Engine.RunFrame();
@@ -61,6 +73,9 @@ namespace Game.Tests
                 Engine.RunFrame();
             }
             Assert.Equal(0f, car.CarPhysicsController.GetCurrentSpeedInKph());
+            var stopped = car.transform.position;
+            GameStart.Wait(1f);
+            Assert.Equal(stopped, car.transform.position);
 
             UIEventListener.Get(panel.LeaveCarButton).onClick(panel.LeaveCarButton);
             Assert.False(car.IsUsing());
