@@ -394,6 +394,32 @@ namespace Game.Tests
             Assert.Equal(6, colt.AmmoAmount);
         }
 
+        // The options' auto-aim (on in the default preset) reaches the player's equipment: a weapon in hand shows the HUD's
+        // AutoAim button, whose click toggles aiming; turned off in the options while playing, the button stays hidden.
+        [Fact]
+        public void WithTheAutoAimOptionAWeaponShowsTheAutoAimButtonThatTogglesAimingAndWithoutItTheButtonStaysHidden()
+        {
+            var player = IslandPlayer();
+            var screen = (GamePlayScreenView)player.PlayerUiController.GameScreenView;
+            var button = screen.ActionButtons.AutoAimButton;
+            void Click(GameObject go) { UIEventListener.Get(go).onClick(go); }
+            GameStart.InHand(player, "colt");
+            Assert.True(button.activeSelf);
+            Click(button);
+            Assert.True(player.PlayerAutoAimController.AutoAimMode);
+            Click(button);
+            Assert.False(player.PlayerAutoAimController.AutoAimMode);
+
+            Click(screen.OptionsButton);
+            Click(screen.OpenedDialogViews.OfType<UI.GameUi.GameDialogs.UiIngameOptionsView>().Single().OptionsButton);
+            var options = screen.OpenedDialogViews.OfType<UI.MainMenuUi.MainMenuDialogs.UiMainMenuOptionsDialogView>().Single();
+            Click(options.transform.Find("AutoAim").gameObject);
+            Click(options.transform.Find("Save").gameObject);
+            Assert.False(button.activeSelf);
+            GameStart.InHand(player, FactoryManager.ItemHolderFactory.GetItem("ak47"), 3);
+            Assert.False(button.activeSelf);
+        }
+
         [Fact]
         public void EmptyHandsPunchAReloadNeedsAmmoAnEmptyMagazineRefusesAndARifleFiresWhileHeld()
         {

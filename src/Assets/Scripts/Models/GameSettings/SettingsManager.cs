@@ -71,7 +71,7 @@ namespace Models.GameSettings
         }
 
         /// <summary>
-        /// Applies the settings that act at once: music and sound volumes.
+        /// Applies the settings that act at once: music and sound volumes, and the level's player's auto-aim.
         /// </summary>
         public void ApplySettingsInGameLevel()
         {
@@ -80,6 +80,12 @@ namespace Models.GameSettings
             {
                 soundManager.SetCommonMusicVolume(CurrentPreset.MuteMusic ? 0f : 1f);
                 soundManager.SetCommonFxVolume(CurrentPreset.MuteSounds ? 0f : 1f);
+            }
+
+            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+            if (player != null)
+            {
+                player.PlayerEquipmentController.AutoAimEnabled = CurrentPreset.AutoAimEnabled;
             }
         }
     }

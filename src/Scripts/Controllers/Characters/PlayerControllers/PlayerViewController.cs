@@ -77,6 +77,7 @@ namespace Controllers.Characters.PlayerControllers
             PlayerUiController.GameScreenView.QuickSlotsPanel.Refresh();
             PlayerEquipmentController.SetEmptyHands();
             Initialized = true;
+            GameManager.DataManager.ResourcesManager.SettingsManager.ApplySettingsInGameLevel();
         }
 
         private void SetGlobalPlayerController()
