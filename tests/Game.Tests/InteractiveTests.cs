@@ -111,11 +111,16 @@ namespace Game.Tests
         }
 
         // The start island's bunker door: its keypad refuses a wrong code; the right one opens it and its Enter button takes
-        // the player to its map place.
+        // the player to its map place at its respawn position, the start island saved as it was left (a campfire set down
+        // there). An in-game Save and Continue bring the player back to that place.
         [Fact]
         public void TheBunkerDoorsCodeOpensItAndItsEnterButtonTakesThePlayerToItsPlace()
         {
             var logic = GameStart.ToStartIsland();
+            var player = logic.LevelManager.Player;
+            GameStart.InHand(player, "campfire");
+            GameStart.LookAt(player, player.CachedTransform.position + player.CachedTransform.forward * 3f + Vector3.down);
+            GameStart.Attack(player);
             var screen = DisplayManager.Instance.GetCurrentScreenView();
             var door = Object.FindObjectOfType<BunkerDoor>();
             DoorWithCodeDialogView Enter(string code)
@@ -144,6 +149,14 @@ namespace Game.Tests
             }
             Assert.Equal("MainIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal("MainIsland", logic.LevelManager.SelectedScene.SceneName);
+            var arrived = logic.LevelManager.Player.CachedTransform.position;
+            Assert.Equal(new Vector2(0f, 0f), new Vector2(arrived.x, arrived.z));
+
+            SaveGameTests.SaveFromTheInGameOptions();
+            SaveGameTests.ContinueFromTheMainMenu();
+            Assert.Equal("MainIsland", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            var startIsland = GameManager.Instance.DataManager.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["PlayerBigIsland"];
+            Assert.Equal("campfire", Assert.Single(startIsland.GroundItems).TemplateName);
         }
 
         // The start island's platform: the HUD's use button on its button sets it off along its way points, again stops
