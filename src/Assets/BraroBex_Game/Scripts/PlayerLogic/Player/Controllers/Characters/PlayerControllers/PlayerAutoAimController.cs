@@ -111,7 +111,7 @@ namespace Controllers.Characters.PlayerControllers
                 {
                     float sqrDist = (target.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position).sqrMagnitude;
 
-                    if ((sqrDist < minSqrDist) && (sqrDist < AutoAimSqrDistance))
+                    if (sqrDist < AutoAimSqrDistance)
                     {
                         minSqrDist = sqrDist;
                         _filteredByDistanceTargets.Add(target);
