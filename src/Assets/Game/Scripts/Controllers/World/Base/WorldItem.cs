@@ -105,7 +105,7 @@ namespace Controllers.World.Base
 
         public void UpdateSqrDistanceToPlayer()
         {
-            if (gameObject.activeInHierarchy)
+            if (gameObject.activeInHierarchy && !_isGrabbed)
             {
                 SqrDistToPlayer = (_playerViewController.CachedTransform.position - _cachedTransform.position).sqrMagnitude;
                 if (SqrDistToPlayer < 20f)
