@@ -38,6 +38,7 @@ namespace UI.MainMenuControllers
 
         private void GetBonus(GameObject go)
         {
+            UIEventListener.Get(go).onClick = null;
             var bonus = _bonuses[currentBonusIdx];
             var controller = BonusPanels[currentBonusIdx];
             controller.StartGetBonusAnimation();
