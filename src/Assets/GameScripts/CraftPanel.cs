@@ -136,10 +136,11 @@ namespace Assets.Scripts.UI.Craft
             foreach (var itemSaveState in inputList)
             {
                 ItemBase item = ItemBaseFactory.GetItem(itemSaveState.ItemName);
-                if (item != null)
+                if (item != null && !_items.Exists(i => i.Name == item.Name))
                 {
                     _items.Add(item);
                     itemsToAdd.Add(item);
+                    _learnedRecipes.Add(item.Name);
                 }
             }
 
