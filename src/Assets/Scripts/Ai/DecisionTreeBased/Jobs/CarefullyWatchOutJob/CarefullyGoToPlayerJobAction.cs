@@ -7,7 +7,7 @@ namespace Ai.DecisionTreeBased.Jobs.CarefullyWatchOutJob
     public class CarefullyGoToPlayerJobAction : JobAction
     {
         private Vector3 _toPlayerDirection;
-        private int _timer;
+        private float _timer;
         private int _time;
 
         public override void OnStart(AiDecisionTreeAgent ai)
@@ -21,6 +21,7 @@ namespace Ai.DecisionTreeBased.Jobs.CarefullyWatchOutJob
         {
             _toPlayerDirection = ai.Brain.Enemy.Player.CachedTransform.position - ai.Brain.Enemy.transform.position;
             ai.Brain.Enemy.Move(_toPlayerDirection);
+            _timer += Time.deltaTime;
             base.Act(ai);
         }
 
