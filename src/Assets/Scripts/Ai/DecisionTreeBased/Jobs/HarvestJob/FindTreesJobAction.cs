@@ -22,7 +22,7 @@ namespace Ai.DecisionTreeBased.Jobs.HarvestJob
 
         public override bool CheckFinish(AiDecisionTreeAgent ai)
         {
-            return Trees != null && Trees.Count > 0;
+            return true;
         }
 
         public override void OnFinish(AiDecisionTreeAgent ai)
