@@ -14,6 +14,7 @@ namespace Ai.DecisionTreeBased.Jobs.HarvestJob
         private bool _cantFindPath;
         private int _currentTry;
         private int _maxTriesFindPathCount = 2;
+        private AiDecisionTreeAgent _agent;
 
         public override void OnStart(AiDecisionTreeAgent ai)
         {
@@ -76,6 +77,7 @@ namespace Ai.DecisionTreeBased.Jobs.HarvestJob
         public override void OnFinish(AiDecisionTreeAgent ai)
         {
             ai.Brain.FindPathWithDelayAction = null;
+            ai.Brain.Pathfinder.OnPathFound -= HandlePathFound;
             _cantFindPath = false;
             _currentTry = 0;
             _path = null;
@@ -93,7 +95,14 @@ namespace Ai.DecisionTreeBased.Jobs.HarvestJob
             agent.Brain.FindPathWithDelayAction = null;
             agent.Brain.FindPathWithDelayAction += FindPathToTarget;
 
-            agent.Brain.Pathfinder.OnPathFound += pathFound =>
+            _agent = agent;
+            agent.Brain.Pathfinder.OnPathFound -= HandlePathFound;
+            agent.Brain.Pathfinder.OnPathFound += HandlePathFound;
+        }
+
+        private void HandlePathFound(bool pathFound)
+        {
+            AiDecisionTreeAgent agent = _agent;
             {
                 if (agent.Brain.Agent.CurrentJob != null && !agent.Brain.Enemy.IsDead &&
                     agent.Brain.Agent.CurrentJob.CurrentAction.Name.Contains("Path") && PathWasFinded == false)
@@ -121,7 +130,7 @@ namespace Ai.DecisionTreeBased.Jobs.HarvestJob
                         agent.Brain.FindPathWithDelay(1f);
                     }
                 }
-            };
+            }
         }
 
         private void FindPathToTarget(BaseAiController npc, Vector3 targetPos)
