@@ -40,6 +40,7 @@ namespace Ai.DecisionTreeBased.Jobs.PatrolJob
         {
             CurrentWayPoint = 0;
             PatrolTime = Random.Range(40, 180);
+            PatrolTimer = 0f;
             JobSteps[0].ActionTarget = WaypointsList[0];
             base.OnStart(ai);
         }
