@@ -21,7 +21,7 @@ namespace Ai.DecisionTreeBased.Jobs.RegroupJob
         public override void Act(AiDecisionTreeAgent ai)
         {
             _time += Time.deltaTime;
-            ai.Brain.Enemy.Move(_direction);
+            ai.Brain.Enemy.Move(_direction - ai.gameObject.transform.position);
             base.Act(ai);
         }
 
