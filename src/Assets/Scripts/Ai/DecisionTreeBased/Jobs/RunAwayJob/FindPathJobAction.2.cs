@@ -56,6 +56,7 @@ namespace Assets.Scripts.Ai.DecisionTreeBased.Jobs.RunAwayJob
             ai.Brain.Pathfinder.OnPathFound = null;
             _path = null;
             _currentTry = 0;
+            _cantFindPath = false;
             ai.Brain.StopCoroutine("FindPath");
             base.OnFinish(ai);
         }
