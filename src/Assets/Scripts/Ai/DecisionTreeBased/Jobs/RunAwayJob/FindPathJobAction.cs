@@ -62,6 +62,7 @@ namespace Ai.DecisionTreeBased.Jobs.RunAwayJob
             ai.Brain.Pathfinder.OnPathFound = null;
             _path = null;
             _currentTry = 0;
+            _cantFindPath = false;
             ai.Brain.StopCoroutine(nameof(BaseAiController.FindPath));
             base.OnFinish(ai);
         }
