@@ -76,8 +76,8 @@ namespace Ai
             Inventory = new Inventory(1);
             GetWeaponsObjects();
             AiBrain.Initialize(gameManager);
-            FillInventory();
             _initialized = true;
+            FillInventory();
             AiBrain.Agent.StartAgent();
         }
 

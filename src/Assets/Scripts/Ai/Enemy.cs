@@ -76,8 +76,8 @@ namespace Assets.Scripts.Ai
             Inventory = new Inventory(1);
             GetWeaponsObjects();
             AiBrain.Initialize(gameManager);
-            FillInventory();
             _initialized = true;
+            FillInventory();
             AiBrain.Agent.StartAgent();
         }
 
@@ -177,7 +177,7 @@ namespace Assets.Scripts.Ai
             {
                 _lifeCollider.enabled = false;
                 _deadCollider.enabled = true;
-                SetDeadReward(_deadCollider);
+                if (_deadCollider.GetComponent<InventoryBox>() == null) SetDeadReward(_deadCollider);
             }
             else
             {

@@ -121,8 +121,8 @@ namespace Ai.SimpleNPC
             GetComponent<FieldOfView>().Targets = new List<ImTarget>() { FindObjectOfType<ImTarget>() };
             GetWeaponsObjects();
             AiBrain.Initialize(gameManager);
-            FillInventory();
             _initialized = true;
+            FillInventory();
             transform.position = spawnPos;
             AiBrain.Agent.StartAgent();
             NeedUpdateWorry = true;
