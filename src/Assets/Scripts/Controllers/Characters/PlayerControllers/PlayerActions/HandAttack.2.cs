@@ -29,6 +29,10 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions
 					OnAttackTime();
 				}
 			}
+			else if (_attacked && _currentActionTime <= _attackTime)
+			{
+				_attacked = false;
+			}
 		}
 	}
 }
