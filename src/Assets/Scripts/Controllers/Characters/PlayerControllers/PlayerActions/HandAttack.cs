@@ -27,6 +27,10 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
                     OnAttackTime();
                 }
             }
+            else if (_currentActionTime <= _attackTime)
+            {
+                _attacked = false;
+            }
         }
     }
 }
