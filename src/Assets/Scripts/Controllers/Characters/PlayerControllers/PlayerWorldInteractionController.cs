@@ -228,7 +228,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             }
 
             var groundItem = targetGo.GetComponent<WorldItem>();
-            if (groundItem != null)
+            if (groundItem != null && groundItem.ItemHolder != null)
             {
                 _player.PlayerUiController.SetCenterInfoText(!string.IsNullOrEmpty(groundItem.ItemHolder.Item.BaseProperties.LocalizedName)
                     ? Localization.Get(groundItem.ItemHolder.Item.BaseProperties.LocalizedName)

@@ -129,7 +129,7 @@ namespace Controllers.World.Base
 
         public string GetHint()
         {
-            if (!_isGrabbed && ItemHolder != ItemHolder.ItemHolderNull && ItemHolder.Item != ItemBase.ItemBaseNull)
+            if (!_isGrabbed && ItemHolder != null && ItemHolder != ItemHolder.ItemHolderNull && ItemHolder.Item != ItemBase.ItemBaseNull)
             {
                 return Localization.Get(ItemHolder.Item.BaseProperties.LocalizedName);
             }
