@@ -50,7 +50,7 @@ namespace Assets.Scripts.Controllers
 
         public ConstructionObject CreateConstructionObject(ItemBase constructionItem, Vector3 spawnPosition, Vector3 spawnRotation)
         {
-            GameObject obj = AssetResourcesManager.InstantiateFromReference(constructionItem.PrefabsProperties.Prefab, _constructionsRoot, false);
+            GameObject obj = AssetResourcesManager.InstantiateFromReferenceGlobal(constructionItem.PrefabsProperties.Prefab, _constructionsRoot, spawnPosition, Vector3.one, Quaternion.Euler(spawnRotation));
             ConstructionObject constructionObject = obj.GetComponent<ConstructionObject>();
             return constructionObject;
         }
