@@ -37,7 +37,7 @@ public class FishMovements : MonoBehaviour
         Debug.Log("Collision");
         foreach (ContactPoint contact in collision.contacts)
         {
-            rndShift = maxDist * contact.normal;
+            rndShift = startingPoint + maxDist * contact.normal;
             rndShift.y = startingPoint.y;
         }
     }
