@@ -52,7 +52,7 @@ namespace Controllers.Explosive
             for (int i = 0; i < _currentParticlesSet.Length; i++)
             {
                 ParticleSystem par = _currentParticlesSet[i];
-                if (!par.isPlaying)
+                if (par.isPlaying)
                 {
                     par.Clear();
                     par.Stop();
