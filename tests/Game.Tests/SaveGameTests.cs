@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -114,14 +115,15 @@ namespace Game.Tests
             new GameObject("CloudSave").AddComponent<CloudSaveController>().Initialize(logic.GameManager);
             var cloud = new GooglePlaySavedGamesController();
             cloud.Initialize(logic.GameManager);
-            var answers = 0;
-            cloud.SaveGame(new SaveDataBundle("cloud"), success => answers++);
-            cloud.SaveGameWithSelection(new SaveDataBundle("cloud"), success => answers++);
-            cloud.LoadSavedGame(GooglePlayGames.PlayGamesPlatform.Instance.localUser, bundle => answers++);
+            var answers = new List<bool>();
+            cloud.SaveGame(new SaveDataBundle("cloud"), answers.Add);
+            cloud.SaveGameWithSelection(new SaveDataBundle("cloud"), answers.Add);
+            cloud.LoadSavedGame(GooglePlayGames.PlayGamesPlatform.Instance.localUser, bundle => answers.Add(true));
             GooglePlaySavedGamesController.OnSaveLoaded = null;
 
-            // Nobody is signed in: no slot is chosen, nothing is opened, read or committed, the play time is not counted off.
-            Assert.Equal(0, answers);
+            // Nobody is signed in: no slot is chosen, nothing is opened, read or committed, the play time is not counted off;
+            // the save whose file could not be opened answers that it failed.
+            Assert.Equal(new[] { false }, answers);
             Assert.Equal(startGameTime, stats.StartGameTime);
             Assert.Equal(localSave, File.ReadAllText(prefsPath));
         }

@@ -224,6 +224,8 @@ namespace Controllers
                                 callback(status == SavedGameRequestStatus.Success);
                         });
                     }
+                    else if (callback != null)
+                        callback(false);
                 });
         }
     }
