@@ -132,13 +132,13 @@ namespace Assets.Scripts.Controllers
                 var amount = pair.Value;
                 if (pair.Key.IsStackable)
                 {
-                    amount = AmountCanBePlacedInExistingItemHolders(pair.Key, pair.Value);
+                    amount = pair.Value - AmountCanBePlacedInExistingItemHolders(pair.Key, pair.Value);
                     if (amount > 0)
                     {
                         for (var i = 0; i < Slots.Count; i++)
                         {
                             var itemHolder = Slots[i];
-                            if (itemHolder == null || (itemHolder.Item == null && !usedIndexesInSlots.Contains(i)))
+                            if ((itemHolder == null || itemHolder.Item == null) && !usedIndexesInSlots.Contains(i))
                             {
                                 usedIndexesInSlots.Add(i);
                                 amount -= pair.Key.MaxInSlot;
@@ -149,10 +149,10 @@ namespace Assets.Scripts.Controllers
                             }
                         }
                         
-                        for (var i = 0; i < QuickSlots.Count; i++)
+                        for (var i = 0; amount > 0 && i < QuickSlots.Count; i++)
                         {
                             var itemHolder = QuickSlots[i];
-                            if (itemHolder == null || (itemHolder.Item == null && !usedIndexesQuickSlots.Contains(i)))
+                            if ((itemHolder == null || itemHolder.Item == null) && !usedIndexesQuickSlots.Contains(i))
                             {
                                 usedIndexesQuickSlots.Add(i);
                                 amount -= pair.Key.MaxInSlot;
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Controllers
                     for (var i = 0; i < Slots.Count; i++)
                     {
                         var itemHolder = Slots[i];
-                        if (itemHolder == null || (itemHolder.Item == null && !usedIndexesInSlots.Contains(i)))
+                        if ((itemHolder == null || itemHolder.Item == null) && !usedIndexesInSlots.Contains(i))
                         {
                             usedIndexesInSlots.Add(i);
                             amount--;
@@ -186,10 +186,10 @@ namespace Assets.Scripts.Controllers
                         }
                     }
                     
-                    for (var i = 0; i < QuickSlots.Count; i++)
+                    for (var i = 0; amount > 0 && i < QuickSlots.Count; i++)
                     {
                         var itemHolder = QuickSlots[i];
-                        if (itemHolder == null || (itemHolder.Item == null && !usedIndexesQuickSlots.Contains(i)))
+                        if ((itemHolder == null || itemHolder.Item == null) && !usedIndexesQuickSlots.Contains(i))
                         {
                             usedIndexesQuickSlots.Add(i);
                             amount--;
