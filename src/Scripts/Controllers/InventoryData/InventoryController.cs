@@ -31,8 +31,15 @@ namespace Assets.Scripts.Controllers.InventoryData
                 InventorySlot freeInventorySlot = inventory.GetFirstFreeSlot();
                 if (freeInventorySlot != null)
                 {
-                    freeInventorySlot.SetItem(item, false);
-                    item = ItemHolder.ItemHolderNull;
+                    if (item.Item != ItemBase.ItemBaseNull && item.Amount > item.Item.BaseProperties.MaxInSlot)
+                    {
+                        item.Amount = inventory.AddItemsPack(item.Item, item.Amount, false);
+                    }
+                    else
+                    {
+                        freeInventorySlot.SetItem(item, false);
+                        item = ItemHolder.ItemHolderNull;
+                    }
                 }
             }
             inventory.NotifyChanged();

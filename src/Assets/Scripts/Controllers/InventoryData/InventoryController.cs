@@ -19,8 +19,15 @@ namespace Controllers.InventoryData
                 InventorySlot res = inventory.GetFirstFreeSlot();
                 if (res != null)
                 {
-                    res.SetItem(item, false);
-                    item = ItemHolder.ItemHolderNull;
+                    if (item.Item != ItemBase.ItemBaseNull && item.Amount > item.Item.BaseProperties.MaxInSlot)
+                    {
+                        item.Amount = inventory.AddItemsPack(item.Item, item.Amount, false);
+                    }
+                    else
+                    {
+                        res.SetItem(item, false);
+                        item = ItemHolder.ItemHolderNull;
+                    }
                 }
             }
 
