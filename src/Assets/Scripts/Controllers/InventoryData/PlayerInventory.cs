@@ -282,7 +282,11 @@ namespace Controllers.InventoryData
             amount = BagInventory.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
             if (amount > 0)
             {
-                QuickSlots.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
+                amount = QuickSlots.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
+            }
+            if (amount > 0)
+            {
+                EquipmentInventory.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
             }
         }
 
