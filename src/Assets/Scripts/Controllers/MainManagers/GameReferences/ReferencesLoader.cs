@@ -208,7 +208,8 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
 			else
 			{
 				Debug.Log("SET local ReferenceVersion = " + refManager.RemoteRefVersion);
-				PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
+				if (RefLoadStatus == RefLoadStatus.RefsFileWritten)
+					PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
 				refManager.LoadLocalReferences();
 			}
 		    if (OnReferencesLoaded != null) OnReferencesLoaded();
