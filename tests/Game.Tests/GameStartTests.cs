@@ -13,10 +13,10 @@ using Xunit;
 namespace Game.Tests
 {
     // Starts the game as the host does: the Core scene's root objects, then frames until the main menu is open.
-    // keepData starts it again in the data folder of the previous start (its PlayerPrefs and saves).
+    // keepData starts it again in the data folder of the previous start (its PlayerPrefs and saves); frames stops it earlier.
     public static partial class GameStart
     {
-        public static UiMainMenuScreenView ToMainMenu(bool keepData = false)
+        public static UiMainMenuScreenView ToMainMenu(bool keepData = false, int frames = 300)
         {
             Engine.Reset();
             // as in a new process, the game-wide event bus has none of an earlier start's subscribers
@@ -29,7 +29,7 @@ namespace Game.Tests
             PlayerPrefs.Reload();
 
             Assert.NotNull(CoreScene.Create());
-            for (int frame = 0; frame < 300 && CoreScene.OpenedScreenView() != "UiMainMenuScreenView"; frame++)
+            for (int frame = 0; frame < frames && CoreScene.OpenedScreenView() != "UiMainMenuScreenView"; frame++)
             {
                 Engine.RunFrame();
             }

@@ -72,6 +72,28 @@ namespace Game.Tests
             Assert.Equal(new Vector3(5f, 0f, 5f), placed.transform.position);
         }
 
+        // Tapped while the game loads, the loading-pause screen's New Game, once confirmed, starts without the saved progress.
+        [Fact]
+        public void TheLoadingPauseScreensNewGameStartsWithoutTheSavedProgress()
+        {
+            var logic = GameStart.ToStartIsland();
+            logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.BagInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 7);
+            SaveFromTheInGameOptions();
+
+            GameStart.ToMainMenu(keepData: true, frames: 1);
+            var pause = (UI.MainMenuUi.MainMenuDialogs.UiMainLoadingPauseDialogView)DisplayManager.Instance.GetCurrentScreenView();
+            UIEventListener.Get(pause.Root).onClick(pause.Root);
+            UIEventListener.Get(pause.NewGameButton).onClick(pause.NewGameButton);
+            var confirm = (UI.MainMenuUi.MainMenuDialogs.UiConfirmDialogView)pause.OpenedDialogViews.Last();
+            UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
+            for (int frame = 0; frame < 8000 && !(Logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
+            {
+                Engine.RunFrame();
+            }
+
+            Assert.Equal(0, Logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.GetAmountResourceByName("wood"));
+        }
+
         [Fact]
         public void ALostMultiplayerServerLeavesTheGameAsTheInGameExitDoesSavedAndQuit()
         {

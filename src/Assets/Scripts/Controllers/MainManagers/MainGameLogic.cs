@@ -77,6 +77,7 @@ namespace Controllers.MainManagers
         {
             Debug.Log("Game logic: new game requested");
             LoadingPaused = false;
+            SaveLoadManager.ClearSaveModel();
             EnterGameWorld();
         }
 
