@@ -33,7 +33,11 @@ namespace Controllers.MainManagers
             if (Advertisement.isSupported && !Advertisement.isInitialized)
             {
                 string gameId = null;
+#if UNITY_IOS
+                        gameId = iosGameId;
+#else
                         gameId = androidGameId;
+#endif
                 Advertisement.Initialize(gameId, testMode);
             }
         }
