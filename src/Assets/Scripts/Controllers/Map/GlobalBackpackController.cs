@@ -47,7 +47,7 @@ namespace Controllers.Map
         {
             PlayerWorldBagSaveModel playerWorldBagSaveModel = new PlayerWorldBagSaveModel();
 
-            playerWorldBagSaveModel.PlaceTime = DateTime.Now;
+            playerWorldBagSaveModel.PlaceTime = DateTime.Now.AddSeconds(-(MAX_LIFE_TIME - _timeLeft));
             playerWorldBagSaveModel.SceneName = CurrentPlaceOnGlobalMap.PlaceData.SceneName;
             playerWorldBagSaveModel.Position = LocalPosition;
             playerWorldBagSaveModel.SavedItems = new List<Models.SaveModels.ItemHolderSaveModel>();
