@@ -57,6 +57,9 @@ namespace Game.Tests
             GameStart.Wait(0.5f);
             UIEventListener.Get(panel.RightTurnButton).onPress(panel.RightTurnButton, false);
             Assert.True(Mathf.DeltaAngle(heading, car.transform.eulerAngles.y) > 10f);
+            // the brake held while it stood parked is off: at full throttle it reaches its top speed
+            GameStart.Wait(1f);
+            Assert.Equal(20f / 40f, car.CarPhysicsController.GetCurrentSpeedInKph(), 3);
 
             // the engine burns a cell of the tank at a time; with the tank empty the car cannot drive and rolls to a stop,
             // where it stays with the throttle held

@@ -295,6 +295,7 @@ namespace Assets.Scripts.Controllers.Mechanics
             }
             else
             {
+                VehicleContr.brakeInput = 0;
                 if (GasLevel > 0.0f && CanDrive())
                 {
                     if (AccelModifier != 0)
@@ -345,6 +346,10 @@ namespace Assets.Scripts.Controllers.Mechanics
                     RecalculateConditions(gasolineModifer);
 
                     ProcessArrows();
+                }
+                else
+                {
+                    VehicleContr.throttleInput = 0;
                 }
 
                 _sterWheelRot.z = -VehicleContr.steerInput * 100.0f;

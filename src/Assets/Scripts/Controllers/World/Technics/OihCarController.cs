@@ -301,6 +301,8 @@ namespace Controllers.World.Technics
 				return;
 			}
 
+			VehicleContr.brakeInput = 0f;
+
 			if (!CanDrive() || GasLevel <= 0)
 			{
 				AccelModifier = 0;

@@ -55,6 +55,7 @@ namespace Controllers.World.Technics.TransportCustomization
 
             _carPhysicsController.SetSteerInput(_currentSteer);
             _carPhysicsController.SetThrottleInput(_currentAccel);
+            _carPhysicsController.SetBrakeInput(0);
 
             RotateSteeringWheel(_currentSteer);
         }
