@@ -283,7 +283,7 @@ namespace Controllers.Mechanics.Turret
                 new Vector3(
                     TowerTransform.localRotation.x, TowerTransform.localRotation.y, zRotation),
                 time);
-            return Mathf.Abs(TowerTransform.localRotation.eulerAngles.z - zRotation) < 15f;
+            return Mathf.Abs(Mathf.DeltaAngle(TowerTransform.localRotation.eulerAngles.z, zRotation)) < 15f;
         }
 
         bool IsSeeTarget(Transform target, Vector3 dirToTarget, out RaycastHit hitInfo)
