@@ -226,7 +226,7 @@ namespace Assets.Scripts.Controllers.World
             {
                 foreach (var kind in template.Resources)
                 {
-                    var count = UnityEngine.Random.Range(kind.Value.Min, kind.Value.Max);
+                    var count = UnityEngine.Random.Range(kind.Value.Min, kind.Value.Max + 1);
                     if (count > 0)
                     {
                         Products.Add(new KeyValuePair<ItemBase, int>(FactoryManager.ItemBasePool.GetItem(kind.Key), count));
