@@ -65,6 +65,7 @@ namespace Assets.Scripts.Controllers.World.Spawn
         {
             var newBag = SpawnBagInWorld(saveModel.Position);
             newBag.SetModel(saveModel);
+            PlayerBags[newBag.BagId] = newBag;
         }
 
         public void RemoveBag(string bagId)

@@ -71,6 +71,7 @@ namespace Controllers.World.Spawn
         {
             var newBag = SpawnBagInWorld(saveModel.Position);
             newBag.SetModel(saveModel);
+            PlayerBags[newBag.BagId] = newBag;
         }
 
         public void RemoveBag(string bagId)
