@@ -284,7 +284,7 @@ namespace Controllers.World.Technics
 				{
 					float zAngle = _cachedTransform.localEulerAngles.z % 360;
 
-					if ((zAngle < 181 && zAngle > 60) || (zAngle < -60 && zAngle > -181))
+					if ((zAngle < 181 && zAngle > 60) || (zAngle < 300 && zAngle > 179))
 					{
 						_tornUpTime += Time.deltaTime;
 					}
