@@ -73,6 +73,8 @@ namespace Assets.Scripts.Controllers.World.Technics.TransportCustomization
 
         private void Refill()
         {
+            if (!HasGasolineInSlot())
+                return;
             GasolineSlot.RemoveItems(1, true);
             GasLevel += 1;
         }
