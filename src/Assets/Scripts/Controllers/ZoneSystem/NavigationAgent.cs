@@ -233,6 +233,10 @@ namespace Controllers.ZoneSystem
                 _endWaypoint = null;
 
                 TargetPathEndWaypointPos = _startWaypoint.CachedTransform.position;
+
+                _pathFinder.Target = TargetPathEndWaypointPos;
+                _pathFinder.Start = _controlledTransform.position;
+                _pathFinder.FindPathToTarget();
             }
             else
             {
