@@ -45,7 +45,7 @@ namespace Controllers.ZoneSystem.ZoneApi
                         VertexB = mesh.vertices[mesh.triangles[triangle * 3 + 1]],
                         VertexC = mesh.vertices[mesh.triangles[triangle * 3 + 2]],
                     };
-                    return localTriangle.GetRandomPoint();
+                    return transform.TransformPoint(localTriangle.GetRandomPoint());
                 }
                 else
                     return Vector3.zero;
