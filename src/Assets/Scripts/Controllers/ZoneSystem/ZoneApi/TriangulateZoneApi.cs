@@ -40,7 +40,7 @@ namespace Controllers.ZoneSystem.ZoneApi
                         VertexC = mesh.vertices[mesh.triangles[triangle * 3 + 2]],
                     };
 
-                    var result = localTriangle.GetRandomPoint();
+                    var result = transform.TransformPoint(localTriangle.GetRandomPoint());
                     result.y = Terrain.activeTerrain.SampleHeight(result);
                     return result;
                 }
