@@ -126,7 +126,7 @@ namespace Controllers.World.Boats
 
         private void ProcessInWaterMotion()
         {
-            if (_player.WorldInteractionController.SceneBoatViewController != null)
+            if (_player.WorldInteractionController.SceneBoatViewController == this)
             {
                 float deltaTime = Time.deltaTime;
                 if (_inWater)
@@ -142,6 +142,12 @@ namespace Controllers.World.Boats
                     ApplyStabilizationPower(deltaTime);
                 }
             }
+            else
+            {
+                _rotationTorque = Vector3.zero;
+                _stabilizationTorque = Vector3.zero;
+                _accelerationForce = Vector3.zero;
+            }
         }
 
         private void ProcessTurns(float timeDelta)
@@ -152,6 +158,7 @@ namespace Controllers.World.Boats
             
             if (Mathf.Approximately(_steeringValue, 0f))
             {
+                _rotationTorque = Vector3.zero;
                 return;
             }
             
@@ -202,6 +209,10 @@ namespace Controllers.World.Boats
                 {
                     _accelerationForce = Vector3.zero;
                 }
+            }
+            else
+            {
+                _accelerationForce = Vector3.zero;
             }
         }
 
