@@ -56,7 +56,7 @@ namespace Models.MapConstructions
             
             foreach (KeyValuePair<string, int> pair in baseItem.CraftProperties.Recipe)
             {
-                ItemHolder holder = new ItemHolder(FactoryManager.ItemBasePool.GetItem(pair.Key), Mathf.FloorToInt(pair.Value * 0.8f));
+                ItemHolder holder = new ItemHolder(FactoryManager.ItemBasePool.GetItem(pair.Key), Mathf.Max(1, Mathf.FloorToInt(pair.Value * 0.8f)));
                 _stagecontroller.ParentFoundation.GameManager.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator.DropOnGround(holder, transform.position);
 
                 _stagecontroller.ParentFoundation.GameManager.DataManager.MainGameLogic.LevelManager.Player.PlayerUiController.ShowLogText(holder.Item.Names[0] + " was destroyed");

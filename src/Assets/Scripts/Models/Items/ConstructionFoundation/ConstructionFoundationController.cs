@@ -109,7 +109,7 @@ public class ConstructionFoundationController : MonoBehaviour, IDestructibleThin
 
         foreach (KeyValuePair<string, int> pair in _baseItem.CraftProperties.Recipe)
         {
-            ItemHolder holder = new ItemHolder(FactoryManager.ItemBasePool.GetItem(pair.Key), Mathf.FloorToInt(pair.Value * 0.8f));
+            ItemHolder holder = new ItemHolder(FactoryManager.ItemBasePool.GetItem(pair.Key), Mathf.Max(1, Mathf.FloorToInt(pair.Value * 0.8f)));
 
             // располагаем в нужной позиции
             GameManager.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator.DropOnGround(holder, transform.position);
