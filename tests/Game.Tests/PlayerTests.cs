@@ -392,6 +392,17 @@ namespace Game.Tests
             binder.AttackButtonPressed(null, false);
             Engine.RunFrames(60);
             Assert.Equal(6, colt.AmmoAmount);
+
+            // a reload clicked while the trigger is held: the next shot still spends one cartridge
+            binder.AttackButtonPressed(null, true);
+            binder.ReloadButtonClicked(null);
+            binder.AttackButtonPressed(null, false);
+            Engine.RunFrames(200);
+            Assert.Equal(7, colt.AmmoAmount);
+            binder.AttackButtonPressed(null, true);
+            binder.AttackButtonPressed(null, false);
+            Engine.RunFrames(60);
+            Assert.Equal(6, colt.AmmoAmount);
         }
 
         // The options' auto-aim (on in the default preset) reaches the player's equipment: a weapon in hand shows the HUD's

@@ -168,6 +168,7 @@ namespace Models.PlayerItems.ItemControllers
             if (ManualAimMode)
             {
                 AimOff();
+                ManualAimMode = false;
             }
 
             OnDisableFireWeapon();
@@ -229,6 +230,8 @@ namespace Models.PlayerItems.ItemControllers
                 return;
             }
 
+            AttackAction.OnActionEnded -= AttackActionEndedHandler;
+            AttackAction.OnAttackTime -= OnAttack;
             AttackAction.OnActionEnded += AttackActionEndedHandler;
             AttackAction.OnAttackTime += OnAttack;
 
