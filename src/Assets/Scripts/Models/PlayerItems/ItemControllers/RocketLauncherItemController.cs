@@ -66,6 +66,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 				return;
 			}
 			
+			_rocketLauncherAttackAction.OnActionEnded -= OnAttackActionEnded;
+			_rocketLauncherAttackAction.OnAttackTime -= OnAttack;
 			_rocketLauncherAttackAction.OnActionEnded += OnAttackActionEnded;
 			_rocketLauncherAttackAction.OnAttackTime += OnAttack;
 			Player.CurrentPlayerAction = _rocketLauncherAttackAction;
