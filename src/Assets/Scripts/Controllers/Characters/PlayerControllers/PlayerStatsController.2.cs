@@ -54,6 +54,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             TimeDiffSinceLastLogin = diffTime;
             StartGameTime = DateTime.Now;
             TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
+            LastAirDropDay = saveModel.LastAirDropDay;
             TotalInGameDays = Mathf.FloorToInt(
                 saveModel.TotalSecondsPlayed /
                 GameManager.Instance.DataManager.MainGameLogic.LevelManager.WorldEnvironmentController.GameTimeController

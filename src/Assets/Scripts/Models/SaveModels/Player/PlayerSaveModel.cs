@@ -29,6 +29,8 @@ namespace Assets.Scripts.Models.SaveModels.Player
             CurrentCycleTime = jsonObj.GetFloatField("CurrentCycleTime", 450f);
             CurrentGameDay = jsonObj.GetIntField("CurrentGameDay", 122);
             LogoutTs = DateTime.Parse(jsonObj.GetStringField("LogoutTs", DateTime.Now.ToString()));
+            TotalSecondsPlayed = jsonObj.GetIntField("TotalSecondsPlayed", 0);
+            LastAirDropDay = jsonObj.GetIntField("LastAirDropDay", 0);
 
             PlayerStats = new PlayerStatsSaveModel(jsonObj["PlayerStats"]);
             if (jsonObj.HasField("SavedCraft"))
