@@ -71,7 +71,7 @@ namespace Assets.Scripts.UI.HUD
 
         private void OnCarAccelPressed(GameObject go, bool pressed)
         {
-            if (_playerViewController.CarController.GasLevel <= 0f || !_playerViewController.CarController.CanDrive())
+            if (pressed && (_playerViewController.CarController.GasLevel <= 0f || !_playerViewController.CarController.CanDrive()))
             {
                 return;
             }
@@ -89,7 +89,7 @@ namespace Assets.Scripts.UI.HUD
 
         private void OnCarBrakePressed(GameObject go, bool pressed)
         {
-            if (_playerViewController.CarController.GasLevel <= 0f || !_playerViewController.CarController.CanDrive())
+            if (pressed && (_playerViewController.CarController.GasLevel <= 0f || !_playerViewController.CarController.CanDrive()))
             {
                 return;
             }
