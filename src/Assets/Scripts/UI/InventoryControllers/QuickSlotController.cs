@@ -114,7 +114,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 
         private void OnDragEnd()
         {
-            if (Item == null)
+            if (_dragObject == null)
                 return;
 
             Destroy(_dragObject);
