@@ -56,6 +56,7 @@ public class UiEarnMoneyPanel : UiMenuPanel
     private void BackButtonClicked(GameObject go)
     {
         StopAllCoroutines();
+        _earnPressed = false;
         ShowPanel(MainMenuPrefabPath);
         Hide();
     }
@@ -74,6 +75,7 @@ public class UiEarnMoneyPanel : UiMenuPanel
                 UiMenuPanel panel = ShowPanel(WarningDialogPanelPrefabPath);
                 UiWarningDialogPanel errorWindow = (UiWarningDialogPanel)panel;
                 errorWindow.Init(new Dictionary<string, object>() { { "text", "ui-ads_not_available" } });
+                _earnPressed = false;
                 yield break;
             }
 
@@ -89,6 +91,7 @@ public class UiEarnMoneyPanel : UiMenuPanel
                 UiMenuPanel panel = ShowPanel(WarningDialogPanelPrefabPath);
                 UiWarningDialogPanel errorWindow = (UiWarningDialogPanel)panel;
                 errorWindow.Init(new Dictionary<string, object>() { { "text", "ui-ads_not_available" } });
+                _earnPressed = false;
                 yield break;
             }
 
@@ -108,6 +111,7 @@ public class UiEarnMoneyPanel : UiMenuPanel
             UiMenuPanel panel = ShowPanel(WarningDialogPanelPrefabPath);
             UiWarningDialogPanel errorWindow = (UiWarningDialogPanel)panel;
             errorWindow.Init(new Dictionary<string, object>() { { "text", "ui-ads_not_available" } });
+            _earnPressed = false;
             yield break;
         }
 

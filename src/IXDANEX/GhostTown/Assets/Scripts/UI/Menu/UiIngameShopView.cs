@@ -306,6 +306,7 @@ namespace Assets.Scripts.UI.Menu
 
                     var errorWindow = ShowPanel(WarningDialogPanelPrefabPath) as UiWarningDialogPanel;
                     errorWindow.Init(new Dictionary<string, object>() {{"text", "ui-ads_not_available"}});;
+                    _earnPressed = false;
                     yield break;
                 }
 
@@ -322,6 +323,7 @@ namespace Assets.Scripts.UI.Menu
 
                     var errorWindow = ShowPanel(WarningDialogPanelPrefabPath) as UiWarningDialogPanel;
                     errorWindow.Init(new Dictionary<string, object>() {{"text", "ui-ads_not_available"}});
+                    _earnPressed = false;
                     yield break;
                 }
 
@@ -339,6 +341,7 @@ namespace Assets.Scripts.UI.Menu
                 Debug.LogWarning(string.Format("Unable to show ad. The ad placement zone ({0}) is not ready.", (_zoneID == null) ? "default" : _zoneID));
                 var errorWindow = ShowPanel(WarningDialogPanelPrefabPath) as UiWarningDialogPanel;
                 errorWindow.Init(new Dictionary<string, object>() {{"text", "ui-ads_not_available"}});;
+                _earnPressed = false;
                 yield break;
             }
 
