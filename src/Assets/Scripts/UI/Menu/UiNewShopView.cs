@@ -34,7 +34,7 @@ namespace Assets.Scripts.UI.Menu
             base.Init(gameManager);
             GameManager.ShopManager.InAppController.InitializeCurrencyDepensiveData();
             MoneyBalanceLabel.text = GameManager.GameMoney.GetMoneyAmount().ToString();
-            GameManager.GameMoney.OnMoneyChanged = (money) => { MoneyBalanceLabel.text = money.ToString(); };
+            GameManager.GameMoney.OnMoneyChanged = RefreshMoneyAmount;
 
             InitInappSlots();
 
@@ -248,6 +248,11 @@ namespace Assets.Scripts.UI.Menu
             return slideScreen;
         }
 
+        private void RefreshMoneyAmount(int money)
+        {
+            MoneyBalanceLabel.text = money.ToString();
+        }
+
         private void WatchAdClicked(GameObject go)
         {
             GameManager.AdPlayer.PlayAd();
@@ -257,6 +262,7 @@ namespace Assets.Scripts.UI.Menu
         {
             GameManager.AdPlayer.Deactivate();
             GameManager.CurrentMainCamera.enabled = true;
+            GameManager.GameMoney.OnMoneyChanged -= RefreshMoneyAmount;
             Destroy(gameObject);
         }
     }
