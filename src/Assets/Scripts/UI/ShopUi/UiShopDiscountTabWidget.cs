@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI.ShopUi
             if (percentsAmount > 0)
             {
                 float slowRate = percentsAmount;
-                float showPercent = slowRate - (slowRate % 5f) + 5;
+                float showPercent = Mathf.Ceil(slowRate / 5f) * 5f;
                 _plusPercentLabel.text = "+" + showPercent + "%";
             }
             else

@@ -13,7 +13,7 @@ namespace UI.ShopUi
         {
             if (percentsAmount > 0f)
             {
-                float roundedAmount = percentsAmount - (percentsAmount % 5f) + 5f;
+                float roundedAmount = Mathf.Ceil(percentsAmount / 5f) * 5f;
                 _plusPercentLabel.text = "+" + roundedAmount.ToString() + "%";
             }
             else
