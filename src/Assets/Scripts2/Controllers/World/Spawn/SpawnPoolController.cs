@@ -121,7 +121,7 @@ namespace Controllers.World.Spawn
             {
                 foreach (var worldItemPlacer in _worldItemPlacers)
                 {
-                    if (worldItemPlacer.Value == wItem)
+                    if (worldItemPlacer.Value == wItem && !worldItemPlacer.Key.IsCollected)
                     {
                         AddFreeWorldItemFromPlacerToPool(worldItemPlacer.Key);
                         worldItemPlacer.Key.IsCollected = true;
