@@ -56,7 +56,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.BaseBuilding
             baseJson.AddField("ProductInventory", ProductInventory.GetSerializedJson());
             baseJson.AddField("FeedInventory", FeedInventory.GetSerializedJson());
             baseJson.AddField("SaveTime", SaveTime.ToString());
-            if (ProductsSpawnTime.Length > 0)
+            if (ProductsSpawnTime != null && ProductsSpawnTime.Length > 0)
             {
                 var productTimeJson = new JSONObject(JSONObject.Type.ARRAY);
 
