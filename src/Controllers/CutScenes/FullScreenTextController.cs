@@ -41,6 +41,7 @@ namespace Controllers.ScriptedScenes
                 timeChange += Time.deltaTime;
                 yield return new WaitForEndOfFrame();
             }
+            Text.color = new Color(Text.color.r, Text.color.g, Text.color.b, to);
         }
     }
 }
