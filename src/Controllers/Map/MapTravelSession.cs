@@ -32,7 +32,7 @@ namespace Controllers.Map
                 PlayerInside = saveModel.PlayerInside;
                 StartPosition = saveModel.StartPosition;
                 EndPosition = saveModel.EndPosition;
-                _timeInWay = 0;
+                _timeInWay = (EndPosition - StartPosition).magnitude / 2;
                 UpdateTravelState();
                 IsActive = true;
             }
