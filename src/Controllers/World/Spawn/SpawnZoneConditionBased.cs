@@ -24,6 +24,7 @@ namespace Controllers.World.Spawn
                    slManager.GameWorldModel.PlayerSaveModel.GameTriggers == null)
             {
                 yield return new WaitForSeconds(1f);
+                slManager = GameManager.DataManager.SaveLoadManager;
             }
 
             if (slManager.IsConditionExist(Condition) && slManager.GetConditionState(Condition) == Value)
