@@ -38,7 +38,10 @@ namespace Models.SaveModels.Pet
             jsonObject.AddField("energy", Energy);
             jsonObject.AddField("save_time", SaveTime.ToString());
             jsonObject.AddField("pet_state", PetState);
-            jsonObject.AddField("feeder_slot", FeederSlotSaveModel.GetSerializedJson());
+            if (FeederSlotSaveModel != null)
+            {
+                jsonObject.AddField("feeder_slot", FeederSlotSaveModel.GetSerializedJson());
+            }
             return jsonObject;
         }
     }
