@@ -19,7 +19,9 @@ namespace UI.GameUi.HUD {
 		private void OnNextClicked(GameObject go) {
 			if (CurrentState == States.Count - 1) {
 				AnimatedClose();
+				DisableState();
 				CurrentState = 0;
+				EnableState();
 			} else if (CurrentState < States.Count) {
 				DisableState();
 				CurrentState++;

@@ -27,7 +27,9 @@ namespace UI.HUD
             if (CurrentState == States.Count - 1)
             {
                 Hide();
+                DisableState();
                 CurrentState = 0;
+                EnableState();
                 return;
             }
 
