@@ -188,11 +188,16 @@ namespace Models.Interactive.Electricity.Base.ControlUnit
             {
                 foreach (var generator in ConnectedGenerators)
                 {
+                    if (!generator.IsWorking)
+                    {
+                        continue;
+                    }
+
                     var generatorPower = generator.Power;
 
                     if (powerConsumption >= CurrentProducePower - generatorPower)
                     {
-                        break;
+                        continue;
                     }
 
                     if (generator.IsWorking)

@@ -149,13 +149,15 @@ namespace Models.Interactive.Electricity.Base.ControlUnit
         {
             foreach (var generator in _connectedGenerators)
             {
+                if (generator.WorkState != DeviceWorkState.Working)
+                    continue;
+                
                 if (powerConsumption <= CurrentProducingPower - generator.Power)
                 {
-                    if (generator.WorkState == DeviceWorkState.Working)
-                        StopGenerator(generator);
+                    StopGenerator(generator);
                 }
                 else
-                    return;
+                    continue;
             }
         }
         
