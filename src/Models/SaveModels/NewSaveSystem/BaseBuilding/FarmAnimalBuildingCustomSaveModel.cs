@@ -54,7 +54,7 @@ namespace Models.SaveModels.NewSaveSystem.BaseBuilding
             baseJson.AddField("ProductInventory", ProductInventory.GetSerializedJson());
             baseJson.AddField("FeedInventory", FeedInventory.GetSerializedJson());
             baseJson.AddField("SaveTime", SaveTime.ToString());
-            if (ProductsSpawnTime.Length > 0)
+            if (ProductsSpawnTime != null && ProductsSpawnTime.Length > 0)
             {
                 var timers = new JSONObject(JSONObject.Type.ARRAY);
                 foreach (var spawnTime in ProductsSpawnTime)
