@@ -45,6 +45,7 @@ namespace Game.Tests
             var player = logic.LevelManager.Player;
             player.CachedTransform.position = new Vector3(12f, 3f, -7f);
             player.GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue = 42f;
+            player.GlobalPlayer.PlayerStatsController.TotalSecondsPlayed = 5000;
             logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.BagInventory.AddItemsPack(FactoryManager.ItemBasePool.GetItem("wood"), 7);
             logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem("garden_bed"), new Vector3(5f, 0f, 5f), Vector3.zero);
 
@@ -65,6 +66,7 @@ namespace Game.Tests
             Assert.Equal(new Vector2(savedPosition.x, savedPosition.z), new Vector2(restored.CachedTransform.position.x, restored.CachedTransform.position.z));
             Assert.InRange(restored.CachedTransform.position.y, savedPosition.y - 0.5f, savedPosition.y);
             Assert.Equal(42f, restored.GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue, 0);
+            Assert.Equal(5000, restored.GlobalPlayer.PlayerStatsController.TotalSecondsPlayed);
             var inventory = Logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory;
             Assert.Equal(7, inventory.GetAmountResourceByName("wood"));
             Assert.Equal(5, inventory.GetAmountResourceByName("water_bottle"));

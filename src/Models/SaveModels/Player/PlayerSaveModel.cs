@@ -29,6 +29,8 @@ namespace Models.SaveModels.Player
             CurrentCycleTime = MyJsonHelper.GetFloatField(jsonObj, "CurrentCycleTime", defaultValue: 450);
             CurrentGameDay = MyJsonHelper.GetIntField(jsonObj, "CurrentGameDay", defaultValue: 122);
             LogoutTs = DateTime.Parse(MyJsonHelper.GetStringField(jsonObj, "LogoutTs", DateTime.Now.ToString()));
+            TotalSecondsPlayed = MyJsonHelper.GetIntField(jsonObj, "TotalSecondsPlayed", defaultValue: 0);
+            LastAirDropDay = MyJsonHelper.GetIntField(jsonObj, "LastAirDropDay", defaultValue: 0);
             PlayerStats = new PlayerStatsSaveModel(jsonObj["PlayerStats"]);
             if (jsonObj.HasField("SavedCraft"))
             {

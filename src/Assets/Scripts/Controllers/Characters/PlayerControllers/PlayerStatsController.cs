@@ -52,6 +52,7 @@ namespace Controllers.Characters.PlayerControllers
             TimeDiffSinceLastLogin = timeDiff;
             StartGameTime = DateTime.Now;
             TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
+            LastAirDropDay = saveModel.LastAirDropDay;
             TotalInGameDays = Mathf.FloorToInt(saveModel.TotalSecondsPlayed / World.GameTimeController.Instance.GetFullCycleTime());
             IsInsideVehicle = saveModel.IsInsideVehicle;
             LiveStats.UpdateStatsFromSaveModel(saveModel.PlayerStats);
