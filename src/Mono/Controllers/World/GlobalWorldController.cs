@@ -90,7 +90,7 @@ namespace Controllers.World
         
         public void OnMapPlaceClicked(MapPlaceObject place)
         {
-            if(_playerTravelTransport == null)
+            if(_playerTravelTransport == null || _currentTravelSessions.Exists(s => s.IsActive && s.PlayerInside))
                 return;
             
             StartPlayerTravel(place);
@@ -371,20 +371,20 @@ namespace Controllers.World
             Transform sceneCenter = GameObject.Find("SceneCenter").transform;
             
             BoxCollider mapBound1 = CreateMapBound(sceneCenter);
-            mapBound1.size = new Vector3(20f, 100, sizeData.size.x);
+            mapBound1.size = new Vector3(20f, 100, sizeData.size.y);
             mapBound1.transform.localPosition = new Vector3(-20f / 2 - sizeData.width / 2, 0, 0);
             
             BoxCollider mapBound2 = CreateMapBound(sceneCenter);
-            mapBound2.size = new Vector3(20f, 100, sizeData.size.x);
+            mapBound2.size = new Vector3(20f, 100, sizeData.size.y);
             mapBound2.transform.localPosition = new Vector3(20f / 2 + sizeData.width / 2, 0, 0);
             
             BoxCollider mapBound3 = CreateMapBound(sceneCenter);
             mapBound3.size = new Vector3(sizeData.size.x, 100, 20f);
-            mapBound3.transform.localPosition = new Vector3(0, 0, 20f / 2 + sizeData.width / 2);
+            mapBound3.transform.localPosition = new Vector3(0, 0, 20f / 2 + sizeData.height / 2);
             
             BoxCollider mapBound4 = CreateMapBound(sceneCenter);
             mapBound4.size = new Vector3(sizeData.size.x, 100, 20f);
-            mapBound4.transform.localPosition = new Vector3(0, 0, -20f / 2 - sizeData.width / 2);
+            mapBound4.transform.localPosition = new Vector3(0, 0, -20f / 2 - sizeData.height / 2);
         }
 
         private BoxCollider CreateMapBound(Transform parent)
