@@ -31,6 +31,7 @@ namespace Assets.Scripts.Controllers.Shop
         {
             if(_startAdCoroutine != null)
                 StopCoroutine(_startAdCoroutine);
+            _earnPressed = false;
         }
 
         public void PlayAd()
