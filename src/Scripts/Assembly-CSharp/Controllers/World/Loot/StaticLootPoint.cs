@@ -22,6 +22,8 @@ namespace Controllers.World.Loot
         }
         public override ComponentOfSaveModel GetModel()
         {
+            if (_lootInventory == null)
+                return null;
             StaticLootPointSaveModel model = new StaticLootPointSaveModel();
             model.InventorySaveModel = _lootInventory.GetInventoryBaseSaveModel();
             return model;
@@ -31,7 +33,7 @@ namespace Controllers.World.Loot
         {
             _lootItem = FactoryManager.ItemBasePool.GetItem(saveModel.TemplateName);
             StaticLootPointSaveModel model = saveModel.GetComponentByType(StaticLootPointSaveModel.StringName) as StaticLootPointSaveModel;
-            if (model != null)
+            if (model != null && model.InventorySaveModel != null)
             {
                 _lootInventory = new Inventory(model.InventorySaveModel);
             }
