@@ -475,6 +475,10 @@ namespace Controllers.Characters.PlayerControllers
         {
             // do not change world item amount
             var itemHolder = worldItem.ItemHolder;
+            if (itemHolder == null)
+            {
+                return;
+            }
             var itemAmount = itemHolder.Amount;
 
             if (_player.GlobalPlayer.InventoryController.PlayerInventory.AddItem(itemHolder))

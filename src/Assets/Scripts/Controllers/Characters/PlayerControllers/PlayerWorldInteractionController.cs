@@ -478,6 +478,10 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
         private void GrabWorldItem(WorldItem worldItem)
         {
             ItemHolder itemHolder = worldItem.ItemHolder;
+            if (itemHolder == null)
+            {
+                return;
+            }
             var itemAmount = itemHolder.Amount;
             if (_player.InventoryController.PlayerInventory.AddItem(itemHolder) == true)
             {
