@@ -52,7 +52,7 @@ namespace Controllers
 
         public ConstructionObject CreateConstructionObject(ItemBase constructionItem, Vector3 spawnPosition, Vector3 spawnRotation)
         {
-            var go = AssetResourcesManager.InstantiateFromReference(constructionItem.PrefabsProperties.Prefab, _constructionsRoot, false);
+            var go = AssetResourcesManager.InstantiateFromReferenceGlobal(constructionItem.PrefabsProperties.Prefab, _constructionsRoot, spawnPosition, Vector3.one, Quaternion.Euler(spawnRotation));
             var constructionObj = go.GetComponent<ConstructionObject>();
 
             return constructionObj;
