@@ -40,6 +40,7 @@ namespace Controllers
             {
                 Debug.LogError("Attempt of creating second Display Manager");
                 Destroy(gameObject);
+                return;
             }
 
             Instance = this;
