@@ -32,8 +32,8 @@ namespace Assets.Scripts.Controllers.Effects
                 }
                 x += 0.1f;
                 val = Curve.Evaluate(x * speed);
-                Quaternion q = ShakedCamera.transform.rotation;
-                ShakedCamera.transform.Rotate(q.x, q.y, val);
+                Vector3 e = ShakedCamera.transform.localEulerAngles;
+                ShakedCamera.transform.localEulerAngles = new Vector3(e.x, e.y, val);
             }
             else
             {
