@@ -32,11 +32,12 @@ namespace Assets.Scripts.Controllers.Explosive
                 }
             }
 
-            StartCoroutine(MakeDamageCoroutine(explosiveItem, nonRigidbodiesCols, 0.0f));
-            StartCoroutine(MakeDamageCoroutine(explosiveItem, rigidbodiesCols, 1.0f));
+            HashSet<IHitable> hitTargets = new HashSet<IHitable>();
+            StartCoroutine(MakeDamageCoroutine(explosiveItem, nonRigidbodiesCols, 0.0f, hitTargets));
+            StartCoroutine(MakeDamageCoroutine(explosiveItem, rigidbodiesCols, 1.0f, hitTargets));
         }
 
-        private IEnumerator MakeDamageCoroutine(ItemBase explosiveItem, List<Collider> colliders, float delay)
+        private IEnumerator MakeDamageCoroutine(ItemBase explosiveItem, List<Collider> colliders, float delay, HashSet<IHitable> hitTargets)
         {
             float maxRadiusSqr = _explosiveProperties.MaxRadius * _explosiveProperties.MaxRadius;
             Vector3 explosionPos = transform.position;
@@ -58,7 +59,7 @@ namespace Assets.Scripts.Controllers.Explosive
                         hitable = hitableReference.HitableObject.GetComponent<IHitable>();
                     }
                 }
-                if (hitable != null)
+                if (hitable != null && hitTargets.Add(hitable))
                 {
                     var distancesqr = (col.transform.position - explosionPos).sqrMagnitude;
                     float distVal = distancesqr / maxRadiusSqr;

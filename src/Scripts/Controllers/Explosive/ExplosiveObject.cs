@@ -36,11 +36,12 @@ namespace Controllers.Explosive
                     noCorpsesColliders.Add(coll);
                 }
             }
-            StartCoroutine(MakeDamageCoroutine(explosiveItem, noCorpsesColliders, 0)); //верно: объекты, что не являются физическими объектами (в данном случае - игроки и враги), прямо так не толкаем (иначе у человека нужно иммунитет к опрокидыванию снимать), но наносим урон
-            StartCoroutine(MakeDamageCoroutine(explosiveItem, corpsesColliders, 1));   //наносим урон физическим объектам с задержкой, чтобы силу для объектов сначала расчитать (
+            var hitTargets = new HashSet<IHitable>();
+            StartCoroutine(MakeDamageCoroutine(explosiveItem, noCorpsesColliders, 0, hitTargets)); //верно: объекты, что не являются физическими объектами (в данном случае - игроки и враги), прямо так не толкаем (иначе у человека нужно иммунитет к опрокидыванию снимать), но наносим урон
+            StartCoroutine(MakeDamageCoroutine(explosiveItem, corpsesColliders, 1, hitTargets));   //наносим урон физическим объектам с задержкой, чтобы силу для объектов сначала расчитать (
         }
 
-        private IEnumerator MakeDamageCoroutine(ItemBase explosiveItem, List<Collider> colliders, float delay)
+        private IEnumerator MakeDamageCoroutine(ItemBase explosiveItem, List<Collider> colliders, float delay, HashSet<IHitable> hitTargets)
         {
             var maxRadiusSqr = _explosiveProperties.MaxRadius * _explosiveProperties.MaxRadius;
             var explosionPos = transform.position;
@@ -62,7 +63,7 @@ namespace Controllers.Explosive
                         hitable = reference.HitableObject.GetComponent<IHitable>();
                     }
                 }
-                if (hitable != null)
+                if (hitable != null && hitTargets.Add(hitable))
                 {
                     var vector = coll.transform.position - explosionPos;
                     float distanceSqr;
