@@ -94,6 +94,7 @@ namespace Assets.Scripts.Controllers
         private bool CanPlace()
         {
             _mainCollider.enabled = false;
+            IsReady = false;
 
             var pos = new Vector3(0.5f, 0.5f, 0.0f);
             Ray ray = Camera.main.ViewportPointToRay(pos);

@@ -91,6 +91,7 @@ namespace Controllers {
         private bool CanPlace()
         {
             _mainCollider.enabled = false;
+            IsReady = false;
             Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0.0f));
             RaycastHit raycastHit;
             if (Physics.Raycast(ray, out raycastHit, 12f))
