@@ -595,7 +595,9 @@ namespace Assets.Scripts.Controllers.InventoryData
         {
             amount = BagInventory.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
             if (amount > 0)
-                QuickSlots.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
+                amount = QuickSlots.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
+            if (amount > 0)
+                EquipmentInventory.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
         }
 
         public ItemHolder GetItemHolderByItemName(string itemName, int amount = 1)
