@@ -10,7 +10,7 @@ namespace Assets.Scripts.Controllers
 
         public void MoveTo(Vector3 position)
         {
-            RocketSmokeParticlEmitter.emit = false;
+            RocketSmokeParticlEmitter.emit = true;
             transform.LookAt(position);
             TweenManager.DoMove(transform, position, 4, delegate()
             {
