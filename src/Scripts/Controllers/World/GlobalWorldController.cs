@@ -91,7 +91,7 @@ namespace Assets.Scripts.Controllers.World
 
         public void OnMapPlaceClicked(MapPlaceObject place)
         {
-            if(_playerTravelTransport == null)
+            if(_playerTravelTransport == null || _currentTravelSessions.Exists(s => s.IsActive && s.Transport == _playerTravelTransport))
                 return;
             StartPlayerTravel(place);
         }
@@ -355,17 +355,17 @@ namespace Assets.Scripts.Controllers.World
             var parent = GameObject.Find("SceneCenter").transform;
 
             var boundLeft = CreateMapBound(parent);
-            boundLeft.size = new Vector3(20, 100, boundsData.size.x);
+            boundLeft.size = new Vector3(20, 100, boundsData.size.y);
             boundLeft.transform.localPosition = new Vector3(-10 - boundsData.width / 2, 0, 0);
             var boundRight = CreateMapBound(parent);
-            boundRight.size = new Vector3(20, 100, boundsData.size.x);
+            boundRight.size = new Vector3(20, 100, boundsData.size.y);
             boundRight.transform.localPosition = new Vector3(10 + boundsData.width / 2, 0, 0);
             var boundUp = CreateMapBound(parent);
             boundUp.size = new Vector3(boundsData.size.x, 100, 20);
-            boundUp.transform.localPosition = new Vector3(0, 0, 10 + boundsData.width / 2);
+            boundUp.transform.localPosition = new Vector3(0, 0, 10 + boundsData.height / 2);
             var boundDown = CreateMapBound(parent);
             boundDown.size = new Vector3(boundsData.size.x, 100, 20);
-            boundDown.transform.localPosition = new Vector3(0, 0, -10 - boundsData.width / 2);
+            boundDown.transform.localPosition = new Vector3(0, 0, -10 - boundsData.height / 2);
         }
 
         private BoxCollider CreateMapBound(Transform parent)
