@@ -108,7 +108,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         private bool CheckCanBuildHere()
         {
             BaseBuildingTemplateMaterial.color = Color.green;
-            var hitCount = Physics.BoxCastNonAlloc(_currentBuilding.TemplateTrigger.bounds.center, _currentBuilding.TemplateTrigger.bounds.extents, Vector3.up, hits);
+            var hitCount = Physics.BoxCastNonAlloc(_currentBuilding.TemplateTrigger.bounds.center, _currentBuilding.TemplateTrigger.bounds.extents, Vector3.up, hits, Quaternion.identity, _currentBuilding.TemplateTrigger.bounds.size.y);
             for (int i = 0; i < hitCount; i++)
             {
                 if (hits[i].collider.GetComponent<TerrainCollider>() != null) continue;
