@@ -78,7 +78,11 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
             _reloadAction.OnActionEnded = null;
             _reloadAction = null;
             Player.CurrentPlayerAction = null;
-            if (_manualAimMode) AimOff();
+            if (_manualAimMode)
+            {
+                AimOff();
+                _manualAimMode = false;
+            }
 
             OnFireWeaponDisable();
         }
@@ -107,6 +111,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
                 return;
             }
 
+            _attackAction.OnActionEnded -= OnAttackActionEnded;
+            _attackAction.OnAttackTime -= OnAttack;
             _attackAction.OnActionEnded += OnAttackActionEnded;
             _attackAction.OnAttackTime += OnAttack;
 
