@@ -391,11 +391,17 @@ namespace Game.Tests
             Assert.Equal(DeviceWorkState.Stopped, generator.WorkState);
             Assert.Equal(DeviceFuelState.OutOfFuel, pcu.GetPowerData().FuelState);
 
+            // the line switched off and on while the unit has no fuel asks for its lamps again once the unit runs
+            GameStart.UseFacing(player, line);
+            GameStart.UseFacing(player, line);
+            Assert.False(Lit());
+
             // a third lamp wired to the working line asks 150 of the generator's 100: the unit stops and refuses to start
             tank.SourceGasolineCellSlot.SetItem(FactoryManager.ItemHolderFactory.GetItem("gasoline_cell", 5));
             tank.OnFuelSlotChanged();
             GameStart.UseFacing(player, pcu);
             Assert.True(Lit());
+            Assert.Equal(DeviceWorkState.Working, generator.WorkState);
             ChooseNext(Open<ElectricConsumerPanel>(player, Place<ElectricHomeLampInteractive>("home_lamp", new Vector3(12, 0, -6))));
             CloseInventoryScreen(player);
             Assert.False(Lit());

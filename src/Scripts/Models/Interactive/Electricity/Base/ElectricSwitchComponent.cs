@@ -99,6 +99,7 @@ namespace Models.Interactive.Electricity.Base
                 return;
 
             SetConsumersState(DeviceWorkState.Working);
+            UpdateLineConsumption();
         }
 
         public void PowerOff()
