@@ -40,9 +40,9 @@ namespace Models.Interactive.Electricity
             {
                 RgbLampSaveModelComponent model = (RgbLampSaveModelComponent)data;
 
+                _lastColor = model.LampColor;
                 base.Initialize(FactoryManager.ItemBasePool.GetItem(saveModel.TemplateName));
                 OnObjectCreated();
-                _lastColor = model.LampColor;
             }
         }
 
@@ -92,8 +92,8 @@ namespace Models.Interactive.Electricity
             }
             else if (Colors != null && Colors.Count > 0)
             {
-                LightObject.color = _lightMaterial.color = _lastColor = Color.gray;
                 _lastColor = Colors[0];
+                LightObject.color = _lightMaterial.color = (_electricConsumerComponent != null && _electricConsumerComponent.WorkState == DeviceWorkState.Working) ? _lastColor : Color.gray;
             }
         }
 

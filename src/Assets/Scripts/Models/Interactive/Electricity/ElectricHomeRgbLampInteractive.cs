@@ -31,10 +31,9 @@ namespace Assets.Scripts.Models.Interactive.Electricity
             if (concreteDoorModel != null)
             {
                 var rgbLampModelComponent = (Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes.RgbLampSaveModelComponent)concreteDoorModel;
+                _lastColor = rgbLampModelComponent.LampColor;
                 base.Initialize(FactoryManager.ItemBasePool.GetItem(saveModel.TemplateName));
                 OnObjectCreated();
-
-                _lastColor = rgbLampModelComponent.LampColor;
             }
         }
 
@@ -82,8 +81,8 @@ namespace Assets.Scripts.Models.Interactive.Electricity
            }
             else if (Colors != null && Colors.Count > 0)
             {
-                LightObject.color = _lightMaterial.color = _lastColor = Color.gray;
                 _lastColor = Colors[0];
+                LightObject.color = _lightMaterial.color = (_electricConsumerComponent != null && _electricConsumerComponent.State) ? _lastColor : Color.gray;
             }
        }
 
