@@ -117,7 +117,7 @@ namespace Controllers.World.LifeFormNavigation
                     {
                         if (EnableAgentIfPossible())
                         {
-                            if (_currentTargetOnNavMesh != newPosition)
+                            if (_currentTargetOnNavMesh != newPosition || (NavMeshAgent.hasPath == false && NavMeshAgent.pathPending == false))
                             {
                                 if (NavMeshAgent.isOnNavMesh == false)
                                 {
