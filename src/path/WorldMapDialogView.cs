@@ -72,9 +72,9 @@ namespace UI.GameUi.GameDialogs
             {
                 var currentScene = GetCurrentScene();
 
-                if (go == MainIsland && currentScene != "FarmIsland")
+                if (go == MainIsland && currentScene != "MainIsland")
                 {
-                    LoadIsland("FarmIsland");
+                    LoadIsland("MainIsland");
                     Close();
                 }
                 else if (go == HarborIsland && currentScene != "HarborIsland")

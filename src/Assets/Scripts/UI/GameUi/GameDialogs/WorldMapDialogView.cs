@@ -65,9 +65,9 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
             {
                 string currentScene = GetCurrentScene();
 
-                if(go == MainIsland && currentScene != "FarmIsland")
+                if(go == MainIsland && currentScene != "MainIsland")
                 {
-                    LoadIsland("FarmIsland");
+                    LoadIsland("MainIsland");
                     Close();
                 }
                 else if (go == HarborIsland && currentScene != "HarborIsland")
