@@ -44,7 +44,7 @@ namespace Controllers.World.Boats
                 Bounds bounds = volume.bounds;
                 if (bounds.Contains(_cachedTransform.position))
                 {
-                    if (Terrain.activeTerrain.SampleHeight(_cachedTransform.position) < volume.bounds.max.y)
+                    if (Terrain.activeTerrain.SampleHeight(_cachedTransform.position) + Terrain.activeTerrain.transform.position.y < volume.bounds.max.y)
                     {
                         return true;
                     }
