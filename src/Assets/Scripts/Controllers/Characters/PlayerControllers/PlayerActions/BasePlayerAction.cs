@@ -9,7 +9,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
     {
         protected float _actionTime;
         protected float _currentActionTime;
-        protected float aon;
+        protected float _hitTime;
         public Action OnAttackTime { get; set; }
         public Action OnActionEnded { get; set; }
         public bool IsDone { get; protected set; }
@@ -43,7 +43,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
                 IsDone = true;
             }
 
-            if (OnAttackTime != null && AttackOccuredInCurrentCycle == false && _currentActionTime >= aon)
+            if (OnAttackTime != null && AttackOccuredInCurrentCycle == false && _currentActionTime >= _hitTime)
             {
                 AttackOccuredInCurrentCycle = true;
                 OnAttackTime();

@@ -6,7 +6,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
         {
             base.Init();
             _actionTime = 2.7f;
-            aon = 2.4f;
+            _hitTime = 2.4f;
             _currentActionTime = 0f;
         }
     }

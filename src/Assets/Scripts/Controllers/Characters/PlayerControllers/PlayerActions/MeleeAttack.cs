@@ -6,7 +6,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
         {
             base.Init();
             _actionTime = 0.92f;
-            aon = 0.458F;
+            _hitTime = 0.458F;
             _currentActionTime = 0f;
         }
     }

@@ -12,7 +12,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
         {
             base.Init();
             _actionTime = 0.07f;
-            aon = 0.05f;
+            _hitTime = 0.05f;
 
             _currentActionTime = 0;
         }

@@ -12,7 +12,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
         {
             base.Init();
             _actionTime = 0.5f;
-            aon = 0.02f;
+            _hitTime = 0.02f;
             _currentActionTime = 0;
         }
     }

@@ -13,7 +13,7 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
         {
             base.Init();
             _actionTime = 0.1f;
-            aon = 0.08f;
+            _hitTime = 0.08f;
             _currentActionTime = 0;
         }
     }
