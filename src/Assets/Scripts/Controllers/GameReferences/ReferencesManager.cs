@@ -82,10 +82,10 @@ namespace Controllers.MainManagers.GameReferences
                     {
                         foreach (var e in zip)
                         {
-                            var ctatic = new MemoryStream();
-                            e.ExtractWithPassword(ctatic, "1234");
+                            var entryStream = new MemoryStream();
+                            e.ExtractWithPassword(entryStream, "1234");
 
-                            refsTemp.Add(e.FileName.Split('.')[0], Encoding.UTF8.GetString(ctatic.ToArray()));
+                            refsTemp.Add(e.FileName.Split('.')[0], Encoding.UTF8.GetString(entryStream.ToArray()));
                         }
                     }
                 }

@@ -53,9 +53,9 @@ namespace Controllers.Characters.PlayerControllers
             var noConstructionZones = GameObject.FindObjectsOfType
                 <Controllers.World.NoConstructionZoneController>();
 
-            foreach (var nzcz in noConstructionZones)
+            foreach (var zone in noConstructionZones)
             {
-                var zoneCollider = nzcz.GetComponent<Collider>();
+                var zoneCollider = zone.GetComponent<Collider>();
                 if (zoneCollider != null)
                 {
                     _noConstructionZoneColliders.Add(zoneCollider);
