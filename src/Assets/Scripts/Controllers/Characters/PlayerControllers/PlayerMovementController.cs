@@ -287,35 +287,35 @@ namespace Controllers.Characters.PlayerControllers
                 //vertical component
                 cameraForwardOriginal.Normalize();
                 toTargetVector.Normalize();
-                float tmp = Vector3.Angle(cameraForwardOriginal, cameraForward);
-                float tmp1 = Vector3.Angle(fromPlayerToTarget, toTargetVector);
+                float cameraPitch = Vector3.Angle(cameraForwardOriginal, cameraForward);
+                float targetPitch = Vector3.Angle(fromPlayerToTarget, toTargetVector);
 
                 float verticalAngle = 0;
                 if (cameraForwardOriginal.y > 0 && toTargetVector.y > 0)
                 {
                     if (cameraForwardOriginal.y > toTargetVector.y)
                     {
-                        verticalAngle = tmp - tmp1;
+                        verticalAngle = cameraPitch - targetPitch;
                     }
                     else
                     {
-                        verticalAngle = tmp1 - tmp;
+                        verticalAngle = targetPitch - cameraPitch;
                     }
                 }
                 else if (cameraForwardOriginal.y < 0 && toTargetVector.y < 0)
                 {
                     if (cameraForwardOriginal.y > toTargetVector.y)
                     {
-                        verticalAngle = tmp1 - tmp;
+                        verticalAngle = targetPitch - cameraPitch;
                     }
                     else
                     {
-                        verticalAngle = tmp - tmp1;
+                        verticalAngle = cameraPitch - targetPitch;
                     }
                 }
                 else
                 {
-                    verticalAngle = tmp + tmp1;
+                    verticalAngle = cameraPitch + targetPitch;
                 }
 
                 if (cameraForwardOriginal.y > toTargetVector.y)
