@@ -370,21 +370,21 @@ namespace Controllers.World
             Rect sizeData = (Rect) levelData.GetLevelContent(LevelContentType.MapBounds);
             Transform sceneCenter = GameObject.Find("SceneCenter").transform;
             
-            BoxCollider mapBound1 = CreateMapBound(sceneCenter);
-            mapBound1.size = new Vector3(20f, 100, sizeData.size.y);
-            mapBound1.transform.localPosition = new Vector3(-20f / 2 - sizeData.width / 2, 0, 0);
+            BoxCollider boundLeft = CreateMapBound(sceneCenter);
+            boundLeft.size = new Vector3(20f, 100, sizeData.size.y);
+            boundLeft.transform.localPosition = new Vector3(-20f / 2 - sizeData.width / 2, 0, 0);
             
-            BoxCollider mapBound2 = CreateMapBound(sceneCenter);
-            mapBound2.size = new Vector3(20f, 100, sizeData.size.y);
-            mapBound2.transform.localPosition = new Vector3(20f / 2 + sizeData.width / 2, 0, 0);
+            BoxCollider boundRight = CreateMapBound(sceneCenter);
+            boundRight.size = new Vector3(20f, 100, sizeData.size.y);
+            boundRight.transform.localPosition = new Vector3(20f / 2 + sizeData.width / 2, 0, 0);
             
-            BoxCollider mapBound3 = CreateMapBound(sceneCenter);
-            mapBound3.size = new Vector3(sizeData.size.x, 100, 20f);
-            mapBound3.transform.localPosition = new Vector3(0, 0, 20f / 2 + sizeData.height / 2);
+            BoxCollider boundUp = CreateMapBound(sceneCenter);
+            boundUp.size = new Vector3(sizeData.size.x, 100, 20f);
+            boundUp.transform.localPosition = new Vector3(0, 0, 20f / 2 + sizeData.height / 2);
             
-            BoxCollider mapBound4 = CreateMapBound(sceneCenter);
-            mapBound4.size = new Vector3(sizeData.size.x, 100, 20f);
-            mapBound4.transform.localPosition = new Vector3(0, 0, -20f / 2 - sizeData.height / 2);
+            BoxCollider boundDown = CreateMapBound(sceneCenter);
+            boundDown.size = new Vector3(sizeData.size.x, 100, 20f);
+            boundDown.transform.localPosition = new Vector3(0, 0, -20f / 2 - sizeData.height / 2);
         }
 
         private BoxCollider CreateMapBound(Transform parent)
