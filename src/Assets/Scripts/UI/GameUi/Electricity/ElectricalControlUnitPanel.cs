@@ -111,11 +111,11 @@ namespace UI.GameUi.Electricity
 
         private void UpdatePowerConsumption()
         {
-            PcuConsumptionManager data = _controlUnit.GetConsumptionData();
+            PcuConsumptionManager consumptionData = _controlUnit.GetConsumptionData();
 
-            var currentConsumption = data.CurrentPowerConsumption;
-            PcuPowerManager data2 = _controlUnit.GetPowerData();
-            var maxConsumption = data2.MaxProducingPower;
+            var currentConsumption = consumptionData.CurrentPowerConsumption;
+            PcuPowerManager powerData = _controlUnit.GetPowerData();
+            var maxConsumption = powerData.MaxProducingPower;
             var statusColor = currentConsumption <= maxConsumption ? Color.green : Color.red;
 
             _consumersWidget.SetStatusData(statusColor, string.Empty);
