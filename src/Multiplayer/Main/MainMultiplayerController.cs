@@ -110,27 +110,27 @@ namespace Controllers.Multiplayer
         private void SendWorldInformation()
         {
 
-            List<WorldItem> ls1 = new List<WorldItem>(WorldObjectsPool.WorldItemsPool.Values);
-            var json1 = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", ls1, null);
+            List<WorldItem> worldItems = new List<WorldItem>(WorldObjectsPool.WorldItemsPool.Values);
+            var worldItemsMessage = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", worldItems, null);
 
             Dictionary<IBaseInteractive, ItemBase> sendingObjs = new Dictionary<IBaseInteractive, ItemBase>();
 
-            foreach (var itm in GameManager.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems)
+            foreach (var placedItem in GameManager.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlacedItems)
             {
-                ItemBase ib = FactoryManager.ItemBasePool.GetItem(itm.Value);
-                IBaseInteractive bi = itm.Key.GetComponent<IBaseInteractive>();
+                ItemBase itemBase = FactoryManager.ItemBasePool.GetItem(placedItem.Value);
+                IBaseInteractive interactive = placedItem.Key.GetComponent<IBaseInteractive>();
 
-                if (ib != null && bi != null)
+                if (itemBase != null && interactive != null)
                 {
-                    sendingObjs.Add(bi, ib);
+                    sendingObjs.Add(interactive, itemBase);
                 }
             }
 
 
-            var json2 = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateInteractiveItem", sendingObjs, null);
+            var interactiveItemsMessage = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateInteractiveItem", sendingObjs, null);
 
-            List<ResourceProducer> ls3 = new List<ResourceProducer>(WorldObjectsPool.ResourceSpawnersPool.Values);
-            var json3 = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", ls3, null);
+            List<ResourceProducer> resourceSpawners = new List<ResourceProducer>(WorldObjectsPool.ResourceSpawnersPool.Values);
+            var resourceSpawnersMessage = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", resourceSpawners, null);
             var jsonAnimals = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateAnimals", null, null);
         }
 
