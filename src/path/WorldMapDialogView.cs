@@ -109,8 +109,8 @@ namespace UI.GameUi.GameDialogs
 
         private void LoadIsland(string islandName)
         {
-            var gsd = ModelsManager.ModelsData.ScenesData[islandName];
-            GameManager.DataManager.MainGameLogic.LevelManager.TravelToGameLevelScene(gsd);
+            var gameSceneData = ModelsManager.ModelsData.ScenesData[islandName];
+            GameManager.DataManager.MainGameLogic.LevelManager.TravelToGameLevelScene(gameSceneData);
         }
 
         public bool CanTravel()

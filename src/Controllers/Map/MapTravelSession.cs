@@ -103,8 +103,8 @@ namespace Controllers.Map
             var placePosition = placeObject.transform.position;
             var col = placeObject.GetComponent<BoxCollider>();
             float halfW;
-            var i = col.size;
-            halfW = i.x / 2;
+            var size = col.size;
+            halfW = size.x / 2;
 
             var a = new Vector3(fromPosition.x, 0f, fromPosition.z);
             var d = new Vector3(placePosition.x, 0f, placePosition.z);

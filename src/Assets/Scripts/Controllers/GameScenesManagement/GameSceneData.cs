@@ -49,9 +49,9 @@ namespace Controllers.GameScenesManagement
 
             if(data.HasField(GetNameByType(LevelContentType.MapBounds)))
             {
-                JSONObject tmp = data[GetNameByType(LevelContentType.MapBounds)];
-                AddLevelContentType(LevelContentType.MapBounds, new Rect(MyJsonHelper.GetFloatField(tmp, "center_x")
-                    , MyJsonHelper.GetFloatField(tmp, "center_y"), MyJsonHelper.GetFloatField(tmp, "width"), MyJsonHelper.GetFloatField(tmp, "height")));
+                JSONObject mapBoundsJson = data[GetNameByType(LevelContentType.MapBounds)];
+                AddLevelContentType(LevelContentType.MapBounds, new Rect(MyJsonHelper.GetFloatField(mapBoundsJson, "center_x")
+                    , MyJsonHelper.GetFloatField(mapBoundsJson, "center_y"), MyJsonHelper.GetFloatField(mapBoundsJson, "width"), MyJsonHelper.GetFloatField(mapBoundsJson, "height")));
             }
 
 

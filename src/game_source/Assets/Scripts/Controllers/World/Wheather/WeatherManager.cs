@@ -74,9 +74,9 @@ namespace Controllers.World.Wheather
                 }
             }
             
-           Vector3 plcPos = _mainGameLogic.LevelManager.Player.CachedTransform.position;
-            plcPos.y += 15f;
-            _rainPlace.position = plcPos;
+           Vector3 playerPosition = _mainGameLogic.LevelManager.Player.CachedTransform.position;
+            playerPosition.y += 15f;
+            _rainPlace.position = playerPosition;
         }
 
         public void AddWeatherEvent(BaseWeatherEvent weatherEvent)
