@@ -75,12 +75,11 @@ namespace UI.GameUi.GameInventory
 
 		private void UpdateConversionStatus()
 		{
-			bool flag = true;
 			ItemProcessStatus workStatus = _currentObject.GetWorkStatus();
 			ParticleSystem.EmissionModule emission = OnWorkParticles.emission;
 			emission.enabled = workStatus.OnProgress;
 			StartConvertButton.SetActive(!workStatus.OnProgress);
-			StopConvertButton.SetActive(workStatus.OnProgress == flag);
+			StopConvertButton.SetActive(workStatus.OnProgress);
 		}
 	}
 }

@@ -112,12 +112,11 @@ namespace UI.GameUi.GameInventory
 
 		private void UpdateConversionStatus()
 		{
-			bool flag = true;
 			ItemProcessStatus workStatus = _currentObject.GetWorkStatus();
 			ParticleSystem.EmissionModule emission = _onWorkParticles.emission;
 			emission.enabled = workStatus.OnProgress;
 			_startConvertButton.SetActive(!workStatus.OnProgress);
-			_stopConvertButton.SetActive(workStatus.OnProgress == flag);
+			_stopConvertButton.SetActive(workStatus.OnProgress);
 		}
 
 		private bool IsBrickFurnace()
