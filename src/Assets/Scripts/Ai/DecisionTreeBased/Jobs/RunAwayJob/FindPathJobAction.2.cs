@@ -91,12 +91,12 @@ namespace Assets.Scripts.Ai.DecisionTreeBased.Jobs.RunAwayJob
             };
         }
 
-        private void FindPathToTarget(Assets.Scripts.Ai.Base.BaseAiController arg1, Vector3 arg2)
+        private void FindPathToTarget(Assets.Scripts.Ai.Base.BaseAiController npc, Vector3 targetPos)
         {
-            arg1.Pathfinder.Reset();
-            arg1.Pathfinder.Target = _targetRunPoint;
-            arg1.Pathfinder.Start = arg1.transform.position;
-            arg1.Pathfinder.FindPathToTarget();
+            npc.Pathfinder.Reset();
+            npc.Pathfinder.Target = _targetRunPoint;
+            npc.Pathfinder.Start = npc.transform.position;
+            npc.Pathfinder.FindPathToTarget();
         }
     }
 }

@@ -101,12 +101,12 @@ namespace Ai.DecisionTreeBased.Jobs.RunAwayJob
             };
         }
 
-        private void FindPathToTarget(BaseAiController arg1, Vector3 arg2)
+        private void FindPathToTarget(BaseAiController npc, Vector3 targetPos)
         {
-            arg1.Pathfinder.Reset();
-            arg1.Pathfinder.Target = _targetRunPoint;
-            arg1.Pathfinder.Start = arg1.transform.position;
-            arg1.Pathfinder.FindPathToTarget();
+            npc.Pathfinder.Reset();
+            npc.Pathfinder.Target = _targetRunPoint;
+            npc.Pathfinder.Start = npc.transform.position;
+            npc.Pathfinder.FindPathToTarget();
         }
     }
 }
