@@ -145,40 +145,40 @@ namespace Controllers.World
             Rect mapBounds = (Rect) levelData.GetLevelContent(LevelContentType.MapBounds);
             Transform parent = GameObject.Find("SceneCenter").transform;
 
-            BoxCollider bound = CreateMapBound(parent);
-            bound.size = new Vector3(20, 100, mapBounds.size.y);
-            bound.transform.localPosition = new Vector3(-10 - (mapBounds.width / 2), 0f, 0f);
+            BoxCollider boundLeft = CreateMapBound(parent);
+            boundLeft.size = new Vector3(20, 100, mapBounds.size.y);
+            boundLeft.transform.localPosition = new Vector3(-10 - (mapBounds.width / 2), 0f, 0f);
             
-            BoxCollider collider = CreateColliderMapBound(parent);
-            collider.size = new Vector3(20, 2000, mapBounds.size.y + 40);
-            collider.transform.localPosition = new Vector3(-30 - (mapBounds.width / 2), 0f, 0f);
-            
-            
-            BoxCollider bound2 = CreateMapBound(parent);
-            bound2.size = new Vector3(20, 100, mapBounds.size.y);
-            bound2.transform.localPosition = new Vector3(10 + (mapBounds.width / 2), 0f, 0f);
-            
-            BoxCollider collider2 = CreateColliderMapBound(parent);
-            collider2.size = new Vector3(20, 2000, mapBounds.size.y + 40);
-            collider2.transform.localPosition = new Vector3(30 + (mapBounds.width / 2), 0f, 0f);
+            BoxCollider colliderLeft = CreateColliderMapBound(parent);
+            colliderLeft.size = new Vector3(20, 2000, mapBounds.size.y + 40);
+            colliderLeft.transform.localPosition = new Vector3(-30 - (mapBounds.width / 2), 0f, 0f);
             
             
-            BoxCollider bound3 = CreateMapBound(parent);
-            bound3.size = new Vector3(mapBounds.size.x, 100, 20);
-            bound3.transform.localPosition = new Vector3(0f, 0f, 10 + (mapBounds.height / 2));
+            BoxCollider boundRight = CreateMapBound(parent);
+            boundRight.size = new Vector3(20, 100, mapBounds.size.y);
+            boundRight.transform.localPosition = new Vector3(10 + (mapBounds.width / 2), 0f, 0f);
             
-            BoxCollider collider3 = CreateColliderMapBound(parent);
-            collider3.size = new Vector3(mapBounds.size.x + 40, 2000, 20);
-            collider3.transform.localPosition = new Vector3(0f, 0f, 30 + (mapBounds.height / 2));
+            BoxCollider colliderRight = CreateColliderMapBound(parent);
+            colliderRight.size = new Vector3(20, 2000, mapBounds.size.y + 40);
+            colliderRight.transform.localPosition = new Vector3(30 + (mapBounds.width / 2), 0f, 0f);
             
             
-            BoxCollider bound4 = CreateMapBound(parent);
-            bound4.size = new Vector3(mapBounds.size.x, 100, 20);
-            bound4.transform.localPosition = new Vector3(0f, 0f, -10 - (mapBounds.height / 2));
+            BoxCollider boundUp = CreateMapBound(parent);
+            boundUp.size = new Vector3(mapBounds.size.x, 100, 20);
+            boundUp.transform.localPosition = new Vector3(0f, 0f, 10 + (mapBounds.height / 2));
             
-            BoxCollider collider4 = CreateColliderMapBound(parent);
-            collider4.size = new Vector3(mapBounds.size.x + 40, 2000, 20);
-            collider4.transform.localPosition = new Vector3(0f, 0f, -30 - (mapBounds.height / 2));
+            BoxCollider colliderUp = CreateColliderMapBound(parent);
+            colliderUp.size = new Vector3(mapBounds.size.x + 40, 2000, 20);
+            colliderUp.transform.localPosition = new Vector3(0f, 0f, 30 + (mapBounds.height / 2));
+            
+            
+            BoxCollider boundDown = CreateMapBound(parent);
+            boundDown.size = new Vector3(mapBounds.size.x, 100, 20);
+            boundDown.transform.localPosition = new Vector3(0f, 0f, -10 - (mapBounds.height / 2));
+            
+            BoxCollider colliderDown = CreateColliderMapBound(parent);
+            colliderDown.size = new Vector3(mapBounds.size.x + 40, 2000, 20);
+            colliderDown.transform.localPosition = new Vector3(0f, 0f, -30 - (mapBounds.height / 2));
 
             
             BoxCollider upperCollider = CreateColliderMapBound(parent);
