@@ -200,10 +200,7 @@ namespace Models.Interactive.Electricity.Base.ControlUnit
                         continue;
                     }
 
-                    if (generator.IsWorking)
-                    {
-                        DisableGenerator(generator);
-                    }
+                    DisableGenerator(generator);
                 }
             }
         }
