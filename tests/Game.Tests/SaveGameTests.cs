@@ -32,6 +32,12 @@ namespace Game.Tests
             var mainMenu = GameStart.ToMainMenu(keepData: true);
             var continueButton = mainMenu.MenuButtonsPanel.ContinueGameButton;
             UIEventListener.Get(continueButton).onClick(continueButton);
+            UntilOnALevel();
+        }
+
+        // Frames until the player is on a level.
+        private static void UntilOnALevel()
+        {
             for (int frame = 0; frame < 8000 && !(Logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
             {
                 Engine.RunFrame();
@@ -88,10 +94,7 @@ namespace Game.Tests
             UIEventListener.Get(pause.NewGameButton).onClick(pause.NewGameButton);
             var confirm = (UI.MainMenuUi.MainMenuDialogs.UiConfirmDialogView)pause.OpenedDialogViews.Last();
             UIEventListener.Get(confirm.YesButton).onClick(confirm.YesButton);
-            for (int frame = 0; frame < 8000 && !(Logic.StateMachine.CurrentState is Controllers.MainManagers.GameLogicLocalLevelState); frame++)
-            {
-                Engine.RunFrame();
-            }
+            UntilOnALevel();
 
             Assert.Equal(0, Logic.GlobalWorldController.PlayerController.InventoryController.PlayerInventory.GetAmountResourceByName("wood"));
         }
