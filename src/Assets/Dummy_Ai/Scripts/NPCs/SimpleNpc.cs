@@ -304,13 +304,13 @@ namespace Ai.SimpleNPC
             ItemHolder choosedWeapon = null;
             if (newItemHolder != null)
             {
-                if (newItemHolder.Item.Weapon.FireWeaponsProperties.Initialized)
+                if (newItemHolder.Item.Weapon.HandyToolsProperties.Initialized)
                 {
                     choosedWeapon = Inventory.GetItemHolderByItemName("metal_hatchet");
                     HaveMeleeWeapon = true;
                     HaveRifle = false;
                 }
-                if (newItemHolder.Item.Weapon.HandyToolsProperties.Initialized)
+                if (newItemHolder.Item.Weapon.FireWeaponsProperties.Initialized)
                 {
                     _rifleWasInHands = true;
                     choosedWeapon = Inventory.GetItemHolderByItemName("ak47");
