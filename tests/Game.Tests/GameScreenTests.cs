@@ -319,6 +319,14 @@ namespace Game.Tests
             Click(wood.gameObject);
             Assert.Equal(0, inventory.GetAmountResourceByName("wood"));
             Assert.Equal(4 + 3, inventory.GetAmountResourceByName("ticket"));
+
+            // an older save that holds no record of the market's prices: after Continue the market still opens with its offers
+            SaveGameTests.SaveFromTheInGameOptions();
+            SaveGameTests.EditTheSave(record => { if ((string)record["building_id"] == "market") record["save_model_components"] = new System.Text.Json.Nodes.JsonArray(); });
+            SaveGameTests.ContinueFromTheMainMenu();
+            GameStart.UseFacing(GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player, Object.FindObjectOfType<MarketController>());
+            panel = Screen().PlayerInventoryInteractionPanel.RootForChildPanels.GetComponentInChildren<UI.GameUi.Market.MarketPanel>();
+            Assert.Equal("6", panel.MainGrid.GetComponentsInChildren<UI.GameUi.Market.MarketItemController>(true).Single(o => o.Title.text == water.Title.text).Price.text);
         }
 
         [Fact]

@@ -35,6 +35,31 @@ namespace Game.Tests
             UntilOnALevel();
         }
 
+        // The saved game in the local user's PlayerPrefs as an older game wrote it: 'edit' may change each JSON object of the save.
+        internal static void EditTheSave(System.Action<JsonObject> edit)
+        {
+            var prefsPath = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+            var prefs = JsonNode.Parse(File.ReadAllText(prefsPath));
+            var user = JsonNode.Parse(prefs["local_user_data"].GetValue<string>());
+            var save = JsonNode.Parse(AES.Decrypt(Tools.StringCompression.Decompress(user["SaveData"].GetValue<string>()), ""));
+            void Edit(JsonNode node)
+            {
+                if (node is JsonObject record)
+                {
+                    edit(record);
+                }
+                var children = node is JsonObject ? ((JsonObject)node).Select(field => field.Value) : node is JsonArray ? (JsonArray)node : Enumerable.Empty<JsonNode>();
+                foreach (var child in children.Where(child => child != null).ToList())
+                {
+                    Edit(child);
+                }
+            }
+            Edit(save);
+            user["SaveData"] = Tools.StringCompression.Compress(AES.Encrypt(save.ToJsonString(), ""));
+            prefs["local_user_data"] = user.ToJsonString();
+            File.WriteAllText(prefsPath, prefs.ToJsonString());
+        }
+
         // Frames until the player is on a level.
         private static void UntilOnALevel()
         {

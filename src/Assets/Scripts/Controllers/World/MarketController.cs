@@ -39,13 +39,13 @@ namespace Assets.Scripts.Controllers.World
 
         public override void SetModel(BaseComponentsSaveModel saveModel)
         {
+            OnObjectCreated();
+            SetTemplate();
             ComponentOfSaveModel marketSaveModelBase
                 = saveModel.GetComponentByType(MarketSaveModelComponent.StringName);
             MarketSaveModelComponent marketSaveModel = marketSaveModelBase as MarketSaveModelComponent;
             if (marketSaveModel != null)
             {
-                OnObjectCreated();
-                SetTemplate();
                 foreach (KeyValuePair<string, float> pair in marketSaveModel.SavedPriceCoefficients)
                 {
                     if (_marketItems.ContainsKey(pair.Key))

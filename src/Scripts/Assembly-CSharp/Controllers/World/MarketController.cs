@@ -38,11 +38,11 @@ namespace Controllers.World
         public override void SetModel(BaseComponentsSaveModel saveModel)
         {
             ComponentOfSaveModel model = saveModel.GetComponentByType(MarketSaveModelComponent.StringName);
+            OnObjectCreated();
+            SetTemplate();
+
             if (model is MarketSaveModelComponent market)
             {
-                OnObjectCreated();
-                SetTemplate();
-
                 foreach (KeyValuePair<string, float> pair in market.SavedPriceCoefficients)
                 {
                     if (_marketItems.ContainsKey(pair.Key))
