@@ -293,6 +293,17 @@ namespace Game.Tests
             Assert.Equal(3, manager.Constructions.Count);
             Assert.Null(foundation.PartPlacers[0].PlacedObject);
             Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<WorldItem>().Where(w => w.ItemType == "wood").Sum(w => w.ItemHolder.Amount));
+
+            // an older save that holds no hit points of the constructions: after Continue they stand a hatchet's blow
+            SaveGameTests.SaveFromTheInGameOptions();
+            SaveGameTests.EditTheSave(record => record.Remove("Hp"));
+            SaveGameTests.ContinueFromTheMainMenu();
+            manager = GameManager.Instance.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.ConstructionManager;
+            foreach (var construction in UnityEngine.Object.FindObjectsOfType<ConstructionObject>())
+            {
+                construction.Hit(FactoryManager.ItemBasePool.GetItem("metal_hatchet"), 1f);
+            }
+            Assert.Equal(3, manager.Constructions.Count);
         }
 
         // A part needs its wood to be crafted; each placer takes only the parts its link names.

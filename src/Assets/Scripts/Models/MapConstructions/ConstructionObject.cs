@@ -37,7 +37,7 @@ namespace Assets.Scripts.Models.MapConstructions
 
             _id = model.Id;
             _item = FactoryManager.ItemBasePool.GetItem(model.BaseItemName);
-            _currentHp = model.Hp;
+            _currentHp = model.Hp > 0 ? model.Hp : _item.ConditionProperties.MaxConditionPoints;
             _maxHp = _item.ConditionProperties.MaxConditionPoints; // MAX DURABILITY
             InitializeMainData();
         }

@@ -36,7 +36,7 @@ namespace Models.MapConstructions
             _item = FactoryManager.ItemBasePool.GetItem(realModel.TemplateName);
             _id = realModel.Id;
             _maxHp = _item.ConditionProperties.MaxConditionPoints;
-            _currentHp = realModel.Hp;
+            _currentHp = realModel.Hp > 0 ? realModel.Hp : _maxHp;
         }
 
         public string GetCommonId()

@@ -39,7 +39,7 @@ namespace Models.MapConstructions
             ConstructionObjectSaveModel realModel = saveModel as ConstructionObjectSaveModel;
             _id = realModel.Id;
             _item = FactoryManager.ItemBasePool.GetItem(realModel.BaseItemName);
-            _currentHp = realModel.Hp;
+            _currentHp = realModel.Hp > 0 ? realModel.Hp : _item.ConditionProperties.MaxConditionPoints;
             _maxHp = _item.ConditionProperties.MaxConditionPoints;
             InitializeMainData();
         }

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Models.MapConstructions
             _item = FactoryManager.ItemBasePool.GetItem(model.TemplateName);
             _id = model.Id;
             _maxHp = _item.ConditionProperties.MaxConditionPoints;
-            _currentHp = model.Hp;
+            _currentHp = model.Hp > 0 ? model.Hp : _maxHp;
         }
         
         public string GetCommonId()
