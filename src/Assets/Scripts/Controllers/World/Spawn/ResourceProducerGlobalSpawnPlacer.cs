@@ -32,8 +32,8 @@ namespace Controllers.World.Spawn
                                     resourceProducerWorldPlacer.Position = _spawnPos;
                                     resourceProducerWorldPlacer.ProducerType = FactoryManager.ResourceProducerTemplatesPool.GetNameString(producerType.ResourceProducerPlacerType);
                                     resourceProducerWorldPlacer.RootObject = RootObject;
-                                    resourceProducerWorldPlacer.UpdateOwnerCluster();
                                     resourceProducerWorldPlacer.InitSaveModel();
+                                    resourceProducerWorldPlacer.UpdateOwnerCluster();
                                     Placers.Add(resourceProducerWorldPlacer);
                                     break;
                                 }

@@ -102,8 +102,8 @@ namespace Controllers.World.Spawn
                             FactoryManager.ResourceProducerTemplatesPool.GetNameString(producerType
                                 .ResourceProducerPlacerType);
                         resourceProducerWorldPlacer.RootObject = RootObject;
-                        resourceProducerWorldPlacer.UpdateOwnerCluster();
                         resourceProducerWorldPlacer.InitSaveModel();
+                        resourceProducerWorldPlacer.UpdateOwnerCluster();
                         Placers.Add(resourceProducerWorldPlacer);
                     }
                 }
