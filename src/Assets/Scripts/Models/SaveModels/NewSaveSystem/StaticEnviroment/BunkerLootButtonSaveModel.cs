@@ -4,7 +4,7 @@ namespace Models.SaveModels.NewSaveSystem.StaticEnviroment
 {
     public class BunkerLootButtonSaveModel : BaseComponentsSaveModel
     {
-        public static string StringName = "door_save_model";
+        public static string StringName = "bunker_loot_button_save_model";
 
         public BunkerLootButtonSaveModel()
         {

@@ -5,7 +5,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment
 {
     public class BunkerLootButtonSaveModel : BaseComponentsSaveModel
     {
-        public static string StringName = "door_save_model";
+        public static string StringName = "bunker_loot_button_save_model";
 
         public BunkerLootButtonSaveModel()
         {
