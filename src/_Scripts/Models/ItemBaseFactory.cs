@@ -275,7 +275,7 @@ namespace Assets.Scripts.Models
                     }
                 case "DinnerDesk":
                     {
-                        item = new OfficeDeskItem();
+                        item = new DinnerDeskItem();
                         break;
                     }
                 case "Workbench":
