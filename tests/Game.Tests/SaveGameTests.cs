@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -81,7 +82,10 @@ namespace Game.Tests
             logic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(FactoryManager.ItemBasePool.GetItem("garden_bed"), new Vector3(5f, 0f, 5f), Vector3.zero);
 
             Engine.RunFrame();
-            SaveFromTheInGameOptions();
+            // saved on a device set to Korean, continued on one set to the default culture
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+            try { SaveFromTheInGameOptions(); } finally { CultureInfo.CurrentCulture = culture; }
             var savedPosition = player.CachedTransform.position;
 
             // The save lies in the local user kept in PlayerPrefs under Application.persistentDataPath, compressed and encrypted.

@@ -60,7 +60,7 @@ namespace Models.Interactive
                 CurrentFuelBurnTime = CurrentFuelBurnTime,
                 CurrentResourceConversionTime = CurrentResourceConversionTime,
                 OnProgress = OnProgress,
-                SaveTime = System.DateTime.Now.ToString(),
+                SaveTime = System.DateTime.Now.ToString("o"),
             };
 
             return result;

@@ -38,7 +38,7 @@ namespace Models.SaveModels
             var json = new JSONObject();
             json.AddField("transportId", TransportId);
             json.AddField("endPlace", ToPlaceName);
-            json.AddField("startTime", StartTime.ToString());
+            json.AddField("startTime", StartTime.ToString("o"));
             json.AddField("playerInside", PlayerInside);
             MyJsonHelper.AddVector3(json, StartPosition, "startPosition");
             MyJsonHelper.AddVector3(json, EndPosition, "endPosition");

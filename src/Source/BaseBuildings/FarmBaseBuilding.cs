@@ -54,7 +54,7 @@ namespace Controllers.World.BaseBuildings
             model.ProductsSpawnTime = new string[_animalInvetory.MaxSlotsAmount];
             for(int i = 0; i < _animalInvetory.MaxSlotsAmount; i++)
             {
-                model.ProductsSpawnTime[i] = _slotsSpawnTime[i].ToString();
+                model.ProductsSpawnTime[i] = _slotsSpawnTime[i].ToString("o");
             }
 
             return model;

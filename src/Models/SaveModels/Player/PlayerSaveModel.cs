@@ -63,7 +63,7 @@ namespace Models.SaveModels.Player
             json.AddField("IsInsideVehicle", IsInsideVehicle);
             json.AddField("CurrentCycleTime", CurrentCycleTime);
             json.AddField("CurrentGameDay", CurrentGameDay);
-            json.AddField("LogoutTs", LogoutTs.ToString());
+            json.AddField("LogoutTs", LogoutTs.ToString("o"));
             json.AddField("TotalSecondsPlayed", TotalSecondsPlayed);
             json.AddField("LastAirDropDay", LastAirDropDay);
             json.AddField("PlayerStats", PlayerStats.GetSerializedJson());

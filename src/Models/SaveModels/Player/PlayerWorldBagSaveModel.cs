@@ -41,7 +41,7 @@ namespace Models.SaveModels.Player
             json.AddField("BagId", BagId);
             json.AddField("SceneName", SceneName);
             MyJsonHelper.AddVector3(json, Position, "Position");
-            json.AddField("PlaceTime", PlaceTime.ToString());
+            json.AddField("PlaceTime", PlaceTime.ToString("o"));
             
             var items = new JSONObject(JSONObject.Type.ARRAY);
             for (var i = 0; i < SavedItems.Count; i++)

@@ -35,7 +35,7 @@ namespace Models.SaveModels.SpawnZone
             var json = new JSONObject();
             json.AddField("ZoneId", ZoneId);
             json.AddField("PlacersType", PlacersType);
-            json.AddField("SpanwTime", SpawnTime.ToString());
+            json.AddField("SpanwTime", SpawnTime.ToString("o"));
             if (PlacerSaveModels != null && PlacerSaveModels.Count > 0 )
             {
                 JSONObject placerSaveModelsJson = new JSONObject(JSONObject.Type.ARRAY);

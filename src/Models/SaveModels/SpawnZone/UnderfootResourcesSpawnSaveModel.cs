@@ -24,7 +24,7 @@ namespace Models.SaveModels.SpawnZone
         public JSONObject GetSerializedJson()
         {
             var json = new JSONObject();
-            json.AddField("save_time",SaveTime.ToString());
+            json.AddField("save_time",SaveTime.ToString("o"));
             if (RemainingAmountResources != null && RemainingAmountResources.Count > 0)
             {
                 var resourcesJson = new JSONObject();

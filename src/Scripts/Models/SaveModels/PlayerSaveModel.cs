@@ -61,7 +61,7 @@ namespace Assets.Scripts.Models.SaveModels
             ret.AddField("OnBed", OnBed);
             ret.AddField("CurrentCycleTime", CurrentCycleTime);
             ret.AddField("CurrentGameDay", CurrentGameDay);
-            ret.AddField("LogoutTs", LogoutTs.ToString());
+            ret.AddField("LogoutTs", LogoutTs.ToString("o"));
             ret.AddField("TotalSecondsPlayed", TotalSecondsPlayed);
             ret.AddField("LastAirDropDay", LastAirDropDay);
             ret.AddField("NeedSpawnLootRocket", NeedSpawnLootRocket);

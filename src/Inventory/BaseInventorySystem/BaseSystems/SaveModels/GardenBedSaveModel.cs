@@ -32,7 +32,7 @@ namespace Models.SaveModels {
             result.AddField("BaseItemName", BaseItemName);
             result.AddField("CurrentPlant", CurrentPlant);
             result.AddField("GrowUp", GrowUp);
-            result.AddField("StartTime", StartTime.ToString());
+            result.AddField("StartTime", StartTime.ToString("o"));
             result.AddVector3(Position, "Position");
             result.AddVector3(Rotation, "Rotation");
             if (InventoryList != null) {

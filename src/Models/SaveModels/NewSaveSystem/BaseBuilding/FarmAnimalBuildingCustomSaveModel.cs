@@ -53,7 +53,7 @@ namespace Models.SaveModels.NewSaveSystem.BaseBuilding
             baseJson.AddField("AmimalInventory", AmimalInventory.GetSerializedJson());
             baseJson.AddField("ProductInventory", ProductInventory.GetSerializedJson());
             baseJson.AddField("FeedInventory", FeedInventory.GetSerializedJson());
-            baseJson.AddField("SaveTime", SaveTime.ToString());
+            baseJson.AddField("SaveTime", SaveTime.ToString("o"));
             if (ProductsSpawnTime != null && ProductsSpawnTime.Length > 0)
             {
                 var timers = new JSONObject(JSONObject.Type.ARRAY);

@@ -96,7 +96,7 @@ namespace Controllers.Characters.PlayerControllers
                 ItemAmount = ItemAmount,
                 CraftTimeMultiplier = SpeedCoeff,
                 TotalProgress = _totalProgress,
-                SaveTime = DateTime.Now.ToString()
+                SaveTime = DateTime.Now.ToString("o")
             };
         }
     }

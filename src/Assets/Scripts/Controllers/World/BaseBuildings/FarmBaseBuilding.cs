@@ -47,7 +47,7 @@ namespace Assets.Scripts.Controllers.World.BaseBuildings
             farmAnimalSaveModel.ProductsSpawnTime = new string[_animalInvetory.MaxSlotsAmount];
             for (int i = 0; i < _animalInvetory.MaxSlotsAmount; i++)
             {
-                farmAnimalSaveModel.ProductsSpawnTime[i] = _slotsSpawnTime[i].ToString();
+                farmAnimalSaveModel.ProductsSpawnTime[i] = _slotsSpawnTime[i].ToString("o");
             }
             
             return farmAnimalSaveModel;

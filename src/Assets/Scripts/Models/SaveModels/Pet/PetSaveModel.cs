@@ -36,7 +36,7 @@ namespace Models.SaveModels.Pet
             jsonObject.AddField("template_name", TemplateName);
             jsonObject.AddField("hunger", Hunger);
             jsonObject.AddField("energy", Energy);
-            jsonObject.AddField("save_time", SaveTime.ToString());
+            jsonObject.AddField("save_time", SaveTime.ToString("o"));
             jsonObject.AddField("pet_state", PetState);
             if (FeederSlotSaveModel != null)
             {

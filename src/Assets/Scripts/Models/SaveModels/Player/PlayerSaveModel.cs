@@ -60,7 +60,7 @@ namespace Assets.Scripts.Models.SaveModels.Player
             jsonObject.AddField("OnBed", OnBed);
             jsonObject.AddField("CurrentCycleTime", CurrentCycleTime);
             jsonObject.AddField("CurrentGameDay", CurrentGameDay);
-            jsonObject.AddField("LogoutTs", LogoutTs.ToString());
+            jsonObject.AddField("LogoutTs", LogoutTs.ToString("o"));
             jsonObject.AddField("TotalSecondsPlayed", TotalSecondsPlayed);
             jsonObject.AddField("LastAirDropDay", LastAirDropDay);
             jsonObject.AddField("PlayerStats", PlayerStats.GetSerializedJson());

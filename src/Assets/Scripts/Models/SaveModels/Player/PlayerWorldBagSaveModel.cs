@@ -40,7 +40,7 @@ namespace Assets.Scripts.Models.SaveModels.Player
             serializedJson.AddField("BagId", BagId);
             serializedJson.AddField("SceneName", SceneName);
             serializedJson.AddVector3(Position, "Position");
-            serializedJson.AddField("PlaceTime", PlaceTime.ToString());
+            serializedJson.AddField("PlaceTime", PlaceTime.ToString("o"));
 
             JSONObject items = new JSONObject(JSONObject.Type.ARRAY);
             for (int i = 0; i < SavedItems.Count; i++)

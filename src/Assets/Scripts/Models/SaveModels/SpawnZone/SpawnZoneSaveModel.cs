@@ -36,7 +36,7 @@ namespace Assets.Scripts.Models.SaveModels.SpawnZone
             JSONObject jsonObject = new JSONObject();
             jsonObject.AddField("ZoneId", ZoneId);
             jsonObject.AddField("PlacersType", PlacersType);
-            jsonObject.AddField("SpanwTime", SpawnTime.ToString());
+            jsonObject.AddField("SpanwTime", SpawnTime.ToString("o"));
             if (PlacerSaveModels != null && PlacerSaveModels.Count > 0)
             {
                 JSONObject placerSaveModelsJsonObject = new JSONObject(JSONObject.Type.ARRAY);

@@ -24,7 +24,7 @@ namespace Assets.Scripts.Models.SaveModels.SpawnZone
         public JSONObject GetSerializedJson()
         {
             JSONObject json = new JSONObject();
-            json.AddField("save_time", SaveTime.ToString());
+            json.AddField("save_time", SaveTime.ToString("o"));
             if (RemainingAmountResources != null && RemainingAmountResources.Count > 0)
             {
                 JSONObject remainingAmountResourcesDictJson = new JSONObject();

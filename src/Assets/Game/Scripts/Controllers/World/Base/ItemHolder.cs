@@ -66,7 +66,7 @@ namespace Controllers.World.Base
                 ItemName = Item.Names[0],
                 Amount = Amount,
                 Condition = Item.ConditionProperties.IsBreakable ? Condition : 1f,
-                LastShowingTime = LastShowingTime.ToString()
+                LastShowingTime = LastShowingTime.ToString("o")
             };
             return model;
         }

@@ -35,7 +35,7 @@ namespace Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes
 
             if (string.IsNullOrEmpty(SaveTime))
             {
-                SaveTime = DateTime.Now.ToString();
+                SaveTime = DateTime.Now.ToString("o");
             }
 
             if (componentJson.HasField("InventoryList"))

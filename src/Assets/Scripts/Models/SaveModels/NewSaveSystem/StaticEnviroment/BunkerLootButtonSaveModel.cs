@@ -29,7 +29,7 @@ namespace Models.SaveModels.NewSaveSystem.StaticEnviroment
             JSONObject jsonObject = base.GetSerializedJson();
             jsonObject.AddField("world_id", WorldId);
             jsonObject.AddField("hours_to_reset", HoursToReset);
-            jsonObject.AddField("last_pressed_time", LastPressedTime.ToString());
+            jsonObject.AddField("last_pressed_time", LastPressedTime.ToString("o"));
             return jsonObject;
         }
     }

@@ -25,7 +25,7 @@ namespace Models.SaveModels.NewSaveSystem.StaticEnviroment
         {
             JSONObject compJson = base.GetSerializedJson();   
             compJson.AddField("is_looted", Looted);
-            compJson.AddField("last_open_time", LastOpentTime.ToString());
+            compJson.AddField("last_open_time", LastOpentTime.ToString("o"));
             return compJson;
         }
     }

@@ -31,7 +31,7 @@ namespace Models.SaveModels.NewSaveSystem.StaticEnviroment
         public override JSONObject GetSerializedJson()
         {
             JSONObject compJson = base.GetSerializedJson();
-            compJson.AddField("last_spawn_time", LastSpawnTime.ToString());
+            compJson.AddField("last_spawn_time", LastSpawnTime.ToString("o"));
             compJson.AddField("result_inventory", ResultInventorySaveModel.GetSerializedJson());
             return compJson;
         }

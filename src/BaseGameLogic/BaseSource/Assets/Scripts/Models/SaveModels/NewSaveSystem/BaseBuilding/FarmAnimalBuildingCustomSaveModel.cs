@@ -55,7 +55,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.BaseBuilding
             baseJson.AddField("AmimalInventory", AmimalInventory.GetSerializedJson());
             baseJson.AddField("ProductInventory", ProductInventory.GetSerializedJson());
             baseJson.AddField("FeedInventory", FeedInventory.GetSerializedJson());
-            baseJson.AddField("SaveTime", SaveTime.ToString());
+            baseJson.AddField("SaveTime", SaveTime.ToString("o"));
             if (ProductsSpawnTime != null && ProductsSpawnTime.Length > 0)
             {
                 var productTimeJson = new JSONObject(JSONObject.Type.ARRAY);

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTyp
             jsonNewMineralDrill.AddField("CurrentFuelBurnTime", CurrentFuelBurnTime);
             jsonNewMineralDrill.AddField("CurrentResourceConversionTime", CurrentResourceConversionTime);
             jsonNewMineralDrill.AddField("OnProgress", OnProgress);
-            jsonNewMineralDrill.AddField("SaveTime", DateTime.Now.ToString());
+            jsonNewMineralDrill.AddField("SaveTime", DateTime.Now.ToString("o"));
             if (InventoryList != null)
                 jsonNewMineralDrill.AddField("InventoryList", InventoryList.GetSerializedJson());
             return jsonNewMineralDrill;

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment
             var baseJson = base.GetSerializedJson();
             baseJson.AddField("world_id", WorldId);
             baseJson.AddField("hours_to_reset", HoursToReset);
-            baseJson.AddField("last_pressed_time", LastPressedTime.ToString());
+            baseJson.AddField("last_pressed_time", LastPressedTime.ToString("o"));
             return baseJson;
         }
     }

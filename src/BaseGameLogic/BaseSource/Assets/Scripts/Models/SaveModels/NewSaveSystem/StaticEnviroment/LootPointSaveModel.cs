@@ -31,7 +31,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment
 
             baseJson.AddField("world_id", WorldId);
             baseJson.AddField("is_looted", Looted);
-            baseJson.AddField("last_open_time", LastOpentTime.ToString());
+            baseJson.AddField("last_open_time", LastOpentTime.ToString("o"));
 
             return baseJson;
         }

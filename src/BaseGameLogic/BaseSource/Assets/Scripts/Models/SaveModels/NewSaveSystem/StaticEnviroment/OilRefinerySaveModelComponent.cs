@@ -34,7 +34,7 @@ namespace Assets.Scripts.Models.SaveModels.NewSaveSystem.StaticEnviroment
         {
             var baseJson = base.GetSerializedJson();
 
-            baseJson.AddField("last_spawn_time", LastSpawnTime.ToString());
+            baseJson.AddField("last_spawn_time", LastSpawnTime.ToString("o"));
             baseJson.AddField("result_inventory", ResultInventorySaveModel.GetSerializedJson());
 
             return baseJson;
