@@ -45,11 +45,16 @@ namespace Game.Tests
             var save = JsonNode.Parse(AES.Decrypt(Tools.StringCompression.Decompress(user["SaveData"].GetValue<string>()), ""));
             void Edit(JsonNode node)
             {
+                IEnumerable<JsonNode> children = Enumerable.Empty<JsonNode>();
                 if (node is JsonObject record)
                 {
                     edit(record);
+                    children = record.Select(field => field.Value);
                 }
-                var children = node is JsonObject ? ((JsonObject)node).Select(field => field.Value) : node is JsonArray ? (JsonArray)node : Enumerable.Empty<JsonNode>();
+                else if (node is JsonArray array)
+                {
+                    children = array;
+                }
                 foreach (var child in children.Where(child => child != null).ToList())
                 {
                     Edit(child);
